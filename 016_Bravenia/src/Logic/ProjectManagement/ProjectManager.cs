@@ -1,0 +1,326 @@
+using System;
+using System.Xml;
+using System.Xml.Schema;
+using System.Collections;
+using System.Collections.ObjectModel;
+using System.Windows.Threading;
+using Temujin.Model;
+using Temujin.YG;
+using Bravenia.Utility;
+using Temujin.CtdeModel;
+
+#pragma warning disable 108
+namespace Bravenia.Logic.ProjectManagement
+{
+	/// <summary>
+	/// Owns one TemujinProjectData for its whole lifetime; every read, save and reset acts on that
+	/// same instance, and Dispose releases it.
+	/// </summary>
+	public class ProjectManager : IProjectManager, IDisposable
+	{
+		private TemujinProjectData m_projectData;
+		private bool m_ifVecFile;
+
+		private const string  CLICKTODVDPROJECT = "ClickToDvdProject";
+		private const string  CLICKTODVDHDVPROJECT = "ClickToDvdHdvProject";
+		private const string  OPERATIONLIST=  "operationList";
+		private const string XML_NAMESPACE_URI = "http://xmlns.vendor.example/project";
+		private const string XML_NAMESPACE_PREFIX = "temujin";
+		
+
+        Dispatcher m_uiDispatcher;
+		public ProjectManager()
+		{
+            // Stays null until SetDispatcher is called; readers created before then get a null
+            // dispatcher.
+            m_uiDispatcher = null;
+			m_projectData = new TemujinProjectData();
+			m_projectData.InitializeTemujinProjectData(); 
+			m_ifVecFile = false;
+		}
+	
+        /// <summary>
+        /// A null path returns CANT_FIND_FILES without touching the project data. Otherwise the
+        /// reader fills m_projectData and adds to needConvertedFileList the files that need
+        /// conversion.
+        /// </summary>
+        public virtual PROJECT_ERROR ReadOnimushaProject(String filePath, ref ArrayList needConvertedFileList)
+		{
+			if (filePath == null)
+			{
+				LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp","?ReadOnimushaProject@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAM?AW4PROJECT_ERROR@234@P$AAVString@System@@A$CAP$AAVArrayList@Collections@7@@Z", 96,"error","end","");
+				return PROJECT_ERROR.CANT_FIND_FILES;
+			}
+			LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp","?ReadOnimushaProject@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAM?AW4PROJECT_ERROR@234@P$AAVString@System@@A$CAP$AAVArrayList@Collections@7@@Z",99,filePath,"start","");
+			ProjectFileReader projectRead = new OnimushaProjectFileReader();
+			if (projectRead == null)
+			{
+				return PROJECT_ERROR.PROJECT_ERROR_UNKNOWN;
+			}
+
+            // The dispatcher must be passed before ReadProjectFile so the reader can reach the UI
+            // thread while loading.
+            projectRead.SetDispatcher(m_uiDispatcher);
+			PROJECT_ERROR result = (PROJECT_ERROR)projectRead.ReadProjectFile(m_projectData, filePath, ref needConvertedFileList); 
+			
+			LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp","?ReadOnimushaProject@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAM?AW4PROJECT_ERROR@234@P$AAVString@System@@A$CAP$AAVArrayList@Collections@7@@Z",110,result.ToString(),"end","");
+			return result;
+		}
+
+        /// <summary>
+        /// Same contract as ReadOnimushaProject, but goes through
+        /// TemujinProjectFileReader.ReadTemujinProjectFile instead of the shared ProjectFileReader
+        /// entry point.
+        /// </summary>
+        public virtual PROJECT_ERROR ReadCtdeProject(String filePath, ref ArrayList needConvertedFileList)
+		{
+			if (filePath == null)
+			{
+				LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp","?ReadCtdeProject@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAM?AW4PROJECT_ERROR@234@P$AAVString@System@@A$CAP$AAVArrayList@Collections@7@@Z",44,"error","end","");
+				return PROJECT_ERROR.CANT_FIND_FILES;
+			}
+			LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp","?ReadCtdeProject@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAM?AW4PROJECT_ERROR@234@P$AAVString@System@@A$CAP$AAVArrayList@Collections@7@@Z",47,filePath,"start","");
+			TemujinProjectFileReader temujinProjectRead;
+			// Stays PROJECT_ERROR_UNKNOWN if no reader was run.
+			PROJECT_ERROR result = PROJECT_ERROR.PROJECT_ERROR_UNKNOWN;
+
+			temujinProjectRead = new TemujinProjectFileReader();
+			if (temujinProjectRead != null)
+			{
+                temujinProjectRead.SetDispatcher(m_uiDispatcher);
+				result = (PROJECT_ERROR)temujinProjectRead.ReadTemujinProjectFile(m_projectData, filePath, ref needConvertedFileList); 
+			}
+			
+			LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp","?ReadCtdeProject@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAM?AW4PROJECT_ERROR@234@P$AAVString@System@@A$CAP$AAVArrayList@Collections@7@@Z",60,result.ToString(),"end","");
+			return result;
+		}
+
+        /// <summary>
+        /// Same contract as ReadOnimushaProject, using the CTDvd reader.
+        /// </summary>
+        public virtual PROJECT_ERROR ReadCtdProject(String filePath, ref ArrayList needConvertedFileList)
+		{
+			if (filePath == null)
+			{
+				LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp","?ReadCtdProject@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAM?AW4PROJECT_ERROR@234@P$AAVString@System@@A$CAP$AAVArrayList@Collections@7@@Z",69,"error","end","");
+				return PROJECT_ERROR.CANT_FIND_FILES;
+			}
+			LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp","?ReadCtdProject@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAM?AW4PROJECT_ERROR@234@P$AAVString@System@@A$CAP$AAVArrayList@Collections@7@@Z",72,filePath,"start","");
+			ProjectFileReader projectRead = new CTDvdProjectFileReader();
+			if (projectRead == null)
+			{
+				return PROJECT_ERROR.PROJECT_ERROR_UNKNOWN;
+			}
+
+            projectRead.SetDispatcher(m_uiDispatcher);
+			PROJECT_ERROR result = (PROJECT_ERROR)projectRead.ReadProjectFile(m_projectData, filePath, ref needConvertedFileList);
+			LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp","?ReadCtdProject@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAM?AW4PROJECT_ERROR@234@P$AAVString@System@@A$CAP$AAVArrayList@Collections@7@@Z",88,result.ToString(),"end","");
+			return result;
+		}
+
+		/// <summary>
+		/// Resets the existing project data in place, so references already handed out by
+		/// GetProjectData stay valid.
+		/// </summary>
+		public virtual void CreateAnotherProject()
+		{
+			String str = "";
+			LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp","?CreateAnotherProject@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAMXXZ",33,str,"start",str);
+			m_projectData.ClearProjectDataAndSetDefault();
+			str = "";
+			LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp","?CreateAnotherProject@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAMXXZ",35,str,"end",str);
+		}
+
+        /// <summary>
+        /// A null path returns CANT_FIND_FILES. The writer is disposed in finally, so it is
+        /// released even when saving throws.
+        /// </summary>
+        public virtual PROJECT_ERROR SaveProject(String filePath)
+		{
+			if (filePath == null)
+			{
+				LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp", "?SaveProject@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAM?AW4PROJECT_ERROR@234@P$AAVString@System@@@Z", 119, "error", "end", "");
+				return PROJECT_ERROR.CANT_FIND_FILES;
+			}
+			LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp", "?SaveProject@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAM?AW4PROJECT_ERROR@234@P$AAVString@System@@@Z", 122, filePath, "start", "");
+			TemujinProjectFileWriter tempprojWriter = null;
+			try
+			{
+				tempprojWriter = new TemujinProjectFileWriter();
+				PROJECT_ERROR result = (PROJECT_ERROR)tempprojWriter.SaveTemujinProjectFile(m_projectData, filePath);
+				LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp", "?SaveProject@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAM?AW4PROJECT_ERROR@234@P$AAVString@System@@@Z", 125, result.ToString(), "end", "");
+				return result;
+			}
+			finally
+			{
+                if (tempprojWriter != null)
+				    ((IDisposable)(tempprojWriter)).Dispose();
+			}
+		}
+
+        /// <summary>
+        /// Returns the live instance, not a copy; callers' changes alter the project directly.
+        /// </summary>
+        public virtual TemujinProjectData GetProjectData()
+		{
+			return m_projectData;
+		}
+
+        public virtual ContentsModel GetContentsModel()
+		{
+			return m_projectData.GetContentsModel();
+		}
+
+        public virtual DiscModel GetDiscModel()
+		{
+			return m_projectData.GetDiscModel();
+		}
+
+        public virtual bool IsHavingProjectData()
+		{
+			return m_projectData.IfContainsData();
+		}
+
+        /// <summary>
+        /// For each resource-tray source, looks up its PreConvertedPath in fileTable. A null or
+        /// empty new path marks the source for removal; any other path repoints the source and
+        /// reloads its properties. Sources not found in the table are left unchanged. Always
+        /// returns true; exceptions propagate.
+        /// </summary>
+        public virtual bool ManageConvertedFile(Hashtable  fileTable)
+		{
+			MediaFileProperty temp;
+            VideoInfo v = null;
+			try
+			{
+				v = new VideoInfo();
+				ArrayList deleteSourceList = new ArrayList();
+				ContentsModel contentsModel = m_projectData.GetContentsModel();
+				Collection<MediaFileProperty> sourceList = new Collection<MediaFileProperty>();
+				contentsModel.GetResourceTrayData(sourceList);
+
+				for (int i = 0; i < sourceList.Count; i++)
+				{
+					temp = sourceList[i];
+					// Keys are cast to String, so a non-string key throws InvalidCastException.
+					foreach (String key in fileTable.Keys)
+					{
+						if (key == temp.PreConvertedPath)
+						{
+							String filePath = (String) fileTable[key];
+							if (string.IsNullOrEmpty(filePath))
+							{
+								// Removal is deferred until after the loop so sourceList is not
+								// changed while it is being walked.
+								deleteSourceList.Add(temp);
+							}
+							else
+							{
+								temp.FileFullPath = filePath;
+								MediaFileManager.GetInstance().GetMediaFileProperty(filePath, temp, false);
+							}
+							// Stops at the first matching key, so each source is updated at most
+							// once.
+							break;
+						}
+					}
+				}
+				contentsModel.DeleteMediaSource(deleteSourceList);
+				return true;
+			}
+			finally
+			{
+                if (v != null)
+				    ((IDisposable)(v)).Dispose();
+			}
+		}
+
+        /// <summary>
+        /// True when the file parses as XML and its root element is ClickToDvdProject or
+        /// ClickToDvdHdvProject. Null, unreadable or malformed input returns false.
+        /// </summary>
+        public virtual bool IfVecFile(String filePath)
+		{
+			XmlDocument doc = new XmlDocument();
+			// With no resolver, loading does not fetch external DTDs or entities.
+			doc.XmlResolver = null;
+			if (filePath == null)
+			{
+				m_ifVecFile = false;
+				return false;
+			}
+			LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp", "?IfVecFile@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAM_NP$AAVString@System@@@Z", 246, filePath, "start", "");
+			try 
+			{
+				doc.Load(filePath);
+			}
+		    catch(Exception e)
+			{
+				String exceptionMessage = e.Message; 
+				LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp", "?IfVecFile@ProjectManager@ProjectManagement@Logic@Temujin@@$$FU$AAM_NP$AAVString@System@@@Z", 255, "error", exceptionMessage, "");
+				// Returns without updating m_ifVecFile, so the field keeps the result from the
+				// previous call.
+				return false;
+			}
+
+			// XPath relative to the document node, so this only matches the root element.
+			if (doc.SelectSingleNode(CLICKTODVDPROJECT) != null)
+			{
+				m_ifVecFile = true;
+			}
+			else
+			{
+				if (doc.SelectSingleNode(CLICKTODVDHDVPROJECT) != null)
+				{
+					m_ifVecFile = true;
+				}
+				else
+				{
+					m_ifVecFile = false;
+				}
+			}
+			return m_ifVecFile;
+		}
+
+
+        /**
+        * Set the Dispatcher of  main UI thread
+        * return false:  param is null, failure
+        */
+        public virtual bool SetDispatcher(Dispatcher uiDispatcher)
+        {
+            // A null argument is rejected and keeps any dispatcher already set.
+            if (uiDispatcher != null)
+            {
+                m_uiDispatcher = uiDispatcher;
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// There is no finalizer; the managed project data is released only when bDisposing is
+        /// true.
+        /// </summary>
+        protected virtual void Dispose(bool bDisposing)
+        {
+            if (bDisposing)
+            {
+                if (m_projectData != null)
+                {
+                    ((IDisposable)(m_projectData)).Dispose();
+                }
+            }
+
+        }
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+	}
+
+
+}
+#pragma warning restore 108

@@ -1,0 +1,23 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Briradex.PoolBar.Area.TemplateView
+{
+    public class TemplateViewSelector2 : DataTemplateSelector
+    {
+
+        #region Override
+
+        public override DataTemplate SelectTemplate(object item, DependencyObject container)
+        {
+                
+            // Every item gets the same template, held in a static member of TemplateListArea.
+            return TemplateListArea.TempalteItem;
+           
+        }
+	
+
+        #endregion
+
+   }
+}
