@@ -45,6 +45,15 @@ namespace Bravenia.Utility
             }
         }
 
+        /// <summary>
+        /// Hands one trace line (source file, function, line, message, state, user) to the shared
+        /// writer; nothing is written once the writer has been freed.
+        /// </summary>
+        unsafe public void Log(string file, string function, int line, string message, string state, string user)
+        {
+            CLIhelper.WriteLog(m_pLogWriter, file, function, line, message, state, user);
+        }
+
         #region IDisposable implement
         /// <summary>
         /// Setting the pointer to null after delete makes a second Dispose or FreeInstance do

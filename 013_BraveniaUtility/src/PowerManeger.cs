@@ -43,6 +43,32 @@ namespace Bravenia.Utility
 
             return m_pThis;
         }
+        public void Attcach(IPowerObserverCLI observer)
+        {
+            if (observer != null && !m_observers.Contains(observer))
+            {
+                m_observers.Add(observer);
+            }
+        }
+
+        public void Detach(IPowerObserverCLI observer)
+        {
+            m_observers.Remove(observer);
+        }
+
+        /// <summary>
+        /// Keeps the screen saver and display sleep off until AllowScreen.
+        /// </summary>
+        unsafe public void PreventScreen()
+        {
+            CLIhelper.SetScreenLock(m_pPower, true);
+        }
+
+        unsafe public void AllowScreen()
+        {
+            CLIhelper.SetScreenLock(m_pPower, false);
+        }
+
         #region IDisposable Implement
         /// <summary>
         /// m_pPower is static, so disposing frees the subject for every user. m_pThis stays set, so
@@ -67,6 +93,7 @@ namespace Bravenia.Utility
         #endregion
         //data member
         private static PowerManager m_pThis;
+        private readonly System.Collections.Generic.List<IPowerObserverCLI> m_observers = new System.Collections.Generic.List<IPowerObserverCLI>();
         unsafe private static IPowerSubject* m_pPower;
         unsafe private IPowerObserverProxyList* m_pProxyList;
     }

@@ -17,6 +17,26 @@ namespace Bravenia.Utility
 
         }
 
+        /// <summary>
+        /// Registers the auto-play cancel handler while the editor owns the drive.
+        /// </summary>
+        public void Register()
+        {
+            if (m_dwRegisterRot == 0)
+            {
+                m_dwRegisterRot = CLIhelper.RegisterQueryCancelAutoPlay();
+            }
+        }
+
+        public void Revoke()
+        {
+            if (m_dwRegisterRot != 0)
+            {
+                CLIhelper.RevokeQueryCancelAutoPlay(m_dwRegisterRot);
+                m_dwRegisterRot = 0;
+            }
+        }
+
         #region IDisposable Implement
 
         protected virtual void Dispose(bool disposing)

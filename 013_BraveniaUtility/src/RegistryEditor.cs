@@ -126,6 +126,71 @@ namespace Bravenia.Utility
         }
         #endregion
 
+        /// <summary>
+        /// Writes a value under the current user's key for project and module, creating the key
+        /// when missing. An int is stored as a DWORD, anything else as its string.
+        /// </summary>
+        public bool WriteValue(PelvovanProject pelvovanProject, System.Enum temujinModule, string name, object value)
+        {
+            string keyName = string.Empty;
+            CreateRegistryPath(pelvovanProject, temujinModule, ref keyName);
+            try
+            {
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(keyName))
+                {
+                    if (value is int)
+                    {
+                        key.SetValue(name, value, RegistryValueKind.DWord);
+                    }
+                    else
+                    {
+                        key.SetValue(name, value == null ? string.Empty : value.ToString());
+                    }
+                }
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Builds the key path Software\company\project\version\module, relative to a root.
+        /// The install path key has neither version nor module.
+        /// </summary>
+        public void CreateRegistryPath(PelvovanProject pelvovanProject, System.Enum temujinModule, ref string keyName)
+        {
+            string project;
+            switch (pelvovanProject)
+            {
+                case PelvovanProject.PELVOVAN_VP_Common: project = PELVOVAN_VP_Common; break;
+                case PelvovanProject.Click_to_Disc_Editor:
+                case PelvovanProject.Click_to_Disc_Editor_InstallPath: project = Click_to_Disc_Editor; break;
+                case PelvovanProject.PELVOVAN_Disc_AuthoringServer: project = PELVOVAN_Disc_AuthoringServer; break;
+                case PelvovanProject.PELVOVAN_Disc_AuthoringServer_Menu_Data: project = STR_PELVOVAN_Disc_AuthoringServer_Menu_Data; break;
+                default: project = pelvovanProject.ToString(); break;
+            }
+            keyName = SOFTWARE + PATH + COMPANYNNAME + PATH + project;
+            if (pelvovanProject == PelvovanProject.Click_to_Disc_Editor_InstallPath || temujinModule == null)
+            {
+                return;
+            }
+            string module;
+            switch (temujinModule.ToString())
+            {
+                case "UI_MainWindow": module = UI_MainWindow; break;
+                case "UI_ContentPlay": module = UI_ContentPlay; break;
+                case "UI_ListPlay": module = UI_ListPlay; break;
+                case "UI_OnlineAlbumList": module = UI_OnlineAlbumList; break;
+                case "UI_ChapterThumbnailEditor": module = UI_ChapterThumbnailEditor; break;
+                case "BD_J": module = BDJ_STR; break;
+                case "DVD_Video": module = DVD_STR; break;
+                default: module = temujinModule.ToString(); break;
+            }
+            keyName += PATH + VERSION + PATH + module;
+        }
+
         #region Public Methods for GetRegEditCurrentSystemShortDate/ GetRegEditCurrentSystemTimeFormat
         /// <summary>
         /// Reads the user's short-date pattern from Control Panel\International. The cast yields

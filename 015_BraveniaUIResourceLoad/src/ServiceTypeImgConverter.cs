@@ -54,7 +54,7 @@ namespace Bravenia.UI.ResourceLoad
             // The cast throws if the value is null or of another type, such as UnsetValue during
             // binding setup.
             Bravenia.Model.ServiceType serviceType = (Bravenia.Model.ServiceType)value;
-            if (serviceType == Bravenia.Model.ServiceType.SERVICE_TYPE_PICASA)
+            if (serviceType == Bravenia.Model.ServiceType.Picasa)
             {
                 return GetSource(PICASA_IMAGE_PATH);
             }

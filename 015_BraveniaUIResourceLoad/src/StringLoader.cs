@@ -106,27 +106,27 @@ namespace Bravenia.UI.ResourceLoad
                 // Languages without their own help file fall back to the English one.
                 switch (SystemInfo.GetLanguageType())
                 {
-                    case LangType.Ja_JP:
+                    case LangType.LANG_JA:
                         fullPath = HELPFILE_NAME_JA; break;
-                    case LangType.En_US:
+                    case LangType.LANG_EN:
                         fullPath = HELPFILE_NAME_EN; break;
-                    case LangType.Fr_FR:
+                    case LangType.LANG_FR:
                         fullPath = HELPFILE_NAME_FR; break;
-                    case LangType.De_DE:
+                    case LangType.LANG_DE:
                         fullPath = HELPFILE_NAME_DE; break;
-                    case LangType.It_IT:
+                    case LangType.LANG_IT:
                         fullPath = HELPFILE_NAME_IT; break;
-                    case LangType.Zh_CHS:
+                    case LangType.LANG_ZH_CN:
                         fullPath = HELPFILE_NAME_CS; break;
-                    case LangType.Zh_CHT:
+                    case LangType.LANG_ZH_TW:
                         fullPath = HELPFILE_NAME_CT; break;
-                    case LangType.Ko_KR:
+                    case LangType.LANG_KO:
                         fullPath = HELPFILE_NAME_KR; break;
-                    case LangType.Es_ES:
+                    case LangType.LANG_ES:
                         fullPath = HELPFILE_NAME_ES; break;
-                    case LangType.Ru_RU:
+                    case LangType.LANG_RU:
                         fullPath = HELPFILE_NAME_RU; break;
-                    case LangType.Nl_NL:
+                    case LangType.LANG_NL:
                         fullPath = HELPFILE_NAME_NL; break;
                     default:
                         fullPath = HELPFILE_NAME_EN; break;
@@ -160,27 +160,27 @@ namespace Bravenia.UI.ResourceLoad
 
                 switch (SystemInfo.GetLanguageType())
                 {
-                    case LangType.Ja_JP:
+                    case LangType.LANG_JA:
                         fullPath = startDirectory + README_NAME_JP; break;
-                    case LangType.En_US:
+                    case LangType.LANG_EN:
                         fullPath = startDirectory + README_NAME_EN; break;
-                    case LangType.Fr_FR:
+                    case LangType.LANG_FR:
                         fullPath = startDirectory + README_NAME_FR; break;
-                    case LangType.De_DE:
+                    case LangType.LANG_DE:
                         fullPath = startDirectory + README_NAME_DE; break;
-                    case LangType.It_IT:
+                    case LangType.LANG_IT:
                         fullPath = startDirectory + README_NAME_IT; break;
-                    case LangType.Zh_CHS:
+                    case LangType.LANG_ZH_CN:
                         fullPath = startDirectory + README_NAME_CS; break;
-                    case LangType.Zh_CHT:
+                    case LangType.LANG_ZH_TW:
                         fullPath = startDirectory + README_NAME_CT; break;
-                    case LangType.Ko_KR:
+                    case LangType.LANG_KO:
                         fullPath = startDirectory + README_NAME_KR; break;
-                    case LangType.Es_ES:
+                    case LangType.LANG_ES:
                         fullPath = startDirectory + README_NAME_ES; break;
-                    case LangType.Ru_RU:
+                    case LangType.LANG_RU:
                         fullPath = startDirectory + README_NAME_RU; break;
-                    case LangType.Nl_NL:
+                    case LangType.LANG_NL:
                         fullPath = startDirectory + README_NAME_NL; break;
                     default:
                         fullPath = startDirectory + README_NAME_EN; break;

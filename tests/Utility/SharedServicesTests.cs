@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Xml;
+using Bravenia.UI.ResourceLoad;
+using Bravenia.Utility;
+using Bravenia.Utility.StateManagerLogic;
+using Xunit;
+
+namespace Tests.Utility
+{
+    // E27: strings, trace log, registry and state (parts 013 and 015).
+    public class SharedServicesTests
+    {
+        [Fact]
+        public void StringLoaderReadsTheShippedTable()
+        {
+            Assert.Equal("DISC_COMMON_PROGRAM_NAME", new StringLoader().GetString("DISC_COMMON_PROGRAM_NAME"));
+            Assert.Null(new StringLoader().GetString("NO_SUCH_STRING_ID"));
+        }
+
+        [Fact]
+        public void FileTraceLogAppendsNumberedTraces()
+        {
+            FileTraceLog log = FileTraceLog.TraceLogFile;
+            File.Delete(log.LogFileName);
+            log.WriteLog("first {0}", 1);
+            log.WriteLog("second");
+
+            XmlDocument doc = new XmlDocument();
+            doc.Load(log.LogFileName);
+            XmlNodeList traces = doc.DocumentElement.SelectNodes("Trace");
+            Assert.Equal(2, traces.Count);
+            Assert.Equal("first 1", traces[0].FirstChild.Value);
+            Assert.Equal("2", traces[1].Attributes["id"].Value);
+        }
+
+        [Fact]
+        public void RegistryEditorReadsBackWhatItWrote()
+        {
+            RegistryEditor editor = new RegistryEditor();
+            string name = "TestValue" + Guid.NewGuid().ToString("N");
+            Assert.True(editor.WriteValue(PelvovanProject.Click_to_Disc_Editor, TemujinModule.UI_MainWindow, name, 5));
+            Assert.True(editor.WriteValue(PelvovanProject.Click_to_Disc_Editor, TemujinModule.UI_MainWindow, name + "s", "text"));
+
+            Assert.Equal("5", editor.ReadValue(PelvovanProject.Click_to_Disc_Editor, TemujinModule.UI_MainWindow, name));
+            Assert.Equal("text", editor.ReadValue(PelvovanProject.Click_to_Disc_Editor, TemujinModule.UI_MainWindow, name + "s"));
+            Assert.Equal(string.Empty, editor.ReadValue(PelvovanProject.Click_to_Disc_Editor, TemujinModule.UI_ListPlay, name));
+        }
+
+        [Fact]
+        public void StateManagerChangeFlagsCascadeDownward()
+        {
+            StateManager state = StateManager.GetStateManagerInstance();
+            state.SetProjectDataChange(false);
+            state.SetPreviewChange(true);
+            Assert.False(state.GetProjectChange());
+            Assert.True(state.GetProjectDataChange());
+
+            state.SetProjectChange(true);
+            state.SetProjectChange(false);
+            Assert.False(state.GetProjectChange());
+            Assert.True(state.GePreviewChange());
+
+            state.SetDiscType(DISCENUM.DISC_FORMAT_BDJ);
+            Assert.Equal(DISCENUM.DISC_FORMAT_BDJ, state.GetDiscType());
+            state.Dispose();
+            Assert.Null(StateManager.GetStateManagerInstance().GetDiscType());
+        }
+    }
+}
