@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+
+namespace Temujin.Model
+{
+	public class DiscModel
+	{
+	}
+}
