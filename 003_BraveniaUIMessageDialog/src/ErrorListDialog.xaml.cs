@@ -69,12 +69,11 @@ namespace Bravenia.UI.MessageDialog
                 MemoryStream outStream = new MemoryStream();
                 this.m_BmpSource.Save(memStream, System.Drawing.Imaging.ImageFormat.Png);
                 memStream.WriteTo(outStream);
+                outStream.Position = 0;
 
                 BitmapImage bit = new BitmapImage();
                 bit.BeginInit();
-                // BitmapImage is given the copy, whose position is at its end after WriteTo; the
-                // decoder is not seen to rewind it, so the icon may appear only if it seeks to the
-                // start itself.
+                // BitmapImage is given the copy, rewound to its start after WriteTo.
                 bit.StreamSource = outStream;
                 bit.EndInit();
                 this.imgError.Source = bit;
