@@ -33,6 +33,7 @@ namespace Bravenia.UI.DiscExporterProgress
 
                 warningConfirmBmp.Save(warningMS, System.Drawing.Imaging.ImageFormat.Png);
                 warningMS.WriteTo(warningConfirmMS);
+                warningConfirmMS.Position = 0;
 
                 System.Windows.Media.Imaging.BitmapImage warningConfirmBmpImg = new System.Windows.Media.Imaging.BitmapImage();
                 warningConfirmBmpImg.BeginInit();

@@ -65,11 +65,11 @@ namespace Bravenia.UI.DiscExporterProgress
                 // The PNG bytes are copied into a second stream, and the BitmapImage reads from
                 // that copy.
                 warningMS.WriteTo(warningConfirmMS);
+                warningConfirmMS.Position = 0;
 
                 System.Windows.Media.Imaging.BitmapImage warningConfirmBmpImg = new System.Windows.Media.Imaging.BitmapImage();
                 warningConfirmBmpImg.BeginInit();
-                // The stream stays at the position where WriteTo left it, so BitmapImage relies on
-                // seeking it back to read the PNG.
+                // The copy is rewound to its start above, so BitmapImage reads the whole PNG.
                 warningConfirmBmpImg.StreamSource = warningConfirmMS;
                 warningConfirmBmpImg.EndInit();
                 DiscFormat_ConfirmImg.Source = warningConfirmBmpImg;

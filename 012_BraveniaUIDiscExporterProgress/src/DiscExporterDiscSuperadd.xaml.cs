@@ -15,8 +15,7 @@ namespace Bravenia.UI.DiscExporterProgress
         private DiscExporterProgressUI m_discExporterProgUI = null;
 
         /// <summary>
-        /// Appending is reported to the parent by default, matching the preselected choice; neither
-        /// radio button starts checked, though.
+        /// Appending is reported to the parent by default, matching the preselected choice.
         /// </summary>
         public DiscExporterDiscSuperadd(DiscExporterProgressUI discExporterProgMainUI)
         {
@@ -75,6 +74,7 @@ namespace Bravenia.UI.DiscExporterProgress
 
                 warningConfirmBmp.Save(warningMS, System.Drawing.Imaging.ImageFormat.Png);
                 warningMS.WriteTo(warningConfirmMS);
+                warningConfirmMS.Position = 0;
 
                 System.Windows.Media.Imaging.BitmapImage warningConfirmBmpImg = new System.Windows.Media.Imaging.BitmapImage();
                 warningConfirmBmpImg.BeginInit();
