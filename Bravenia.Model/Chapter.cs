@@ -1,0 +1,15 @@
+namespace Bravenia.Model
+{
+	/// <summary>
+	/// One scene of a movie: in and out points in frames (or in msec as read from a file
+	/// written in msec), and whether the scene is kept (CutState true) or cut away.
+	/// </summary>
+	public class Chapter
+	{
+		public long StartPosition { get; set; }
+		public long EndPosition { get; set; }
+		public long StartSec { get; set; }
+		public long EndSec { get; set; }
+		public bool CutState { get; set; }
+	}
+}

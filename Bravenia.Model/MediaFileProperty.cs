@@ -1,0 +1,45 @@
+using System.Collections.ObjectModel;
+
+namespace Bravenia.Model
+{
+	/// <summary>
+	/// One media file of the project (a tray entry or a playlist entry): its path, kind, the
+	/// original path of a converted file, its scenes and the facts read from the file.
+	/// </summary>
+	public class MediaFileProperty
+	{
+		public int ID { get; set; }
+		public string FileFullPath { get; set; }
+		/// <summary>Path of the source file when FileFullPath is its converted output</summary>
+		public string PreConvertedPath { get; set; }
+		public FileType Type { get; set; }
+		public FileState State { get; set; }
+		public Collection<Chapter> ChapterList { get; set; }
+		/// <summary>Duration in msec</summary>
+		public long Duration { get; set; }
+		/// <summary>Duration of the whole file before cuts, in msec</summary>
+		public long OriDuration { get; set; }
+		public long OutPointFrame { get; set; }
+		public int Framerate { get; set; }
+		public int FramerateBase { get; set; }
+		public string TakenTime { get; set; }
+		/// <summary>TakenTime as read from the file, to tell whether it was edited</summary>
+		public string OldTakenTime { get; set; }
+		/// <summary>Rotation of a picture (0 = as taken)</summary>
+		public int Direction { get; set; }
+		public string GroupGuid { get; set; }
+
+		/// <summary>Appends the scenes to the file's chapter list.</summary>
+		public void AddChapter(Collection<Chapter> chapters)
+		{
+			if (ChapterList == null)
+			{
+				ChapterList = new Collection<Chapter>();
+			}
+			foreach (Chapter chapter in chapters)
+			{
+				ChapterList.Add(chapter);
+			}
+		}
+	}
+}
