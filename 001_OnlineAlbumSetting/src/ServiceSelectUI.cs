@@ -69,7 +69,7 @@ namespace OnlineAlbumSetting
                     serviceTypeList.Add(Bravenia.Model.ServiceType.WindowsLive);
                 }
                 ArrayList detailInfoList = new ArrayList();
-                detailInfoList = OnlineServiceProxy.GetInstance().GetServiceDetailInfo(serviceTypeList);
+                detailInfoList = Bravenia.Model.OnlineServiceProxy.GetInstance().GetServiceDetailInfo(serviceTypeList);
                 // An empty or failed first entry keeps the built-in default address in
                 // STR_PICASA_WEB.
                 if ((serviceCount == 1 || serviceCount == 2) && detailInfoList.Count > 0 && !string.IsNullOrEmpty(detailInfoList[0].ToString()))
