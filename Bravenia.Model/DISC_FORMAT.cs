@@ -16,6 +16,7 @@ namespace Bravenia.Model
 		DF_DVD_Video = DVD,
 		DT_DVDVIDEO = DVD,
 		DVD_R = DVD,
+		DISC_FORMAT_DVD = DVD,
 
 		/// <summary>BD-ROM HDMV</summary>
 		HDMVRECBD = 2,
@@ -23,6 +24,7 @@ namespace Bravenia.Model
 		DF_BD_ROM_HDMV = HDMVRECBD,
 		DT_HDMV = HDMVRECBD,
 		DVD_RW = HDMVRECBD,
+		DISC_FORMAT_HDMV = HDMVRECBD,
 
 		/// <summary>BD-ROM BD-J (the menu disc)</summary>
 		BD = 3,
@@ -30,6 +32,7 @@ namespace Bravenia.Model
 		DF_BD_ROM = BD,
 		DT_BLURAY = BD,
 		DVD_DL = BD,
+		DISC_FORMAT_BDJ = BD,
 
 		/// <summary>AVCHD</summary>
 		DT_AVCHD = 4
