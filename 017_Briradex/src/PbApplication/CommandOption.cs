@@ -29,6 +29,15 @@ namespace PbApplication
 
         /// <summary>入力用ビデオ素材</summary>
         Input,
+
+        ///<summary>終了する</summary>
+        Quit,
+
+        ///<summary>テンポラリプロジェクトを開いて削除する</summary>
+        DeleteProject,
+
+        ///<summary>なし</summary>
+        None,
     }
 
 }

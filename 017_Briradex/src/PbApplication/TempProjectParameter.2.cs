@@ -1,4 +1,3 @@
-using Briradex.PoolBar.InternalEventArgs.Parameter;
 
 namespace PbApplication
 {

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Briradex.Export;
-using PbResource.StringLoader;
+using static PbResource.StringLoader;
 
 namespace Briradex.Export
 {

@@ -12,7 +12,7 @@ using PbResource;
 using PbAreas;
 using PreviewControls;
 using PbControls;
-using Qualeno.DataSource.RenderData;
+using Poolbar.DataSource.RenderData;
 using Microsoft.Win32;
 
 

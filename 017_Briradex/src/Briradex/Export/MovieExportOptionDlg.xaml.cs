@@ -11,7 +11,7 @@ using PbControls;
 using PbResource;
 using PbServiceCore;
 using MusicDataSource;
-using Qualeno.DataSource.RenderData;
+using Poolbar.DataSource.RenderData;
 using Microsoft.Win32;
 
 namespace Briradex.Export

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using PbCore;
-using PbResource.StringLoader;
+using static PbResource.StringLoader;
 using System.Text;
 using System.Windows.Controls;
 using System.Windows;

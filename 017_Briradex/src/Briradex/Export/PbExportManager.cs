@@ -9,12 +9,12 @@ using System.Threading;
 using System.IO;
 using PbCore;
 using PbControls;
-using Qualeno.DataSource.Common;
-using Qualeno.DataSource.ClipData;
-using Qualeno.DataSource.TemplateData;
-using Qualeno.DataSource.RenderData;
-using Qualeno.DataSource.PMBData;
-using Qualeno.HelperFacade;
+using Poolbar.DataSource.Common;
+using Poolbar.DataSource.ClipData;
+using Poolbar.DataSource.TemplateData;
+using Poolbar.DataSource.RenderData;
+using Poolbar.DataSource.PMBData;
+using Poolbar.HelperFacade;
 
 namespace Briradex.Export
 {
@@ -600,7 +600,7 @@ namespace Briradex.Export
             set { m_strFilePath = value; }
         }
 
-        public static Qualeno.DataSource.RenderData.ExportMediaType ExportFileType 
+        public static Poolbar.DataSource.RenderData.ExportMediaType ExportFileType 
         {
             get { return m_enExportFileType; }
             set { m_enExportFileType = value; }
@@ -1007,7 +1007,7 @@ namespace Briradex.Export
         private static string m_strExportFolder = PBEnvironment.ExporteFolder;
         private static string m_strFileName = string.Empty;
         private static string m_strFilePath = string.Empty;
-        private static Qualeno.DataSource.RenderData.ExportMediaType m_enExportFileType = Define.MEDIA_NONE;
+        private static Poolbar.DataSource.RenderData.ExportMediaType m_enExportFileType = Define.MEDIA_NONE;
         private static int m_iMovieUseFor = PBEnvironment.UseFor;
         private static int m_iHDType = PBEnvironment.HDType;
         private static RenderAVCHDQuality m_enAVCHDQuality = Define.RENDER_AVCHD_NONE;

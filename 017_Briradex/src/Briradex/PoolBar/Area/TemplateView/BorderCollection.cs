@@ -1,5 +1,5 @@
 using PbCore;
-using PbResource.StringLoader;
+using PbResource;
 using System.Windows.Controls;
 using System.Windows;
 using Poolbar.DataSource.PMBData;

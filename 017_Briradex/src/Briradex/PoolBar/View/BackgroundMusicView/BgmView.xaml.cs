@@ -10,7 +10,7 @@ using Briradex.PoolBar.State;
 using Briradex.PoolBar.Area.TemplateView;
 using Briradex.PoolBar.Area.BackgroundMusic;
 using PbCore;
-using PbResource.StringLoader;
+using PbResource;
 namespace Briradex.PoolBar.View.BackgroundMusicView
 {
     /// <summary>

@@ -1,0 +1,13 @@
+namespace PbCore
+{
+    /// <summary>
+    /// The kinds of file the command line and the file dialogs accept.
+    /// </summary>
+    public enum FileType
+    {
+        Material,
+        Timeline,
+        Project,
+        Input,
+    }
+}

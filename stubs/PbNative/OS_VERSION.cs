@@ -1,0 +1,11 @@
+// Stands in for the system information library's operating system versions.
+namespace PbCore
+{
+    public enum OS_VERSION
+    {
+        XP,
+        VISTA,
+        WIN7,
+        OTHER,
+    }
+}
