@@ -11,5 +11,11 @@ namespace Bravenia.Model
 		public long StartSec { get; set; }
 		public long EndSec { get; set; }
 		public bool CutState { get; set; }
+		public int ID { get; set; }
+		public string Name { get; set; }
+		/// <summary>Frame of the file shown as the scene's thumbnail</summary>
+		public long ThumbnailFrameNum { get; set; }
+		/// <summary>True once the thumbnail was chosen by hand</summary>
+		public bool IsEdited { get; set; }
 	}
 }

@@ -25,6 +25,7 @@ namespace Bravenia.Model
 		DT_HDMV = HDMVRECBD,
 		DVD_RW = HDMVRECBD,
 		DISC_FORMAT_HDMV = HDMVRECBD,
+		BD_MOVIE = HDMVRECBD,
 
 		/// <summary>BD-ROM BD-J (the menu disc)</summary>
 		BD = 3,
@@ -35,6 +36,9 @@ namespace Bravenia.Model
 		DISC_FORMAT_BDJ = BD,
 
 		/// <summary>AVCHD</summary>
-		DT_AVCHD = 4
+		DT_AVCHD = 4,
+
+		/// <summary>Movie with arranged music (the chapter picker then names the file, not the chapter)</summary>
+		MOVIE_ARRAYMUSIC = 5
 	}
 }

@@ -22,6 +22,7 @@ namespace Bravenia.Model
 		Photo = IMAGE,
 		FILE_TYPE_PHOTO = IMAGE,
 		PHOTO_TYPE = IMAGE,
+		STILL = IMAGE,
 
 		/// <summary>Playlist holding movies and pictures</summary>
 		VIDEL_IMAGE = 3,

@@ -28,6 +28,13 @@ namespace Bravenia.Model
 		/// <summary>Rotation of a picture (0 = as taken)</summary>
 		public int Direction { get; set; }
 		public string GroupGuid { get; set; }
+		/// <summary>Name of the file, from FileFullPath</summary>
+		public string FileName
+		{
+			get { return System.IO.Path.GetFileName(FileFullPath); }
+		}
+		/// <summary>True for a picture of an online album</summary>
+		public bool IsOnlineContent { get; set; }
 
 		/// <summary>Appends the scenes to the file's chapter list.</summary>
 		public void AddChapter(Collection<Chapter> chapters)
