@@ -9,6 +9,7 @@ namespace Bravenia.Model
 	{
 		/// <summary>No disc chosen yet, or a format the project file does not know</summary>
 		OTHERS = 0,
+		NONE = OTHERS,
 
 		/// <summary>DVD-Video</summary>
 		DVD = 1,
@@ -17,6 +18,7 @@ namespace Bravenia.Model
 		DT_DVDVIDEO = DVD,
 		DVD_R = DVD,
 		DISC_FORMAT_DVD = DVD,
+		PMW_SDVD = DVD,
 
 		/// <summary>BD-ROM HDMV</summary>
 		HDMVRECBD = 2,
@@ -25,6 +27,7 @@ namespace Bravenia.Model
 		DT_HDMV = HDMVRECBD,
 		DVD_RW = HDMVRECBD,
 		DISC_FORMAT_HDMV = HDMVRECBD,
+		PMW_DVD_VR = HDMVRECBD,
 		BD_MOVIE = HDMVRECBD,
 
 		/// <summary>BD-ROM BD-J (the menu disc)</summary>
@@ -34,6 +37,7 @@ namespace Bravenia.Model
 		DT_BLURAY = BD,
 		DVD_DL = BD,
 		DISC_FORMAT_BDJ = BD,
+		PMW_BD = BD,
 
 		/// <summary>AVCHD</summary>
 		DT_AVCHD = 4,
