@@ -14,7 +14,7 @@ namespace Bravenia.Model
 		public string PreConvertedPath { get; set; }
 		public FileType Type { get; set; }
 		public FileState State { get; set; }
-		public Collection<Chapter> ChapterList { get; set; }
+		public Collection<Chapter> ChapterList { get; set; } = new Collection<Chapter>();
 		/// <summary>Duration in msec</summary>
 		public long Duration { get; set; }
 		/// <summary>Duration of the whole file before cuts, in msec</summary>
@@ -28,6 +28,14 @@ namespace Bravenia.Model
 		/// <summary>Rotation of a picture (0 = as taken)</summary>
 		public int Direction { get; set; }
 		public string GroupGuid { get; set; }
+		/// <summary>Camera model that recorded the file</summary>
+		public string Model { get; set; }
+		public string ChannelName { get; set; }
+		public string ProgramInfomation { get; set; }
+		public long ThumbnailFrame { get; set; }
+		public long InPointFrame { get; set; }
+		/// <summary>The playlists the tray file is used in</summary>
+		public Collection<PlaylistIcon> PlayListIcons { get; set; } = new Collection<PlaylistIcon>();
 		/// <summary>Name of the file, from FileFullPath</summary>
 		public string FileName
 		{

@@ -10,6 +10,7 @@ namespace Bravenia.Model
 			ContentsData = new ObservableCollection<MediaFileProperty>();
 		}
 
+		public int PlaylistID { get; set; }
 		public string Name { get; set; }
 		public FileType Type { get; set; }
 		public ObservableCollection<MediaFileProperty> ContentsData { get; set; }

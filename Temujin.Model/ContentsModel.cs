@@ -1,9 +1,253 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using Bravenia.Model;
 
 namespace Temujin.Model
 {
+	/// <summary>
+	/// The contents of the project: the media files of the resource tray and the playlists
+	/// that play them. Every tray file has an ID, unique in the project; playlists refer to
+	/// tray files by ID when they are filled from a project file.
+	/// </summary>
 	public partial class ContentsModel
 	{
+		private ObservableCollection<MediaFileProperty> m_trayData = new ObservableCollection<MediaFileProperty>();
+		private Collection<PlaylistData> m_playlists = new Collection<PlaylistData>();
+		private DiscType m_discType = DiscType.NONE_TYPE;
+		/// <summary>Highest ID given to a tray file or playlist so far</summary>
+		private int m_curID = 0;
+
+		/// <summary>The tray files, as the tray view binds them.</summary>
+		public ObservableCollection<MediaFileProperty> GetTrayBindingData()
+		{
+			return m_trayData;
+		}
+
+		/// <summary>Copies the tray files into trayData; returns their number.</summary>
+		public int GetResourceTrayData(Collection<MediaFileProperty> trayData)
+		{
+			foreach (MediaFileProperty file in m_trayData)
+			{
+				trayData.Add(file);
+			}
+			return m_trayData.Count;
+		}
+
+		/// <summary>Copies the playlists into playlistData; returns their number.</summary>
+		public int GetPlaylistData(Collection<PlaylistData> playlistData)
+		{
+			foreach (PlaylistData playlist in m_playlists)
+			{
+				playlistData.Add(playlist);
+			}
+			return m_playlists.Count;
+		}
+
+		/// <summary>The highest ID given so far; IDs handed out after it are free.</summary>
+		public int GetCurID()
+		{
+			return m_curID;
+		}
+
+		public bool SetDiscType(DiscType type)
+		{
+			m_discType = type;
+			return true;
+		}
+
+		/// <summary>
+		/// The tray file at filePath; a file not in the tray is read from disk, and null comes back
+		/// when there is no such file.
+		/// </summary>
+		public MediaFileProperty GetFileProp(string filePath)
+		{
+			foreach (MediaFileProperty file in m_trayData)
+			{
+				if (string.Equals(file.FileFullPath, filePath, StringComparison.OrdinalIgnoreCase))
+				{
+					return file;
+				}
+			}
+			MediaFileProperty prop = new MediaFileProperty();
+			if (!MediaFileManager.GetInstance().GetMediaFileProperty(filePath, prop, false))
+			{
+				return null;
+			}
+			return prop;
+		}
+
+		/// <summary>
+		/// Adds files to the tray and, when playlist is given, to the end of that playlist.
+		/// fileList holds paths (files the user adds) or MediaFileProperty entries (files read from
+		/// a project, which keep their IDs). Returns the entries that still wait for conversion
+		/// (a source path and no converted file yet). error tells the last file that could not be added.
+		/// </summary>
+		public ArrayList AddMediaSource(ArrayList fileList, PlaylistData playlist, bool isFromImporter, bool isFromProject, ref SourceAddError error)
+		{
+			ArrayList preConvertedList = new ArrayList();
+			error = SourceAddError.None;
+			if (fileList == null)
+			{
+				return preConvertedList;
+			}
+			foreach (object item in fileList)
+			{
+				MediaFileProperty prop = item as MediaFileProperty;
+				if (prop == null)
+				{
+					string path = item as string;
+					if (string.IsNullOrEmpty(path) || !File.Exists(path))
+					{
+						error = SourceAddError.FileNotExist;
+						continue;
+					}
+					prop = new MediaFileProperty();
+					MediaFileManager.GetInstance().GetMediaFileProperty(path, prop, false);
+					prop.ID = ++m_curID;
+				}
+				else
+				{
+					if (!string.IsNullOrEmpty(prop.FileFullPath))
+					{
+						MediaFileManager.GetInstance().GetMediaFileProperty(prop.FileFullPath, prop, false);
+					}
+					else if (!string.IsNullOrEmpty(prop.PreConvertedPath))
+					{
+						preConvertedList.Add(prop);
+					}
+					if (isFromProject)
+					{
+						m_curID = Math.Max(m_curID, prop.ID);
+					}
+					else
+					{
+						prop.ID = ++m_curID;
+					}
+				}
+				m_trayData.Add(prop);
+				if (playlist != null)
+				{
+					playlist.ContentsData.Add(prop);
+				}
+			}
+			return preConvertedList;
+		}
+
+		/// <summary>
+		/// Makes a new, empty playlist of the given kind at the end of the playlists. A null or empty
+		/// name gets "Playlist" and the playlist's number.
+		/// </summary>
+		public PlaylistData CreatePlaylist(FileType type, string name, bool isAddModel)
+		{
+			PlaylistData playlist = new PlaylistData();
+			playlist.Type = type;
+			playlist.PlaylistID = ++m_curID;
+			playlist.Name = string.IsNullOrEmpty(name) ? "Playlist" + (m_playlists.Count + 1) : name;
+			m_playlists.Add(playlist);
+			return playlist;
+		}
+
+		/// <summary>
+		/// Appends files to a playlist: tray IDs (int) or MediaFileProperty entries. IDs not in the
+		/// tray are skipped.
+		/// </summary>
+		public SourceAddError AddMediaFile(ArrayList mediaFileList, PlaylistData playlist, bool isCopyModel)
+		{
+			if (playlist == null || mediaFileList == null)
+			{
+				return SourceAddError.None;
+			}
+			foreach (object item in mediaFileList)
+			{
+				MediaFileProperty prop = item as MediaFileProperty;
+				if (prop == null && item is int)
+				{
+					prop = FindByID((int)item);
+				}
+				if (prop != null)
+				{
+					playlist.ContentsData.Add(prop);
+				}
+			}
+			return SourceAddError.None;
+		}
+
+		/// <summary>Removes the files (MediaFileProperty) from the tray and from every playlist; returns how many left the tray.</summary>
+		public int DeleteMediaSource(ArrayList fileList)
+		{
+			int count = 0;
+			if (fileList == null)
+			{
+				return count;
+			}
+			foreach (object item in fileList)
+			{
+				MediaFileProperty prop = item as MediaFileProperty;
+				if (prop == null)
+				{
+					continue;
+				}
+				if (m_trayData.Remove(prop))
+				{
+					count++;
+				}
+				foreach (PlaylistData playlist in m_playlists)
+				{
+					while (playlist.ContentsData.Remove(prop))
+					{
+					}
+				}
+			}
+			return count;
+		}
+
+		/// <summary>
+		/// Takes the scenes of a movie as edited: the movie counts as changed, and its length becomes
+		/// the part of the whole (OriDuration over OutPointFrame frames) that the kept scenes cover.
+		/// </summary>
+		public CutOpeError UpdateVideoCutInfo(MediaFileProperty prop)
+		{
+			if (prop == null || prop.ChapterList == null || prop.ChapterList.Count == 0)
+			{
+				return CutOpeError.NoError;
+			}
+			prop.State = FileState.changed;
+			if (prop.OutPointFrame > 0)
+			{
+				long keptFrames = 0;
+				foreach (Chapter chapter in prop.ChapterList)
+				{
+					if (chapter.CutState)
+					{
+						keptFrames += chapter.EndPosition - chapter.StartPosition;
+					}
+				}
+				prop.Duration = prop.OriDuration * keptFrames / prop.OutPointFrame;
+			}
+			return CutOpeError.NoError;
+		}
+
+		/// <summary>Empties the tray and the playlists (another project is read or made).</summary>
+		public void ClearContents()
+		{
+			m_trayData.Clear();
+			m_playlists.Clear();
+			m_curID = 0;
+		}
+
+		private MediaFileProperty FindByID(int id)
+		{
+			foreach (MediaFileProperty file in m_trayData)
+			{
+				if (file.ID == id)
+				{
+					return file;
+				}
+			}
+			return null;
+		}
 	}
 }

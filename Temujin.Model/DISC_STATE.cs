@@ -1,0 +1,12 @@
+namespace Temujin.Model
+{
+	/// <summary>How the disc is written: onto blank media only, formatting it first, or
+	/// appended to; DS_OPENNING_MOVIE while the opening movie is being made.</summary>
+	public enum DISC_STATE
+	{
+		DT_MEDIA_ONLY = 0,
+		DT_Format = 1,
+		DT_Add = 2,
+		DS_OPENNING_MOVIE = 3
+	}
+}

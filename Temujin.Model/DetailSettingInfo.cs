@@ -1,0 +1,21 @@
+namespace Temujin.Model
+{
+	/// <summary>Detail settings of the disc.</summary>
+	public class DetailSettingInfo
+	{
+		private VIDEO_SYSTEM_MODEL m_videoSystem = VIDEO_SYSTEM_MODEL.NTSC;
+		private bool m_haveRepairedVideo = false;
+		private bool m_haveRepairedAudio = false;
+
+		public VIDEO_SYSTEM_MODEL GetVideoSystemModel() { return m_videoSystem; }
+		public void SetVideoSystemModel(VIDEO_SYSTEM_MODEL model) { m_videoSystem = model; }
+
+		/// <summary>Whether MPEG movies are re-encoded when written (ForceReEncodeIfMPEG)</summary>
+		public bool GetHaveRepairedVideo() { return m_haveRepairedVideo; }
+		public void SetHaveRepairedVideo(bool flag) { m_haveRepairedVideo = flag; }
+
+		/// <summary>Whether chapters keep bilingual audio</summary>
+		public bool GetHaveRepairedAudio() { return m_haveRepairedAudio; }
+		public void SetHaveRepairedAudio(bool flag) { m_haveRepairedAudio = flag; }
+	}
+}

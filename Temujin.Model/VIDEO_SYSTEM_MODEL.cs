@@ -1,0 +1,10 @@
+namespace Temujin.Model
+{
+	/// <summary>Video standard of the disc.</summary>
+	public enum VIDEO_SYSTEM_MODEL
+	{
+		NTSC = 0,
+		PAL = 1,
+		PAL60 = 2
+	}
+}
