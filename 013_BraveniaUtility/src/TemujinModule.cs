@@ -59,6 +59,7 @@ namespace Bravenia.Utility
         Common = 43,
         BDJEdit = 44,
         BDJContentEditDialog = 45,
+        SliderShow = 46,
     }
 
     /// <summary>
