@@ -10,7 +10,7 @@ namespace Bravenia.UI.Play
     #region 依存プロパティ
 
     public static readonly DependencyProperty DefaultToolTipProperty =
-      DependencyProperty.Register("DefaultToolTip", typeof(string), typeof(ToolTipChangeButton),
+      DependencyProperty.Register("DefaultToolTip", typeof(string), typeof(ImageToolTipChangeButton),
                                   new UIPropertyMetadata(string.Empty, DefaultToolTipPropertyChanged));
 
     /// <summary>
@@ -33,9 +33,7 @@ namespace Bravenia.UI.Play
     /// </summary>
     private static void DefaultToolTipPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-      // The "as" cast yields null for any owner other than ToolTipChangeButton, and the next
-      // dereference would then throw.
-      var button = d as ToolTipChangeButton;
+      var button = d as ImageToolTipChangeButton;
       if (null == e.NewValue)
       {
         button.ToolTip = string.Empty;
@@ -49,7 +47,7 @@ namespace Bravenia.UI.Play
     }
 
     public static readonly DependencyProperty ChangedToolTipProperty =
-      DependencyProperty.Register("ChangedToolTip", typeof(string), typeof(ToolTipChangeButton),
+      DependencyProperty.Register("ChangedToolTip", typeof(string), typeof(ImageToolTipChangeButton),
                                   new UIPropertyMetadata(string.Empty));
 
     /// <summary>

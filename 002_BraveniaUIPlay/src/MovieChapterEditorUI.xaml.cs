@@ -15,6 +15,7 @@ using Forms = System.Windows.Forms;
 using Threading = System.Threading;
 
 using Temujin.Model;
+using Bravenia.Model;
 using Bravenia.Logic.Player;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Utility;

@@ -11,6 +11,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using Bravenia.Utility;
 using Temujin.Model;
+using Bravenia.Model;
 using Bravenia.Logic;
 using Bravenia.Logic.Player;
 using Bravenia.UI.ResourceLoad;
@@ -176,7 +177,26 @@ namespace Bravenia.UI.Play
             get { return m_hadDoneRotateOperation; }
             set { m_hadDoneRotateOperation = value; }
         }
+
+        /// <summary>
+        /// The editor's application object (its TemujinApp, set by the material tray).
+        /// </summary>
+        public object PlayUITemujinApp { get; set; }
+
+        public bool StartFlag { get; set; }
+
+        /// <summary>
+        /// Division limits of the disc as a whole and of one playlist (0 for none).
+        /// </summary>
+        public int AllPlaylistMaxDivisonNumber { get; set; }
+        public int OnePlaylistMaxDivisonNumber { get; set; }
         #endregion
+
+        /// <summary>
+        /// Raised when Next or Previous has moved the preview to another item.
+        /// </summary>
+        public event IsMoveToNext MoveToNext;
+        public event IsMoveToPrevious MoveToPrevious;
 
 
         private void OnHelp(object sender, RoutedEventArgs e)
@@ -648,6 +668,10 @@ namespace Bravenia.UI.Play
                 MediaFileProperty videoFileProperty = (MediaFileProperty)m_MediaInfoList[m_OrderNum];
                 SetPlaylistUITitle(videoFileProperty);
                 SetCurrentListviewItemSelectStatus(m_OrderNum, false);
+                if (MoveToNext != null)
+                {
+                    MoveToNext();
+                }
                 if (videoFileProperty.Type == FileType.STILL)
                 {
                     m_IsPicture = true;
@@ -826,6 +850,10 @@ namespace Bravenia.UI.Play
                 MediaFileProperty videoFileProperty = (MediaFileProperty)m_MediaInfoList[m_OrderNum];
                 SetPlaylistUITitle(videoFileProperty);
                 SetCurrentListviewItemSelectStatus(m_OrderNum, false);
+                if (MoveToPrevious != null)
+                {
+                    MoveToPrevious();
+                }
                 if (videoFileProperty.Type == FileType.STILL)
                 {
                     m_IsPicture = true;

@@ -1,0 +1,4 @@
+namespace Bravenia.UI.Play
+{
+    public delegate void ChangeStatusChangedEventHandler(object sender, ChangeStatusChangedEventArgs e);
+}

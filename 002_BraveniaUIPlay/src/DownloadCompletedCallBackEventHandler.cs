@@ -1,0 +1,6 @@
+using System;
+
+namespace Bravenia.UI.Play
+{
+    public delegate void DownloadCompletedCallBackEventHandler(object sender, EventArgs e);
+}

@@ -1,0 +1,9 @@
+namespace Bravenia.UI.Play
+{
+    /// <summary>
+    /// Kind of preview kept in PlayParam.PlayType.
+    /// </summary>
+    public enum PlayTypes
+    {
+    }
+}

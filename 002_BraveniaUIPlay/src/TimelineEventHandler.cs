@@ -1,0 +1,4 @@
+namespace Bravenia.UI.Play
+{
+    public delegate void TimelineEventHandler(object sender, TimelineEventArgs e);
+}
