@@ -25,7 +25,7 @@ using Bravenia.UI.base_asprox;
 using Bravenia.UI.EditorCommon;
 using Bravenia.UI.DiscEditor;
 using Bravenia.UI.MessageDialog;
-using Bravenia.UI.PlayUI;
+using Bravenia.UI.Play;
 using Bravenia.UI.ProjectManagement;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.UI.TemplateNavigator;

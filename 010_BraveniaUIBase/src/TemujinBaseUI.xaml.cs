@@ -38,7 +38,7 @@ using Temujin.DiscPreview;
 using Bravenia.UI.Base;
 using Bravenia.UI.MessageDialog;
 using Bravenia.UI.MusicBox;
-using Bravenia.UI.PlayUI;
+using Bravenia.UI.Play;
 using Bravenia.UI.TemplateNavigator;
 using ASProxy;
 using Temujin.UtilityModel.EnvironmentInfo;
