@@ -63,7 +63,7 @@ namespace Bravenia.UI.Base {
         
         private delegate bool delegateAddFileToLogic(System.Collections.ArrayList filelist, string playListName, bool isFromImporter, Bravenia.UI.ResourceLoad.AddFileFromType fromtype);
         
-        private delegate void delegateChangeUI(Bravenia.UI.ResourceLoad.BraveniaChildrenUIType uitype, object ob);
+        private delegate void delegateChangeUI(Bravenia.UI.ResourceLoad.TemujinChildrenUIType uitype, object ob);
         
         private delegate void delegateFileDropOnDragArea(System.Collections.ArrayList filePathList);
         

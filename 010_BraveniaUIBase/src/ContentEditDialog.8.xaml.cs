@@ -71,7 +71,7 @@ namespace Bravenia.UI.Base
         /// too.
         /// </summary>
         delegate bool delegateAddFileToLogic(ArrayList filelist, string playListName, bool isFromImporter, AddFileFromType fromtype);
-        delegate void delegateChangeUI(BraveniaChildrenUIType uitype, Object ob);
+        delegate void delegateChangeUI(TemujinChildrenUIType uitype, Object ob);
         delegate void delegateRefreshListBoxItem(PLListBox currentListBox);
         delegate void delegateFileDropOnDragArea(ArrayList filePathList);
     }

@@ -5,13 +5,6 @@ using System.Runtime.Remoting.Lifetime;
 
 namespace Bravenia.UI.Base
 {
-    public class DllObjectProxyResult : IDllObjectProxyResult
-    {
-        public Assembly TargetAssembly { get; set; }
-        public Type TargetType { get; set; }
-        public object Target { get; set; }
-    }
-
     /// <summary>
     /// Derives from MarshalByRefObject so it can be created in another application domain and
     /// called through a proxy.

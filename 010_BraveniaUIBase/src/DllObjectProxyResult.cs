@@ -4,11 +4,6 @@ using System.Runtime.Remoting.Lifetime;
 
 namespace Bravenia.UI.Base {
     // external dllオブジェクトのProxy戻り値クラス
-    public interface IDllObjectProxyResult
-    {
-        object Excute(string methodName, Type[] paramTypes, object[] paramList);
-    }
-
     public sealed class DllObjectProxyResult : MarshalByRefObject, IDllObjectProxyResult
     {
         internal object Target

@@ -861,7 +861,6 @@ namespace Bravenia.UI.Base
             }
         }
 
-        private string m_dragPMBFolder;
         public string DragPMBFolder
         {
             get

@@ -177,12 +177,12 @@ namespace Bravenia.UI.Base
                 //プロジェクトデータ有無
                 if (BaseUI.m_DataIsExist)
                 {
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.mbDiscEdit, ctdeControls.MenuStateEnum.Enable);
+                    _topMenuControl.SetMenuState(MenuEnum.mbDiscEdit, MenuStateEnum.Enable);
                     this.btnDiscCreate.IsEnabled = true;
                 }
                 else
                 {
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.mbDiscEdit, ctdeControls.MenuStateEnum.Disable);
+                    _topMenuControl.SetMenuState(MenuEnum.mbDiscEdit, MenuStateEnum.Disable);
                     this.btnDiscCreate.IsEnabled = false;
                 }
                 
@@ -191,49 +191,49 @@ namespace Bravenia.UI.Base
                 {
                     if (BaseUI.IsOnlineAvailable)
                     {
-                        _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.mbOnlineAlbum, ctdeControls.MenuStateEnum.Enable);
-                        _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.mbOnlineAlbum, ctdeControls.MenuStateEnum.Visible);
+                        _topMenuControl.SetMenuState(MenuEnum.mbOnlineAlbum, MenuStateEnum.Enable);
+                        _topMenuControl.SetMenuState(MenuEnum.mbOnlineAlbum, MenuStateEnum.Visible);
                     }
                     else
                     {
-                        _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.mbOnlineAlbum, ctdeControls.MenuStateEnum.Disable);
-                        _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.mbOnlineAlbum, ctdeControls.MenuStateEnum.Collapsed);
+                        _topMenuControl.SetMenuState(MenuEnum.mbOnlineAlbum, MenuStateEnum.Disable);
+                        _topMenuControl.SetMenuState(MenuEnum.mbOnlineAlbum, MenuStateEnum.Collapsed);
                     }
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.miBDJUpdate, ctdeControls.MenuStateEnum.Visible);
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.sep_Tools_Second, ctdeControls.MenuStateEnum.Visible);
+                    _topMenuControl.SetMenuState(MenuEnum.miBDJUpdate, MenuStateEnum.Visible);
+                    _topMenuControl.SetMenuState(MenuEnum.sep_Tools_Second, MenuStateEnum.Visible);
                 }
                 else
                 {
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.mbOnlineAlbum, ctdeControls.MenuStateEnum.Collapsed);
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.miBDJUpdate, ctdeControls.MenuStateEnum.Collapsed);
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.sep_Tools_Second, ctdeControls.MenuStateEnum.Collapsed);
+                    _topMenuControl.SetMenuState(MenuEnum.mbOnlineAlbum, MenuStateEnum.Collapsed);
+                    _topMenuControl.SetMenuState(MenuEnum.miBDJUpdate, MenuStateEnum.Collapsed);
+                    _topMenuControl.SetMenuState(MenuEnum.sep_Tools_Second, MenuStateEnum.Collapsed);
                 }
                 
                 // BurningASAddModeの場合、テンプレート選択、ディスク設定を非表示。
                 if (BaseUI.BurningASAddMode)
                 {
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.mbTemplateSelect, ctdeControls.MenuStateEnum.Collapsed);
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.miDiscSetting, ctdeControls.MenuStateEnum.Disable);
+                    _topMenuControl.SetMenuState(MenuEnum.mbTemplateSelect, MenuStateEnum.Collapsed);
+                    _topMenuControl.SetMenuState(MenuEnum.miDiscSetting, MenuStateEnum.Disable);
                 }
                 else
                 {
                     if (BaseUI.BaseUIStartupType != StartAppType.Normal
                         || BaseUI.IsAddedModeInitialize)
                     {
-                        _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.mbTemplateSelect, ctdeControls.MenuStateEnum.Visible);
+                        _topMenuControl.SetMenuState(MenuEnum.mbTemplateSelect, MenuStateEnum.Visible);
                     }
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.miDiscSetting, ctdeControls.MenuStateEnum.Enable);
+                    _topMenuControl.SetMenuState(MenuEnum.miDiscSetting, MenuStateEnum.Enable);
                 }
                 
                 if (BaseUI.IsCanChangeMovie)
                 {
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.miSelectMovie, ctdeControls.MenuStateEnum.Visible);
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.sep_Tools_First, ctdeControls.MenuStateEnum.Visible);
+                    _topMenuControl.SetMenuState(MenuEnum.miSelectMovie, MenuStateEnum.Visible);
+                    _topMenuControl.SetMenuState(MenuEnum.sep_Tools_First, MenuStateEnum.Visible);
                 }
                 else
                 {
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.miSelectMovie, ctdeControls.MenuStateEnum.Collapsed);
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.sep_Tools_First, ctdeControls.MenuStateEnum.Collapsed);
+                    _topMenuControl.SetMenuState(MenuEnum.miSelectMovie, MenuStateEnum.Collapsed);
+                    _topMenuControl.SetMenuState(MenuEnum.sep_Tools_First, MenuStateEnum.Collapsed);
                 }
                 
                 // The update and support items need the server to be both installed and available.
@@ -245,21 +245,21 @@ namespace Bravenia.UI.Base
                     //アップデートは管理権限の有無
                     if (PELVOVANUpdateMgr.Instance.IsAdministrator)
                     {
-                        _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.miPelvovanUpdate, ctdeControls.MenuStateEnum.Visible);
+                        _topMenuControl.SetMenuState(MenuEnum.miPelvovanUpdate, MenuStateEnum.Visible);
                     }
                     else
                     {
-                        _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.miPelvovanUpdate, ctdeControls.MenuStateEnum.Collapsed);
+                        _topMenuControl.SetMenuState(MenuEnum.miPelvovanUpdate, MenuStateEnum.Collapsed);
                     }
 
                     //ホームページは表示条件あり
                     if (PELVOVANUpdateMgr.Instance.IsHomePageAvailable)
                     {
-                        _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.miPelvovanSupport, ctdeControls.MenuStateEnum.Visible);
+                        _topMenuControl.SetMenuState(MenuEnum.miPelvovanSupport, MenuStateEnum.Visible);
                     }
                     else
                     {
-                        _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.miPelvovanSupport, ctdeControls.MenuStateEnum.Collapsed);
+                        _topMenuControl.SetMenuState(MenuEnum.miPelvovanSupport, MenuStateEnum.Collapsed);
                     }
                     
                     //アップデートは管理権限の有無
@@ -267,29 +267,29 @@ namespace Bravenia.UI.Base
                     if (PELVOVANUpdateMgr.Instance.IsAdministrator
                         || PELVOVANUpdateMgr.Instance.IsHomePageAvailable)
                     {
-                        _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.sep_Help_First, ctdeControls.MenuStateEnum.Visible);
+                        _topMenuControl.SetMenuState(MenuEnum.sep_Help_First, MenuStateEnum.Visible);
                     }
                     else
                     {
-                        _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.sep_Help_First, ctdeControls.MenuStateEnum.Collapsed);
+                        _topMenuControl.SetMenuState(MenuEnum.sep_Help_First, MenuStateEnum.Collapsed);
                     }
                 }
                 else
                 {
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.miPelvovanUpdate, ctdeControls.MenuStateEnum.Collapsed);
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.miPelvovanSupport, ctdeControls.MenuStateEnum.Collapsed);
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.sep_Help_First, ctdeControls.MenuStateEnum.Collapsed);
+                    _topMenuControl.SetMenuState(MenuEnum.miPelvovanUpdate, MenuStateEnum.Collapsed);
+                    _topMenuControl.SetMenuState(MenuEnum.miPelvovanSupport, MenuStateEnum.Collapsed);
+                    _topMenuControl.SetMenuState(MenuEnum.sep_Help_First, MenuStateEnum.Collapsed);
                 }
 
                 // The update item's enabled state depends only on whether the automatic check has
                 // ended, separately from its visibility set above.
                 if (PELVOVANUpdateMgr.Instance.IsAutoUpdateCheckEnd)
                 {
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.miPelvovanUpdate, ctdeControls.MenuStateEnum.Enable);
+                    _topMenuControl.SetMenuState(MenuEnum.miPelvovanUpdate, MenuStateEnum.Enable);
                 }
                 else
                 {
-                    _topMenuControl.SetMenuState(ctdeDefinition.MenuEnum.miPelvovanUpdate, ctdeControls.MenuStateEnum.Disable);
+                    _topMenuControl.SetMenuState(MenuEnum.miPelvovanUpdate, MenuStateEnum.Disable);
                 }
             }
         }
@@ -705,14 +705,14 @@ namespace Bravenia.UI.Base
                 // Controls are enabled in PlayMode, or in Help/About while a player still exists,
                 // since those modes leave the player running. Every other case disables them.
                 bool state = false;
-                if (_currentViewMode == ctdeDefinition.ViewModeEnum.PlayMode)
+                if (_currentViewMode == ViewModeEnum.PlayMode)
                 {
                     state = true;
                 }
                 else if (_temujinPlayer != null)
                 {
-                    if (_currentViewMode == ctdeDefinition.ViewModeEnum.HelpMode
-                        || _currentViewMode == ctdeDefinition.ViewModeEnum.AboutBoxMode)
+                    if (_currentViewMode == ViewModeEnum.HelpMode
+                        || _currentViewMode == ViewModeEnum.AboutBoxMode)
                     {
                         state = true;
                     }
@@ -929,11 +929,11 @@ namespace Bravenia.UI.Base
         {
             if (_temujinPlayer != null)
             {
-                if (currentViewMode != ctdeDefinition.ViewModeEnum.HelpMode
-                    && currentViewMode != ctdeDefinition.ViewModeEnum.AboutBoxMode
-                    && currentViewMode != ctdeDefinition.ViewModeEnum.DiscPreviewMode)
+                if (currentViewMode != ViewModeEnum.HelpMode
+                    && currentViewMode != ViewModeEnum.AboutBoxMode
+                    && currentViewMode != ViewModeEnum.DiscPreviewMode)
                 {
-                    ChangeUI(ctdeDefinition.ViewModeEnum.DiscPreviewMode, true);
+                    ChangeUI(ViewModeEnum.DiscPreviewMode, true);
                 }
             }
         }
@@ -1052,8 +1052,8 @@ namespace Bravenia.UI.Base
                     // does nothing while the field is null. The update menu headers are set before
                     // the first state pass.
                     _topMenuControl = new MenuControl();
-                    _topMenuControl.SetMenuItemHeader(ctdeDefinition.MenuEnum.miPelvovanUpdate, PELVOVANUpdateMgr.Instance.UpdateMenuName);
-                    _topMenuControl.SetMenuItemHeader(ctdeDefinition.MenuEnum.miPelvovanSupport, PELVOVANUpdateMgr.Instance.HomePageMenuName);
+                    _topMenuControl.SetMenuItemHeader(MenuEnum.miPelvovanUpdate, PELVOVANUpdateMgr.Instance.UpdateMenuName);
+                    _topMenuControl.SetMenuItemHeader(MenuEnum.miPelvovanSupport, PELVOVANUpdateMgr.Instance.HomePageMenuName);
                     _topMenuControl.MenuSelected += OnMenuSelectedChanged;
                     this.UpdateMenuState();
                 }

@@ -39,13 +39,6 @@ namespace Bravenia.UI.Base
         All = -1,
     }
 
-    public enum ProjectType
-    {
-        Project = 0,
-        TempProject = 1,
-        Document = 2,
-    }
-
     public enum AddedFileSource
     {
         PMB = 0,

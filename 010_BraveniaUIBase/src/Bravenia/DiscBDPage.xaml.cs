@@ -11,7 +11,7 @@ namespace Bravenia
     /// 
     public partial class DiscBDPage : Page
     {
-        public DiscBDPage(BraveniaEntrance mainUI)
+        public DiscBDPage(TemujinEntrance mainUI)
         {
             this.InitializeComponent();
 
@@ -27,7 +27,7 @@ namespace Bravenia
         {
             // PageSelected is updated on every load, while the radio buttons are initialised only
             // on the first load so later navigation does not reset the user's choice.
-            this.m_mainUI.PageSelected = BraveniaEntrance.PageType.DiscStartBDPage;
+            this.m_mainUI.PageSelected = TemujinEntrance.PageType.DiscStartBDPage;
 
             if (!this.m_firstLoaded)
             {
@@ -150,7 +150,7 @@ namespace Bravenia
         
         
         //プライベートメンバ変数
-        private BraveniaEntrance m_mainUI;
+        private TemujinEntrance m_mainUI;
         private bool m_firstLoaded;
     }
 }

@@ -49,8 +49,9 @@ namespace Bravenia.UI.Base.DiscPreviewData
         private const string TREEITEMTPYE_ONLINEPLAYLIST = "OnlinePlayList";
         private const string TREEITEMTPYE_ONLINECHAPTERS = "OnlineChapters";
         #region Variable
+        public static readonly DiscPreviewManger SingLetonDiscPreviewManger = new DiscPreviewManger();
         private IDiscPreview m_DiscPreview = null;
-        private BraveniaBaseUI m_BraveniaUI = null;
+        private TemujinBaseUI m_BraveniaUI = null;
         private IContentsEditor m_ContentsEditor = null;
         #endregion
 
@@ -214,7 +215,7 @@ public static EventWaitHandle PreivewLock
         }
 
 
-        public void InitDiscPreviewData(BraveniaBaseUI BraveniaUI)
+        public void InitDiscPreviewData(TemujinBaseUI BraveniaUI)
         {
             if (null != m_BraveniaUI)
             {
@@ -691,7 +692,7 @@ public static EventWaitHandle PreivewLock
             }
         }
 
-        public BraveniaBaseUI MainUIInstance
+        public TemujinBaseUI MainUIInstance
         {
             get { return m_BraveniaUI; }
         }

@@ -5,12 +5,6 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
     /// <summary>
     /// The kind of preview operation a command carries: moving to another menu, or editing text.
     /// </summary>
-    internal enum OperationType
-    {
-        Transit,
-        TextEdit,
-    };
-
     /// <summary>
     /// Data shared by all preview operations: the kind of operation, the menu folder, the preview
     /// type and the page it acts on.

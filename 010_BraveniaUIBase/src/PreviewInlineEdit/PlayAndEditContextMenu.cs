@@ -175,7 +175,7 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
 
             if (this.m_thumbnailCommandInformation != null)
             {
-                this.m_commandProcesser = new ThumbnailEditCommandProcesser(this.m_thumbnailCommandInformation, BraveniaBaseUI.GetMainUI());
+                this.m_commandProcesser = new ThumbnailEditCommandProcesser(this.m_thumbnailCommandInformation, TemujinBaseUI.GetMainUI());
                 if (this.m_commandProcesser != null)
                 {
                     this.m_commandProcesser.Process();
@@ -264,7 +264,7 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
 
             if (this.m_thumbnailCommandInformation != null)
             {
-                this.m_commandProcesser = new ThumbnailEditCommandProcesser(this.m_thumbnailCommandInformation, BraveniaBaseUI.GetMainUI());
+                this.m_commandProcesser = new ThumbnailEditCommandProcesser(this.m_thumbnailCommandInformation, TemujinBaseUI.GetMainUI());
                 if (this.m_commandProcesser != null)
                 {
                     this.m_commandProcesser.Process();
@@ -539,7 +539,7 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
 
             if (this.m_thumbnailCommandInformation != null)
             {
-                this.m_commandProcesser = new ThumbnailEditCommandProcesser(this.m_thumbnailCommandInformation, BraveniaBaseUI.GetMainUI());
+                this.m_commandProcesser = new ThumbnailEditCommandProcesser(this.m_thumbnailCommandInformation, TemujinBaseUI.GetMainUI());
                 if (this.m_commandProcesser != null)
                 {
                     this.m_commandProcesser.Process();
@@ -556,7 +556,7 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
 
             if (this.m_thumbnailCommandInformation != null)
             {
-                this.m_commandProcesser = new ThumbnailEditCommandProcesser(this.m_thumbnailCommandInformation, BraveniaBaseUI.GetMainUI());
+                this.m_commandProcesser = new ThumbnailEditCommandProcesser(this.m_thumbnailCommandInformation, TemujinBaseUI.GetMainUI());
                 if (this.m_commandProcesser != null)
                 {
                     this.m_commandProcesser.Process();

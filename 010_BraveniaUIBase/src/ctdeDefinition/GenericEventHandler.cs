@@ -1,0 +1,4 @@
+namespace Bravenia.UI.ctdeDefinition
+{
+    public delegate void GenericEventHandler();
+}
