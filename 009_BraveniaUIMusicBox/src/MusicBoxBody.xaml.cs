@@ -16,6 +16,8 @@ namespace Bravenia.UI.MusicBox {
     using Lanletec.DataSource.MusicData;
     using Lanletec.FileSelect;
     using Lanletec.MusicAccessFacade;
+    using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventArgs;
+    using GridViewSortMode = Bravenia.UI.ResourceLoad.GridViewSortMode;
 
     public partial class MusicBoxBody : Grid, IBodyPart, IMusicBoxDispatcherTarget, IChannelFileSearchCallBack, IAudioLoadTrack
     {

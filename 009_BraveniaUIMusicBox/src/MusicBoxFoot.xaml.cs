@@ -165,6 +165,7 @@ namespace Bravenia.UI.MusicBox
 				break;
 			case 3:
 				this.filterComboBox = (MusicBoxFilterComboBox)target;
+				this.filterComboBox.SelectionChanged += new SelectionChangedEventHandler(this.OnFilterSelectionChanged);
 				break;
 			case 4:
 				((Button)target).Click += new RoutedEventHandler(this.OnFileSelect);

@@ -1,0 +1,7 @@
+namespace Bravenia.UI.MusicBox
+{
+    public enum ChannelFileSearchStrategyEnum
+    {
+        AllProperty
+    }
+}

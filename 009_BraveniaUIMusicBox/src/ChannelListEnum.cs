@@ -1,0 +1,11 @@
+namespace Bravenia.UI.MusicBox
+{
+    /// <summary>
+    /// ALL lists every music file; ChannelALL lists its child channels.
+    /// </summary>
+    public enum ChannelListEnum
+    {
+        ALL,
+        ChannelALL
+    }
+}
