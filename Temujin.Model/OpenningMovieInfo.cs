@@ -1,4 +1,5 @@
 using System.Collections;
+using Bravenia.Model;
 
 namespace Temujin.Model
 {
@@ -14,5 +15,20 @@ namespace Temujin.Model
 		/// <summary>Paths (strings) of the movie files</summary>
 		public ArrayList GetOpenningMovie() { return m_openningMovie; }
 		public void SetOpenningMovie(ArrayList movies) { m_openningMovie = movies ?? new ArrayList(); }
+
+		/// <summary>The movie files with their properties (MediaFileProperty), files that are gone left out.</summary>
+		public ArrayList GetOpenningMovieAndProperty()
+		{
+			ArrayList list = new ArrayList();
+			foreach (string path in m_openningMovie)
+			{
+				MediaFileProperty prop = new MediaFileProperty();
+				if (MediaFileManager.GetInstance().GetMediaFileProperty(path, prop, false))
+				{
+					list.Add(prop);
+				}
+			}
+			return list;
+		}
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections;
+using Bravenia.Model;
 
 namespace Temujin.Model
 {
@@ -37,5 +38,20 @@ namespace Temujin.Model
 		/// <summary>The music files (MusicInfo)</summary>
 		public ArrayList GetAudioFile() { return m_audioFile; }
 		public void SetAudioFile(ArrayList files) { m_audioFile = files ?? new ArrayList(); }
+
+		/// <summary>The music files with their properties (MediaFileProperty), files that are gone left out.</summary>
+		public ArrayList GetAudioFileAndProperty()
+		{
+			ArrayList list = new ArrayList();
+			foreach (MusicInfo music in m_audioFile)
+			{
+				MediaFileProperty prop = new MediaFileProperty();
+				if (MediaFileManager.GetInstance().GetMediaFileProperty(music.MusicPath, prop, false))
+				{
+					list.Add(prop);
+				}
+			}
+			return list;
+		}
 	}
 }

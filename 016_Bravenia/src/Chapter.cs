@@ -19,7 +19,23 @@ namespace Utility
 			set { m_startFrame = value; }
 		}
 
+		/// <summary>ID that ties the chapter to its menu button</summary>
+		public int matchingId
+		{
+			get { return m_matchingId; }
+			set { m_matchingId = value; }
+		}
+
+		/// <summary>Frame shown as the chapter's thumbnail</summary>
+		public long thumbnailFrame
+		{
+			get { return m_thumbnailFrame; }
+			set { m_thumbnailFrame = value; }
+		}
+
 		private string m_startFrame ;  
+		private int m_matchingId;
+		private long m_thumbnailFrame;
 	}
 }
 }

@@ -253,6 +253,18 @@ namespace Bravenia.Logic.ProjectManagement
             return videoContentElement;
         }
         /// <summary>
+        /// EstimateInformation element of a video: its whole length in msec and the bitrate the
+        /// estimate is made for (as the BD-J writer's MakeEstimationInfoNode writes it).
+        /// </summary>
+        public XmlElement MakeEstimateInformationNode(MediaFileProperty mediaFileProperty)
+        {
+            XmlElement estimateElement = m_writerDocument.CreateElement("EstimateInformation");
+            SetNodeAttribute(estimateElement, "durationMilliSec", Convert.ToString(mediaFileProperty.OriDuration));
+            SetNodeAttribute(estimateElement, "bitrate", "12");
+            return estimateElement;
+        }
+
+        /// <summary>
         /// BurnInfomation 노드 만들기
         /// </summary>
         /// <param name="mediaFileProperty">비디오 정보</param>

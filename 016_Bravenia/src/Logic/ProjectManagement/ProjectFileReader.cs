@@ -19,7 +19,7 @@ namespace Bravenia.Logic.ProjectManagement
 	public abstract class ProjectFileReader : IDisposable
 	{
 		/// <summary>Xml namespace URI</summary>
-		protected const string XML_NAMESPACE_URI = "http://xmlns.vendor.example/media/vcm";
+		protected const string XML_NAMESPACE_URI = "http://xmlns.vendor.example/vcm";
 		/// <summary>Xml namespace prefix</summary>
 		protected const string XML_NAMESPACE_PREFIX = "temujin";
 		/// <summary>Xml root node</summary>
@@ -261,6 +261,15 @@ namespace Bravenia.Logic.ProjectManagement
 			// Callers cannot tell a missing attribute from one whose value is empty; both come
 			// back as string.Empty.
 			return string.Empty;
+		}
+
+		/// <summary>
+		/// The shooting date as the model keeps it (TakenTime): the date written in US culture,
+		/// whatever the culture of the machine.
+		/// </summary>
+		protected string GetUSCultureDateTime(DateTime dateTime)
+		{
+			return dateTime.ToString(System.Globalization.CultureInfo.GetCultureInfo("en-US"));
 		}
 
 		/// <summary>

@@ -5,9 +5,7 @@ using System.Collections;
 using System.Collections.ObjectModel;
 using System.Windows.Threading;
 using Temujin.Model;
-using Temujin.YG;
 using Bravenia.Utility;
-using Temujin.CtdeModel;
 
 #pragma warning disable 108
 namespace Bravenia.Logic.ProjectManagement
@@ -20,6 +18,10 @@ namespace Bravenia.Logic.ProjectManagement
 	{
 		private TemujinProjectData m_projectData;
 		private bool m_ifVecFile;
+		private ArrayList m_vecData;
+		private bool m_isReadCanceled;
+		private CTDvdProjectFileReader m_vecReader;
+		private const string VCM_NAMESPACE_URI = "http://xmlns.vendor.example/vcm";
 
 		private const string  CLICKTODVDPROJECT = "ClickToDvdProject";
 		private const string  CLICKTODVDHDVPROJECT = "ClickToDvdHdvProject";
@@ -282,6 +284,121 @@ namespace Bravenia.Logic.ProjectManagement
 			return m_ifVecFile;
 		}
 
+
+        /// <summary>
+        /// Classifies the file: FILE_NOT_EXIST when there is no file, FILE_RUINED when it is not
+        /// readable XML, CLICKTODVD for a ClickToDvd project, TEMUJIN for a project this program
+        /// saved, ONIMUSHA for another vcm project, else OTHER. flag tells, for the older
+        /// projects (ONIMUSHA, CLICKTODVD), whether converted files are already listed in the
+        /// converted-file table; it is false for the others.
+        /// </summary>
+        public virtual PROJECT_TYPE JudgeProjectType(String filePath, ref bool flag)
+        {
+            flag = false;
+            if (filePath == null || !System.IO.File.Exists(filePath))
+            {
+                return PROJECT_TYPE.FILE_NOT_EXIST;
+            }
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            try
+            {
+                doc.Load(filePath);
+            }
+            catch (Exception e)
+            {
+                LogWrite.GetLogWrite().Log(".\\ProjectManager.cpp", "JudgeProjectType", 0, "error", e.Message, "");
+                return PROJECT_TYPE.FILE_RUINED;
+            }
+            XmlElement root = doc.DocumentElement;
+            PROJECT_TYPE type;
+            if (root.Name == CLICKTODVDPROJECT || root.Name == CLICKTODVDHDVPROJECT)
+            {
+                type = PROJECT_TYPE.CLICKTODVD;
+            }
+            else if (root.LocalName == "vcmxml")
+            {
+                XmlNamespaceManager nsmgr = new XmlNamespaceManager(doc.NameTable);
+                nsmgr.AddNamespace(XML_NAMESPACE_PREFIX, VCM_NAMESPACE_URI);
+                if (doc.SelectSingleNode("/temujin:vcmxml/temujin:applicationDefinition[@type=\"clicktoDiscEditorProjectFile\"]", nsmgr) != null)
+                {
+                    type = PROJECT_TYPE.TEMUJIN;
+                }
+                else
+                {
+                    type = PROJECT_TYPE.ONIMUSHA;
+                }
+            }
+            else
+            {
+                return PROJECT_TYPE.OTHER;
+            }
+            if (type != PROJECT_TYPE.TEMUJIN)
+            {
+                using (MidFileXmlReader midFileReader = new MidFileXmlReader())
+                {
+                    flag = midFileReader.GetConvertedFileList();
+                }
+            }
+            return type;
+        }
+
+        /// <summary>
+        /// Same classification as JudgeProjectType.
+        /// </summary>
+        public virtual PROJECT_TYPE IfOnimushaFile(String filePath, ref bool flag)
+        {
+            return JudgeProjectType(filePath, ref flag);
+        }
+
+        /// <summary>
+        /// true asks the ClickToDvd project being read as material to stop; false lets it go on.
+        /// </summary>
+        public virtual void SetReadState(bool isCancel)
+        {
+            m_isReadCanceled = isCancel;
+            CTDvdProjectFileReader reader = m_vecReader;
+            if (reader != null)
+            {
+                reader.SetReadState(isCancel);
+            }
+        }
+
+        /// <summary>
+        /// Adds the files of the ClickToDvd project at filePath to the open project, into
+        /// playlistData, leaving the rest of the project as it is. Missing files are added to
+        /// needConvertedFileList; GetVECData then hands out the files read with their scenes.
+        /// </summary>
+        public virtual PROJECT_ERROR ReadCtdProjectVEC(String filePath, PlaylistData playlistData, ref ArrayList needConvertedFileList)
+        {
+            if (filePath == null)
+            {
+                return PROJECT_ERROR.CANT_FIND_FILES;
+            }
+            CTDvdProjectFileReader reader = new CTDvdProjectFileReader();
+            try
+            {
+                reader.SetDispatcher(m_uiDispatcher);
+                reader.SetReadState(m_isReadCanceled);
+                m_vecReader = reader;
+                PROJECT_ERROR result = (PROJECT_ERROR)reader.ReadVECFile(m_projectData.GetContentsModel(), playlistData, filePath, ref needConvertedFileList);
+                m_vecData = reader.GetVECData();
+                return result;
+            }
+            finally
+            {
+                m_vecReader = null;
+                reader.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// The files (MediaFileProperty) read by the last ReadCtdProjectVEC; null before any.
+        /// </summary>
+        public virtual ArrayList GetVECData()
+        {
+            return m_vecData;
+        }
 
         /**
         * Set the Dispatcher of  main UI thread

@@ -100,8 +100,8 @@ namespace Bravenia.Logic.ProjectManagement
 		{
 			if (m_uiDispatcher.CheckAccess())
 			{
-				SourceAddError sourceAddError;
-				contentsModel.AddMediaSource(contentsTray, null, false, true, out sourceAddError);
+				SourceAddError sourceAddError = SourceAddError.None;
+				contentsModel.AddMediaSource(contentsTray, null, false, true, ref sourceAddError);
 				addTrayContentEvent.Set();
 			}
 			else

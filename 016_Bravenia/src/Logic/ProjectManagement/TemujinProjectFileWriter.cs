@@ -57,6 +57,69 @@ namespace Bravenia.Logic.ProjectManagement
 
         #region メソッド
 
+        #region SaveTemujinProjectFile
+        /// <summary>
+        /// Writes the project to filePath: the tray (its content facts and its sceneList), one
+        /// sceneList per playlist, then the disc settings under applicationDefinition. Returns
+        /// SUCCESS, CANT_ACCESS_AND_WRITE_FOLDER when the folder is missing or not writable,
+        /// NOT_ENOUGH_SPACE_FOR_PROJECT_FILE when the disk is full, else ERROR_UNKNOWN.
+        /// </summary>
+        public int SaveTemujinProjectFile(TemujinProjectData projectData, string filePath)
+        {
+            if (projectData == null || string.IsNullOrEmpty(filePath))
+            {
+                return ERROR_UNKNOWN;
+            }
+            string folder = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(filePath));
+            if (!System.IO.Directory.Exists(folder))
+            {
+                return CANT_ACCESS_AND_WRITE_FOLDER;
+            }
+
+            XmlElement rootElement = m_xmlDocument.DocumentElement;
+            CreateContentsTrayPart(projectData.GetContentsModel(), rootElement);
+            CreatePlayListPart(projectData.GetContentsModel(), rootElement);
+            XmlElement discElement = m_xmlDocument.CreateElement("applicationDefinition", USE_NAMESPACE);
+            rootElement.AppendChild(discElement);
+            CreateDiscModelPart(projectData.GetDiscModel(), discElement);
+
+            XmlTextWriter writer = null;
+            try
+            {
+                writer = new XmlTextWriter(filePath, System.Text.Encoding.UTF8);
+                writer.Formatting = Formatting.Indented;
+                m_xmlDocument.Save(writer);
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return CANT_ACCESS_AND_WRITE_FOLDER;
+            }
+            catch (System.IO.IOException ex)
+            {
+                // ERROR_HANDLE_DISK_FULL (39) and ERROR_DISK_FULL (112)
+                int win32Error = System.Runtime.InteropServices.Marshal.GetHRForException(ex) & 0xFFFF;
+                if (win32Error == 39 || win32Error == 112)
+                {
+                    return NOT_ENOUGH_SPACE_FOR_PROJECT_FILE;
+                }
+                return CANT_ACCESS_AND_WRITE_FOLDER;
+            }
+            catch (Exception)
+            {
+                return ERROR_UNKNOWN;
+            }
+            finally
+            {
+                if (writer != null)
+                {
+                    writer.Close();
+                }
+                ReleaseDocument();
+            }
+            return SUCCESS;
+        }
+        #endregion
+
         #region ReleaseDocument
         /// <summary>
         /// XMLドキュメントの解放

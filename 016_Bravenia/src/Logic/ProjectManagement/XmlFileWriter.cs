@@ -77,7 +77,7 @@ namespace Bravenia.Logic.ProjectManagement
 
 
 		protected bool m_isEstimate;
-		public virtual String WriteXMLFile(Bravenia.Model.TemujinProjectData projectData)
+		public virtual String WriteXMLFile(TemujinProjectData projectData)
 		{ 
 			return null;
 		}
@@ -382,6 +382,43 @@ namespace Bravenia.Logic.ProjectManagement
 				"");
 			return false;
 		}
+		/// <summary>
+		/// DiscInformation element of an authoring definition: the disc title, the video standard
+		/// (NTSC, PAL or PAL60), how the disc is written (BlankOnly, Format or Add, as in the vcm project files) and whether the
+		/// bitrate is fitted to the disc (Yes / No). Null when there is no disc model.
+		/// </summary>
+		public XmlElement MakeDiscInformationNode(DiscModel discModel)
+		{
+			if (discModel == null)
+			{
+				return null;
+			}
+			XmlElement discInfoElement = m_writerDocument.CreateElement("DiscInformation");
+			SetNodeAttribute(discInfoElement, "Title", discModel.GetDiscTitle());
+			string videoSystem = "NTSC";
+			if (discModel.GetDetailSetting().GetVideoSystemModel() == VIDEO_SYSTEM_MODEL.PAL)
+			{
+				videoSystem = "PAL";
+			}
+			else if (discModel.GetDetailSetting().GetVideoSystemModel() == VIDEO_SYSTEM_MODEL.PAL60)
+			{
+				videoSystem = "PAL60";
+			}
+			SetNodeAttribute(discInfoElement, "VideoSystem", videoSystem);
+			string mediaFormat = "BlankOnly";
+			if (discModel.GetDiscState() == DISC_STATE.DT_Format)
+			{
+				mediaFormat = "Format";
+			}
+			else if (discModel.GetDiscState() == DISC_STATE.DT_Add)
+			{
+				mediaFormat = "Add";
+			}
+			SetNodeAttribute(discInfoElement, "MediaFormat", mediaFormat);
+			SetNodeAttribute(discInfoElement, "AdjustBitrate", discModel.GetAdjustBitrate() ? "Yes" : "No");
+			return discInfoElement;
+		}
+
 		public XmlElement CreateRoot(string rootName)
 		{
 			string s;

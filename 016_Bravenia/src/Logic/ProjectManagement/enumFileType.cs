@@ -9,17 +9,23 @@ namespace Bravenia.Logic.ProjectManagement
         /// 映像ファイルは変換が必要（素材aviとかm2vなど）
         /// </summary>
 		NEED_CONVERTED = 0,
+		NotSupported = NEED_CONVERTED,
+		FT_Convert = NEED_CONVERTED,
         /// <summary>
         /// 映像ファイルが存在しない
         /// </summary>
         CONTENT_NOT_EXIST = 1,
+		Content = CONTENT_NOT_EXIST,
+		FT_Lost = CONTENT_NOT_EXIST,
         /// <summary>
         /// テンプレートのBGMが存在しない
         /// </summary>
 		TEMPLATE_BGM_NOT_EXIST = 2,
+		MenuMusic = TEMPLATE_BGM_NOT_EXIST,
         /// <summary>
         /// 素材音楽が存在しない
         /// </summary>
-		MUSIC_NOT_EXIST = 3
+		MUSIC_NOT_EXIST = 3,
+		SlideMusic = MUSIC_NOT_EXIST
 	}
 }
