@@ -13,6 +13,12 @@ namespace Bravenia.Model
 		public int PlaylistID { get; set; }
 		public string Name { get; set; }
 		public FileType Type { get; set; }
+		/// <summary>The order the contents were last sorted in automatically</summary>
+		public SortType SType { get; set; }
+		/// <summary>The automatic order before the last automatic sort</summary>
+		public SortType PreSortType { get; set; }
+		/// <summary>The "add a playlist" entry of a playlist list, not a playlist yet</summary>
+		public bool IsAddModel { get; set; }
 		public ObservableCollection<MediaFileProperty> ContentsData { get; set; }
 	}
 }

@@ -138,14 +138,15 @@ namespace Temujin.Model
 
 		/// <summary>
 		/// Makes a new, empty playlist of the given kind at the end of the playlists. A null or empty
-		/// name gets "Playlist" and the playlist's number.
+		/// name gets the kind's default name ("Playlist" until SetDefaultPlaylistName) and the playlist's number.
 		/// </summary>
 		public PlaylistData CreatePlaylist(FileType type, string name, bool isAddModel)
 		{
 			PlaylistData playlist = new PlaylistData();
 			playlist.Type = type;
 			playlist.PlaylistID = ++m_curID;
-			playlist.Name = string.IsNullOrEmpty(name) ? "Playlist" + (m_playlists.Count + 1) : name;
+			playlist.Name = string.IsNullOrEmpty(name) ? DefaultPlaylistName(type) + (m_playlists.Count + 1) : name;
+			playlist.IsAddModel = isAddModel;
 			m_playlists.Add(playlist);
 			return playlist;
 		}

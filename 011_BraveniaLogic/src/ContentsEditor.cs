@@ -393,7 +393,7 @@ namespace Bravenia.Logic
 		    return m_dataModel.SetPlaylistIcons(icons);
 	    }
 
-        public virtual int SetVideoIcon(System.Windows.Media.Imaging.BitmapSource icon)
+        public virtual int SetVideoIcon(object icon)
 	    {
 		    return m_dataModel.SetVideoIcon(icon);
 	    }
@@ -792,6 +792,17 @@ namespace Bravenia.Logic
         public virtual void Undo()
         {
             m_model.SetPlaylistData(m_preData);
+        }
+
+        /// <summary>
+        /// Also keeps the model's playlists as they are before the clustering, which Undo puts
+        /// back.
+        /// </summary>
+        public void SetContentsModel(IContentsModel dataModel)
+        {
+            m_model = dataModel;
+            m_preData.Clear();
+            m_model.GetPlaylistData(m_preData);
         }
 
         public PlaylistData Data

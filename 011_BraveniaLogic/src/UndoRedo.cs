@@ -35,7 +35,7 @@ namespace Bravenia.Logic
             // Relies on ClearRedoCmd having set the position to 0 before the first add. On an
             // empty list at -1 nothing runs. Returns the number of commands still undoable.
             cmdPosition = m_curPosition;
-            if (cmdPosition < m_cmd.Count)
+            if (0 <= cmdPosition && cmdPosition < m_cmd.Count)
             {
                 undoCmd = m_cmd[cmdPosition]; 
 

@@ -1,0 +1,56 @@
+using System;
+using System.Collections;
+using System.Collections.ObjectModel;
+
+namespace Bravenia.Model
+{
+	/// <summary>
+	/// The contents of the project (resource tray and playlists) as the contents editor edits
+	/// them. Temujin.Model's ContentsModel implements it.
+	/// </summary>
+	public interface IContentsModel
+	{
+		SourceAddError AddMediaFile(ArrayList mediaFileList, PlaylistData playlist, bool isCopyModel);
+		bool DeleteMediaFile(ArrayList fileList, PlaylistData playlist);
+		bool SortMediaFile(PlaylistData playlist, int from, int to);
+		PlaylistData CreatePlaylist(FileType type, string playlistName, bool isAddModel);
+		bool DeletePlaylist(PlaylistData playlist);
+		int RenamePlaylist(PlaylistData orgPlaylist, string curPlaylistName);
+		bool SortPlaylist(FileType type, int from, int to);
+		bool PictureRotate(ArrayList picList, int rotateDirection);
+		ArrayList AddMediaSource(ArrayList fileList, PlaylistData playlist, bool isFromImporter, bool isFromProject, ref SourceAddError error);
+		SourceAddError AddConvertedMediaSource(ArrayList fileList, PlaylistData playlist);
+		ArrayList DragDropAdd(ArrayList fileList, Object playlist, ref SourceAddError error);
+		int DeleteMediaSource(ArrayList fileList);
+		ObservableCollection<PlaylistData> GetUIBindingData(FileType type);
+		bool SetDiscType(DiscType type);
+		int GetPlaylistData(Collection<PlaylistData> playlistData);
+		bool SetPlaylistData(Collection<PlaylistData> playlistData);
+		bool SetDefaultPlaylistName(string name, FileType type);
+		ObservableCollection<MediaFileProperty> GetTrayBindingData();
+		int CutPasteContents(Collection<MediaFileProperty> fileList, PlaylistData from, PlaylistData to);
+		bool ResourceTraySort(TraySortType type, SortDirection dir);
+		bool PlaylistContentsAutoSort(PlaylistData playlist, SortType type);
+		bool UpdateVideoTakenTime(ArrayList videoList);
+		int SetPlaylistIcons(ArrayList icons);
+		int SetVideoIcon(object icon);
+		bool SetDisplayModel(DisplayModel model);
+		EvcOpeError EventClustering(PlaylistData playlist, FileType type);
+		int CancelAddModel();
+		CutOpeError UpdateVideoCutInfo(MediaFileProperty prop);
+		int SetFileAddInfoIf(MediaFileAddInfo info);
+		int DelFileAddInfoIf(MediaFileAddInfo info);
+		bool SetDiscChangeOpeType(DiscChangeOpeType opeType);
+		int SetSpecialIcons(ArrayList icons);
+		int DeleteSamepathFiles(ArrayList files);
+		int AddSamepathFiles(ArrayList files);
+		ArrayList GetImageThumbnail(PlaylistData playlist, int startIndex, int endIndex);
+		ArrayList SetStillMovieCount(int stillCount, int movieCount);
+		ArrayList SetChapterNumber(int sourceTrayChapter, int playlistChapter);
+		void AttachProgressObj(ProgressInfo obj);
+		void DetachProgressObj(ProgressInfo obj);
+		PlaylistData CreateSpecPlaylist(FileType type, string playlistName, int existsChapterNumber, int existsContentsNumber);
+		bool CancelAddingFileOperation(CancleOperation operation);
+		bool SystemShutdown();
+	}
+}

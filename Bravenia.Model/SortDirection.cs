@@ -1,0 +1,8 @@
+namespace Bravenia.Model
+{
+	public enum SortDirection
+	{
+		Ascending = 0,
+		Descending
+	}
+}

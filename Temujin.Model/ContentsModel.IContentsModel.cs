@@ -1,0 +1,672 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
+using Bravenia.Model;
+
+namespace Temujin.Model
+{
+	/// <summary>
+	/// The content edits of the contents editor (011) on the tray files and playlists of this
+	/// model: IContentsModel. Files are MediaFileProperty entries of the tray, or tray IDs (int),
+	/// as in AddMediaFile.
+	/// </summary>
+	public partial class ContentsModel : IContentsModel
+	{
+		/// <summary>RenamePlaylist: the name was taken</summary>
+		public const int RENAME_OK = 1;
+		/// <summary>RenamePlaylist: another playlist of the same kind has that name</summary>
+		public const int RENAME_SAME_NAME = 2;
+
+		private Dictionary<FileType, string> m_defaultPlaylistNames = new Dictionary<FileType, string>();
+		private ArrayList m_playlistIcons = new ArrayList();
+		private ArrayList m_specialIcons = new ArrayList();
+		private object m_videoIcon = null;
+		private DisplayModel m_displayModel = DisplayModel.ThumbModel;
+		private DiscChangeOpeType m_discChangeOpeType;
+		private List<MediaFileAddInfo> m_fileAddInfos = new List<MediaFileAddInfo>();
+		private List<ProgressInfo> m_progressObjs = new List<ProgressInfo>();
+		private ArrayList m_samepathFiles = new ArrayList();
+		private CancleOperation m_addingCancelState = CancleOperation.CancelAddingFileDecommit;
+		private int m_stillCount = int.MaxValue;
+		private int m_movieCount = int.MaxValue;
+		private int m_trayChapterNumber = int.MaxValue;
+		private int m_playlistChapterNumber = int.MaxValue;
+
+		/// <summary>Removes the files from the playlist (every place they stand in it).</summary>
+		public bool DeleteMediaFile(ArrayList fileList, PlaylistData playlist)
+		{
+			if (playlist == null || fileList == null)
+			{
+				return false;
+			}
+			foreach (object item in fileList)
+			{
+				MediaFileProperty prop = ToFile(item);
+				while (prop != null && playlist.ContentsData.Remove(prop))
+				{
+				}
+			}
+			return true;
+		}
+
+		/// <summary>Moves the file at position from of the playlist to position to.</summary>
+		public bool SortMediaFile(PlaylistData playlist, int from, int to)
+		{
+			if (playlist == null || !IsIndex(from, playlist.ContentsData.Count) || !IsIndex(to, playlist.ContentsData.Count))
+			{
+				return false;
+			}
+			playlist.ContentsData.Move(from, to);
+			return true;
+		}
+
+		public bool DeletePlaylist(PlaylistData playlist)
+		{
+			return m_playlists.Remove(playlist);
+		}
+
+		/// <summary>
+		/// Gives the playlist the name curPlaylistName, or checks the name already set on it when
+		/// curPlaylistName is null. RENAME_SAME_NAME when another playlist of its kind has the name
+		/// (ignoring case), and the playlist keeps its old name.
+		/// </summary>
+		public int RenamePlaylist(PlaylistData orgPlaylist, string curPlaylistName)
+		{
+			string name = curPlaylistName ?? orgPlaylist.Name;
+			foreach (PlaylistData playlist in m_playlists)
+			{
+				if (playlist != orgPlaylist && playlist.Type == orgPlaylist.Type && !playlist.IsAddModel
+					&& string.Equals(playlist.Name, name, StringComparison.OrdinalIgnoreCase))
+				{
+					return RENAME_SAME_NAME;
+				}
+			}
+			orgPlaylist.Name = name;
+			return RENAME_OK;
+		}
+
+		/// <summary>
+		/// Moves the playlist at position from among the playlists of the kind to position to.
+		/// </summary>
+		public bool SortPlaylist(FileType type, int from, int to)
+		{
+			ObservableCollection<PlaylistData> ofType = GetUIBindingData(type);
+			if (!IsIndex(from, ofType.Count) || !IsIndex(to, ofType.Count))
+			{
+				return false;
+			}
+			PlaylistData moved = ofType[from];
+			int target = m_playlists.IndexOf(ofType[to]);
+			m_playlists.Remove(moved);
+			m_playlists.Insert(target, moved);
+			return true;
+		}
+
+		/// <summary>
+		/// Turns the pictures by rotateDirection degrees (90 clockwise, -90 back); Direction stays
+		/// within 0 to 359.
+		/// </summary>
+		public bool PictureRotate(ArrayList picList, int rotateDirection)
+		{
+			if (picList == null)
+			{
+				return false;
+			}
+			foreach (object item in picList)
+			{
+				MediaFileProperty prop = ToFile(item);
+				if (prop != null)
+				{
+					prop.Direction = ((prop.Direction + rotateDirection) % 360 + 360) % 360;
+					prop.State = FileState.changed;
+				}
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Takes back the files that AddMediaSource left waiting for conversion: a file whose
+		/// intermediate file was made (FileFullPath) is read, one whose conversion failed leaves the
+		/// tray and the playlists. Each file handled is told to the attached progress views.
+		/// </summary>
+		public SourceAddError AddConvertedMediaSource(ArrayList fileList, PlaylistData playlist)
+		{
+			SourceAddError error = SourceAddError.None;
+			if (fileList == null)
+			{
+				return error;
+			}
+			ArrayList failed = new ArrayList();
+			int handled = 0;
+			foreach (object item in fileList)
+			{
+				MediaFileProperty prop = item as MediaFileProperty;
+				if (prop != null)
+				{
+					if (!string.IsNullOrEmpty(prop.FileFullPath) && File.Exists(prop.FileFullPath))
+					{
+						MediaFileManager.GetInstance().GetMediaFileProperty(prop.FileFullPath, prop, false);
+					}
+					else
+					{
+						failed.Add(prop);
+						error = SourceAddError.FileNotExist;
+					}
+				}
+				handled++;
+				foreach (ProgressInfo progress in m_progressObjs)
+				{
+					progress.HandledFileNum(handled);
+				}
+			}
+			DeleteMediaSource(failed);
+			return error;
+		}
+
+		/// <summary>Files dropped on the tray (playlist null) or on a playlist.</summary>
+		public ArrayList DragDropAdd(ArrayList fileList, Object playlist, ref SourceAddError error)
+		{
+			return AddMediaSource(fileList, playlist as PlaylistData, false, false, ref error);
+		}
+
+		/// <summary>The playlists of the kind, in their order.</summary>
+		public ObservableCollection<PlaylistData> GetUIBindingData(FileType type)
+		{
+			ObservableCollection<PlaylistData> ofType = new ObservableCollection<PlaylistData>();
+			foreach (PlaylistData playlist in m_playlists)
+			{
+				if (playlist.Type == type)
+				{
+					ofType.Add(playlist);
+				}
+			}
+			return ofType;
+		}
+
+		/// <summary>Puts the given playlists in place of the model's playlists.</summary>
+		public bool SetPlaylistData(Collection<PlaylistData> playlistData)
+		{
+			m_playlists.Clear();
+			foreach (PlaylistData playlist in playlistData)
+			{
+				m_playlists.Add(playlist);
+			}
+			return true;
+		}
+
+		/// <summary>The name (before its number) that CreatePlaylist gives an unnamed playlist of the kind.</summary>
+		public bool SetDefaultPlaylistName(string name, FileType type)
+		{
+			m_defaultPlaylistNames[type] = name;
+			return true;
+		}
+
+		/// <summary>
+		/// Moves the files from playlist from to the end of playlist to; with no from, the files are
+		/// copied there. Returns the number of files put in to.
+		/// </summary>
+		public int CutPasteContents(Collection<MediaFileProperty> fileList, PlaylistData from, PlaylistData to)
+		{
+			int count = 0;
+			if (fileList == null || to == null)
+			{
+				return count;
+			}
+			foreach (MediaFileProperty prop in fileList)
+			{
+				if (from != null)
+				{
+					from.ContentsData.Remove(prop);
+				}
+				to.ContentsData.Add(prop);
+				count++;
+			}
+			return count;
+		}
+
+		/// <summary>Sorts the tray by the column; files that compare equal keep their order.</summary>
+		public bool ResourceTraySort(TraySortType type, SortDirection dir)
+		{
+			Comparison<MediaFileProperty> compare;
+			switch (type)
+			{
+				case TraySortType.FileName:
+					compare = (a, b) => string.Compare(a.FileName, b.FileName, StringComparison.OrdinalIgnoreCase);
+					break;
+				case TraySortType.MovieDuration:
+					compare = (a, b) => a.Duration.CompareTo(b.Duration);
+					break;
+				case TraySortType.State:
+					compare = (a, b) => a.State.CompareTo(b.State);
+					break;
+				case TraySortType.TakenTimetag:
+					compare = (a, b) => TakenTimeOf(a).CompareTo(TakenTimeOf(b));
+					break;
+				case TraySortType.FileType:
+					compare = (a, b) => a.Type.CompareTo(b.Type);
+					break;
+				case TraySortType.MakerName:
+				case TraySortType.ModelName:
+					compare = (a, b) => string.Compare(a.Model, b.Model, StringComparison.OrdinalIgnoreCase);
+					break;
+				default:
+					return false;
+			}
+			if (dir == SortDirection.Descending)
+			{
+				Comparison<MediaFileProperty> ascending = compare;
+				compare = (a, b) => ascending(b, a);
+			}
+			Reorder(m_trayData, compare);
+			return true;
+		}
+
+		/// <summary>
+		/// Sorts the files of the playlist by the sort type and keeps the type on the playlist.
+		/// OneRotate leaves the order as it is.
+		/// </summary>
+		public bool PlaylistContentsAutoSort(PlaylistData playlist, SortType type)
+		{
+			if (playlist == null)
+			{
+				return false;
+			}
+			switch (type)
+			{
+				case SortType.TakenTime:
+					Reorder(playlist.ContentsData, (a, b) => TakenTimeOf(a).CompareTo(TakenTimeOf(b)));
+					break;
+				case SortType.UpdateTime:
+					Reorder(playlist.ContentsData, (a, b) => UpdateTimeOf(a).CompareTo(UpdateTimeOf(b)));
+					break;
+			}
+			playlist.PreSortType = playlist.SType;
+			playlist.SType = type;
+			return true;
+		}
+
+		/// <summary>Takes the edited shooting dates: a movie whose date changed counts as changed.</summary>
+		public bool UpdateVideoTakenTime(ArrayList videoList)
+		{
+			if (videoList == null)
+			{
+				return false;
+			}
+			foreach (object item in videoList)
+			{
+				MediaFileProperty prop = ToFile(item);
+				if (prop != null && prop.TakenTime != prop.OldTakenTime)
+				{
+					prop.State = FileState.changed;
+				}
+			}
+			return true;
+		}
+
+		public int SetPlaylistIcons(ArrayList icons)
+		{
+			m_playlistIcons = icons ?? new ArrayList();
+			return m_playlistIcons.Count;
+		}
+
+		public int SetVideoIcon(object icon)
+		{
+			m_videoIcon = icon;
+			return 0;
+		}
+
+		public int SetSpecialIcons(ArrayList icons)
+		{
+			m_specialIcons = icons ?? new ArrayList();
+			return m_specialIcons.Count;
+		}
+
+		public bool SetDisplayModel(DisplayModel model)
+		{
+			m_displayModel = model;
+			return true;
+		}
+
+		/// <summary>
+		/// Splits the playlist (or, with none, every playlist of the kind) into one playlist per
+		/// shooting day, in date order, named by the date; files with no shooting date go last,
+		/// under the old playlist's name. The new playlists stand where the old one stood; the old
+		/// PlaylistData objects are left as they were, so that Undo can put them back.
+		/// </summary>
+		public EvcOpeError EventClustering(PlaylistData playlist, FileType type)
+		{
+			List<PlaylistData> targets = new List<PlaylistData>();
+			if (playlist != null)
+			{
+				if (m_playlists.Contains(playlist) && playlist.ContentsData.Count > 0)
+				{
+					targets.Add(playlist);
+				}
+			}
+			else
+			{
+				foreach (PlaylistData candidate in m_playlists)
+				{
+					if (candidate.Type == type && !candidate.IsAddModel && candidate.ContentsData.Count > 0)
+					{
+						targets.Add(candidate);
+					}
+				}
+			}
+			if (targets.Count == 0)
+			{
+				return EvcOpeError.NoTgtEvent;
+			}
+
+			foreach (PlaylistData target in targets)
+			{
+				SortedDictionary<DateTime, PlaylistData> events = new SortedDictionary<DateTime, PlaylistData>();
+				PlaylistData undated = null;
+				foreach (MediaFileProperty prop in target.ContentsData)
+				{
+					DateTime taken = TakenTimeOf(prop);
+					PlaylistData eventList;
+					if (taken == DateTime.MaxValue)
+					{
+						if (undated == null)
+						{
+							undated = NewPlaylist(target.Type, target.Name);
+						}
+						eventList = undated;
+					}
+					else if (!events.TryGetValue(taken.Date, out eventList))
+					{
+						eventList = NewPlaylist(target.Type, taken.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture));
+						events.Add(taken.Date, eventList);
+					}
+					eventList.ContentsData.Add(prop);
+				}
+				int index = m_playlists.IndexOf(target);
+				m_playlists.RemoveAt(index);
+				foreach (PlaylistData eventList in events.Values)
+				{
+					m_playlists.Insert(index++, eventList);
+				}
+				if (undated != null)
+				{
+					m_playlists.Insert(index, undated);
+				}
+			}
+			return EvcOpeError.NoError;
+		}
+
+		/// <summary>Takes away the "add a playlist" entries; returns how many there were.</summary>
+		public int CancelAddModel()
+		{
+			int count = 0;
+			for (int i = m_playlists.Count - 1; i >= 0; i--)
+			{
+				if (m_playlists[i].IsAddModel)
+				{
+					m_playlists.RemoveAt(i);
+					count++;
+				}
+			}
+			return count;
+		}
+
+		/// <summary>Registers a view that follows the adding of files; returns the number registered.</summary>
+		public int SetFileAddInfoIf(MediaFileAddInfo info)
+		{
+			if (info != null && !m_fileAddInfos.Contains(info))
+			{
+				m_fileAddInfos.Add(info);
+			}
+			return m_fileAddInfos.Count;
+		}
+
+		public int DelFileAddInfoIf(MediaFileAddInfo info)
+		{
+			m_fileAddInfos.Remove(info);
+			return m_fileAddInfos.Count;
+		}
+
+		public bool SetDiscChangeOpeType(DiscChangeOpeType opeType)
+		{
+			m_discChangeOpeType = opeType;
+			return true;
+		}
+
+		/// <summary>
+		/// Files added under a path that the tray already holds, kept until they are dealt with;
+		/// returns the number kept.
+		/// </summary>
+		public int AddSamepathFiles(ArrayList files)
+		{
+			if (files != null)
+			{
+				m_samepathFiles.AddRange(files);
+			}
+			return m_samepathFiles.Count;
+		}
+
+		public int DeleteSamepathFiles(ArrayList files)
+		{
+			if (files != null)
+			{
+				foreach (object file in files)
+				{
+					m_samepathFiles.Remove(file);
+				}
+			}
+			return m_samepathFiles.Count;
+		}
+
+		/// <summary>
+		/// The files of the playlist from startIndex to endIndex (both included, cut to the
+		/// playlist), whose thumbnails the views show.
+		/// </summary>
+		public ArrayList GetImageThumbnail(PlaylistData playlist, int startIndex, int endIndex)
+		{
+			ArrayList files = new ArrayList();
+			if (playlist == null)
+			{
+				return files;
+			}
+			for (int i = Math.Max(0, startIndex); i <= endIndex && i < playlist.ContentsData.Count; i++)
+			{
+				files.Add(playlist.ContentsData[i]);
+			}
+			return files;
+		}
+
+		/// <summary>
+		/// Sets how many pictures and movies the disc takes; returns the tray files beyond those
+		/// numbers (in tray order), which the disc cannot hold.
+		/// </summary>
+		public ArrayList SetStillMovieCount(int stillCount, int movieCount)
+		{
+			m_stillCount = stillCount;
+			m_movieCount = movieCount;
+			ArrayList over = new ArrayList();
+			int stills = 0;
+			int movies = 0;
+			foreach (MediaFileProperty prop in m_trayData)
+			{
+				if (prop.Type == FileType.VIDEO)
+				{
+					if (++movies > m_movieCount)
+					{
+						over.Add(prop);
+					}
+				}
+				else if (prop.Type == FileType.IMAGE)
+				{
+					if (++stills > m_stillCount)
+					{
+						over.Add(prop);
+					}
+				}
+			}
+			return over;
+		}
+
+		/// <summary>
+		/// Sets how many chapters a tray movie and a playlist may have; returns the tray files and
+		/// the playlists that have more.
+		/// </summary>
+		public ArrayList SetChapterNumber(int sourceTrayChapter, int playlistChapter)
+		{
+			m_trayChapterNumber = sourceTrayChapter;
+			m_playlistChapterNumber = playlistChapter;
+			ArrayList over = new ArrayList();
+			foreach (MediaFileProperty prop in m_trayData)
+			{
+				if (ChapterCount(prop) > m_trayChapterNumber)
+				{
+					over.Add(prop);
+				}
+			}
+			foreach (PlaylistData playlist in m_playlists)
+			{
+				int chapters = 0;
+				foreach (MediaFileProperty prop in playlist.ContentsData)
+				{
+					chapters += ChapterCount(prop);
+				}
+				if (chapters > m_playlistChapterNumber)
+				{
+					over.Add(playlist);
+				}
+			}
+			return over;
+		}
+
+		public void AttachProgressObj(ProgressInfo obj)
+		{
+			if (obj != null && !m_progressObjs.Contains(obj))
+			{
+				m_progressObjs.Add(obj);
+			}
+		}
+
+		public void DetachProgressObj(ProgressInfo obj)
+		{
+			m_progressObjs.Remove(obj);
+		}
+
+		/// <summary>
+		/// Makes a playlist when the chapters and contents that exist leave room for it under the
+		/// numbers set by SetChapterNumber and SetStillMovieCount; null when they do not.
+		/// </summary>
+		public PlaylistData CreateSpecPlaylist(FileType type, string playlistName, int existsChapterNumber, int existsContentsNumber)
+		{
+			int contentsLimit = type == FileType.VIDEO ? m_movieCount : m_stillCount;
+			if (existsChapterNumber >= m_playlistChapterNumber || existsContentsNumber >= contentsLimit)
+			{
+				return null;
+			}
+			return CreatePlaylist(type, playlistName, false);
+		}
+
+		/// <summary>Keeps the step of cancelling the running file add.</summary>
+		public bool CancelAddingFileOperation(CancleOperation operation)
+		{
+			m_addingCancelState = operation;
+			return true;
+		}
+
+		/// <summary>The program ends: the contents and the views attached to the model are let go.</summary>
+		public bool SystemShutdown()
+		{
+			m_fileAddInfos.Clear();
+			m_progressObjs.Clear();
+			m_samepathFiles.Clear();
+			ClearContents();
+			return true;
+		}
+
+		private MediaFileProperty ToFile(object item)
+		{
+			MediaFileProperty prop = item as MediaFileProperty;
+			if (prop == null && item is int)
+			{
+				prop = FindByID((int)item);
+			}
+			return prop;
+		}
+
+		/// <summary>A playlist that is not yet among the model's playlists.</summary>
+		private PlaylistData NewPlaylist(FileType type, string name)
+		{
+			PlaylistData playlist = new PlaylistData();
+			playlist.Type = type;
+			playlist.PlaylistID = ++m_curID;
+			playlist.Name = name;
+			return playlist;
+		}
+
+		private string DefaultPlaylistName(FileType type)
+		{
+			string name;
+			return m_defaultPlaylistNames.TryGetValue(type, out name) ? name : "Playlist";
+		}
+
+		private static bool IsIndex(int index, int count)
+		{
+			return index >= 0 && index < count;
+		}
+
+		private static int ChapterCount(MediaFileProperty prop)
+		{
+			return prop.ChapterList == null ? 0 : prop.ChapterList.Count;
+		}
+
+		/// <summary>The shooting date of the file; DateTime.MaxValue when it has none.</summary>
+		private static DateTime TakenTimeOf(MediaFileProperty prop)
+		{
+			DateTime taken;
+			if (!string.IsNullOrEmpty(prop.TakenTime)
+				&& DateTime.TryParse(prop.TakenTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out taken))
+			{
+				return taken;
+			}
+			return DateTime.MaxValue;
+		}
+
+		private static DateTime UpdateTimeOf(MediaFileProperty prop)
+		{
+			if (!string.IsNullOrEmpty(prop.FileFullPath) && File.Exists(prop.FileFullPath))
+			{
+				return File.GetLastWriteTime(prop.FileFullPath);
+			}
+			return DateTime.MaxValue;
+		}
+
+		/// <summary>A stable sort of the collection in place, so that bound views follow it.</summary>
+		private static void Reorder(ObservableCollection<MediaFileProperty> files, Comparison<MediaFileProperty> compare)
+		{
+			List<MediaFileProperty> sorted = new List<MediaFileProperty>(files);
+			List<int> order = new List<int>();
+			for (int i = 0; i < sorted.Count; i++)
+			{
+				order.Add(i);
+			}
+			order.Sort((x, y) =>
+			{
+				int result = compare(sorted[x], sorted[y]);
+				return result != 0 ? result : x.CompareTo(y);
+			});
+			for (int i = 0; i < order.Count; i++)
+			{
+				int from = i;
+				while (!object.ReferenceEquals(files[from], sorted[order[i]]))
+				{
+					from++;
+				}
+				if (from != i)
+				{
+					files.Move(from, i);
+				}
+			}
+		}
+	}
+}
