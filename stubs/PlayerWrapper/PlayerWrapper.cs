@@ -26,6 +26,8 @@ namespace Bravenia.Logic.Player
         private bool m_mode;
         private int m_rotate;
         private bool m_powerStarted;
+        private int m_errorSource;
+        private int m_errorType;
 
         /// <summary>The preview host the player draws into (set by CPreviewHwndHost).</summary>
         internal CPreviewHwndHost OutputHost { get; set; }
@@ -33,13 +35,21 @@ namespace Bravenia.Logic.Player
         /// <summary>Where the player reports its messages (set by CPreviewHwndHost).</summary>
         internal CallbackFunc Callback { get; set; }
 
+        /// <summary>The last failure: where it came from and its code (0, 0 when none).</summary>
+        public void GetLastError(ref int errSource, ref int errType)
+        {
+            errSource = m_errorSource;
+            errType = m_errorType;
+        }
+
         #region Timeline
-        public void CreateTimeline()
+        public bool CreateTimeline()
         {
             m_frameNum = 0;
             m_position = 0;
             m_started = false;
             m_playing = false;
+            return true;
         }
 
         public void InitTimeLine()
@@ -54,6 +64,9 @@ namespace Bravenia.Logic.Player
         {
             if (string.IsNullOrEmpty(filePath) || !File.Exists(filePath))
             {
+                // System error 2: the file was not found.
+                m_errorSource = 1100;
+                m_errorType = 2;
                 return false;
             }
             m_openedFile = filePath;
@@ -104,7 +117,13 @@ namespace Bravenia.Logic.Player
                 {
                     return false;
                 }
-                if (info.cutInfo != null)
+                if (info.cutInfo == null || info.cutInfo.Count == 0)
+                {
+                    // A file without cuts is played whole; like a file opened alone, it counts
+                    // one frame here.
+                    frames += 1;
+                }
+                else
                 {
                     foreach (tagPlayCutInfo cut in info.cutInfo)
                     {
