@@ -1,0 +1,4 @@
+namespace PbControls
+{
+    public delegate void ContainerItemMouseDoubleClickEventHandler(object sender, ContainerItemMouseDoubleClickEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace PbControls
+{
+    public delegate void DragOutLineEventHandler(object sender, DragOutLineEventArgs e);
+}

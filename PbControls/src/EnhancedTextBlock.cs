@@ -1,0 +1,9 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace PbControls
+{
+    public class EnhancedTextBlock : TextBlock
+    {
+    }
+}

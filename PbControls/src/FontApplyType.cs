@@ -1,0 +1,10 @@
+namespace PbControls
+{
+    /// <summary>Which texts a font setting is applied to.</summary>
+    public enum FontApplyType
+    {
+        TitleOnly,
+        CommentOnly,
+        TitleComment,
+    }
+}

@@ -1,0 +1,4 @@
+namespace PbControls
+{
+    public delegate void ItemDragEventHandler(object sender, ItemDragEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace PbControls
+{
+    public delegate void SelectedBrushChangedEventHandler(object sender, SelectedBrushChangedEventArgs e);
+}
