@@ -2,12 +2,16 @@ using System.Collections;
 using System.Collections.ObjectModel;
 using Bravenia.Logic;
 using Bravenia.Model;
+using Bravenia.Utility.StateManagerLogic;
 using Temujin.Model;
 using Xunit;
 
 namespace Tests.ContentsEditing
 {
-    public class ContentsEditorTests
+    // Every edit marks the project changed on the shared StateManager, which the Utility tests
+    // read: they run one after the other, and each test here ends with a fresh StateManager.
+    [Collection("StateManager")]
+    public class ContentsEditorTests : System.IDisposable
     {
         private readonly ContentsModel m_model = new ContentsModel();
         private readonly UndoRedo m_undoRedo = new UndoRedo();
@@ -17,6 +21,11 @@ namespace Tests.ContentsEditing
         {
             m_editor.SetContentsModel(m_model);
             m_editor.SetIUndoRedo(m_undoRedo);
+        }
+
+        public void Dispose()
+        {
+            StateManager.GetStateManagerInstance().Dispose();
         }
 
         private PlaylistData PlaylistOf(FileType type, params string[] takenTimes)

@@ -9,6 +9,7 @@ using Xunit;
 namespace Tests.Utility
 {
     // E27: strings, trace log, registry and state (parts 013 and 015).
+    [Collection("StateManager")]
     public class SharedServicesTests
     {
         [Fact]
