@@ -5,6 +5,7 @@ namespace Temujin.Model
 	public enum DISC_STATE
 	{
 		DT_MEDIA_ONLY = 0,
+		DISC_STATE_NEW_DISC = DT_MEDIA_ONLY,
 		DT_Format = 1,
 		DT_Add = 2,
 		DS_OPENNING_MOVIE = 3

@@ -17,5 +17,18 @@ namespace Temujin.Model
 		/// <summary>Whether chapters keep bilingual audio</summary>
 		public bool GetHaveRepairedAudio() { return m_haveRepairedAudio; }
 		public void SetHaveRepairedAudio(bool flag) { m_haveRepairedAudio = flag; }
+
+		/// <summary>Work folder of the authoring server</summary>
+		public string ASPathWorkFolder { get; set; } = string.Empty;
+
+		private FIRSTDAY_FOR_ONEWEEK m_firstDay = FIRSTDAY_FOR_ONEWEEK.SUNDAY;
+		private DATE_FORMAT m_bdjDateFormat = DATE_FORMAT.YYYY_MM_DD;
+
+		public FIRSTDAY_FOR_ONEWEEK GetFirstDayForOneweek() { return m_firstDay; }
+		public void SetFirstDayForOneweek(FIRSTDAY_FOR_ONEWEEK day) { m_firstDay = day; }
+		public void SetFirstDayForOneweek(System.DayOfWeek day) { m_firstDay = (FIRSTDAY_FOR_ONEWEEK)(((int)day + 6) % 7); }
+
+		public DATE_FORMAT GetBDJDateFormat() { return m_bdjDateFormat; }
+		public void SetBDJDateFormat(DATE_FORMAT format) { m_bdjDateFormat = format; }
 	}
 }

@@ -35,6 +35,16 @@ namespace Temujin.Model
 		public string GetPluginID() { return m_pluginID; }
 		public void SetPluginID(string id) { m_pluginID = id ?? string.Empty; }
 
+		/// <summary>Name of the transition</summary>
+		public string GetName() { return m_name; }
+		public void SetName(string name) { m_name = name ?? string.Empty; }
+		private string m_name = string.Empty;
+
+		/// <summary>Preview movie of the transition</summary>
+		public string GetTransitionFilePath() { return m_transitionFilePath; }
+		public void SetTransitionFilePath(string path) { m_transitionFilePath = path ?? string.Empty; }
+		private string m_transitionFilePath = string.Empty;
+
 		/// <summary>The music files (MusicInfo)</summary>
 		public ArrayList GetAudioFile() { return m_audioFile; }
 		public void SetAudioFile(ArrayList files) { m_audioFile = files ?? new ArrayList(); }

@@ -5,6 +5,8 @@ namespace Temujin.Model
 	{
 		NTSC = 0,
 		PAL = 1,
+		VIDEO_NTSC = NTSC,
+		VIDEO_PAL = PAL,
 		PAL60 = 2
 	}
 }

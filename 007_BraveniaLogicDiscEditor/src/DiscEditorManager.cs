@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.Threading;
 using Bravenia.Model;
+using Temujin.Model;
 using Bravenia.Utility;
 using ASProxy;
 using System.Security;
@@ -95,6 +96,7 @@ namespace Bravenia.Logic.DiscEditor
         {
             // m_ChangeUICallback must have been set through SetChangeUICallback before this call.
             m_ChangeUICallback.BeginLoad(m_pictureThreadObject);
+            m_pictureThreadObject.Start();
 
         }
         public virtual bool SetDiscModel(IDiscModel discModel)
@@ -143,6 +145,15 @@ namespace Bravenia.Logic.DiscEditor
             this.m_powerManager.Detach(this);
             this.m_pUIType = type;
             return true;
+        }
+        public virtual bool Initialize()
+        {
+            // The usable formats must be loaded before the default template of each format.
+            if (!this.LoadTemplateProxyInterface() || !this.LoadSlideShowProxyInterface() || !this.LoadUsableTemplates())
+            {
+                return false;
+            }
+            return this.LoadDefaultTemplateOfAllFormat();
         }
         #endregion
 
@@ -204,7 +215,7 @@ namespace Bravenia.Logic.DiscEditor
                 this.m_discModel.LoadDefaultDiscTemplateInfo(DISC_FORMAT.DISC_FORMAT_DVD, ref pTemplateID, ref pCategoryID);
                 // The first argument (0 DVD, 1 HDMV, 2 BD-J) matches the disc type codes set in
                 // SetASDiscType. A failure here returns false, and no later format is loaded.
-                if (!this.JudgeTemplateIndexThroughGuid(0, pTemplateID, pCategoryID, ref CategoryID, ref TemplateID))
+                if (!this.JudgeTemplateIndexThroughGuid(0, pCategoryID, pTemplateID, ref CategoryID, ref TemplateID))
                 {
                     return false;
                 }
@@ -214,7 +225,7 @@ namespace Bravenia.Logic.DiscEditor
             if (2 == this.m_usableTemplates || 3 == this.m_usableTemplates || 6 == this.m_usableTemplates || 7 == this.m_usableTemplates)
             {
                 this.m_discModel.LoadDefaultDiscTemplateInfo(DISC_FORMAT.DISC_FORMAT_HDMV, ref pTemplateID, ref pCategoryID);
-                if (!this.JudgeTemplateIndexThroughGuid(1, pTemplateID, pCategoryID, ref CategoryID, ref TemplateID))
+                if (!this.JudgeTemplateIndexThroughGuid(1, pCategoryID, pTemplateID, ref CategoryID, ref TemplateID))
                 {
                     return false;
                 }
@@ -224,7 +235,7 @@ namespace Bravenia.Logic.DiscEditor
             if (4 == this.m_usableTemplates || 5 == this.m_usableTemplates || 6 == this.m_usableTemplates || 7 == this.m_usableTemplates)
             {
                 this.m_discModel.LoadDefaultDiscTemplateInfo(DISC_FORMAT.DISC_FORMAT_BDJ, ref pTemplateID, ref pCategoryID);
-                if (!this.JudgeTemplateIndexThroughGuid(2, pTemplateID, pCategoryID, ref CategoryID, ref TemplateID))
+                if (!this.JudgeTemplateIndexThroughGuid(2, pCategoryID, pTemplateID, ref CategoryID, ref TemplateID))
                 {
                     return false;
                 }
@@ -516,6 +527,220 @@ namespace Bravenia.Logic.DiscEditor
             LogWrite.GetLogWrite().Log("DiscEditor/BLL/DiscEditorManager.cs", string.Concat(base.GetType().ToString(), ".ChangeTemplate"), 1055, "ChangeTemplate, m_pTemplateCollection,template collection is null", "end", "devuser");
             return false;
         }
+        /// <summary>
+        /// Fills the category list of the current disc type from the server, then the templates
+        /// of the category and template remembered for the format.
+        /// </summary>
+        public bool LoadTemplateCollections()
+        {
+            uint categoryCount = 0;
+            AuthoringServerResult authoringServerResult = this.m_pTemplateProxy.GetNumberOfCategories(ref categoryCount, this.m_asDiscType);
+            for (uint i = 0; authoringServerResult == 0 && i < categoryCount; i++)
+            {
+                ASProxyCategoryInfo categoryInfoE = new ASProxyCategoryInfo();
+                authoringServerResult = this.m_pTemplateProxy.GetCategoryInfo(i, categoryInfoE, this.m_asDiscType);
+                this.m_pCategoryList.Add(new CategoryInfo { CategoryName = categoryInfoE.GetName(), CategoryIndex = i });
+                this.m_pCategoryID.Add(categoryInfoE.GetCategoryID());
+            }
+            if (authoringServerResult != 0)
+            {
+                this.m_errSource = 1001;
+                this.m_errType = (int)authoringServerResult;
+                return false;
+            }
+            this.SetCategoryCollection(this.m_pCategoryList);
+            this.SetTemplateCollection(this.m_pTemplateList);
+            return this.ChangeCategory(this.m_currentCategoryIndex) && this.ChangeTemplate(this.m_currentTemplateIndex);
+        }
+        /// <summary>
+        /// Refills the template list with the templates of the chosen category and prepares the
+        /// thread that loads their pictures (BeginLoadPicture starts it).
+        /// </summary>
+        public virtual bool ChangeCategory(uint cateIndex)
+        {
+            this.m_currentCategoryIndex = cateIndex;
+            if (this.m_pCategoryCollection == null || cateIndex >= this.m_pCategoryID.Count)
+            {
+                return false;
+            }
+            this.m_pCategoryCollection.SetCurrentCategoryIndex(cateIndex);
+            LGuid categoryID = this.m_pCategoryID[(int)cateIndex];
+            uint templateCount = 0;
+            AuthoringServerResult authoringServerResult = this.m_pTemplateProxy.GetNumberOfTemplate(categoryID, ref templateCount, this.m_asDiscType);
+            this.m_pTemplateList.Clear();
+            for (uint i = 0; authoringServerResult == 0 && i < templateCount; i++)
+            {
+                ASProxyTemplateInfo templateInfoE = new ASProxyTemplateInfo();
+                authoringServerResult = this.m_pTemplateProxy.GetTemplateInfo(categoryID, i, templateInfoE, this.m_asDiscType);
+                this.m_pTemplateList.Add(new TemplateInfo { TemplateName = templateInfoE.GetName(), TemplateIndex = i, ThumbnailPath = templateInfoE.GetThumbnailPath() });
+            }
+            if (authoringServerResult != 0)
+            {
+                this.m_errSource = 1001;
+                this.m_errType = (int)authoringServerResult;
+                return false;
+            }
+            this.m_pictureThreadObject = new Thread(this.LoadTemplatePictures);
+            this.m_pictureThreadObject.IsBackground = true;
+            return true;
+        }
+        private void LoadTemplatePictures()
+        {
+            TemplateInfo[] templates = this.m_pTemplateList.ToArray();
+            for (int i = 0; i < templates.Length; i++)
+            {
+                if (System.IO.File.Exists(templates[i].ThumbnailPath))
+                {
+                    System.Windows.Media.Imaging.BitmapImage bitmapImage = new System.Windows.Media.Imaging.BitmapImage();
+                    bitmapImage.BeginInit();
+                    bitmapImage.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
+                    bitmapImage.UriSource = new Uri(templates[i].ThumbnailPath);
+                    bitmapImage.EndInit();
+                    bitmapImage.Freeze();
+                    this.m_ChangeUICallback.LoadPicture(i, bitmapImage);
+                }
+            }
+            this.m_ChangeUICallback.LoadPictureFinish();
+        }
+        /// <summary>
+        /// Writes the template at tempIndex of the category cateGuid into the disc model and
+        /// remembers it as the choice for the current format.
+        /// </summary>
+        public virtual bool SaveTemplate(LGuid cateGuid, uint tempIndex)
+        {
+            if (this.m_discModel == null || this.m_pTemplateProxy == null)
+            {
+                return false;
+            }
+            ASProxyTemplateInfo templateInfoE = new ASProxyTemplateInfo();
+            AuthoringServerResult authoringServerResult = this.m_pTemplateProxy.GetTemplateInfo(cateGuid, tempIndex, templateInfoE, this.m_asDiscType);
+            if (authoringServerResult != 0)
+            {
+                this.m_errSource = 1001;
+                this.m_errType = (int)authoringServerResult;
+                return false;
+            }
+            string cateID = this.ConvertGuidToString(cateGuid);
+            string tempID = this.ConvertGuidToString(templateInfoE.GetTemplateID());
+            this.m_discModel.GetDiscTemplate().SetCategoryID(cateID);
+            this.m_discModel.GetDiscTemplate().SetTemplateID(tempID);
+            uint cateIndex = 0;
+            uint temIndex = 0;
+            if (this.JudgeTemplateIndexThroughGuid(this.m_asDiscType, cateID, tempID, ref cateIndex, ref temIndex))
+            {
+                this.SaveUserSettingOfTemplate(cateIndex, temIndex);
+            }
+            return true;
+        }
+        /// <summary>
+        /// Writes the current category and template of the format into the disc model.
+        /// </summary>
+        public virtual bool LoadAndSaveTemplateInfo()
+        {
+            if (this.m_pTemplateProxy == null)
+            {
+                return false;
+            }
+            ASProxyCategoryInfo categoryInfoE = new ASProxyCategoryInfo();
+            AuthoringServerResult authoringServerResult = this.m_pTemplateProxy.GetCategoryInfo(this.m_currentCategoryIndex, categoryInfoE, this.m_asDiscType);
+            if (authoringServerResult != 0)
+            {
+                this.m_errSource = 1001;
+                this.m_errType = (int)authoringServerResult;
+                return false;
+            }
+            return this.SaveTemplate(categoryInfoE.GetCategoryID(), this.m_currentTemplateIndex);
+        }
+        /// <summary>
+        /// Writes the category and template remembered for the current format into the disc model.
+        /// </summary>
+        public virtual bool SaveDefaultTemplateInfo()
+        {
+            if (this.m_discModel == null)
+            {
+                return false;
+            }
+            this.LoadDefaultTemplateInformation();
+            return this.LoadAndSaveTemplateInfo();
+        }
+        public virtual bool ReleaseCollection()
+        {
+            this.m_pCategoryCollection = null;
+            this.m_pTemplateCollection = null;
+            this.m_pCategoryList = null;
+            this.m_pTemplateList = null;
+            this.m_pCategoryID = null;
+            return true;
+        }
+        /// <summary>
+        /// Loads the categories and templates of the start format; DVD when only DVD is usable.
+        /// </summary>
+        public virtual bool LoadTemplates_All(bool bIsOnlyDVD)
+        {
+            if (bIsOnlyDVD)
+            {
+                this.m_asDiscType = 0;
+            }
+            return this.InitlializeTemplateCollection();
+        }
+        public virtual bool JudgeTemplateIndexThroughGuid(uint discType, string cateGuid, string temGuid, ref uint cateID, ref uint temID)
+        {
+            if (this.m_pTemplateProxy == null)
+            {
+                return false;
+            }
+            uint categoryCount = 0;
+            AuthoringServerResult authoringServerResult = this.m_pTemplateProxy.GetNumberOfCategories(ref categoryCount, discType);
+            for (uint j = 0; authoringServerResult == 0 && j < categoryCount; j++)
+            {
+                ASProxyCategoryInfo categoryInfoE = new ASProxyCategoryInfo();
+                authoringServerResult = this.m_pTemplateProxy.GetCategoryInfo(j, categoryInfoE, discType);
+                if (authoringServerResult != 0 || this.ConvertGuidToString(categoryInfoE.GetCategoryID()) != cateGuid)
+                {
+                    continue;
+                }
+                uint templateCount = 0;
+                authoringServerResult = this.m_pTemplateProxy.GetNumberOfTemplate(categoryInfoE.GetCategoryID(), ref templateCount, discType);
+                for (uint i = 0; authoringServerResult == 0 && i < templateCount; i++)
+                {
+                    ASProxyTemplateInfo templateInfoE = new ASProxyTemplateInfo();
+                    authoringServerResult = this.m_pTemplateProxy.GetTemplateInfo(categoryInfoE.GetCategoryID(), i, templateInfoE, discType);
+                    if (authoringServerResult == 0 && this.ConvertGuidToString(templateInfoE.GetTemplateID()) == temGuid)
+                    {
+                        cateID = j;
+                        temID = i;
+                        return true;
+                    }
+                }
+            }
+            if (authoringServerResult != 0)
+            {
+                this.m_errSource = 1001;
+                this.m_errType = (int)authoringServerResult;
+            }
+            return false;
+        }
+        /// <summary>
+        /// Finds the index of the template temGuid in the category cateGuid and copies its GUID
+        /// into templateGuid.
+        /// </summary>
+        public virtual bool JudgeTemplateIndexThroughGuid(uint discType, string cateGuid, string temGuid, LGuid templateGuid, ref uint temID)
+        {
+            uint cateID = 0;
+            if (!this.JudgeTemplateIndexThroughGuid(discType, cateGuid, temGuid, ref cateID, ref temID))
+            {
+                return false;
+            }
+            ASProxyCategoryInfo categoryInfoE = new ASProxyCategoryInfo();
+            ASProxyTemplateInfo templateInfoE = new ASProxyTemplateInfo();
+            this.m_pTemplateProxy.GetCategoryInfo(cateID, categoryInfoE, discType);
+            this.m_pTemplateProxy.GetTemplateInfo(categoryInfoE.GetCategoryID(), temID, templateInfoE, discType);
+            templateGuid.SetData1(templateInfoE.GetTemplateID().GetData1());
+            templateGuid.SetData2(templateInfoE.GetTemplateID().GetData2());
+            templateGuid.SetData3(templateInfoE.GetTemplateID().GetData3());
+            templateGuid.SetData4(templateInfoE.GetTemplateID().GetData4());
+            return true;
+        }
         #endregion
 
         #region DetailSetting
@@ -558,6 +783,14 @@ namespace Bravenia.Logic.DiscEditor
         {
             this.m_currentTransitionIndex = 0;
             return true;
+        }
+
+        /// <summary>
+        /// Gives the disc model's slideshow the server's first transition.
+        /// </summary>
+        public virtual bool LoadDefaultSlideShowInfo()
+        {
+            return this.LoadDefaultSlideShowInfomation() && this.LoadFirstTransition();
         }
 
         public bool LoadSlideShowCollections()
@@ -659,6 +892,13 @@ namespace Bravenia.Logic.DiscEditor
         public virtual SlideShowCollection GetSlideShowCollection()
         {
             return this.m_pSlideShowCollection;
+        }
+
+        public virtual bool ReleaseSlideShowCollection()
+        {
+            this.m_pSlideShowCollection = null;
+            this.m_pTransitionList = null;
+            return true;
         }
 
         public void SetSlideShowCollection(ObservableCollection<SlideShowData> slideShowList)

@@ -1,5 +1,6 @@
 using System;
 using Bravenia.Model;
+using Temujin.Model;
 using ASProxy;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -72,7 +73,13 @@ namespace Bravenia.Logic.DiscEditor
         bool ChangeCategory(UInt32 cateIndex);
 
         [return: MarshalAs(UnmanagedType.U1)]
-        bool SaveTemplate(UInt32 cateIndex, UInt32 tempIndex);
+        bool SaveTemplate(LGuid cateGuid, UInt32 tempIndex);
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        bool LoadAndSaveTemplateInfo();
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        bool LoadTemplates_All([MarshalAs(UnmanagedType.U1)] bool bIsOnlyDVD);
 
         [return: MarshalAs(UnmanagedType.U1)]
         bool SaveDetailSettingInfo(DetailSettingInfo detailSetting);
@@ -84,6 +91,9 @@ namespace Bravenia.Logic.DiscEditor
 
         [return: MarshalAs(UnmanagedType.U1)]
         bool ReleaseSlideShowCollection();
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        bool LoadDefaultSlideShowInfo();
 
         SlideShowCollection GetSlideShowCollection();
 
@@ -145,6 +155,9 @@ namespace Bravenia.Logic.DiscEditor
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
         bool JudgeTemplateIndexThroughGuid(UInt32 discType, string cateGuid, string temGuid, ref UInt32 cateID, ref UInt32 temID);
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        bool JudgeTemplateIndexThroughGuid(UInt32 discType, string cateGuid, string temGuid, LGuid templateGuid, ref UInt32 temID);
 
         [return: MarshalAs(UnmanagedType.U1)]
         bool SetASDiscType(DiscFormatSelect discFormat);
