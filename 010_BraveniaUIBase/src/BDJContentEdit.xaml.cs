@@ -246,16 +246,16 @@ namespace Bravenia.UI.Base
                 // This runs each time the edit menu opens. Mark items are always disabled on this
                 // page.
                 m_ContentEditBase.ResetUndoRedoState(UndoRedo);
-                this.m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.ReverseMark, false);
-                this.m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.CancelMark, false);
+                this.m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.ReverseMark, false);
+                this.m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.CancelMark, false);
                 // With the tray selected, ordering, delete, rename, image info and playback are
                 // all unavailable.
                 if (m_TrayIsSelected)
                 {
-                    m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemOrder, false);
-                    m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemDelete, false);
-                    m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemRename, false);
-                    m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemLoadImageInfo, false);
+                    m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemOrder, false);
+                    m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemDelete, false);
+                    m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemRename, false);
+                    m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemLoadImageInfo, false);
                     PlayListPlay.IsEnabled = false;
 
                     SetMenuOrderEnableState(false);
@@ -270,20 +270,20 @@ namespace Bravenia.UI.Base
                         {
                             SetMenuOrderEnableState(true);
                         }
-                        m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemLoadImageInfo, true);
+                        m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemLoadImageInfo, true);
                         PlayListPlay.IsEnabled = true;
                     }
                     else
                     {
                         SetMenuOrderEnableState(false);
-                        m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemLoadImageInfo, false);
+                        m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemLoadImageInfo, false);
                         PlayListPlay.IsEnabled = false;
                     }
                     // This only ever enables the album-delete item. It is disabled in
                     // OnSelectionChanged when a disc playlist is chosen.
                     if (OnlineAlbumlstGroup.SelectedIndex != -1)
                     {
-                        this.m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuDeleteOnlineAlbum, true);
+                        this.m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuDeleteOnlineAlbum, true);
                     }
 
                 }
@@ -292,12 +292,12 @@ namespace Bravenia.UI.Base
                 // data, whatever list is selected.
                 if (m_TrayDataCollection.Count > 0)
                 {
-                    m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemRegisterPlaylist, true);
+                    m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemRegisterPlaylist, true);
                     VideoAutoAdd.IsEnabled = true;
                 }
                 else
                 {
-                    m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemRegisterPlaylist, false);
+                    m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemRegisterPlaylist, false);
                     VideoAutoAdd.IsEnabled = false;
                 }
                 this.ListViewSelectionChangedButensState();
@@ -312,10 +312,10 @@ namespace Bravenia.UI.Base
         private void SetMenuOrderEnableState(bool enableState)
         {
             this.SortComboBox.IsEnabled = enableState;
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.Sort, enableState);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemSortBySequence, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.Sort, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemSortBySequence, enableState);
             SortByTakenTime.IsEnabled = enableState;
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemSortByTakenTime, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemSortByTakenTime, enableState);
             SortByUpdateTime.IsEnabled = enableState;
         }
         
@@ -395,16 +395,16 @@ namespace Bravenia.UI.Base
                     RenameVideoPlaylist.IsEnabled = false;
                     DeleteVideoPlaylist.IsEnabled = false;
                     DeleteOnlineAlbum.IsEnabled = false;
-                    m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemRenameVideoPlaylist, false);
-                    m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemDeleteVideoPlaylist, false);
+                    m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemRenameVideoPlaylist, false);
+                    m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemDeleteVideoPlaylist, false);
                 }
                 else
                 {
                     RenameVideoPlaylist.IsEnabled = true;
                     DeleteVideoPlaylist.IsEnabled = true;
                     DeleteOnlineAlbum.IsEnabled = true;
-                    this.m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemRenameVideoPlaylist, true);
-                    this.m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemDeleteVideoPlaylist, true);
+                    this.m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemRenameVideoPlaylist, true);
+                    this.m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemDeleteVideoPlaylist, true);
                 }
             }
         }
@@ -455,9 +455,9 @@ namespace Bravenia.UI.Base
                         {
                             borderNoContent.Visibility = Visibility.Collapsed;
                             m_SelectedPlayList = m_BDJDataPlayListGroup[currentListBox.SelectedIndex];
-                            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemRenameVideoPlaylist, true);
-                            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemDeleteVideoPlaylist, true);
-                            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuDeleteOnlineAlbum, false);
+                            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemRenameVideoPlaylist, true);
+                            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemDeleteVideoPlaylist, true);
+                            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuDeleteOnlineAlbum, false);
                         }
                         else if (currentListBox == OnlineAlbumlstGroup)
                         {
@@ -471,8 +471,8 @@ namespace Bravenia.UI.Base
                                 }
                             }
                             m_SelectedPlayList = m_OnlineAlbumDataPlayListGroup[currentListBox.SelectedIndex];
-                            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemDeleteVideoPlaylist, true);
-                            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuDeleteOnlineAlbum, true);
+                            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemDeleteVideoPlaylist, true);
+                            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuDeleteOnlineAlbum, true);
 
                             if (m_ContentEditBase.ImageMode == DisplayModel.Thumbnail)
                             {
@@ -547,13 +547,13 @@ namespace Bravenia.UI.Base
                             {
                                 SetMenuOrderEnableState(true);
                                 PlayListPlay.IsEnabled = true;
-                                m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemLoadImageInfo, true);
+                                m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemLoadImageInfo, true);
                             }
                             else
                             {
                                 SetMenuOrderEnableState(false);
                                 PlayListPlay.IsEnabled = false;
-                                m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemLoadImageInfo, false);
+                                m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemLoadImageInfo, false);
                             }
                             this.toolTip_btnDelete.Content = m_stringLoader.GetString(M_MESID_TOOLTIP_DELETE_BUTTON_PLAYLIST);
 
@@ -613,7 +613,7 @@ namespace Bravenia.UI.Base
                             m_OnlineAlbumIsSelected = true;
                             m_BDJPlaylistIsSelected = false;
                             m_TrayIsSelected = false;
-                            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.MenuItemRenameVideoPlaylist,false);
+                            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.MenuItemRenameVideoPlaylist,false);
                             m_playListSelect.SelectPlayListNo = this.OnlineAlbumlstGroup.SelectedIndex;
                             m_playListSelect.PlayListType = ContentEditPlayListType.OnlineAlbumType;
                             if (m_ListViewDisplayer.CurrentPlayList != m_OnlineAlbumDataPlayListGroup[OnlineAlbumlstGroup.SelectedIndex])

@@ -17,18 +17,12 @@ using Bravenia.UI;
 using Bravenia.UI.Base;
 using Temujin.Model;
 using System.Resources;
-using Temujin.ResourceLoad;
 using Bravenia.UI.ResourceLoad;
 using ASProxy;
 using ProjectManagement;
-using PMB;
 using Microsoft.VisualBasic;
 using Bravenia.UI.SliderShowSetting;
-using Temujin.Stylet.Debug;
-using PMBThreadModel;
-using MessageDialog;
-using DiscExportThreadModel;
-using msDisc;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -14,7 +14,7 @@ using System.Windows.Threading;
 using Bravenia.Logic;
 using Temujin.Model;
 using Bravenia.UI.ResourceLoad;
-using Temujin.PMB;
+using Bravenia.Model;
 
 
 namespace Bravenia.UI.Base

@@ -6,6 +6,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using Temujin.Model;
 using Bravenia.UI.ResourceLoad;
+using Bravenia.Model;
 using VirtualizingWrapPanel = Bravenia.UI.ctdeControl.VirtualizingWrapPanel;
 using CleanUpPanelChildEventHandler = Bravenia.UI.ctdeControl.CleanUpPanelChildEventHandler;
 

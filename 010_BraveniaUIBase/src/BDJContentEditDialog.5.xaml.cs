@@ -15,16 +15,10 @@ using Bravenia.UI.ctdeControl;
 using Bravenia.UI.ctdeDefinition;
 using System.ComponentModel.Design;
 using System.Windows.Ink;
-using Bravenia.UI.ctdeApp;
 using Bravenia.Utility;
-using Bravenia.UI.Language;
-using Temujin.Convertor.Management;
-using Temujin.Convertor.Logic;
-using Bravenia.Logic.PMBLogic;
 using System.Windows.Interop;
-using Temujin.App.Utils;
 using System.Windows.Input.StylusPlugIns;
-using Bravenia.UI.ctdeUtility;
+using Bravenia.Model;
 namespace Bravenia.UI.Base
 {
 	/// <summary>

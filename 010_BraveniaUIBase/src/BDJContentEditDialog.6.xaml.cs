@@ -10,16 +10,12 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using Microsoft.Windows.Themes;
-using Temujin.Loader;
 using Bravenia.Logic.TemujinApp;
 using Temujin.Model;
-using Temujin.Resource;
-using Temujin.ThumbnailCache;
-using Bravenia.UI.Business;
 using Bravenia.UI.ctdeControl;
 using Bravenia.UI.ctdeDefinition;
 using Bravenia.UI.ResourceLoad;
-using Temujin.Util;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -16,6 +16,7 @@ using Bravenia.Utility;
 using Microsoft.VisualBasic;
 using System.Windows.Media.Animation;
 using System.Linq;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base  
 {

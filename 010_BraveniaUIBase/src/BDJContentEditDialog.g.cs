@@ -13,7 +13,6 @@ namespace Bravenia.UI.Base {
     using System.Windows.Media.Animation;
     using System.Windows.Media.Effects;
     using System.Windows.Media.Media3D;
-    using System.Windows.Media.Text;
     using System.Windows.Shapes;
     using System.Windows.Shell;
     

@@ -19,8 +19,6 @@ using System.Collections;
 using Temujin.Model;
 using Bravenia.Logic;
 using Bravenia.Logic.ProjectManagement;
-using Bravenia.UI.ActiveAlbum;
-using Bravenia.UI.ctdeApp;
 using Bravenia.UI.ResourceLoad;
 
 using Microsoft.VisualBasic.FileIO;
@@ -32,21 +30,17 @@ using Bravenia.UI.ThumbnailCache;
 using Bravenia.UI.ctdeDefinition;
 
 using Bravenia.Logic.TemujinApp;
-using Bravenia.UI.DiscEditor;
 
 using Point = System.Windows.Point;
 using ListBox = System.Windows.Controls.ListBox;
-using Bravenia.UI.DiscExportorProgress;
 using System.Windows.Automation.Provider;
-using Bravenia.UI.DiscExporter;
 using System.Windows.Threading;
 using Microsoft.Win32;
 
 using IWin32Window = System.Windows.Forms.IWin32Window;
 using System.Windows.Automation.Peers;
 using System.Windows.Shell;
-using Temujin.Media;
-using Bravenia.Logic.IPC;
+using Bravenia.Model;
 
 #endregion
 

@@ -9,11 +9,10 @@ using System.Windows.Media.Animation;
 using Temujin.Model;
 using Bravenia.Utility;
 using Bravenia.UI.ResourceLoad;
-using Bravenia.Utility.Error;
 using Bravenia.Utility.StateManagerLogic;
-using Temujin.Model.DiscLogic;
 using System.Windows.Threading;
 using System.Runtime.CompilerServices;
+using Bravenia.Model;
 
 
 namespace Bravenia.UI.Base

@@ -11,7 +11,6 @@ using System.Windows.Interop;
 using Temujin.Model;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.UI.Base.Properties;
-using Curtain;
 
 namespace Bravenia.UI.Base
 {

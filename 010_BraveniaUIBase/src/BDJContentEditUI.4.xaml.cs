@@ -12,8 +12,6 @@ using System.Text;
 using Temujin.Model;
 using Model = Temujin.Model;
 
-using Bravenia.UI.UIModel;
-using Bravenia.UI.ModelResources.Common;
 using Bravenia.UI.Base;
 using Bravenia.UI.ResourceLoad;
 
@@ -21,7 +19,7 @@ using WF = System.Windows.Forms;
 using WI = System.Windows.Input;
 using VIS = System.Windows.Media.Imaging;
 using System.Windows.Media.Animation;
-using Bravenia.UI.Common.BackgroundThread;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

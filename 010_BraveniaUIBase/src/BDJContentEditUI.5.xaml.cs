@@ -13,10 +13,10 @@ using System.IO;
 using Temujin.Model;
 using Bravenia.Utility;
 using Bravenia.UI.Base;
-using Temujin.Hardware.Disc;
 using Bravenia.UI.ResourceLoad;
 using Microsoft.Win32;
 using System.Collections.ObjectModel;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -8,24 +8,11 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.Diagnostics;
-using Bravenia.Common;
-using Bravenia.Resources;
 using Bravenia.Model;
 using Bravenia.UI.ResourceLoad;
-using Bravenia.UIControls;
-using Bravenia.DiscEditor;
-using Bravenia.ProjectManagement;
-using Bravenia.UI.Announce;
 using Bravenia.Utility;
-using Bravenia.UI.Base.DiskPreviewUI;
-using Bravenia.UI.Base.OnlineAlbum;
-using Bravenia.DiscExportor;
-using Bravenia.UI.MidFileConv;
 using Microsoft.VisualBasic;
-using Bravenia.UI.MidFileSetting;
-using Bravenia.DistFileOperation;
 using System.Windows.Controls.Primitives;
-using Bravenia.ThumbnailControl;
 
 namespace Bravenia.UI.Base
 {
@@ -398,13 +385,13 @@ namespace Bravenia.UI.Base
 
             this.SetListViewStyle(m_ContentEditBase.ImageMode);
 
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.RefreshOnlineAlbumMenu, false);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.DeletePlaylistMenu, false);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.CopyMenu, false);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.PasteMenu, false);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.ContentPlayMenu, false);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.DecideMenu, false);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.DowloadOnlineAlbumContentsMenu, false);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.RefreshOnlineAlbumMenu, false);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.DeletePlaylistMenu, false);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.CopyMenu, false);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.PasteMenu, false);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.ContentPlayMenu, false);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.DecideMenu, false);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.DowloadOnlineAlbumContentsMenu, false);
 
             PlayListPlay.IsEnabled = false;
             SetMenuOrderEnableState(false);
@@ -573,30 +560,30 @@ namespace Bravenia.UI.Base
         /// </summary>
         private void SetMenuEnableStateforOnlineAblum(bool enableState)
         {
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.NewDiscMenu, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.NewDiscMenu, enableState);
 
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.NewPlaylistMenu, enableState);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.DeletePlaylistMenu, enableState);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.CutMenu, enableState);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.CopyMenu, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.NewPlaylistMenu, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.DeletePlaylistMenu, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.CutMenu, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.CopyMenu, enableState);
 
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.AddContentsMenu, enableState);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.AddFolderMenu, enableState);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.PropertyMenu, enableState);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.DeleteMenu, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.AddContentsMenu, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.AddFolderMenu, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.PropertyMenu, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.DeleteMenu, enableState);
 
             SetMenuOrderEnableState(false);
             
             btnDeleteContent.IsEnabled = enableState;
             PlayListPlay.IsEnabled = enableState;
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.ContentPlayMenu, enableState);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.ContentPropertyMenu, enableState);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.ContentTurnLeft, enableState);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.ContentTurnRight, enableState);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.DeleteContentMenu, enableState);
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.DecideMenu, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.ContentPlayMenu, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.ContentPropertyMenu, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.ContentTurnLeft, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.ContentTurnRight, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.DeleteContentMenu, enableState);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.DecideMenu, enableState);
 
-            m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.RefreshOnlineAlbumMenu, true);
+            m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.RefreshOnlineAlbumMenu, true);
         }
 
         /// <summary>
@@ -873,12 +860,12 @@ namespace Bravenia.UI.Base
                     if (lstImageView.Items.Count > 0)
                     {
                         PlayListPlay.IsEnabled = true;
-                        m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.ContentPlayMenu, true);
+                        m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.ContentPlayMenu, true);
                     }
                     else
                     {
                         PlayListPlay.IsEnabled = false;
-                        m_BraveniaBaseUI.SetMenuItemEnable(BraveniaMenuItemType.ContentPlayMenu, false);
+                        m_BraveniaBaseUI.SetMenuItemEnable(TemujinMenuItemType.ContentPlayMenu, false);
                     }
                 }
             }

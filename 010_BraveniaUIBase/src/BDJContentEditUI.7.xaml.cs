@@ -14,20 +14,15 @@ using System.Windows.Threading;
 using ASProxy;
 using Bravenia.Logic;
 using Temujin.Model;
-using Bravenia.UI.Base.Naivgate;
-using Bravenia.UI.ContentEditor;
 using Bravenia.UI.ResourceLoad;
-using Transition = Bravenia.UI.ContentEditor.Transition;
-using EditVideoMenu = Bravenia.UI.ContentEditor.EditVideoMenu;
 using Binding = System.Windows.Data.Binding;
 using Image = System.Windows.Controls.Image;
 using Point = System.Windows.Point;
-using Bravenia.UI.ContentEditor.OpenningMove;
 using Clipboard = System.Windows.Clipboard;
 using Microsoft.Win32;
 using ProjectManagement;
 using System.Windows.Media.Effects;
-using Bravenia.UI.Base.LinkNavigate;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {   //控件尽可能写成内部控件，编辑器逻辑有关的都放编辑器里。

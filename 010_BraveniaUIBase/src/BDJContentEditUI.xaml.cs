@@ -1,3 +1,4 @@
+using Bravenia.Model;
 namespace Bravenia.UI.Base {
     using System;
     using System.Collections;

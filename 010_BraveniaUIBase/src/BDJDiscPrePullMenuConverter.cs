@@ -7,7 +7,6 @@ using System.Windows.Media.Animation;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Utility;
 using Bravenia.Logic.DiscPreview;
-using Bravenia.Utility.Log;
 
 namespace Bravenia.UI.Base
 {

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows;
 using System.Windows.Media.Imaging;
-using Bravenia.Logic.Base;
 using Bravenia.UI.Base.PreviewInlineEdit;
 using System.Windows.Input;
 using Bravenia.Logic.DiscPreview;

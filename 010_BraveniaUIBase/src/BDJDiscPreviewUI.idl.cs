@@ -16,14 +16,13 @@ using ASProxy;
 using Bravenia.Logic;
 using Bravenia.Logic.DiscPreview;
 using Temujin.Model;
-using Bravenia.UI.Base.BaseFunction;
 using Bravenia.UI.Base.DiscPreviewData;
-using Bravenia.UI.Base.pubUnit.MessageDialog;
 using Bravenia.UI.Base.PreviewInlineEdit;
 using Bravenia.UI.Play;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Utility;
 using Bravenia.Utility.StateManagerLogic;
+using Bravenia.Model;
 using Grid = System.Windows.Controls.Grid;
 
 namespace Bravenia.UI.Base

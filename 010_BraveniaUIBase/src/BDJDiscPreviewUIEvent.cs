@@ -13,13 +13,13 @@ using Bravenia.Utility;
 using System.Timers;
 using System.Windows.Input;
 using System.Threading;
-using Bravenia.UI.Base.BaseFunction;
 using ASProxy;
 using Temujin.Model;
 using System.Collections.ObjectModel;
 using Bravenia.UI.Base.DiscPreviewData;
 using Bravenia.UI.Base.PreviewInlineEdit;
 using ResourceLoad;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using ASProxy;
 using Bravenia.Logic.DiscPreview;
-using Bravenia.UI.Base.BaseFunction;
 using Bravenia.UI.Base.DiscPreviewData;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Utility.StateManagerLogic;

@@ -6,6 +6,7 @@ using Bravenia.Logic.DiscPreview;
 using Temujin.Model;
 using Bravenia.Utility;
 using Bravenia.Utility.StateManagerLogic;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using ASProxy;
 using Bravenia.Logic.DiscPreview;
-using Bravenia.UI.Base.pubUnit.MessageDialog;
 using Bravenia.UI.Base.PreviewInlineEdit;
 using Bravenia.Utility.StateManagerLogic;
 using Bravenia.UI.Base.DiscPreviewData;

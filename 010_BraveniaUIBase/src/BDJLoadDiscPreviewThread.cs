@@ -5,6 +5,7 @@ using System.Windows.Threading;
 
 using Bravenia.Logic.DiscPreview;
 using Temujin.Model;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Temujin.Model;
 using Bravenia.UI.ctdeDefinition;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -13,9 +13,9 @@ using Microsoft.Win32;
 using Bravenia.UI.ResourceLoad;
 using Temujin.Model;
 using Bravenia.Logic;
-using Bravenia.UI.Editor;
 using System.Text;
 using Bravenia.Logic.ProjectManagement;
+using Bravenia.Model;
 namespace Bravenia.UI.Base
 {
     /// <summary>

@@ -10,20 +10,11 @@ using Bravenia.Logic;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Media;
-using Temujin.ThreadModel;
-using Temujin.MessageDialogNameSpace;
 using System.Windows.Threading;
-using Temujin.Util;
 using System.Windows.Data;
 using System.IO;
-using NSPropertySet;
 using Microsoft.Win32;
-using Bravenia.UI.ApplicationSettings;
-using Temujin.ASMW;
-using Temujin.Definition;
-using Bravenia.UI.MidFileConvert;
-using Bravenia.UI.BDJParts;
-using Bravenia.UI.Thumbnail;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -16,6 +16,7 @@ using Temujin.Model;
 using Bravenia.Utility;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.UI.ctdeDefinition;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -14,7 +14,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using Bravenia.UI.ResourceLoad;
 using Temujin.Model;
-using Bravenia.UI.Utility;
+using Bravenia.Model;
 
 #endregion
 

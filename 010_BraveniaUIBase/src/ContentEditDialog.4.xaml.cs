@@ -8,9 +8,8 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using Temujin.Model;
 using Bravenia.Logic;
-using Bravenia.UI.Control;
 using Bravenia.UI.ResourceLoad;
-using Bravenia.UI.APIWrapper;
+using Bravenia.Model;
 
 
 namespace Bravenia.UI.Base

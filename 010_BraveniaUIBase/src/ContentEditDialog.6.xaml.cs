@@ -1,3 +1,4 @@
+using Bravenia.Model;
 namespace Bravenia.UI.Base
 {
     using System;
@@ -12,14 +13,8 @@ namespace Bravenia.UI.Base
     using System.Xml.Serialization;
     using Microsoft.Windows.Themes;
     using Bravenia.Logic;
-    using Bravenia.Logic.DVDRW;
-    using Bravenia.Logic.MediaData;
     using Bravenia.Logic.TemujinApp;
-    using Bravenia.Logic.UndoRedo;
-    using Temujin.LP.NaviPane;
-    using Temujin.LP.Utility;
     using Temujin.Model;
-    using Bravenia.UI.ctdeConvertor;
     using Bravenia.UI.ctdeControl;
     using Bravenia.UI.ctdeDefinition;
     using Bravenia.UI.ResourceLoad;

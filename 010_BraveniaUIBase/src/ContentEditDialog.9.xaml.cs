@@ -7,47 +7,21 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
-using System.Windows.Data.Converter;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using Temujin.Convertor;
 using Temujin.Model;
-using Bravenia.UI.EditBox;
-using Bravenia.UI.Popup;
 using Bravenia.UI.ResourceLoad;
-using VideoType;
 using Bravenia;
-using Teminin.MusicBox;
 using Bravenia.Utility;
-using Temujin.Define.ContentsEditor;
-using Temujin.Model.ClipClassInfo;
-using Bravenia.Utility.MusicBox;
-using Temujin.DiscPreview.Access;
-
-using Bravenia.UI.DragableListBox;
-
-
-using Bravenia.UI.OpeningMovieSelect;
-using Temujin.ContentsEdit;
 
 
 
-using Temujin.Model.Chapter;
-using Temujin.Convertor.ChapterInfo;
-using Temujin.Chapter.Access;
+
+
+
 using Bravenia.UI.MessageDialog;
-using Bravenia.UI.BDContentEdit;
-using Temujin.DllImport;
-using Bravenia.UI.SplitMovieDialog;
-using Temujin.Model.SplitMovie;
-using Temujin.Model.ContentsData;
-using Temujin.Model.Contents;
-using Bravenia.Utility.Waiting;
-using Bravenia.Utility.Trimming;
-using Bravenia.Utility.Splitting;
-using Temujin.Model.DiscInformation.ASProxy;
 using Bravenia.UI.TemplateNavigator;
-using Bravenia.UI.EnlargementUI;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

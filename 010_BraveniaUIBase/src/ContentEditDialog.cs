@@ -17,6 +17,7 @@ using Bravenia.UI.Base;
 using System.Threading;
 using System.Windows.Shell;
 using System.Windows.Controls.Primitives;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

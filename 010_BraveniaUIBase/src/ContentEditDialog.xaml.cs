@@ -20,6 +20,7 @@ using TemujinBaseUI = Bravenia.UI.Base.TemujinBaseUI;
 using System.Linq;
 using System.Windows.Interop;
 using Microsoft.Windows.Themes;
+using Bravenia.Model;
 #endregion
 
 namespace Bravenia.UI.Base

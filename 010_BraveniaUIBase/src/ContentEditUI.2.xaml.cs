@@ -21,6 +21,7 @@ using Image = System.Windows.Controls.Image;
 using Timer = System.Windows.Threading.DispatcherTimer;
 using TextBox = System.Windows.Controls.TextBox;
 using Bravenia.UI;
+using Bravenia.Model;
 namespace Bravenia.UI.Base
 {
     /// <summary>

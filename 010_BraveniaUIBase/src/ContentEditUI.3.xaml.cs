@@ -9,6 +9,7 @@ using System.Windows.Threading;
 using Bravenia.Logic;
 using Temujin.Model;
 using Bravenia.UI.ResourceLoad;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

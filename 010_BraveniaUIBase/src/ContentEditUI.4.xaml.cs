@@ -1,5 +1,5 @@
 using Bravenia.UI.ResourceLoad;
-using System; using Temujin.Convertor.Mpeg;
+using System; 
 using System.Collections;
 using System.Collections.ObjectModel;
 using System.Data;
@@ -11,18 +11,13 @@ using System.Windows.Media.Effects;
 using Bravenia.Logic;
 using System.IO;
 using Bravenia.UI.Base;
-using Bravenia.UI.Operation;
 using System.Windows.Threading;
 using System.Windows.Interop;
 using System.Windows.Forms;
 using Bravenia.Utility;
-using Temujin.Exchange;
-using Temujin.Exchange.Pmb;
-using Bravenia.Logic.EIT;
-using Bravenia.UI.OnlineAlbumSetting;
 using Microsoft.VisualBasic;
-using Converter.Bdmv.Dfs;
 using System.Security.Cryptography.X509Certificates;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -11,6 +11,7 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Temujin.Model;
 using Bravenia.UI.ResourceLoad;
+using Bravenia.Model;
 using Path = System.IO.Path;
 
 namespace Bravenia.UI.Base

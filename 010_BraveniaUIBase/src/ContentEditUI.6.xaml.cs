@@ -5,22 +5,11 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Threading;
-using MessageDialog;
-using Temujin.Best.Localized;
-using Temujin.Convertor;
-using Temujin.DefinitonServices;
-using Temujin.DefinitonServices.BDAV;
-using Temujin.DefinitonServices.BDMV;
-using Temujin.DiscInfo;
-using Temujin.FileService.BDAV;
 using Bravenia.Logic;
 using Temujin.Model;
-using Bravenia.UI.ContentEdit;
-using Bravenia.UI.ContentEdit.Render;
 using Bravenia.UI.ResourceLoad;
-using Bravenia.UI.ResourceLoad.FileEditService;
 using Bravenia.Utility;
-using Temujin.ThreadModel;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

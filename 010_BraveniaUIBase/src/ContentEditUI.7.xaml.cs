@@ -4,33 +4,17 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using Bravenia.Logic.ProjectManagement;
-using Bravenia.Logic.PMB2;
 using Temujin.Model;
 using Bravenia.UI.Base;
 using Bravenia.UI.ctdeControl;
 using Bravenia.UI.ctdeDefinition;
-using Bravenia.UI.ctdeDefinition.ResourceLoad;
-using Bravenia.UI.ctdeDefinition.ResourceLoad.Controls;
-using Bravenia.UI.ctdeDefinition.Style;
 using Bravenia.UI.ResourceLoad;
 using System.Windows.Media.Animation;
-using Temujin.ExceptionMgr;
-using Bravenia.Logic.TemujinApp.StatusController;
-using Bravenia.Logic.ProjectManagement.Setting;
 using System.Windows.Threading;
-using Bravenia.Logic.AlbumService;
-using Bravenia.Logic.OnlineService;
-using Bravenia.Logic.Account;
-using Bravenia.Logic.Runtime;
-using Bravenia.Utility.Network;
-using ctdeUtility;
-using ctdeUtility.ASProxy;
 using System.IO;
 using Bravenia.Logic.TemujinApp;
-using BDJTitle;
-using Bravenia.Logic.ThumbnailCache;
-using Bravenia.UI.ctdeThreadModel;
 using System.Collections;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base {
     public partial class BDJContentEditDialog : Window, Bravenia.Model.MediaFileAddInfo, IListViewControl, IContentEditUI, IOnlineAlbumBDJContentEditUI {

@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

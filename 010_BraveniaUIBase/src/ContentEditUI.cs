@@ -21,10 +21,9 @@ using ListView = System.Windows.Controls.ListView;
 using Application = System.Windows.Forms.Application;
 
 using Bravenia.UI.ResourceLoad;
-using Bravenia.UI.Controls;
 using Bravenia.Utility;
-using Bravenia.Utility.Logging;
 using Temujin.Model;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Data;
 using Bravenia.Logic;
 using Temujin.Model;
-using Bravenia.UI.ListVIewMethod;
 using Bravenia.UI;
 using Bravenia.UI.Base;
 using Bravenia.UI.ResourceLoad;
@@ -16,6 +15,7 @@ using Microsoft.VisualBasic;
 using System.Windows.Media.Animation;
 using System.ComponentModel;
 using System.CodeDom.Compiler;
+using Bravenia.Model;
 
 
 namespace Bravenia.UI.Base

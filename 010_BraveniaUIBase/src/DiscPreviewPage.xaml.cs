@@ -28,7 +28,7 @@ using Bravenia.Logic.DiscPreview;
 using Bravenia.Utility;
 using Bravenia.UI.Base.PreviewInlineEdit;
 using ASProxy;
-using Bravenia.Logic.DiscPreview.Convertor;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

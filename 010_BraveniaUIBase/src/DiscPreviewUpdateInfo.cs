@@ -1,4 +1,5 @@
 using Temujin.Model;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

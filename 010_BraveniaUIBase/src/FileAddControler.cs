@@ -15,6 +15,7 @@ using Bravenia.Logic;
 using Temujin.Model;
 using Bravenia.Utility;
 using Bravenia.UI.ResourceLoad;
+using Bravenia.Model;
 #endregion
 
 namespace Bravenia.UI.Base

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using Bravenia.Logic.DiscPreview;
-using Bravenia.Util;
 
 
 namespace Bravenia.UI.Base

@@ -10,21 +10,12 @@ using System.Threading;
 
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Logic;
-using Bravenia.Logic.EditAPI;
 
 using Temujin.Model;
 using Bravenia.Utility;
-using Temujin.Definition;
+using Bravenia.Model;
 
-using Temujin.Thumbnail.Interface;
 
-using Temujin.Thread.Define;
-using Temujin.Thread.Managers;
-using Temujin.BDInteractivity.Managers;
-using Temujin.OnlineAlbum.Managers;
-using Temujin.BDInteractivity.Define;
-using Temujin.OnlineAlbum.Define;
-using Bravenia.UI.MessageDialog.Dialogs;
 
 
 

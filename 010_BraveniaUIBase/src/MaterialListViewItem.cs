@@ -6,7 +6,6 @@ using System.Windows.Media;
 using Bravenia.Model;
 using System.Windows;
 using System.Windows.Input;
-using Bravenia.Util;
 using System.Windows.Media.Animation;
 using System.ComponentModel;
 

@@ -17,6 +17,7 @@ using Temujin.Model;
 using Bravenia.Logic.TemujinApp;
 using Bravenia.Logic.PMBPlayList;
 using Bravenia.Utility;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -4,11 +4,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using Bravenia.Logic;
-using Bravenia.Logic.CommonData;
 using Bravenia.Logic.TemujinApp;
 using Temujin.Model;
-using Bravenia.UI.Editor;
 using Bravenia.UI.Play;
+using Bravenia.Model;
 namespace Bravenia.UI.Base
 {
 	/// <summary>

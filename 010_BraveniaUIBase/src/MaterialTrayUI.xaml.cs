@@ -17,6 +17,7 @@ using Bravenia.UI.ctdeControls;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Utility;
 using Temujin.Model;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

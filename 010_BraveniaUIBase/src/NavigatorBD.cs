@@ -7,7 +7,6 @@ namespace Bravenia.UI.Base
     using System.Windows;
     using System.Windows.Controls;
     using Bravenia.UI.ctdeDefinition;
-    using Bravenia.UI.ctdeModel;
 
     #region BD Navigator
 

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Bravenia.Logic;
-using Bravenia.Logic.ErrorHandling.OperationSupporter;
 using Bravenia.UI.ctdeDefinition;
 using Bravenia.UI.ResourceLoad;
 

@@ -3,10 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Bravenia.Utility;
 using Bravenia.UI.ResourceLoad;
-using Bravenia.Logging;
-using Bravenia.UI.ThreadControl;
 using Bravenia.UI.ctdeDefinition;
-using Bravenia.Parser.XML;
 using System.Windows.Media.Animation;
 
 namespace Bravenia.UI.Base

@@ -1,7 +1,5 @@
 using System;
-using Bravenia.UI.ctdeModel;
 using System.Windows;
-using Bravenia.UI.ctdeAppEventHandler;
 using Bravenia.UI.ctdeDefinition;
 
 namespace Bravenia.UI.Base

@@ -1,4 +1,3 @@
-using Bravenia.Logic.ASProxy;
 using Bravenia.Utility;
 
 namespace Bravenia.UI.Base

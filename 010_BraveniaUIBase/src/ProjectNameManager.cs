@@ -6,6 +6,7 @@ using Bravenia.UI.ResourceLoad;
 using Bravenia.UI.ctdeDefinition;
 using System.Text;
 using System.IO;
+using Bravenia.Model;
 
 
 namespace Bravenia.UI.Base

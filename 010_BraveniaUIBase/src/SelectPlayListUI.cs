@@ -5,12 +5,11 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using Bravenia.UI;
 using Temujin.Model;
-using Bravenia.UI.MPBase;
 using Bravenia.UI.Base;
-using Bravenia.UI.ctdeBaseLibrary;
 using System.Text;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.UI.ctdeControl;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Collections;
 using Bravenia.UI;
 using Bravenia.UI.Base;
-using Bravenia.UI.Editor;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.UI.TemplateNavigator;
 using System.Threading;
@@ -14,6 +13,7 @@ using Bravenia.UI.MessageDialog;
 using WPF=System.Windows.Threading;
 using Temujin.Model;
 using System.Text;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

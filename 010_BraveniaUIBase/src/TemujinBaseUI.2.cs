@@ -16,6 +16,7 @@ using Bravenia.Logic.DiscExportor;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Logic.ProjectManagement;
 using Bravenia.Utility;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

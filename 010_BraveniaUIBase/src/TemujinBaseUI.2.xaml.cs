@@ -11,40 +11,14 @@ using System.Diagnostics;
 using System.Windows.Threading;
 using Microsoft.Win32;
 
-using Bravenia.Logic.Authoring;
 using Bravenia.UI.Base;
 using TemujinUIBase = Bravenia.UI.Base.TemujinBaseUI;
-using Bravenia.UI.Base.Controls;
 using Bravenia.Logic.DiscExportor;
-using Temujin.Output.ImageConvertor;
-using Temujin.Existence.Singleton;
-using Bravenia.UI.Base.Utils;
-using Bravenia.UI.Base.Mem;
-using Bravenia.UI.Base.Exception;
 using Temujin.Model;
-using Temujin.Model.MenuSelection;
-using Bravenia.Logic.Generator;
-using Bravenia.Logic.Project;
 using Bravenia.Logic.Player;
-using Bravenia.Logic.IO;
-using Bravenia.Logic.IO.File;
-using Temujin.Convertor.Image;
-using Bravenia.Logic.MusicBox;
-using Bravenia.UI.Base.MessageBox;
 using Bravenia.UI.ResourceLoad;
-using Bravenia.Logic.EditorUtil;
-using EnumCommon = Temujin.Model.EnumCommon;
-using AngleDiagram;
-using Bravenia.Logic.DateTimeManager;
-using Temujin.Convertor.Image.BDAV;
-using Temujin.Spec.Core.PackageImporter;
-using Bravenia.Logic.Core.PackageImporter;
-using Bravenia.Logic.MenuResource;
-using Temujin.Spec.MenuResource;
-using Bravenia.UI.Definition.Logic;
-using Bravenia.UI.Base.Controls.ThumbWindow;
-using Temujin.Common.CommonConfig;
 using System.Xml.Serialization;
+using Bravenia.Model;
 
 #pragma warning disable 1591
 

@@ -10,30 +10,16 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Threading;
 
-using Temujin.App.ModelData;
-using Temujin.BDWriter;
-using Temujin.Common;
-using Temujin.Common.Logging;
-using Temujin.Exceptions;
 using Bravenia.Logic.DiscExportor;
-using Bravenia.Logic.Command;
 using Temujin.Model;
-using Bravenia.UI.ControlLib.ContentsEditor;
-using Bravenia.UI.DiscPreview;
-using Bravenia.UI.Editor.DiscDetailSetting;
-using Bravenia.UI.base_asprox;
-using Bravenia.UI.EditorCommon;
-using Bravenia.UI.DiscEditor;
 using Bravenia.UI.MessageDialog;
 using Bravenia.UI.Play;
-using Bravenia.UI.ProjectManagement;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.UI.TemplateNavigator;
 
 using Keys = System.Windows.Input.Key;
-using ModelData = Temujin.App.ModelData;
-using ModelFile = Temujin.Model.ModelFile;
 using System.Windows.Shell;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -10,50 +10,27 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 using ASProxy;
-using DiscSpaceCalc;
 using Microsoft.VisualBasic;
-using PluginHelper;
 using ProjectManagement;
-using Temujin.Application.ctdeDialog;
-using Temujin.Const;
-using Temujin.Extension;
-using Temujin.Helper;
-using Temujin.Helper.Record;
 using Bravenia.Logic;
 using Bravenia.Logic.DiscEditor;
 using Bravenia.Logic.DiscExportor;
-using Bravenia.Logic.SilverlightInterface;
 using Bravenia.Logic.TemujinApp;
 using Temujin.Model;
 using Bravenia.UI.Base;
 using Bravenia.UI.ctdeDefinition;
 using Bravenia.UI.DiscDetailSetting;
-using Bravenia.UI.OpenningMovieSelectUI;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.UI.TemplateNavigator;
-using Bravenia.UI.Widget;
 using Bravenia.Utility;
 using Bravenia.Utility.StateManagerLogic;
 
-using Bravenia.Logic.TemujinController;
-using Bravenia.UI.Editor;
 using Bravenia.UI.Play;
-using Temujin.Device;
-using Temujin.Bookmark.Task;
-using Bravenia.Logic.Bookmark;
-using Temujin.Bookmark.DataType;
-using Bravenia.Utility.TemujinUtilityCommon;
-using Bravenia.UI.ContentsEditor;
 
 using System.Globalization;
+using Bravenia.Model;
+using Bravenia.UI.ctdeControls;
 
-using TaskForWidget.SliderShowTask;
-using Temujin.DataType;
-using Temujin.DataType.ContentTransMgr;
-using Bravenia.UI.BookmarkViewer.Controllers;
-using Temujin.Facade;
-using TaskForWidget;
-using Temujin.Thumbnail.DataType.ThumbnailCreationMgr;
 
 namespace Bravenia.UI.Base
 {

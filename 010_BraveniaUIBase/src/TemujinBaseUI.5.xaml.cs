@@ -20,6 +20,7 @@ using ComboBox = System.Windows.Controls.ComboBox;
 using Bravenia.Logic;
 using Bravenia.Logic.DiscExportor;
 using ASProxy;
+using Bravenia.Model;
 using Control = System.Windows.Controls.Control;
 
 namespace Bravenia.UI.Base

@@ -11,61 +11,24 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 
 using Bravenia.Logic.ProjectManagement;
-using Bravenia.Logic.ContentsEditor;
 using Bravenia.Logic.DiscEditor;
-using Bravenia.Logic.DiscEditor.WebDiscEditor;
-using Bravenia.Logic.BDJAuthoring;
-using Bravenia.Logic.OnlineAlbumSetting;
-using Bravenia.Logic.OnlineAlbumSetting.Local;
-using Bravenia.Logic.DiscDetailSetting;
 using Bravenia.Logic.DiscExportor;
-using Bravenia.Logic.JPEGCheck;
-using Bravenia.Logic.MidFileConvert;
-using Bravenia.Logic.MidFileSetting;
-using Bravenia.Logic.RecordedDateTimeEditor;
-using Bravenia.Logic.SliderShowSetting;
-using Bravenia.Logic.TemplateSelect;
-using Bravenia.Logic.TemujinRefStart;
-using Bravenia.Logic.OpenningMovieSelect;
-using Bravenia.Logic.BDJUpdate;
 
 using Temujin.Model;
-using Temujin.Model.AzCommon;
-using Temujin.MVVM.Command;
-using Bravenia.UI.EditorDll;
 using Bravenia.UI.MusicBox;
-using Bravenia.UI.Player;
-using Bravenia.UI.PMB;
-using Bravenia.UI.OnlineAlbum;
-using Bravenia.UI.OnlineAlbum.local;
-using Bravenia.UI.OnlineAlbum.AlbumDB;
 
 using Bravenia.UI.MessageDialog;
 using Bravenia.UI.ResourceLoad;
-using Bravenia.UI.PreviewInlineEdit;
-using Bravenia.UI.ThumbnailChange;
 using Bravenia.UI.ThumbnailCache;
-using Bravenia.UI.BufferThreadModel;
 
-using Bravenia.UI.DiscPreview;
-using Bravenia.UI.ContentsEditor;
-using Bravenia.UI.DiscEditor;
-using Bravenia.UI.DiscEditor.WebDiscEditor;
-using Bravenia.UI.DiscEditor.WebDiscEditor.PlaylistView;
 using Bravenia.UI.DiscExporterProgress;
-using Bravenia.UI.MidFileSetting;
-using Bravenia.UI.DiscTypeSelectUI;
-using Bravenia.UI.RecordedDateTimeEditUI;
 using Bravenia.UI.SliderShowSetting;
-using Bravenia.UI.BDJUpdate;
-using Bravenia.UI.TemplateSetting;
-using Bravenia.UI.TemplateNav;
 using Bravenia.UI.DiscDetailSetting;
-using Bravenia.UI.urdx;
 
 using ASProxy;
 
 using Microsoft.Win32;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -15,29 +15,16 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
 using ASProxy;
-using Temujin.Control;
 using Bravenia.Logic.DiscExportor;
 using Bravenia.Logic.ProjectManagement;
 using Temujin.Model;
-using Bravenia.UI.ContentsEditor;
-using Bravenia.UI.ctde;
-using Bravenia.UI.ctde.DiscEditor;
 using Bravenia.UI.ctdeDefinition;
-using Bravenia.UI.ctdeModel;
-using Bravenia.UI.OnlineAlbumSettingUI;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.UI.ThumbnailCache;
-using Bravenia.UI.ThumbnailLoad;
-using Bravenia.UI.ctdeApp;
-using Bravenia.UI.BDJDiscPreview;
-using Bravenia.UI.DiscPreview;
 using Bravenia.Utility;
-using Bravenia.Utility.IMEOperation;
 using Microsoft.Win32;
+using Bravenia.Model;
 using DRIVE_TYPE = Bravenia.Logic.DiscExportor.DRIVE_TYPE;
-using Bravenia.UI.Convertor;
-using Bravenia.UI.BDJUpdateUI;
-using BDJUpdate;
 
 
 namespace Bravenia.UI.Base

@@ -8,13 +8,8 @@ using System.Text;
 using System.Windows.Media.Imaging;
 using Forms = System.Windows.Forms;
 
-using Bravenia.UI.OnlineAlbumSetting;
 using Bravenia.UI.Base;
-using Bravenia.UI.MessageBox;
 using Bravenia.Utility;
-using Temujin.Util;
-using Bravenia.Utility.MessageLogger;
-using Temujin.Model.OnlineService;
 
 namespace Bravenia.UI.Base
 {
@@ -84,7 +79,7 @@ namespace Bravenia.UI.Base
         private bool m_isFirstGotData = true;
         private bool m_IsNewProject = true;
         private string m_FilePathToSave = string.Empty;
-        private Bravenia.Model.VIDEO_SYSTEM_MODEL m_VideoFormat = Bravenia.Model.VIDEO_SYSTEM_MODEL.NONE;
+        private Temujin.Model.VIDEO_SYSTEM_MODEL m_VideoFormat = Temujin.Model.VIDEO_SYSTEM_MODEL.NONE;
         private string m_Request_To_Save_Project = string.Empty;
         private string m_Request_To_Save_Project_New = string.Empty;
         private string m_Content_Not_Login = string.Empty;

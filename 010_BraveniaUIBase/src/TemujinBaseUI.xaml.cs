@@ -10,50 +10,27 @@ using System.Windows.Controls;
 using System.Security.Principal;
 using System.Windows.Media.Animation;
 using System.Threading;
-using TemujinThreadModel.Base;
 using System.Windows.Threading;
 
-using Temujin.UIModel.ThumbnailCache;
-using Bravenia.UI.Base.ProjectManagement;
 
-using Bravenia.UI.PreviewTemplateEditor.MovieMaker_n;
 
-using BDJUpdate;
 using DiscDetailSetting;
-using DiscEditor;
-using DiscExportorProgress;
 using Bravenia.Logic.DiscExportor;
-using DiscTypeSelectUI;
 using Microsoft.Win32;
 
-using OpenningMovieSelectUI;
 using OnlineAlbumSetting;
-using MBSTraffic;
 using Bravenia.UI.ResourceLoad;
 using Temujin.Model;
-using RecordedDateTimeEditUI;
 using SliderShowSetting;
-using TemplateSelectUI;
-using Temujin.DiscPreview;
 using Bravenia.UI.Base;
 using Bravenia.UI.MessageDialog;
 using Bravenia.UI.MusicBox;
 using Bravenia.UI.Play;
 using Bravenia.UI.TemplateNavigator;
 using ASProxy;
-using Temujin.UtilityModel.EnvironmentInfo;
-using MidFileSetting;
-using Bravenia.Logic.MidFileConvert.TotalMagic;
-using Bravenia.UI.Base.Pdf;
-using Temujin.UIModel.ContentsEditor;
 using System.Windows.Markup;
-using IndividualSave;
-using Bravenia.UI.ContentEditor;
-using Exports;
-using Bravenia.UI.Base.Update;
 using System.Windows.Interop;
-using Bravenia.Utility.DLLConfig;
-using Bravenia.UI.Base.Migration;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

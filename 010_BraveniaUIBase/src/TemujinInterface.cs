@@ -5,8 +5,8 @@ using System.Collections;
 using System.Windows.Controls;
 using Temujin.Model;
 using ProjectManagement;
-using DiscExportor;
 using Bravenia.UI.ResourceLoad;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -11,20 +11,6 @@ using Bravenia.UI.ctdeDefinition;
 using Bravenia.UI.Base.PELVOVANUpdateManager;
 using Bravenia.Utility;
 using System.Windows.Interop;
-using Bravenia.UI.Base.ViEngine;
-using Bravenia.UI.Base.ThumbnailEditor;
-using Bravenia.UI.Base.MultiAngle;
-using Bravenia.UI.Base.ViFileExchange;
-using Bravenia.UI.Base.RecordedDateTimeEditor;
-using Bravenia.UI.Base.MotifEdit;
-using Bravenia.UI.Base.SliderShowEdit;
-using Bravenia.UI.Base.MovieTitleEdit;
-using Bravenia.UI.Base.MidFileSet;
-using Bravenia.UI.Base.ChannelSet;
-using Bravenia.UI.Base.MPEGExport;
-using Bravenia.UI.Base.ChangeMovie;
-using Bravenia.UI.Base.ImageEdit;
-using Bravenia.UI.Base.ThemeSelect;
 using System.Windows.Controls.Primitives;
 
 namespace Bravenia.UI.Base
@@ -925,7 +911,7 @@ namespace Bravenia.UI.Base
         /**********************************************************/
         /* モジュール名 ChangePlayUIToDiscPreview */
         /**********************************************************/
-        private void ChangePlayUIToDiscPreview(ctdeDefinition.ViewModeEnum preViewMode, ctdeDefinition.ViewModeEnum currentViewMode)
+        private void ChangePlayUIToDiscPreview(ViewModeEnum preViewMode, ViewModeEnum currentViewMode)
         {
             if (_temujinPlayer != null)
             {

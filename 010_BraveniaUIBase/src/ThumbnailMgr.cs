@@ -7,9 +7,9 @@ using System.Windows.Media.Imaging;
 using Bravenia.Logic;
 using Bravenia.Logic.TemujinApp;
 using Temujin.Model;
-using Bravenia.UI.ctdeThreadModel;
 using Bravenia.UI.ThumbnailCache;
 using System.Windows.Threading;
+using Bravenia.Model;
 
 #endregion
 

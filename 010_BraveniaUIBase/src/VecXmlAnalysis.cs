@@ -1,13 +1,11 @@
 using System.Collections;
 
 using Bravenia.Logic;
-using Bravenia.Logic.Metafile.MIDFileData;
-using Temujin.ObjectModel;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Utility;
 using System.Collections.ObjectModel;
 using Temujin.Model;
-using Temujin.Model.MediaInformation;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

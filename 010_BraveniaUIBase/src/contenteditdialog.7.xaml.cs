@@ -1,10 +1,11 @@
 using System;using System.Collections.Generic;using System.Collections.ObjectModel;using System.Collections;using System.ComponentModel;using System.Globalization;using System.Diagnostics;using System.IO;using System.Linq;using System.Text;using System.Windows;using System.Windows.Controls;using System.Windows.Data;using System.Windows.Input;using System.Windows.Media;using System.Windows.Media.Animation;using System.Windows.Media.Imaging;using System.Windows.Navigation;using System.Windows.Shapes;using System.Windows.Interop;
-using Bravenia;using Temujin.Constants;using Temujin.Model;using Bravenia.UI; using Bravenia.UI.ctdeControl; using Bravenia.UI.ResourceLoad; using Bravenia.UI.ContentEdit; using Bravenia.UI.DiscExport.Preview; using Temujin.ThumbnailCache;
+using Bravenia;using Temujin.Model;using Bravenia.UI; using Bravenia.UI.ctdeControl; using Bravenia.UI.ResourceLoad; 
 using Microsoft.Win32;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.Windows.Automation.Peers;
 using System.Windows.Automation.Provider;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -12,7 +12,6 @@ using System.Collections;
 using System.Threading;
 
 using Temujin.Model;
-using ApplicationServices;
 using Bravenia.Utility;
 using Bravenia.UI.MessageDialog;
 using Bravenia.UI.ResourceLoad;
@@ -27,10 +26,10 @@ using Bravenia.Logic.ProjectManagement;
 using PMBProjectException = Bravenia.Logic.ProjectManagement.PMBProjectException;
 
 
-using Temujin.Model.ProjectManagement.DiscPreview;
 using Bravenia.UI.Base;
 
 using System.Text;
+using Bravenia.Model;
 #endregion
 
 namespace Bravenia.UI.Base

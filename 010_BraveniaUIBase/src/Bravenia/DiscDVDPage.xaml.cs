@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Temujin.Model;
 using Bravenia.UI.Base;
 
-using ctdeApp.Common;
 
 namespace Bravenia
 {

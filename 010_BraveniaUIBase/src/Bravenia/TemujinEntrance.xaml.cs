@@ -1,3 +1,4 @@
+using Bravenia.Model;
 namespace Bravenia
 {
 	using System;

@@ -2,8 +2,6 @@ using System.Drawing.Imaging;
 using System.Windows;
 using System.Windows.Controls;
 using ASProxy;
-using DiscEditor;
-using HDVREncoder;
 using Bravenia.Logic;
 using Temujin.Model;
 using Bravenia.UI.ResourceLoad;

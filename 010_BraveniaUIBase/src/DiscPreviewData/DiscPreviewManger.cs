@@ -19,7 +19,6 @@ using System.Resources;
 using System.Security.Permissions;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
-using Bravenia.Logic.DiscEditor.Device.DiscPreview;
 
 namespace Bravenia.UI.Base.DiscPreviewData
 {

@@ -7,9 +7,7 @@ using System.Windows.Interop;
 using System.Threading;
 using Microsoft.Win32;
 using Bravenia.UI.ResourceLoad;
-using Bravenia.UI.ViewModel;
 using Bravenia.UI.ctdeDefinition;
-using Bravenia.UI.ViewModel.FileList;
 namespace Bravenia.UI.Base.PELVOVANUpdateManager
 {
     internal class PELVOVANUpdateMgr : DispatcherObject

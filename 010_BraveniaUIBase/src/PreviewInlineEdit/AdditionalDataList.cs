@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media.Media3D;
 
 
-using Temujin.Model.Common;
 using Bravenia.UI.ResourceLoad;
 
 

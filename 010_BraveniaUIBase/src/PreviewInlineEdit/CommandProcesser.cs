@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Temujin.Model.Managed;
 using Bravenia.UI.ctdeControl;
-using Bravenia.UI.ctdeBaseLibrary;
 
 namespace Bravenia.UI.Base.PreviewInlineEdit
 {

@@ -3,12 +3,10 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Temujin.Model;
-using Temujin.Model.Managed;
 using Bravenia.Logic.DiscEditor;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Logic.TemujinApp;
 using System.Windows.Input;
-using Bravenia.UI.MPBase;
 namespace Bravenia.UI.Base.PreviewInlineEdit
 {
     /// <summary>

@@ -1,9 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Temujin.Model.Managed;
 using Bravenia.UI.ctdeControl;
-using Bravenia.UI.ctdeBaseLibrary;
 using System.Windows.Data;
 
 

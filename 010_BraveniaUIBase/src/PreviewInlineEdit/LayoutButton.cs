@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Collections.ObjectModel;
 using Bravenia.UI.Base;
 using Bravenia.Model;
-using Bravenia.UI.Player;
 
 namespace Bravenia.UI.Base.PreviewInlineEdit
 {

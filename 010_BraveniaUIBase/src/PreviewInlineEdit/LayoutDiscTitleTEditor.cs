@@ -6,8 +6,6 @@ using System.Windows.Data;
 using Bravenia.Logic.DiscEditor;
 using Temujin.Model;
 using Bravenia.UI.Base;
-using Bravenia.UI.Base.PropWindow;
-using Bravenia.UI.ctdeApp;
 using Bravenia.UI.ctdeDefinition;
 using Bravenia.UI.ResourceLoad;
 

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Bravenia.UI.DiscEditor;
 using System.Collections.ObjectModel;
 
 namespace Bravenia.UI.Base.PreviewInlineEdit

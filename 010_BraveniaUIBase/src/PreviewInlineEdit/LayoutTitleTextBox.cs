@@ -1,9 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Collections.ObjectModel;
-using Bravenia.Logic.EditAPI;
 using Bravenia.Logic;
-using Bravenia.Logic.MediaItem;
 using Temujin.Model;
 using Bravenia.UI.ResourceLoad;
 namespace Bravenia.UI.Base.PreviewInlineEdit

@@ -9,7 +9,6 @@ using System.Windows;
 using Bravenia.Utility;
 using Temujin.Model;
 using Bravenia.UI.Base;
-using Bravenia.UI.PlayBack;
 using Bravenia.UI.ResourceLoad;
 
 namespace Bravenia.UI.Base.PreviewInlineEdit

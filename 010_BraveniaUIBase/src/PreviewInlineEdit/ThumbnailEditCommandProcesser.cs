@@ -1,8 +1,5 @@
 using Temujin.Model;
-using Temujin.MV;
 using Bravenia.UI.ResourceLoad;
-using Bravenia.UI.AtomProject;
-using Bravenia.UI.Base.MV;
 
 namespace Bravenia.UI.Base.PreviewInlineEdit
 {

@@ -7,13 +7,9 @@ using Bravenia.Logic.TemujinApp;
 using Temujin.Model;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.UI.Base.DiscPreview;
-using Bravenia.UI.Base.FileListPanel;
 using Bravenia.Utility.StateManagerLogic;
-using Bravenia.UI.Base.Common.ListviewDragDrop;
-using Bravenia.Utility.TaskMonitor;
-using Bravenia.Logic.TemujinApp.Common;
 using System.Windows;
-using Bravenia.UI.Base.FileListPanel.ContentsFilelist;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base.PreviewInlineEdit
 {

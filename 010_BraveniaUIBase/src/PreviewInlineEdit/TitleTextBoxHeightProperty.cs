@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Temujin.Model.Managed;
 using System.Windows.Data;
 using System.Collections.ObjectModel;
 

@@ -5,11 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using Bravenia.UI.ctdeControl;
-using Bravenia.UI.ctdeControl.SkinOperator.Aspect;
-using Bravenia.UI.ctdeControl.SkinOperator.Expression;
-using Bravenia.UI.ctdeControl.SkinOperator.Primitive;
-using Bravenia.UI.ctdeControl.SkinOperator.Pattern;
-using Bravenia.UI.ctdeControl.SkinOperator.Skin;
 
 #endregion
 

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Windows;
-using Bravenia.ApLogic;
 
 namespace Bravenia.UI.Base.PreviewInlineEdit
 {

@@ -1,4 +1,3 @@
-using Bravenia.UI.Base.Update.ContentsResourceUpdater;
 using Bravenia.UI.ResourceLoad;
 using System.Windows.Controls;
 using System.Windows;
