@@ -88,24 +88,39 @@ namespace Temujin.Model
 
 		/// <summary>
 		/// Reads the video system, first day of the week and date format saved for the current
-		/// format; a value never saved is left as it is.
+		/// format; a value never saved is left as it is. Returns the values never saved: 1 the
+		/// video system, 2 the first day of the week, 4 the date format.
 		/// </summary>
-		public void LoadDefaultDetailSettingInfo()
+		public ushort LoadDefaultDetailSettingInfo()
 		{
 			RegistryEditor registry = new RegistryEditor();
+			ushort unsaved = 0;
 			int value;
 			if (int.TryParse(registry.ReadValue(PelvovanProject.Click_to_Disc_Editor, DetailSettingModule(), REG_VIDEO_SYSTEM), out value))
 			{
 				m_detailSetting.SetVideoSystemModel((VIDEO_SYSTEM_MODEL)value);
 			}
+			else
+			{
+				unsaved |= 1;
+			}
 			if (int.TryParse(registry.ReadValue(PelvovanProject.Click_to_Disc_Editor, DetailSettingModule(), REG_FIRST_DAY), out value))
 			{
 				m_detailSetting.SetFirstDayForOneweek((FIRSTDAY_FOR_ONEWEEK)value);
+			}
+			else
+			{
+				unsaved |= 2;
 			}
 			if (int.TryParse(registry.ReadValue(PelvovanProject.Click_to_Disc_Editor, DetailSettingModule(), REG_DATE_FORMAT), out value))
 			{
 				m_detailSetting.SetBDJDateFormat((DATE_FORMAT)value);
 			}
+			else
+			{
+				unsaved |= 4;
+			}
+			return unsaved;
 		}
 
 		/// <summary>

@@ -20,8 +20,11 @@ namespace Temujin.Model
 		void LoadDefaultDiscTemplateInfo(DISC_FORMAT discFormat, ref string templateID, ref string categoryID);
 		DetailSettingInfo GetDetailSetting();
 		bool SetDetailSetting(DetailSettingInfo detailSetting);
-		/// <summary>Reads the detail settings saved for the current format.</summary>
-		void LoadDefaultDetailSettingInfo();
+		/// <summary>
+		/// Reads the detail settings saved for the current format and returns those never saved
+		/// (the flag of DiscEditorManager.LoadSystemSettingForDetailSetting).
+		/// </summary>
+		ushort LoadDefaultDetailSettingInfo();
 		/// <summary>Saves the region defaults of the detail settings.</summary>
 		void SaveSystemSettingForDetailSetting();
 		SlideShowInfo GetSlideShow();

@@ -320,7 +320,8 @@ namespace Bravenia.Logic.DiscEditor
                 // The server disc type must be updated first, because later template queries pass
                 // m_asDiscType to the server.
                 this.SetASDiscType(discFormat);
-                this.m_discModel.LoadDefaultDetailSettingInfo();
+                // Settings never saved for this format take the region defaults.
+                this.LoadSystemSettingForDetailSetting(this.m_discModel.LoadDefaultDetailSettingInfo());
               // Restores the category and template indices remembered for the new format, so
               // switching formats brings back the last choice made for that format.
               this.LoadDefaultTemplateInformation();

@@ -86,24 +86,30 @@ namespace Tests.DiscEditor
         }
 
         [Fact]
-        public void RegionDefaultsComeFromTheShippedRegionFile()
+        public void SettingsNeverSavedForAFormatTakeTheRegionDefaults()
         {
-            m_model.SetDiscFormat(Format(DISC_FORMAT.DISC_FORMAT_BDJ));
+            // Of the BD-J settings only the date format has been saved.
+            RegistryEditor registry = new RegistryEditor();
+            string key = string.Empty;
+            registry.CreateRegistryPath(PelvovanProject.Click_to_Disc_Editor, TemujinModule.BD_J, ref key);
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(key, false);
+            registry.WriteValue(PelvovanProject.Click_to_Disc_Editor, TemujinModule.BD_J, "DateFormat", (int)DATE_FORMAT.DD_DOT_MM_DOT_YYYY);
             m_model.GetDetailSetting().SetVideoSystemModel(VIDEO_SYSTEM_MODEL.PAL);
-            m_model.GetDetailSetting().SetBDJDateFormat(DATE_FORMAT.DD_DOT_MM_DOT_YYYY);
             m_model.GetDetailSetting().SetFirstDayForOneweek(FIRSTDAY_FOR_ONEWEEK.MONDAY);
 
-            m_editor.LoadSystemSettingForDetailSetting(7);
+            Assert.True(m_editor.SetDiscFormat(Format(DISC_FORMAT.DISC_FORMAT_BDJ)));
 
+            // The others come from the shipped vmpRegionConf.xml.
             DetailSettingInfo detail = m_model.GetDetailSetting();
             Assert.Equal(VIDEO_SYSTEM_MODEL.NTSC, detail.GetVideoSystemModel());
             Assert.Equal(FIRSTDAY_FOR_ONEWEEK.SUNDAY, detail.GetFirstDayForOneweek());
-            Assert.Equal(DATE_FORMAT.F_MM_DD_YYYY, detail.GetBDJDateFormat());
+            Assert.Equal(DATE_FORMAT.DD_DOT_MM_DOT_YYYY, detail.GetBDJDateFormat());
 
-            // They are saved for the format, so a later load of its settings brings them back.
-            m_model.GetDetailSetting().SetBDJDateFormat(DATE_FORMAT.YYYY_MM);
-            m_model.LoadDefaultDetailSettingInfo();
-            Assert.Equal(DATE_FORMAT.F_MM_DD_YYYY, m_model.GetDetailSetting().GetBDJDateFormat());
+            // and are saved for the format.
+            DiscModel later = new DiscModel();
+            later.SetDiscFormat(Format(DISC_FORMAT.DISC_FORMAT_BDJ));
+            Assert.Equal(0, later.LoadDefaultDetailSettingInfo());
+            Assert.Equal(FIRSTDAY_FOR_ONEWEEK.SUNDAY, later.GetDetailSetting().GetFirstDayForOneweek());
         }
 
         [Fact]
