@@ -19,6 +19,8 @@ namespace Bravenia.Model
 		DVD_R = DVD,
 		DISC_FORMAT_DVD = DVD,
 		PMW_SDVD = DVD,
+		/// <summary>Name of the playlist import (008), which gives this format one mixed playlist</summary>
+		DVDVIDEORW = DVD,
 
 		/// <summary>BD-ROM HDMV</summary>
 		HDMVRECBD = 2,
@@ -29,6 +31,7 @@ namespace Bravenia.Model
 		DISC_FORMAT_HDMV = HDMVRECBD,
 		PMW_DVD_VR = HDMVRECBD,
 		BD_MOVIE = HDMVRECBD,
+		BDMVR = HDMVRECBD,
 
 		/// <summary>BD-ROM BD-J (the menu disc)</summary>
 		BD = 3,
@@ -38,6 +41,8 @@ namespace Bravenia.Model
 		DVD_DL = BD,
 		DISC_FORMAT_BDJ = BD,
 		PMW_BD = BD,
+		/// <summary>The playlist import's (008) third format: separate movie and picture playlists</summary>
+		DVDVIDEOR = BD,
 
 		/// <summary>AVCHD</summary>
 		DT_AVCHD = 4,

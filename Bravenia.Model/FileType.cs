@@ -23,12 +23,16 @@ namespace Bravenia.Model
 		FILE_TYPE_PHOTO = IMAGE,
 		PHOTO_TYPE = IMAGE,
 		STILL = IMAGE,
+		PHOTO = IMAGE,
+		/// <summary>A GIF picture (the playlist import routes it through conversion)</summary>
+		ANIMATED_PHOTO = IMAGE,
 
 		/// <summary>Playlist holding movies and pictures</summary>
 		VIDEL_IMAGE = 3,
 		MixedMedia = VIDEL_IMAGE,
 		MovieAndImage = VIDEL_IMAGE,
 		FILE_TYPE_PHOTO_VIDEO_MIX = VIDEL_IMAGE,
+		MIXED = VIDEL_IMAGE,
 
 		/// <summary>Music file</summary>
 		Audio = 4,

@@ -43,6 +43,10 @@ namespace Bravenia.Model
 		}
 		/// <summary>True for a picture of an online album</summary>
 		public bool IsOnlineContent { get; set; }
+		/// <summary>Where the file was taken (32767 = not known), and the geodetic datum of the position</summary>
+		public double Latitude { get; set; }
+		public double Longitude { get; set; }
+		public string MapDatum { get; set; }
 
 		/// <summary>Appends the scenes to the file's chapter list.</summary>
 		public void AddChapter(Collection<Chapter> chapters)

@@ -6,6 +6,7 @@ namespace Bravenia.Model
 	public enum SourceAddError
 	{
 		None,
+		SAE_ERROR_NONE = None,
 		FileNotExist,
 		FileOpenFailed,
 		FileReadonly,

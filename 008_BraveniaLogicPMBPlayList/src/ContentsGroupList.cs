@@ -113,6 +113,27 @@ namespace Bravenia.Logic.PMBPlayList
         }
 
         /// <summary>
+        /// プレイリスト上のメディアファイルのパスを取得する
+        /// </summary>
+        /// <param name="dataList">メディアファイルのパスの一覧</param>
+        /// <returns>パスを取得できた場合true</returns>
+        public bool GetDataList(out ArrayList dataList)
+        {
+            dataList = new ArrayList();
+            if (null == m_DictArray)
+            {
+                return false;
+            }
+            ArrayList paths = new FilePath(m_DictArray).GetContent();
+            if (null == paths)
+            {
+                return false;
+            }
+            dataList = paths;
+            return true;
+        }
+
+        /// <summary>
         /// Structure of PlaylistDataを解析する
         /// </summary>
         private void AnalyzePlayList()

@@ -129,7 +129,12 @@ namespace Bravenia.Logic.ProjectManagement
 		NOT_FIND_TEMPLATE_OLD_PROJECT_FILE_OPEN = 6,
 
 		/// <summary>なんかエラってる</summary>
-		PROJECT_ERROR_UNKNOWN = 7
+		PROJECT_ERROR_UNKNOWN = 7,
+
+		/// <summary>Names of the playlist import (008)</summary>
+		PTE_ERR_NONE = SUCCESS,
+		PTE_ERR_CORRUPTED_FILES = CANT_OPEN_PROJECT_FILE,
+		PTE_ERR_GENERALERROR = PROJECT_ERROR_UNKNOWN
 	}
 
 	/// <summary>
