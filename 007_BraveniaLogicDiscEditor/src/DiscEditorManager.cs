@@ -540,8 +540,11 @@ namespace Bravenia.Logic.DiscEditor
             {
                 ASProxyCategoryInfo categoryInfoE = new ASProxyCategoryInfo();
                 authoringServerResult = this.m_pTemplateProxy.GetCategoryInfo(i, categoryInfoE, this.m_asDiscType);
-                this.m_pCategoryList.Add(new CategoryInfo { CategoryName = categoryInfoE.GetName(), CategoryIndex = i });
-                this.m_pCategoryID.Add(categoryInfoE.GetCategoryID());
+                if (authoringServerResult == 0)
+                {
+                    this.m_pCategoryList.Add(new CategoryInfo { CategoryName = categoryInfoE.GetName(), CategoryIndex = i });
+                    this.m_pCategoryID.Add(categoryInfoE.GetCategoryID());
+                }
             }
             if (authoringServerResult != 0)
             {
@@ -573,7 +576,10 @@ namespace Bravenia.Logic.DiscEditor
             {
                 ASProxyTemplateInfo templateInfoE = new ASProxyTemplateInfo();
                 authoringServerResult = this.m_pTemplateProxy.GetTemplateInfo(categoryID, i, templateInfoE, this.m_asDiscType);
-                this.m_pTemplateList.Add(new TemplateInfo { TemplateName = templateInfoE.GetName(), TemplateIndex = i, ThumbnailPath = templateInfoE.GetThumbnailPath() });
+                if (authoringServerResult == 0)
+                {
+                    this.m_pTemplateList.Add(new TemplateInfo { TemplateName = templateInfoE.GetName(), TemplateIndex = i, ThumbnailPath = templateInfoE.GetThumbnailPath() });
+                }
             }
             if (authoringServerResult != 0)
             {
