@@ -4,7 +4,7 @@ using System.Windows.Controls.Primitives;
 
 namespace PbControls
 {
-    /// <summary>A mute button and a volume slider (0 to 100).</summary>
+    /// <summary>A mute button and a volume slider (0 to 1).</summary>
     public class VolumeController : UserControl
     {
         private readonly ToggleButton m_MuteButton;
@@ -19,8 +19,8 @@ namespace PbControls
             m_MuteButton.Content = "Mute";
             m_Slider = new Slider();
             m_Slider.Minimum = 0;
-            m_Slider.Maximum = 100;
-            m_Slider.Value = 100;
+            m_Slider.Maximum = 1;
+            m_Slider.Value = 0.5;
             m_Slider.Width = 80;
             StackPanel panel = new StackPanel();
             panel.Orientation = Orientation.Horizontal;

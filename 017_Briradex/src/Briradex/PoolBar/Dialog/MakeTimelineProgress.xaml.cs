@@ -20,7 +20,6 @@ namespace Briradex.PoolBar.Dialog
     using Poolbar.EngineFacade;
     using PbResource;
     using System.Windows.Forms;
-    using Poolbar.MusicDataSource;
 
 
 

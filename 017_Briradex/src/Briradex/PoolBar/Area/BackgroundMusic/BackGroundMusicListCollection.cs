@@ -1,5 +1,4 @@
 using PbControls;
-using PbLogger;
 using Briradex.PoolBar.Area.BackgroundMusic;
 using PbCore;
 

@@ -4,7 +4,6 @@ using PbCore;
 using Poolbar.DataSource.PreviewData;
 using System.Windows.Forms;
 
-using PreviewPlayer.MediaPlayer;
 using System.Windows;
 using System.Windows.Threading;
 using Briradex.PoolBar.Area.Preview;

@@ -1,7 +1,5 @@
 using System;
 using Briradex.PoolBar;
-using Briradex.PoolBar.Engine;
-using PbLogger;
 using PbServiceCore;
 using PbCore;
 using PbControls;

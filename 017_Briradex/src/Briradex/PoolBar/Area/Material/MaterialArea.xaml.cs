@@ -15,9 +15,6 @@ using System.Windows.Threading;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Microsoft.Windows.Themes;
-using Briradex.PoolBar.Basic;
-using Briradex.PoolBar.Common;
-using Briradex.PoolBar.Layout;
 using PbControls;
 using PbCore;
 using Poolbar.EngineFacade;
@@ -25,7 +22,6 @@ using Poolbar.DataSource.ProjectData;
 using PbAreas;
 using MaterialSortMode = PbCore.MaterialSortMode;
 using PreviewControls;
-using DataSource;
 
 
 namespace Briradex.PoolBar.Area.Material

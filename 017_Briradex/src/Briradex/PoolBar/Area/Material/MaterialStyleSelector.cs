@@ -1,15 +1,10 @@
 using Briradex.PoolBar.Utility;
 using System.Windows.Controls;
-using Poolbar.DataSource.DataService;
 using System.Windows;
-using Briradex.PoolBar.Area.Dialog;
-using Briradex.PoolBar.Area.Common;
 using PbResource;
 using Poolbar.DataSource.ProjectData;
 using PbCore;
-using PbPrimitiveUtility;
 using Poolbar.DataSource;
-using Briradex.PoolBar.Controller.EditController;
 
 
 namespace Briradex.PoolBar.Area.Material

@@ -1,10 +1,7 @@
 using System;
 using Briradex.PoolBar.Utility;
 using System.Windows.Controls;
-using Poolbar.DataSource.DataService;
 using System.Windows;
-using Briradex.PoolBar.Area.Dialog;
-using Briradex.PoolBar.Area.Common;
 using PbResource;
 using Poolbar.DataSource.ProjectData;
 using PbCore;
@@ -14,10 +11,6 @@ using System.Windows.Forms;
 using Poolbar.DataSource.PreviewData;
 using Poolbar.DataSource;
 using System.Windows.Media.Animation;
-using PbPrimitiveUtility;
-using PbPrimitiveUtility.Message;
-using PbPrimitiveUtility.Message.Bus; 
-using Briradex.PoolBar.Controller.EditController;
 namespace Briradex.PoolBar.Area.Preview
 {
     /// <summary>

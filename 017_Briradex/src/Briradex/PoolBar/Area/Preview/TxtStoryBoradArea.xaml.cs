@@ -1,13 +1,10 @@
 using Briradex.PoolBar.Area.Preview;
 using Poolbar.DataSource.PreviewData;
-using Briradex.PoolBar.Area.FileSelect;
 using Poolbar.DataSource.ProjectData;
 using PbControls;
 using PbCore;
 using Poolbar.EngineFacade;
 using PreviewControls;
-using Preview.Preview;
-using Preview.PlayHandler;
 using PbAreas;
 using PbResource;
 using System;
@@ -20,7 +17,6 @@ using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using Briradex.PoolBar.Area.VMStory;
 
 namespace Briradex.PoolBar.Area.Preview
 {

@@ -5,7 +5,6 @@ using System.Windows.Media;
 using System.Windows.Interop;
 using Poolbar.DataSource.TemplateData;
 using Briradex.PoolBar.State;
-using Briradex.Common;
 
 using PbControls;
 using PbCore;

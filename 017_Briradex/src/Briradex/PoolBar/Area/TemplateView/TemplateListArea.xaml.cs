@@ -13,13 +13,11 @@ using PbCore;
 using Briradex.PoolBar.State;
 
 // using for multiple language 
-using Briradex.PoolBar.Resource;
 
 using Poolbar.DataSource.TemplateData;
 // For set to project
 using Poolbar.DataSource.ProjectData;
 using Poolbar.DataSource.MusicData;
-using VM.Controller;
 
 namespace Briradex.PoolBar.Area.TemplateView
 {

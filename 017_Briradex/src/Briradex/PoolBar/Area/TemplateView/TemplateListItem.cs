@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows;
 
-using Briradex.Storyboard;
 
 namespace Briradex.PoolBar.Area.TemplateView
 {

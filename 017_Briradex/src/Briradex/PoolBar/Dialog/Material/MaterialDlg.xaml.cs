@@ -8,7 +8,6 @@ using PbCore;
 using System.Windows.Threading;
 using System.Threading;
 using Briradex.PoolBar.Area;
-using PbLogger;
 using Briradex.PoolBar.Area.Material;
 using Briradex.PoolBar.State;
 using PbApplication;

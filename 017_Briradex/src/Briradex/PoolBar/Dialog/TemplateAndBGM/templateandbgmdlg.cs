@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Briradex.MusicDataSource;
 using Briradex.PoolBar.Area;
 using Briradex.PoolBar.Area.BackgroundMusic;
 using Briradex.PoolBar.State;

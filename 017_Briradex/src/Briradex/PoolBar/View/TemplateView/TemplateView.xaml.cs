@@ -5,20 +5,14 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Automation.Peers;
 using System.Windows.Automation.Provider;
-using Briradex.PoolBar.Control;
 using Briradex.PoolBar.Area.TemplateView;
 using PbCore;
 using PbResource;
 using Briradex.PoolBar.State;
 using Briradex.PoolBar.Dialog.TemplateAndBGM;
-using Briradex.PoolBar.Dialog.Preview.BGMDialog;
 using Poolbar.DataSource.TemplateData;
-using Briradex.PoolBar.Dialog.Preview.EndCreditDialog;
 using Briradex.PoolBar.Area.BackgroundMusic;
 using Briradex.PoolBar.Area;
-using ProjectData;
-using MusicData;
-using EngineFacadeIF;
 using System.Windows.Threading;
 
 namespace Briradex.PoolBar.View.TemplateView

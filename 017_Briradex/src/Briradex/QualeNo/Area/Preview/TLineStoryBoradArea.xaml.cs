@@ -15,21 +15,8 @@ using PreviewControls;
 using System.Windows.Interop;
 using System.Windows.Media.Effects;
 
-namespace Briradex.QualeNo.Area.Preview
+namespace Briradex.PoolBar.Area.Preview
 {
-    public class StoryBoradAreaEventArgs : EventArgs
-    {
-        /// <summary>
-        /// The timeline position of the scene involved. Every event here fills it from
-        /// TimelineRange.
-        /// </summary>
-        public ulong PreviewFrame;
-        public StoryBoradAreaEventArgs(ulong previewFrame)
-        {
-            PreviewFrame = previewFrame;
-        }
-    }
-
     public delegate void StoryBoardAreaEventHandler(object sender, StoryBoradAreaEventArgs e);
 
     /// <summary>

@@ -1,0 +1,4 @@
+namespace Briradex.PoolBar.Area.Preview
+{
+    public delegate void PreviewEventHandler(object sender, PlayEventArgs e);
+}

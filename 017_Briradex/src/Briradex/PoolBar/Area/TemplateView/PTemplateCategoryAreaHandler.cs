@@ -1,0 +1,4 @@
+namespace Briradex.PoolBar.Area.TemplateView
+{
+    public delegate void PTemplateCategoryAreaHandler(object sender, TemplateCategoryAreaEventArgs e);
+}
