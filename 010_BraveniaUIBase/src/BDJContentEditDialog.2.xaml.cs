@@ -19,7 +19,6 @@ using Temujin.Model;
 using System.Resources;
 using Bravenia.UI.ResourceLoad;
 using ASProxy;
-using ProjectManagement;
 using Microsoft.VisualBasic;
 using Bravenia.UI.SliderShowSetting;
 using Bravenia.Model;

@@ -20,7 +20,6 @@ using Image = System.Windows.Controls.Image;
 using Point = System.Windows.Point;
 using Clipboard = System.Windows.Clipboard;
 using Microsoft.Win32;
-using ProjectManagement;
 using System.Windows.Media.Effects;
 using Bravenia.Model;
 

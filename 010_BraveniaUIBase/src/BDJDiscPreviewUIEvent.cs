@@ -6,7 +6,6 @@ using Bravenia.Logic.DiscPreview;
 using Bravenia.UI.ResourceLoad;
 using System.Windows.Media.Imaging;
 using System.Windows;
-using Utility;
 using Bravenia.UI.Play;
 using System.Collections;
 using Bravenia.Utility;

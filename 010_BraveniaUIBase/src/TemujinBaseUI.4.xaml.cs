@@ -11,7 +11,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using ASProxy;
 using Microsoft.VisualBasic;
-using ProjectManagement;
 using Bravenia.Logic;
 using Bravenia.Logic.DiscEditor;
 using Bravenia.Logic.DiscExportor;
@@ -37,7 +36,7 @@ namespace Bravenia.UI.Base
     /// <summary>
     /// MainUI.xaml の相互作用ロジック
     /// </summary>
-    public partial class TemujinBaseUI : System.Windows.Window, Bravenia.UI.ResourceLoad.ITemujinBaseUI, ASProxy.IInitializeCallbackRef, Bravenia.Logic.DiscExportor.IDeviceDetectCallbackRef, Bravenia.Model.MediaFileAddInfo, ASProxy.IMediaInfoCallbackRef, Bravenia.Logic.TemujinController.IOnlineAlbumBDJContentEditUI, System.Windows.Markup.IComponentConnector
+    public partial class TemujinBaseUI : System.Windows.Window, Bravenia.UI.ResourceLoad.ITemujinBaseUI, ASProxy.IInitializeCallbackRef, Bravenia.Logic.DiscExportor.IDeviceDetectCallbackRef, Bravenia.Model.MediaFileAddInfo, ASProxy.IMediaInfoCallbackRef, IOnlineAlbumBDJContentEditUI, System.Windows.Markup.IComponentConnector
     {
         #region 子ウィンドウ表示操作のメソッド
 

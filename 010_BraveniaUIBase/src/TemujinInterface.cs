@@ -4,7 +4,6 @@ using System.Windows.Threading;
 using System.Collections;
 using System.Windows.Controls;
 using Temujin.Model;
-using ProjectManagement;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Model;
 

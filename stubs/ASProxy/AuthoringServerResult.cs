@@ -4,6 +4,7 @@ namespace ASProxy
     public enum AuthoringServerResult
     {
         ASR_OK = 0,
+        AuthoringServerResult_OK = ASR_OK,
         ASR_ERR_NOT_ENOUGH_MEMORY = 0x700,
         ASR_ERR_MENU_ROOT_COUNT_UNMATCH = 0x704,
         ASR_ERR_MENU_NOT_MATCH = 0x708,

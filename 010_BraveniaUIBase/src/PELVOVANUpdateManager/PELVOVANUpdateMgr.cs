@@ -15,40 +15,23 @@ namespace Bravenia.UI.Base.PELVOVANUpdateManager
         #region [ Constants ]
 
         /// <summary>
-        /// Native entry points use cdecl and BSTR strings; a bool return marshals as a 4-byte Win32
-        /// BOOL by default.
+        /// The entry points of the updater library (PELVOVANUpdate.dll), reached through its stand-in.
         /// </summary>
-        [DllImport("PELVOVANUpdate.dll", EntryPoint = "IsAdmin", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        static extern private bool VUL_IsAdmin();
-        [DllImport("PELVOVANUpdate.dll", EntryPoint = "GetUpdataStatusCode", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        static extern private bool VUL_GetUpdateStatusCode();
-        [DllImport("PELVOVANUpdate.dll", EntryPoint = "DetectPELVOVANUpdataInstalled", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        static extern private bool VUL_DetectPELVOVANUpdateInstalled();
-        [DllImport("PELVOVANUpdate.dll", EntryPoint = "DetectPELVOVANUpdataAvailable", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        static extern private bool VUL_DetectPELVOVANUpdateAvailable();
-        [DllImport("PELVOVANUpdate.dll", EntryPoint = "GotoHomePage", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        static extern private VUL_StateType VUL_GotoHomePage(IntPtr hWnd, [In, MarshalAs(UnmanagedType.BStr)] string AppID, [In, MarshalAs(UnmanagedType.BStr)] string AppTitle);
+        static private bool VUL_IsAdmin() { return PELVOVANUpdate.PELVOVANUpdateLibrary.IsAdmin(); }
+        static private bool VUL_GetUpdateStatusCode() { return PELVOVANUpdate.PELVOVANUpdateLibrary.GetUpdataStatusCode(); }
+        static private bool VUL_DetectPELVOVANUpdateInstalled() { return PELVOVANUpdate.PELVOVANUpdateLibrary.DetectPELVOVANUpdataInstalled(); }
+        static private bool VUL_DetectPELVOVANUpdateAvailable() { return PELVOVANUpdate.PELVOVANUpdateLibrary.DetectPELVOVANUpdataAvailable(); }
+        static private VUL_StateType VUL_GotoHomePage(IntPtr hWnd, string AppID, string AppTitle) { return (VUL_StateType)PELVOVANUpdate.PELVOVANUpdateLibrary.GotoHomePage(hWnd, AppID, AppTitle); }
 
-        [DllImport("PELVOVANUpdate.dll", EntryPoint = "CancelUpdata", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        static extern bool VUL_CancelUpdate([In, MarshalAs(UnmanagedType.BStr)] string AppID);
-        [DllImport("PELVOVANUpdate.dll", EntryPoint = "ShowUpdataInfo", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        static extern private VUL_StateType VUL_ShowUpdateInfo(IntPtr hWnd, [In, MarshalAs(UnmanagedType.BStr)] string AppID, [In, MarshalAs(UnmanagedType.BStr)] string AppTitle, [In, MarshalAs(UnmanagedType.BStr)] string DlgMsg);
-        [DllImport("PELVOVANUpdate.dll", EntryPoint = "CheckforUpdata", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        static extern private VUL_StateType VUL_CheckforUpdate(IntPtr hWnd, [In, MarshalAs(UnmanagedType.BStr)] string AppID, [In, MarshalAs(UnmanagedType.BStr)] string AppTitle, [In, MarshalAs(UnmanagedType.BStr)] string DlgMsg);
-        [DllImport("PELVOVANUpdate.dll", EntryPoint  = "GetSupportInfo", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        static extern private VUL_StateType VUL_GetSupportInfo([In, MarshalAs(UnmanagedType.BStr)] string AppID, ref bool IsDownload);
-        [DllImport("PELVOVANUpdate.dll", EntryPoint = "GetUpdataMenuName", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        [return: MarshalAs(UnmanagedType.BStr)]
-        static extern private string VUL_GetUpdateMenuName();
-        [DllImport("PELVOVANUpdate.dll", EntryPoint = "GetHomePageMenuName", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        [return: MarshalAs(UnmanagedType.BStr)]
-        static extern private string VUL_GetHomePageMenuName();
-        [DllImport("PELVOVANUpdate.dll", EntryPoint = "DetectHomepageAvailable", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        static extern private VUL_StateType VUL_DetectHomePageAvailable([In, MarshalAs(UnmanagedType.BStr)] string AppID, ref bool IsValid);
-        [DllImport("PELVOVANUpdate.dll", EntryPoint = "GetUndoCheckState", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        static extern private void VUL_GetUpdataState(ref bool IsCancelUpdate);
-        [DllImport("PELVOVANUpdate.dll", EntryPoint = "ShowUpdataInfoWithCallBack", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        static extern private VUL_StateType VUL_ShowUpdataInfoWithCallBack([In, MarshalAs(UnmanagedType.BStr)] string AppID, [In, MarshalAs(UnmanagedType.BStr)] string AppTitle, [In, MarshalAs(UnmanagedType.BStr)] string DlgMsg, Bravenia.UI.ctdeDefinition.VU5DLGSHOW pVU5DlgShowFunc);
+        static bool VUL_CancelUpdate(string AppID) { return PELVOVANUpdate.PELVOVANUpdateLibrary.CancelUpdata(AppID); }
+        static private VUL_StateType VUL_ShowUpdateInfo(IntPtr hWnd, string AppID, string AppTitle, string DlgMsg) { return (VUL_StateType)PELVOVANUpdate.PELVOVANUpdateLibrary.ShowUpdataInfo(hWnd, AppID, AppTitle, DlgMsg); }
+        static private VUL_StateType VUL_CheckforUpdate(IntPtr hWnd, string AppID, string AppTitle, string DlgMsg) { return (VUL_StateType)PELVOVANUpdate.PELVOVANUpdateLibrary.CheckforUpdata(hWnd, AppID, AppTitle, DlgMsg); }
+        static private VUL_StateType VUL_GetSupportInfo(string AppID, ref bool IsDownload) { return (VUL_StateType)PELVOVANUpdate.PELVOVANUpdateLibrary.GetSupportInfo(AppID, ref IsDownload); }
+        static private string VUL_GetUpdateMenuName() { return PELVOVANUpdate.PELVOVANUpdateLibrary.GetUpdataMenuName(); }
+        static private string VUL_GetHomePageMenuName() { return PELVOVANUpdate.PELVOVANUpdateLibrary.GetHomePageMenuName(); }
+        static private VUL_StateType VUL_DetectHomePageAvailable(string AppID, ref bool IsValid) { return (VUL_StateType)PELVOVANUpdate.PELVOVANUpdateLibrary.DetectHomepageAvailable(AppID, ref IsValid); }
+        static private void VUL_GetUpdataState(ref bool IsCancelUpdate) { PELVOVANUpdate.PELVOVANUpdateLibrary.GetUndoCheckState(ref IsCancelUpdate); }
+        static private VUL_StateType VUL_ShowUpdataInfoWithCallBack(string AppID, string AppTitle, string DlgMsg, Bravenia.UI.ctdeDefinition.VU5DLGSHOW pVU5DlgShowFunc) { return (VUL_StateType)PELVOVANUpdate.PELVOVANUpdateLibrary.ShowUpdataInfoWithCallBack(AppID, AppTitle, DlgMsg, pVU5DlgShowFunc); }
 
         /// <summary>
         /// Values are matched to the library's status codes by position from 0, so entries must not
