@@ -314,7 +314,7 @@ namespace PbApplication
                         }
                         if (PbProjectMgr.IsMakingTimeline && this.m_windowWithProgressBar != null)
                         {
-                            PbControls.MakeTimelineProgress progress = m_windowWithProgressBar as PbControls.MakeTimelineProgress;
+                            Briradex.PoolBar.Dialog.MakeTimelineProgress progress = m_windowWithProgressBar as Briradex.PoolBar.Dialog.MakeTimelineProgress;
                             if (progress != null)
                             {
                                 m_IsPELVOVANErrorShowing = true;

@@ -1,0 +1,4 @@
+namespace PbControls
+{
+    public delegate void MovieConfigureValueChangedEventHandler(object sender, MovieConfigureValueChangedEventArgs e);
+}
