@@ -4,7 +4,16 @@ namespace Bravenia.Model
 	public enum EvcOpeError
 	{
 		NoError = 0,
+		/// <summary>Clustering made the playlists (the name the BD windows use)</summary>
+		PlaylistCreated = NoError,
 		/// <summary>No playlist of the kind holds files to cluster</summary>
-		NoTgtEvent
+		NoTgtEvent,
+		/// <summary>The material tray's files make one event only: nothing was split</summary>
+		EVE_SPLIT,
+		/// <summary>Results the windows start from or test for, which the model does not give</summary>
+		Unknown,
+		EVE_FAILED,
+		ChangedDefaultPlaylist,
+		SplitError
 	}
 }

@@ -47,6 +47,10 @@ namespace Bravenia.Model
 		public double Latitude { get; set; }
 		public double Longitude { get; set; }
 		public string MapDatum { get; set; }
+		/// <summary>The file is a 3D (side by side) movie or picture</summary>
+		public bool Is3D { get; set; }
+		/// <summary>The user has set the file to be shown as 3D</summary>
+		public bool IsSetTo3D { get; set; }
 
 		/// <summary>Appends the scenes to the file's chapter list.</summary>
 		public void AddChapter(Collection<Chapter> chapters)

@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
 using Bravenia.Model;
+using PMBLabel;
 
 namespace Temujin.Model
 {
@@ -34,6 +35,17 @@ namespace Temujin.Model
 		private int m_movieCount = int.MaxValue;
 		private int m_trayChapterNumber = int.MaxValue;
 		private int m_playlistChapterNumber = int.MaxValue;
+		/// <summary>SetPlaylistNumRule: how many playlists of each kind the disc takes</summary>
+		private Dictionary<FileType, int> m_playlistNumRules = new Dictionary<FileType, int>();
+		/// <summary>IsPMBLabelInfo: the files of each PMB label</summary>
+		private Dictionary<string, ArrayList> m_labelFiles = new Dictionary<string, ArrayList>();
+		private string m_noLabelName = string.Empty;
+		/// <summary>Numbers the playlists made from the material tray (ClearChapterNum restarts it)</summary>
+		private int m_chapterNum = 0;
+		private bool m_isMTrayEventClustering = false;
+		/// <summary>Files added as movie story (VMP) files</summary>
+		private List<string> m_vmpFiles = new List<string>();
+		private PlaylistData m_mtreePlaylist = null;
 
 		/// <summary>Removes the files from the playlist (every place they stand in it).</summary>
 		public bool DeleteMediaFile(ArrayList fileList, PlaylistData playlist)
@@ -339,6 +351,10 @@ namespace Temujin.Model
 		public EvcOpeError EventClustering(PlaylistData playlist, FileType type)
 		{
 			List<PlaylistData> targets = new List<PlaylistData>();
+			if (m_isMTrayEventClustering)
+			{
+				return ClusterMaterialTray(playlist, type);
+			}
 			if (playlist != null)
 			{
 				if (m_playlists.Contains(playlist) && playlist.ContentsData.Count > 0)
@@ -582,6 +598,571 @@ namespace Temujin.Model
 			m_samepathFiles.Clear();
 			ClearContents();
 			return true;
+		}
+
+		/// <summary>The number of playlists of the kind ("add a playlist" entries not counted).</summary>
+		public int GetPlaylistCount(FileType type)
+		{
+			int count = 0;
+			foreach (PlaylistData playlist in m_playlists)
+			{
+				if (playlist.Type == type && !playlist.IsAddModel)
+				{
+					count++;
+				}
+			}
+			return count;
+		}
+
+		/// <summary>
+		/// Reads the PMB labels of the files (paths) into the label map that GetresultMap hands
+		/// out; true when any file has a label.
+		/// </summary>
+		public bool IsPMBLabelInfo(ArrayList fileList)
+		{
+			m_labelFiles.Clear();
+			if (fileList == null)
+			{
+				return false;
+			}
+			foreach (object item in fileList)
+			{
+				string path = item as string;
+				if (string.IsNullOrEmpty(path))
+				{
+					continue;
+				}
+				foreach (string label in PMBLabelDatabase.GetInstance().GetLabels(path))
+				{
+					ArrayList files;
+					if (!m_labelFiles.TryGetValue(label, out files))
+					{
+						files = new ArrayList();
+						m_labelFiles.Add(label, files);
+					}
+					files.Add(path);
+				}
+			}
+			return m_labelFiles.Count > 0;
+		}
+
+		public Dictionary<string, ArrayList> GetresultMap()
+		{
+			return m_labelFiles;
+		}
+
+		/// <summary>The name of the playlist that takes the files with no PMB label.</summary>
+		public bool SetNoLableStringResource(string name)
+		{
+			m_noLabelName = name ?? string.Empty;
+			return true;
+		}
+
+		public bool SetPlaylistNumRule(FileType type, int maxCount)
+		{
+			m_playlistNumRules[type] = maxCount;
+			return true;
+		}
+
+		/// <summary>
+		/// Makes a playlist of the kind for each PMB label of the files (and one under the
+		/// no-label name for files with none), as far as the playlist rule of the kind allows;
+		/// CONTENT_REACH_LIMIT when a label got no playlist.
+		/// </summary>
+		public bool CreatePlaylistByLabelFromPMB(FileType type, ArrayList fileList, bool isAddModel, ref SourceAddError error)
+		{
+			bool created = false;
+			foreach (string label in LabelsOf(fileList))
+			{
+				if (FindPlaylist(type, label) != null)
+				{
+					continue;
+				}
+				if (GetPlaylistCount(type) >= PlaylistNumRule(type))
+				{
+					error = SourceAddError.CONTENT_REACH_LIMIT;
+					break;
+				}
+				CreatePlaylist(type, label, isAddModel);
+				created = true;
+			}
+			return created;
+		}
+
+		/// <summary>
+		/// Adds the files (paths) to the tray and to the playlists of the kind named after their
+		/// PMB labels (the no-label playlist for files with none); returns the files that wait for
+		/// conversion.
+		/// </summary>
+		public ArrayList AddMediaSourceFromPMB(FileType type, ArrayList fileList, bool isFromImporter, bool isFromProject, ref SourceAddError error)
+		{
+			Dictionary<PlaylistData, ArrayList> filesOfPlaylist = new Dictionary<PlaylistData, ArrayList>();
+			if (fileList != null)
+			{
+				foreach (object item in fileList)
+				{
+					string path = item as string;
+					List<string> labels = LabelsOfFile(path);
+					foreach (string label in labels)
+					{
+						PlaylistData playlist = FindPlaylist(type, label);
+						if (playlist == null)
+						{
+							error = SourceAddError.CONTENT_REACH_LIMIT;
+							continue;
+						}
+						ArrayList files;
+						if (!filesOfPlaylist.TryGetValue(playlist, out files))
+						{
+							files = new ArrayList();
+							filesOfPlaylist.Add(playlist, files);
+						}
+						files.Add(path);
+					}
+				}
+			}
+			return AddMediaSource2MutiPlaylist(filesOfPlaylist, isFromImporter, isFromProject);
+		}
+
+		/// <summary>
+		/// Adds each list of files (paths) to the tray once and to its playlist; returns the files
+		/// that wait for conversion.
+		/// </summary>
+		public ArrayList AddMediaSource2MutiPlaylist(Dictionary<PlaylistData, ArrayList> filesOfPlaylist, bool isFromImporter, bool isFromProject)
+		{
+			ArrayList preConverted = new ArrayList();
+			if (filesOfPlaylist == null)
+			{
+				return preConverted;
+			}
+			Dictionary<string, MediaFileProperty> added = new Dictionary<string, MediaFileProperty>(StringComparer.OrdinalIgnoreCase);
+			foreach (KeyValuePair<PlaylistData, ArrayList> pair in filesOfPlaylist)
+			{
+				ArrayList newFiles = new ArrayList();
+				foreach (object item in pair.Value)
+				{
+					string path = item as string;
+					MediaFileProperty prop;
+					if (path != null && added.TryGetValue(path, out prop))
+					{
+						pair.Key.ContentsData.Add(prop);
+					}
+					else
+					{
+						newFiles.Add(item);
+					}
+				}
+				int trayCount = m_trayData.Count;
+				SourceAddError error = SourceAddError.None;
+				preConverted.AddRange(AddMediaSource(newFiles, pair.Key, isFromImporter, isFromProject, ref error));
+				for (int i = trayCount; i < m_trayData.Count; i++)
+				{
+					MediaFileProperty prop = m_trayData[i];
+					string key = prop.FileFullPath ?? prop.PreConvertedPath;
+					if (key != null && !added.ContainsKey(key))
+					{
+						added.Add(key, prop);
+					}
+				}
+			}
+			return preConverted;
+		}
+
+		/// <summary>The kind of the playlist, or of the tray file, with the ID; false when none has it.</summary>
+		public bool GetItemTypeById(int id, out FileType type)
+		{
+			foreach (PlaylistData playlist in m_playlists)
+			{
+				if (playlist.PlaylistID == id)
+				{
+					type = playlist.Type;
+					return true;
+				}
+			}
+			MediaFileProperty prop = FindByID(id);
+			if (prop != null)
+			{
+				type = prop.Type;
+				return true;
+			}
+			type = FileType.Unknown;
+			return false;
+		}
+
+		/// <summary>
+		/// Renames the playlist with the ID; false when there is none, or when another playlist of
+		/// its kind has the name.
+		/// </summary>
+		public bool RenamePlaylistByID(int id, string name, out FileType type)
+		{
+			type = FileType.Unknown;
+			foreach (PlaylistData playlist in m_playlists)
+			{
+				if (playlist.PlaylistID == id)
+				{
+					type = playlist.Type;
+					return RenamePlaylist(playlist, name) == RENAME_OK;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// In the playlist with playlistID (any playlist for -1): the file holding the chapter with
+		/// the ID, with that chapter; or the file with the ID and no chapter; null when none.
+		/// </summary>
+		public MediaFileProperty GetChapterByID(int playlistID, int id, out Chapter chapter)
+		{
+			chapter = null;
+			MediaFileProperty fileWithID = null;
+			foreach (PlaylistData playlist in m_playlists)
+			{
+				if (playlistID != -1 && playlist.PlaylistID != playlistID)
+				{
+					continue;
+				}
+				foreach (MediaFileProperty prop in playlist.ContentsData)
+				{
+					if (prop.ChapterList != null)
+					{
+						foreach (Chapter candidate in prop.ChapterList)
+						{
+							if (candidate.ID == id)
+							{
+								chapter = candidate;
+								return prop;
+							}
+						}
+					}
+					if (fileWithID == null && prop.ID == id)
+					{
+						fileWithID = prop;
+					}
+				}
+			}
+			return fileWithID;
+		}
+
+		/// <summary>Lets go of what the model keeps only while files are added.</summary>
+		public bool KillTemStorage()
+		{
+			m_samepathFiles.Clear();
+			m_labelFiles.Clear();
+			m_progressObjs.Clear();
+			return true;
+		}
+
+		/// <summary>
+		/// Adds one item of an online album to the playlist as it arrives; false when the playlist
+		/// already holds it.
+		/// </summary>
+		public bool AddOnlineContentsOneByOne(PlaylistData playlist, MediaFileProperty file)
+		{
+			if (playlist == null || file == null || playlist.ContentsData.Contains(file))
+			{
+				return false;
+			}
+			file.IsOnlineContent = true;
+			playlist.ContentsData.Add(file);
+			return true;
+		}
+
+		public void ClearChapterNum()
+		{
+			m_chapterNum = 0;
+		}
+
+		/// <summary>While set, EventClustering makes playlists of the material tray's files.</summary>
+		public void SetMTrayEventClusteringFlag(bool isMTray)
+		{
+			m_isMTrayEventClustering = isMTray;
+		}
+
+		/// <summary>
+		/// Puts the files (paths of the material tray's files) of the kind into playlists:
+		/// AddToCurrentPlaylist into the last playlist of the kind (a new one when there is none),
+		/// SplitPlaylist one new playlist per folder while the playlist rule of the kind allows
+		/// (the rest into the last one, with CONTENT_REACH_LIMIT). The files join the tray.
+		/// Returns the playlists that took files.
+		/// </summary>
+		public ObservableCollection<PlaylistData> SplitPlayList(PlaylistData source, CreatePlaylistType createType, FileType type, ArrayList fileList, ref SourceAddError error)
+		{
+			ObservableCollection<PlaylistData> filled = new ObservableCollection<PlaylistData>();
+			if (source == null || fileList == null)
+			{
+				return filled;
+			}
+			List<string> groupNames = new List<string>();
+			Dictionary<string, ArrayList> groups = new Dictionary<string, ArrayList>(StringComparer.OrdinalIgnoreCase);
+			foreach (object item in fileList)
+			{
+				MediaFileProperty prop = FindInPlaylist(source, item as string);
+				if (prop == null)
+				{
+					error = SourceAddError.FileNotExist;
+					continue;
+				}
+				string group = createType == CreatePlaylistType.SplitPlaylist
+					? Path.GetFileName(Path.GetDirectoryName(prop.FileFullPath)) : string.Empty;
+				ArrayList files;
+				if (!groups.TryGetValue(group, out files))
+				{
+					files = new ArrayList();
+					groups.Add(group, files);
+					groupNames.Add(group);
+				}
+				files.Add(prop);
+			}
+
+			PlaylistData target = null;
+			foreach (string group in groupNames)
+			{
+				if (createType == CreatePlaylistType.SplitPlaylist)
+				{
+					if (GetPlaylistCount(type) < PlaylistNumRule(type))
+					{
+						target = CreatePlaylist(type, string.IsNullOrEmpty(group) ? DefaultPlaylistName(type) + (++m_chapterNum) : group, false);
+					}
+					else
+					{
+						error = SourceAddError.CONTENT_REACH_LIMIT;
+						if (target == null)
+						{
+							target = LastPlaylist(type);
+						}
+					}
+				}
+				else
+				{
+					target = LastPlaylist(type);
+					if (target == null)
+					{
+						target = CreatePlaylist(type, DefaultPlaylistName(type) + (++m_chapterNum), false);
+					}
+				}
+				if (target == null)
+				{
+					continue;
+				}
+				foreach (MediaFileProperty prop in groups[group])
+				{
+					if (!m_trayData.Contains(prop))
+					{
+						prop.ID = ++m_curID;
+						m_trayData.Add(prop);
+					}
+					target.ContentsData.Add(prop);
+				}
+				if (!filled.Contains(target))
+				{
+					filled.Add(target);
+				}
+			}
+			return filled;
+		}
+
+		/// <summary>Adds files to the material tray's playlist (and the tray).</summary>
+		public ArrayList AddMTreeMediaSource(ArrayList fileList, PlaylistData playlist, bool isFromProject, ref SourceAddError error)
+		{
+			return AddMediaSource(fileList, playlist, false, isFromProject, ref error);
+		}
+
+		/// <summary>Adds a movie story (VMP) file, which CheckFileIsVMP then knows.</summary>
+		public ArrayList AddVMSMediaSoure(string fileName, PlaylistData playlist, ref SourceAddError error)
+		{
+			if (!string.IsNullOrEmpty(fileName) && File.Exists(fileName) && !CheckFileIsVMP(fileName))
+			{
+				m_vmpFiles.Add(fileName);
+			}
+			return AddMediaSource(new ArrayList { fileName }, playlist, false, false, ref error);
+		}
+
+		public bool CheckFileIsVMP(string fileName)
+		{
+			foreach (string vmpFile in m_vmpFiles)
+			{
+				if (string.Equals(vmpFile, fileName, StringComparison.OrdinalIgnoreCase))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>Sets the files to be shown as 3D.</summary>
+		public bool SetContentFrom2Dto3D(ArrayList fileList)
+		{
+			if (fileList == null)
+			{
+				return false;
+			}
+			foreach (object item in fileList)
+			{
+				MediaFileProperty prop = ToFile(item);
+				if (prop != null)
+				{
+					prop.IsSetTo3D = true;
+				}
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Puts in changeList the files of fileList that change when set to 3D (isTo3D: those not
+		/// shown as 3D yet) or back to 2D (those set to 3D); returns their number.
+		/// </summary>
+		public int GetContentTo2DorTo3DList(ArrayList fileList, ArrayList changeList, bool isTo3D)
+		{
+			if (fileList == null || changeList == null)
+			{
+				return 0;
+			}
+			foreach (object item in fileList)
+			{
+				MediaFileProperty prop = ToFile(item);
+				if (prop != null && prop.IsSetTo3D != isTo3D)
+				{
+					changeList.Add(prop);
+				}
+			}
+			return changeList.Count;
+		}
+
+		/// <summary>The playlist that the material tray shows, made on the first call.</summary>
+		public PlaylistData CreateMTreePlaylist()
+		{
+			if (m_mtreePlaylist == null)
+			{
+				m_mtreePlaylist = NewPlaylist(FileType.VIDEL_IMAGE, string.Empty);
+			}
+			return m_mtreePlaylist;
+		}
+
+		/// <summary>
+		/// Clusters the files of the material tray's playlist by shooting day into new playlists
+		/// of the kind at the end of the playlists (the tray's playlist stays as it is);
+		/// EVE_SPLIT when they make one day only, for which no playlist is made.
+		/// </summary>
+		private EvcOpeError ClusterMaterialTray(PlaylistData source, FileType type)
+		{
+			if (source == null || source.ContentsData.Count == 0)
+			{
+				return EvcOpeError.NoTgtEvent;
+			}
+			SortedDictionary<DateTime, ArrayList> days = new SortedDictionary<DateTime, ArrayList>();
+			foreach (MediaFileProperty prop in source.ContentsData)
+			{
+				DateTime day = TakenTimeOf(prop).Date;
+				ArrayList files;
+				if (!days.TryGetValue(day, out files))
+				{
+					files = new ArrayList();
+					days.Add(day, files);
+				}
+				files.Add(prop);
+			}
+			if (days.Count == 1)
+			{
+				return EvcOpeError.EVE_SPLIT;
+			}
+			foreach (KeyValuePair<DateTime, ArrayList> day in days)
+			{
+				string name = day.Key == DateTime.MaxValue.Date ? DefaultPlaylistName(type) + (++m_chapterNum)
+					: day.Key.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
+				PlaylistData playlist = CreatePlaylist(type, name, false);
+				foreach (MediaFileProperty prop in day.Value)
+				{
+					if (!m_trayData.Contains(prop))
+					{
+						prop.ID = ++m_curID;
+						m_trayData.Add(prop);
+					}
+					playlist.ContentsData.Add(prop);
+				}
+			}
+			return EvcOpeError.NoError;
+		}
+
+		private int PlaylistNumRule(FileType type)
+		{
+			int maxCount;
+			return m_playlistNumRules.TryGetValue(type, out maxCount) ? maxCount : int.MaxValue;
+		}
+
+		/// <summary>The labels of the files (in the order met), the no-label name for files with none.</summary>
+		private List<string> LabelsOf(ArrayList fileList)
+		{
+			List<string> labels = new List<string>();
+			if (fileList != null)
+			{
+				foreach (object item in fileList)
+				{
+					foreach (string label in LabelsOfFile(item as string))
+					{
+						if (!labels.Contains(label))
+						{
+							labels.Add(label);
+						}
+					}
+				}
+			}
+			return labels;
+		}
+
+		private List<string> LabelsOfFile(string path)
+		{
+			List<string> labels = new List<string>();
+			foreach (KeyValuePair<string, ArrayList> pair in m_labelFiles)
+			{
+				if (path != null && pair.Value.Contains(path))
+				{
+					labels.Add(pair.Key);
+				}
+			}
+			if (labels.Count == 0)
+			{
+				labels.Add(m_noLabelName);
+			}
+			return labels;
+		}
+
+		private PlaylistData FindPlaylist(FileType type, string name)
+		{
+			foreach (PlaylistData playlist in m_playlists)
+			{
+				if (playlist.Type == type && !playlist.IsAddModel && string.Equals(playlist.Name, name, StringComparison.OrdinalIgnoreCase))
+				{
+					return playlist;
+				}
+			}
+			return null;
+		}
+
+		private PlaylistData LastPlaylist(FileType type)
+		{
+			for (int i = m_playlists.Count - 1; i >= 0; i--)
+			{
+				if (m_playlists[i].Type == type && !m_playlists[i].IsAddModel)
+				{
+					return m_playlists[i];
+				}
+			}
+			return null;
+		}
+
+		private static MediaFileProperty FindInPlaylist(PlaylistData playlist, string path)
+		{
+			if (path != null)
+			{
+				foreach (MediaFileProperty prop in playlist.ContentsData)
+				{
+					if (string.Equals(prop.FileFullPath, path, StringComparison.OrdinalIgnoreCase))
+					{
+						return prop;
+					}
+				}
+			}
+			return null;
 		}
 
 		private MediaFileProperty ToFile(object item)

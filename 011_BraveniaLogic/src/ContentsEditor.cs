@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Collections;
+using System.Collections.Generic;
 using Bravenia.Model;
 using Bravenia.Utility;
 using Bravenia.Utility.StateManagerLogic;
@@ -525,6 +526,193 @@ namespace Bravenia.Logic
 	    {
             return m_dataModel.SystemShutdown();
 	    }
+
+        public virtual int GetPlaylistCount(FileType type)
+        {
+            return m_dataModel.GetPlaylistCount(type);
+        }
+
+        public virtual bool IsPMBLabelInfo(ArrayList fileList)
+        {
+            return m_dataModel.IsPMBLabelInfo(fileList);
+        }
+
+        public virtual Dictionary<string, ArrayList> GetresultMap()
+        {
+            return m_dataModel.GetresultMap();
+        }
+
+        public virtual bool SetNoLableStringResource(string name)
+        {
+            return m_dataModel.SetNoLableStringResource(name);
+        }
+
+        public virtual bool SetPlaylistNumRule(FileType type, int maxCount)
+        {
+            return m_dataModel.SetPlaylistNumRule(type, maxCount);
+        }
+
+        public virtual bool CreatePlaylistByLabelFromPMB(FileType type, ArrayList fileList, bool isAddModel, ref SourceAddError error)
+        {
+            StateManager.GetStateManagerInstance().SetProjectChange(true);
+
+            m_undoRedo.ClearUndoRedoCmd();
+
+            UpdateState();
+
+            objList.Clear();
+
+            return m_dataModel.CreatePlaylistByLabelFromPMB(type, fileList, isAddModel, ref error);
+        }
+
+        public virtual ArrayList AddMediaSourceFromPMB(FileType type, ArrayList fileList, bool isFromImporter, bool isFromProject, ref SourceAddError error)
+        {
+            StateManager.GetStateManagerInstance().SetProjectChange(true);
+
+            m_undoRedo.ClearUndoRedoCmd();
+
+            UpdateState();
+
+            objList.Clear();
+
+            return m_dataModel.AddMediaSourceFromPMB(type, fileList, isFromImporter, isFromProject, ref error);
+        }
+
+        public virtual ArrayList AddMediaSource2MutiPlaylist(Dictionary<PlaylistData, ArrayList> filesOfPlaylist, bool isFromImporter, bool isFromProject)
+        {
+            StateManager.GetStateManagerInstance().SetProjectChange(true);
+
+            m_undoRedo.ClearUndoRedoCmd();
+
+            UpdateState();
+
+            objList.Clear();
+
+            return m_dataModel.AddMediaSource2MutiPlaylist(filesOfPlaylist, isFromImporter, isFromProject);
+        }
+
+        public virtual bool GetItemTypeById(int id, out FileType type)
+        {
+            return m_dataModel.GetItemTypeById(id, out type);
+        }
+
+        public virtual bool RenamePlaylistByID(int id, string name, out FileType type)
+        {
+            StateManager.GetStateManagerInstance().SetProjectChange(true);
+
+            m_undoRedo.ClearUndoRedoCmd();
+
+            UpdateState();
+
+            objList.Clear();
+
+            return m_dataModel.RenamePlaylistByID(id, name, out type);
+        }
+
+        public virtual MediaFileProperty GetChapterByID(int playlistID, int id, out Chapter chapter)
+        {
+            return m_dataModel.GetChapterByID(playlistID, id, out chapter);
+        }
+
+        public virtual bool KillTemStorage()
+        {
+            return m_dataModel.KillTemStorage();
+        }
+
+        public virtual bool AddOnlineContentsOneByOne(PlaylistData playlist, MediaFileProperty file)
+        {
+            StateManager.GetStateManagerInstance().SetProjectChange(true);
+
+            m_undoRedo.ClearUndoRedoCmd();
+
+            UpdateState();
+
+            objList.Clear();
+
+            return m_dataModel.AddOnlineContentsOneByOne(playlist, file);
+        }
+
+        public virtual void ClearChapterNum()
+        {
+            m_dataModel.ClearChapterNum();
+        }
+
+        public virtual void SetMTrayEventClusteringFlag(bool isMTray)
+        {
+            m_dataModel.SetMTrayEventClusteringFlag(isMTray);
+        }
+
+        public virtual ObservableCollection<PlaylistData> SplitPlayList(PlaylistData source, CreatePlaylistType createType, FileType type, ArrayList fileList, ref SourceAddError error)
+        {
+            StateManager.GetStateManagerInstance().SetProjectChange(true);
+
+            m_undoRedo.ClearUndoRedoCmd();
+
+            UpdateState();
+
+            objList.Clear();
+
+            return m_dataModel.SplitPlayList(source, createType, type, fileList, ref error);
+        }
+
+        public virtual ArrayList AddMTreeMediaSource(ArrayList fileList, PlaylistData playlist, bool isFromProject, ref SourceAddError error)
+        {
+            StateManager.GetStateManagerInstance().SetProjectChange(true);
+
+            m_undoRedo.ClearUndoRedoCmd();
+
+            UpdateState();
+
+            objList.Clear();
+
+            return m_dataModel.AddMTreeMediaSource(fileList, playlist, isFromProject, ref error);
+        }
+
+        public virtual ArrayList AddVMSMediaSoure(string fileName, PlaylistData playlist, ref SourceAddError error)
+        {
+            StateManager.GetStateManagerInstance().SetProjectChange(true);
+
+            m_undoRedo.ClearUndoRedoCmd();
+
+            UpdateState();
+
+            objList.Clear();
+
+            return m_dataModel.AddVMSMediaSoure(fileName, playlist, ref error);
+        }
+
+        public virtual bool CheckFileIsVMP(string fileName)
+        {
+            return m_dataModel.CheckFileIsVMP(fileName);
+        }
+
+        public virtual bool SetContentFrom2Dto3D(ArrayList fileList)
+        {
+            StateManager.GetStateManagerInstance().SetProjectChange(true);
+            return m_dataModel.SetContentFrom2Dto3D(fileList);
+        }
+
+        public virtual int GetContentTo2DorTo3DList(ArrayList fileList, ArrayList changeList, bool isTo3D)
+        {
+            return m_dataModel.GetContentTo2DorTo3DList(fileList, changeList, isTo3D);
+        }
+
+        public virtual PlaylistData CreateMTreePlaylist()
+        {
+            return m_dataModel.CreateMTreePlaylist();
+        }
+
+        /// <summary>
+        /// Clusters the movie playlists and then the picture playlists (two undo steps); returns
+        /// the two results in that order.
+        /// </summary>
+        public virtual ArrayList EventClusteringBDMV(PlaylistData playlist)
+        {
+            ArrayList results = new ArrayList();
+            results.Add(EventClustering(playlist, FileType.VIDEO));
+            results.Add(EventClustering(playlist, FileType.IMAGE));
+            return results;
+        }
 
         /// <summary>
         /// Operators with resettable undo state, reset by UpdateState whenever the history is

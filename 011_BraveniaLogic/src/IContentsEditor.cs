@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Bravenia.Model;
 
@@ -55,5 +56,28 @@ namespace Bravenia.Logic
         bool CancelAddingFileOperation(CancleOperation operation);
         bool SetAutoSortType(SortType type);
         bool SystemShutdown();
+        int GetPlaylistCount(FileType type);
+        bool IsPMBLabelInfo(ArrayList fileList);
+        Dictionary<string, ArrayList> GetresultMap();
+        bool SetNoLableStringResource(string name);
+        bool SetPlaylistNumRule(FileType type, int maxCount);
+        bool CreatePlaylistByLabelFromPMB(FileType type, ArrayList fileList, bool isAddModel, ref SourceAddError error);
+        ArrayList AddMediaSourceFromPMB(FileType type, ArrayList fileList, bool isFromImporter, bool isFromProject, ref SourceAddError error);
+        ArrayList AddMediaSource2MutiPlaylist(Dictionary<PlaylistData, ArrayList> filesOfPlaylist, bool isFromImporter, bool isFromProject);
+        bool GetItemTypeById(int id, out FileType type);
+        bool RenamePlaylistByID(int id, string name, out FileType type);
+        MediaFileProperty GetChapterByID(int playlistID, int id, out Chapter chapter);
+        bool KillTemStorage();
+        bool AddOnlineContentsOneByOne(PlaylistData playlist, MediaFileProperty file);
+        void ClearChapterNum();
+        void SetMTrayEventClusteringFlag(bool isMTray);
+        ObservableCollection<PlaylistData> SplitPlayList(PlaylistData source, CreatePlaylistType createType, FileType type, ArrayList fileList, ref SourceAddError error);
+        ArrayList AddMTreeMediaSource(ArrayList fileList, PlaylistData playlist, bool isFromProject, ref SourceAddError error);
+        ArrayList AddVMSMediaSoure(string fileName, PlaylistData playlist, ref SourceAddError error);
+        bool CheckFileIsVMP(string fileName);
+        bool SetContentFrom2Dto3D(ArrayList fileList);
+        int GetContentTo2DorTo3DList(ArrayList fileList, ArrayList changeList, bool isTo3D);
+        PlaylistData CreateMTreePlaylist();
+        ArrayList EventClusteringBDMV(PlaylistData playlist);
     }
 }

@@ -149,5 +149,18 @@ namespace Tests.ContentsEditing
             Assert.Same(playlist, Assert.Single(restored));
             Assert.Equal(3, playlist.ContentsData.Count);
         }
+
+        [Fact]
+        public void RenameToANameOfTheSameKindIsRefused()
+        {
+            m_editor.CreatePlaylist(FileType.IMAGE, "Summer", false);
+            PlaylistData other = m_editor.CreatePlaylist(FileType.IMAGE, "Winter", false);
+            PlaylistData movie = m_editor.CreatePlaylist(FileType.VIDEO, "Autumn", false);
+
+            Assert.Equal(2, m_editor.RenamePlaylist(other, "summer"));
+            Assert.Equal("Winter", other.Name);
+            Assert.Equal(1, m_editor.RenamePlaylist(movie, "Summer"));
+            Assert.Equal("Summer", movie.Name);
+        }
     }
 }
