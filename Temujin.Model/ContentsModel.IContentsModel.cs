@@ -133,7 +133,6 @@ namespace Temujin.Model
 				if (prop != null)
 				{
 					prop.Direction = ((prop.Direction + rotateDirection) % 360 + 360) % 360;
-					prop.State = FileState.changed;
 				}
 			}
 			return true;
