@@ -1,0 +1,4 @@
+namespace PbCore
+{
+    public delegate void TaskWorkEndedEventHandler(object sender, TaskWorkEndedEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace PbCore
+{
+    public delegate void TaskWorkingEventHandler(object sender, TaskWorkingEventArgs e);
+}
