@@ -242,7 +242,7 @@ namespace Briradex.PoolBar.Area.Preview
             }
             // Fills m_playCommand and m_playHandler for the timeline tab view. PlayCommand is only
             // set after the control has loaded.
-            PbProjectMgr.GetCurrentProjectPlay(PlayerWindType.TimelineTabView, ref m_playCommand, ref m_playHandler);
+            PbProjectMgr.GetCurrentProjectPlay(PlayerWindType.TimelineTabView, out m_playCommand, out m_playHandler);
         }
 
         /// <summary>

@@ -1,0 +1,8 @@
+using System.Collections.ObjectModel;
+
+namespace PbCore
+{
+    public class TemplateAdvanceCollection : Collection<TemplateAdvance>
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace Poolbar.DataSource
+{
+    /// <summary>
+    /// Steers a running engine job (timeline making, rendering).
+    /// </summary>
+    public interface IProcessControl
+    {
+        void Suspend();
+
+        void Resume();
+
+        void Cancel();
+    }
+}
