@@ -13,5 +13,8 @@ namespace Bravenia.UI.ResourceLoad
 
         /// <summary>Marks the item at index as the one last previewed.</summary>
         void SetCurrentListViewSelectItem(int index);
+
+        /// <summary>Shows the disc detail settings just applied (014); changeCode tells what changed.</summary>
+        void ApplyDetailSetting(int changeCode);
     }
 }

@@ -9,6 +9,7 @@ using System.IO;
 
 using Bravenia.Logic.DiscEditor;
 using Bravenia.Model;
+using Temujin.Model;
 using Bravenia.UI.ResourceLoad;
 
 

@@ -8,6 +8,7 @@ using System.Windows.Input;
 using System.Runtime.InteropServices;
 using System.Windows.Interop;
 using Bravenia.Model;
+using Temujin.Model;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Logic.DiscEditor;
 using Bravenia.Utility.StateManagerLogic;
@@ -216,7 +217,7 @@ namespace Bravenia.UI.DiscDetailSetting
 
         #endregion
 
-        private IBraveniaBaseUI m_braveniaBaseUI;
+        private ITemujinBaseUI m_braveniaBaseUI;
         private bool m_isCancel = false;
         private bool m_isOnOK = false;
         private bool m_isWriteRegeditOK = false;
@@ -1274,12 +1275,12 @@ namespace Bravenia.UI.DiscDetailSetting
             m_discEditor = discEditor;
         }
 
-        public void SetBraveniaBaseUIInterface(IBraveniaBaseUI braveniaBaseUI)
+        public void SetBraveniaBaseUIInterface(ITemujinBaseUI braveniaBaseUI)
         {
             m_braveniaBaseUI = braveniaBaseUI;
         }
 
-        public IBraveniaBaseUI BaseUI
+        public ITemujinBaseUI BaseUI
         {
             get { return m_braveniaBaseUI; }
         }

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 
 using Bravenia.Logic.DiscEditor;
 using Bravenia.Model;
+using Temujin.Model;
 
 namespace Bravenia.UI.DiscDetailSetting
 {

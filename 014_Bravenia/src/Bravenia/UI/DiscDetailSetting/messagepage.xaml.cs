@@ -4,6 +4,7 @@ using System.Windows;
 
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Model;
+using Temujin.Model;
 using Bravenia.Logic.DiscEditor;
 using Bravenia.UI;
 

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Bravenia.Model;
+using Temujin.Model;
 using Bravenia.Logic.DiscEditor;
 
 namespace Bravenia.UI.DiscDetailSetting
