@@ -1,9 +1,17 @@
-using System.Windows;
-using System.Windows.Controls;
-
 namespace PbControls
 {
-    public class StyleChangeButton : Button
+    /// <summary>The expand / close button on a video in the material list.</summary>
+    public class StyleChangeButton : ChangeButtonBase
     {
+        public StyleChangeButton()
+        {
+            Content = "+";
+        }
+
+        protected override void OnClick()
+        {
+            base.OnClick();
+            Content = ChangeStatus == ChangeStatus.EXTEND ? "+" : "-";
+        }
     }
 }

@@ -296,6 +296,19 @@ namespace Briradex.PoolBar.Dialog
         }
 
 
+        private void LoadEvent_OnLoadStart(object Sender, ILoadEventArgs Param)
+        {
+            if (this.Dispatcher.CheckAccess())
+            {
+                // The materials of the project are counted against this total.
+                TotalTime = (long)Param.TotalTimelength;
+            }
+            else
+            {
+                this.Dispatcher.Invoke(DispatcherPriority.Send, new LoadStartHandler(this.LoadEvent_OnLoadStart), Sender, Param);
+            }
+        }
+
         private void LoadEvent_OnLoadCanceled(object Sender)
         {
             // no statement

@@ -1349,7 +1349,7 @@ namespace Briradex.PoolBar.Area.Preview
 
                 if (null != this.PreviewPlay)
                 {
-                    this.PreviewPlay(sender, new Poolbar.DataSource.PreviewData.PlayEventArgs
+                    this.PreviewPlay(sender, new PlayEventArgs
                     {
                         CurrentFrameIndex = frame
                     });
