@@ -17,6 +17,7 @@ using Bravenia.Logic.TemujinApp;
 using System.Collections.ObjectModel;
 using System.Runtime.InteropServices;
 using Bravenia.Utility;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -536,8 +536,7 @@ namespace Bravenia.UI.Base
                         {
                             isRestartVIM = true;
 
-                            JUDGEVECProject judgeVECProject = new JUDGEVECProject();
-                            bool isVEC = judgeVECProject.JudgeProjectType(this.MTrayQuitInfo.ProjectFilePath);
+                            bool isVEC = m_temujinApp.GetProjectManagerInterface().IfVecFile(this.MTrayQuitInfo.ProjectFilePath);
                             // A VEC project is loaded into this window and the window stays open;
                             // any other project type closes the window, leaving OpenProject as the
                             // quit mode.

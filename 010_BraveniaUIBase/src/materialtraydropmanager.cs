@@ -23,7 +23,6 @@ using FolderBrowserDialog = System.Windows.Forms.FolderBrowserDialog;
 using Bravenia.Logic;
 using Bravenia.Logic.ProjectManagement;
 
-using PMBProjectException = Bravenia.Logic.ProjectManagement.PMBProjectException;
 
 
 using Bravenia.UI.Base;

@@ -20,7 +20,6 @@ namespace Bravenia
 	using ctdeDefinition = Bravenia.UI.ctdeDefinition;
 	using TemplateNavigator = Bravenia.UI.TemplateNavigator;
 
-	using Utility = Bravenia.Utility;
     using ASProxy;
     using Bravenia.UI.ctdeControls;
 

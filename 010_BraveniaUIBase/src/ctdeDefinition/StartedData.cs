@@ -11,5 +11,24 @@ namespace Bravenia.UI.ctdeDefinition
         public string sdInputFileName = string.Empty;
         public StartMenuCheck sdMenu = StartMenuCheck.IMO_StartMenuCheck_NotRunning;
         public bool sdUserType = false;
+
+        public StartedData()
+        {
+        }
+
+        /// <summary>
+        /// A copy of the given start data (none: a plain start).
+        /// </summary>
+        public StartedData(StartedData source)
+        {
+            if (source != null)
+            {
+                sdStartSource = source.sdStartSource;
+                sdDiscType = source.sdDiscType;
+                sdInputFileName = source.sdInputFileName;
+                sdMenu = source.sdMenu;
+                sdUserType = source.sdUserType;
+            }
+        }
     }
 }
