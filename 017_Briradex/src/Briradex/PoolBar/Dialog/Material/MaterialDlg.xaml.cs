@@ -335,7 +335,7 @@ namespace Briradex.PoolBar.Dialog.Material
                         new ThreadStart(delegate { 
                             if (null != materials)
                             { 
-                                ForegroundSetter.ActiveForeWindow(App.Current.MainWindow);
+                                ForegroundSetter.ActiveForeWindow(PbApplication.App.Current.MainWindow);
                                 this.materialArea.ShowAddMaterialProgress(materials); 
                             } 
                             this.fileCollector = null; 
