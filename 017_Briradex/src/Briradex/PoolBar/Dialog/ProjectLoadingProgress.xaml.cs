@@ -12,7 +12,6 @@ namespace Briradex.PoolBar.Dialog
     using Poolbar.DataSource.ProjectData;
     using PbResource;
     using Poolbar.HelperFacade;
-    using Poolbar.DataSource.PhotoData;
     using Poolbar.DataSource.PMBData;
     using PbCore;
     using Briradex.PoolBar.Dialog.TemplateAndBGM;

@@ -24,7 +24,6 @@ using PbCore;
 using PbControls;
 using PbResource;
 using PbServiceCore;
-using Poolbar.DataSource.ChannelData;
 using System.IO;
 using Poolbar.DataSource.TemplateData;
 using Poolbar.DataSource.MusicData;

@@ -3,7 +3,6 @@ using Briradex.PoolBar;
 using PbServiceCore;
 using PbCore;
 using PbControls;
-using Briradex.PoolBar.XSDSettings;
 using PbResource;
 using PbApplication;
 

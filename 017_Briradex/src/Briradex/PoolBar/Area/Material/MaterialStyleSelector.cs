@@ -1,4 +1,3 @@
-using Briradex.PoolBar.Utility;
 using System.Windows.Controls;
 using System.Windows;
 using PbResource;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using PresentationResource;
 using PbCore;
 using System.Windows.Controls;
 

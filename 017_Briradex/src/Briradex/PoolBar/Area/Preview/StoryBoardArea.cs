@@ -1,5 +1,4 @@
 using System;
-using Briradex.PoolBar.Utility;
 using System.Windows.Controls;
 using System.Windows;
 using PbResource;

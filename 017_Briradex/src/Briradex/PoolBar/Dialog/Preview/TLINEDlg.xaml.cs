@@ -16,7 +16,6 @@ using Poolbar.DataSource.PreviewData;
 using Poolbar.EngineFacade;
 using Poolbar.HelperFacade;
 using Poolbar.DataSource.PMBData;
-using Poolbar.DataSource.EffectData;
 using Briradex.PoolBar.Area.Material;
 using Briradex.PoolBar.Area.Preview;
 using PbControls;

@@ -6,8 +6,6 @@ using System.Windows.Threading;
 using Briradex.PoolBar.Area;
 using Briradex.PoolBar.Area.BackgroundMusic;
 using Briradex.PoolBar.State;
-using Briradex.PoolBar.Utility;
-using Briradex.PoolBar.Utility.Animation;
 using Briradex.PoolBar.View.BackgroundMusicView;
 using Briradex.PoolBar.View.TemplateView;
 using Microsoft.Win32;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Poolbar.EngineFacade;
-using Poolbar.DataSource.ResourceData;
 using Poolbar.DataSource.RenderData;
 using Briradex.PoolBar.Dialog.TemplateAndBGM;
 using Briradex.PoolBar.State;
