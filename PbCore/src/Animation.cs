@@ -8,6 +8,7 @@ namespace PbCore
     public class Animation : MaterialAdvanceBase, IAnimation
     {
         private Animation m_Header;
+        private bool m_IsLastScene;
 
         public Animation(IMaterial material)
             : base(material)
@@ -19,11 +20,12 @@ namespace PbCore
         /// <summary>
         /// A scene of the movie, covering the given stretch of it.
         /// </summary>
-        public Animation(Animation header, IRange sceneRange)
+        public Animation(Animation header, IRange sceneRange, bool isLastScene)
             : base(header.Material)
         {
             m_Header = header;
             SceneRange = sceneRange;
+            m_IsLastScene = isLastScene;
             AnimationExtendType = AnimationExtendType.EXTEND_ON;
         }
 
@@ -40,6 +42,28 @@ namespace PbCore
         public AnimationExtendType AnimationExtendType { get; set; }
 
         public bool IsExtend { get; set; }
+
+        public ulong StartFrame
+        {
+            get { return (null == SceneRange) ? 0 : SceneRange.FrameBegin; }
+        }
+
+        public long StartPoint
+        {
+            get { return (long)(StartFrame * 1000 / (ulong)Poolbar.EngineFacade.EngineFacade.FRAME_RATE); }
+        }
+
+        public AnimationStyleEnum StyleEnum
+        {
+            get
+            {
+                if (ReferenceEquals(m_Header, this))
+                {
+                    return IsExtend ? AnimationStyleEnum.IsMarksAnimated : AnimationStyleEnum.Simple;
+                }
+                return m_IsLastScene ? AnimationStyleEnum.TailMarker : AnimationStyleEnum.IsMarksAnimated;
+            }
+        }
 
         public IAnimation Header
         {

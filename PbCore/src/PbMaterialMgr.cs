@@ -224,7 +224,7 @@ namespace PbCore
             List<IRange> scenes = SceneSplitter.Split(header.Timelength, milliseconds);
             for (int i = 0; i < scenes.Count; i++)
             {
-                m_Materials.Insert(at + 1 + i, new Animation(header, scenes[i]));
+                m_Materials.Insert(at + 1 + i, new Animation(header, scenes[i], i == scenes.Count - 1));
             }
             header.IsExtend = true;
             header.AnimationExtendType = AnimationExtendType.ANIMATIONEXTENDTYPE_HEADER;

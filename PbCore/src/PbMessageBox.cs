@@ -61,6 +61,11 @@ namespace PbCore
             return Show(owner, "PB_MSG_FILE_UPLOAD_STOP_INFO", MessageBoxButton.YesNo, MessageBoxImage.Question);
         }
 
+        public static MessageBoxResult ShowWebMP4ExportSpaceNotEnoughInfo(object owner)
+        {
+            return Show(owner, "PB_MSG_WEB_MP4_EXPORT_SPACE_NOT_ENOUGH_INFO", MessageBoxButton.OK, MessageBoxImage.Warning);
+        }
+
         public static MessageBoxResult ShowGuestUsingInfo(object owner)
         {
             return Show(owner, "PB_MSG_GUEST_USING_INFO", MessageBoxButton.OK, MessageBoxImage.Warning);

@@ -346,7 +346,7 @@ namespace PbCore
             }
         }
 
-        public static bool IsMakingTimeline { get; private set; }
+        public static bool IsMakingTimeline { get; set; }
 
         public static bool IsMakeTimelineOK { get; set; }
 

@@ -18,6 +18,11 @@ namespace PbCore
             IsSplittor = isSplittor;
         }
 
+        /// <summary>
+        /// The list item that shows the template.
+        /// </summary>
+        public System.Windows.Controls.ListViewItem BindUIElement { get; set; }
+
         public Template Template
         {
             get { return m_Template; }

@@ -9,6 +9,7 @@ using System.Threading;
 using System.Xml;
 using Poolbar.DataSource;
 using Poolbar.DataSource.ProjectData;
+using Poolbar.DataSource.RenderData;
 using Poolbar.DataSource.TemplateData;
 
 namespace Poolbar.EngineFacade
@@ -29,6 +30,11 @@ namespace Poolbar.EngineFacade
         /// A scene's length when the project asks for no movie length, in frames.
         /// </summary>
         public const ulong DEFAULT_SCENE_FRAMES = 5 * FRAME_RATE;
+
+        /// <summary>
+        /// Raised when the comment of a scene was read; the engine reads none here.
+        /// </summary>
+        public event UpdateCommentsHandler OnUpdateComments;
 
         public IProject CreateProject()
         {
@@ -74,6 +80,11 @@ namespace Poolbar.EngineFacade
         /// <summary>
         /// Makes the timeline on a worker thread, reporting through the project's TimelineHander.
         /// </summary>
+        public IRenderOperator CreateRender(ITimeline timeline)
+        {
+            return RenderEngine.CreateRender(timeline);
+        }
+
         public void MakeTimeline(IProject project)
         {
             Project target = (Project)project;
@@ -224,7 +235,12 @@ namespace Poolbar.EngineFacade
                 }
                 timeline.Add(new Source(i.ToString(CultureInfo.InvariantCulture), materials[i].Filename, (ulong)i * sceneFrames, sceneFrames));
                 int percent = (i + 1) * 100 / materials.Count;
-                handler.RaiseShaking(project, new ShakeEventArgs(percent, (materials.Count - i - 1) * (long)sceneFrames * 1000 / FRAME_RATE, false, control), false);
+                ShakeEventArgs progress = new ShakeEventArgs(percent, (materials.Count - i - 1) * (long)sceneFrames * 1000 / FRAME_RATE, false, control);
+                handler.RaiseShaking(project, progress, false);
+                if (progress.IsCancel)
+                {
+                    control.Cancel();
+                }
             }
             project.TimelineObject = timeline;
             handler.RaiseShakeEnd(project, new ShakeEventArgs(100, 0, false, control));
@@ -246,7 +262,7 @@ namespace Poolbar.EngineFacade
 
             public int ErrorCode { get { return 0; } }
 
-            public bool IsCancel { get; private set; }
+            public bool IsCancel { get; set; }
 
             public IProcessControl ProcessControl { get; private set; }
         }

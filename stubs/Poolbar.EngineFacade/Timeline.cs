@@ -9,13 +9,24 @@ namespace Poolbar.EngineFacade
     {
     }
 
+    /// <summary>
+    /// A scene; it comes with an empty comment in white on a black shadow.
+    /// </summary>
     public class Source : ISource
     {
+        private const long COMMENT_TITLE_TYPE = 1;
+        private const string DEFAULT_FONT = "Arial";
+        private const ulong DEFAULT_TEXT_SIZE = 48;
+        private const ulong WHITE = 0xFFFFFFFF;
+        private const ulong BLACK = 0xFF000000;
+
         public Source(string sourceIndex, string file, ulong frameBegin, ulong frameDuration)
         {
             SourceIndex = sourceIndex;
             VedioFile = file;
             TimelineRange = new Range(frameBegin, frameDuration);
+            Title = new Title(COMMENT_TITLE_TYPE, DEFAULT_FONT, new TitleEx(WHITE, BLACK, DEFAULT_TEXT_SIZE, false, false, false,
+                new InOut(frameBegin, frameBegin + frameDuration)));
         }
 
         public string SourceIndex { get; private set; }

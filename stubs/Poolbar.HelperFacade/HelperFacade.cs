@@ -1,7 +1,7 @@
 // Stands in for the helper service. No helper service, photo manager or web service is
 // reachable here: the system settings (sleep, screen saver, shut-down) are left as they are, the photo manager
-// knows no file and no label, there is no upload service to list, and an upload ends with an
-// error. The vendor check refuses.
+// knows no file and no label, there is no upload service to list or to prepare, and an upload ends
+// with an error. The vendor check refuses.
 using System;
 using System.Collections.Generic;
 using Poolbar.DataSource.PMBData;
@@ -79,7 +79,7 @@ namespace Poolbar.HelperFacade
             return false;
         }
 
-        public bool RegisterFileToPMB(string fileName, List<IPMBLabel> labels)
+        public bool RegisterFileToPMB(string fileName, IList<IPMBLabel> labels)
         {
             return false;
         }
@@ -96,6 +96,11 @@ namespace Poolbar.HelperFacade
         public IList<IServicesInfo> GetAllServiceInfo()
         {
             return new List<IServicesInfo>();
+        }
+
+        public bool PrepareUpload(string serviceId, string title, string dialogName)
+        {
+            return false;
         }
 
         public void UploadFile(IUploadInfo info, IUploadTrack track)

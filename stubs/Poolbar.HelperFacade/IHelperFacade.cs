@@ -24,11 +24,12 @@ namespace Poolbar.HelperFacade
         IPMBInfo GetInfoFromPMB(string fileName);
         IPMBLabel GetLabelFromPMB();
         bool AddLabelToPMB(IPMBLabel parent, string labelName, ref IPMBLabel label);
-        bool RegisterFileToPMB(string fileName, List<IPMBLabel> labels);
+        bool RegisterFileToPMB(string fileName, IList<IPMBLabel> labels);
         bool IsRegisteredPath(string path);
 
         void DownloadServiceInfo(object owner);
         IList<IServicesInfo> GetAllServiceInfo();
+        bool PrepareUpload(string serviceId, string title, string dialogName);
         void UploadFile(IUploadInfo info, IUploadTrack track);
         void CancelUploading();
         void ReleaseUploadObject();

@@ -26,7 +26,10 @@ namespace Poolbar.DataSource.ProjectData
 
         int ErrorCode { get; }
 
-        bool IsCancel { get; }
+        /// <summary>
+        /// Set by a listener to stop the making.
+        /// </summary>
+        bool IsCancel { get; set; }
 
         IProcessControl ProcessControl { get; }
     }
