@@ -1,5 +1,4 @@
 using PbApplication;
-using EngineFacade;
 
 namespace PbApplication
 {
