@@ -121,7 +121,7 @@ namespace Bravenia.UI.Base
 
             if (editmanager != null)
             {
-                if (editmanager.GetUsableTemplates(out pListCount))
+                if (editmanager.GetUsableTemplates(ref pListCount))
                 {
                     // A count of exactly one picks the DVD-format resource; any other count,
                     // including zero, picks the BD one. A failed call or null manager also falls
