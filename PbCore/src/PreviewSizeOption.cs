@@ -5,9 +5,9 @@ namespace PbCore
     /// </summary>
     public enum PreviewSizeOption
     {
-        Fit,
         FitToWindow,
         Actual,
-        ActualPixels,
+        Fit = FitToWindow,
+        ActualPixels = Actual,
     }
 }
