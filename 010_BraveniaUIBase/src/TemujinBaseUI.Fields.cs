@@ -69,17 +69,32 @@ namespace Bravenia.UI.Base
         private Process m_ImportProcess;
         private Thread m_sourceErrorMsgShowThrd;
         private EventWaitHandle m_addContentsFromPMBEvent;
+        private DiscPreviewAddcontent waittingDailog;
+        private Thread GetMediaInfoThead;
+        private Thread UpdateDVDEjectThrd;
+        private Thread CheckHDDSpaceThread;
+        private Thread AddContentsFromPMBThrd;
+        private readonly object syncObj = new object();
+
+        /// <summary>Raised when Undo becomes possible or impossible (the content edit windows follow it).</summary>
+        internal event IsUndoEnableChanged IsUndoEnableChangedEvent;
 
         // Project and tray data.
         private PlaylistData _materialTrayData;
         private ObservableCollection<MediaFileProperty> m_TrayList;
         private ArrayList m_nextPMBContentsTray;
+        private ArrayList m_CurrentFileList;
+        private ArrayList m_MidFileList;
+        private ArrayList driverList = new ArrayList();
         private ArrayList m_FilelistIsNotExistProj = new ArrayList();
         private ArrayList m_OpenProjectAlbumList = new ArrayList();
         private PROJECT_ERROR m_ProjectErrorCase;
         private ASProxy.LGuid _vecProjectTemplateGuid;
         private FromType m_CallMidFileConvertFrom;
         private string m_TraceFunctionIndent = string.Empty;
+
+        /// <summary>The playlist icons res/001.png to res/052.png.</summary>
+        private const string PlayListIcon = "/ctdEditor;component/res/{0:000}.png";
 
         // Counts.
         private int _mtrayPictureCount;
@@ -143,5 +158,15 @@ namespace Bravenia.UI.Base
         private bool m_isStartNextProject;
         private bool m_isSystemDialogOpend;
         private bool m_orgWinEnableState = true;
+        private bool m_DiscPreviewDialogIsShowing;
+        private bool m_isStartFromPMB;
+        private bool m_isReadFromProject;
+        private bool m_isToTopMenu;
+        private bool m_KeepTreeState;
+        private bool isUpdateCancelled;
+        private bool isEditWndCloseing;
+        private bool IsToUpdateDVDInfoOnEjected;
+        private bool isPlaylistReachLimit;
+        private bool isContentReachLimit;
     }
 }
