@@ -110,6 +110,7 @@ namespace Bravenia.Logic.ProjectManagement
 	{
 		/// <summary>成功</summary>
 		SUCCESS = 0,
+		NO_ERROR = SUCCESS,
 
 		/// <summary>ファイルを作れない</summary>
 		CANT_ACCESS_AND_WRITE_FOLDER = 1,
@@ -124,12 +125,14 @@ namespace Bravenia.Logic.ProjectManagement
 
 		/// <summary>PALとNTSCが異なる旧プロジェクトファイル</summary>
 		DIFFERENT_NTSC_PAL_OLD_PROJECT_FILE_OPEN = 5,
+		PROJECT_DIFFERENT_NTSC_PAL = DIFFERENT_NTSC_PAL_OLD_PROJECT_FILE_OPEN,
 
 		/// <summary>テンプレートのパスが合わないの旧プロジェクトファイル</summary>
 		NOT_FIND_TEMPLATE_OLD_PROJECT_FILE_OPEN = 6,
 
 		/// <summary>なんかエラってる</summary>
 		PROJECT_ERROR_UNKNOWN = 7,
+		UNKNOWN_ERROR = PROJECT_ERROR_UNKNOWN,
 
 		/// <summary>Names of the playlist import (008)</summary>
 		PTE_ERR_NONE = SUCCESS,
@@ -146,11 +149,13 @@ namespace Bravenia.Logic.ProjectManagement
 		/// テムジン保存のファイル
 		/// </summary>
 		TEMUJIN = 0,
+		CTDEPROJECT = TEMUJIN,
 
 		/// <summary>
 		/// オニムシャDVD RECORDE保存のファイル
 		/// </summary>
 		ONIMUSHA = 1,
+		ONIMUSHAPROJECT = ONIMUSHA,
 
 		/// <summary>
 		/// クリックトゥーDVD保存のファイル
