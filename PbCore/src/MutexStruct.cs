@@ -11,12 +11,14 @@ namespace PbCore
     {
         private Mutex m_Mutex;
         private bool m_IsNew;
+        private bool m_Owned;
         private string m_Guid;
 
         public MutexStruct(Mutex mutex, bool isNew, string guid)
         {
             m_Mutex = mutex;
             m_IsNew = isNew;
+            m_Owned = isNew;
             m_Guid = guid;
         }
 
@@ -26,7 +28,7 @@ namespace PbCore
         }
 
         /// <summary>
-        /// True when this process created the mutex (and so owns it).
+        /// True when this process created the mutex.
         /// </summary>
         public bool IsNew
         {
@@ -34,7 +36,7 @@ namespace PbCore
         }
 
         /// <summary>
-        /// Waits until the owner releases the mutex, then owns it.
+        /// Waits until the owner releases the mutex, then owns it (it stays not new).
         /// </summary>
         public void WaitOne()
         {
@@ -45,7 +47,7 @@ namespace PbCore
             catch (AbandonedMutexException)
             {
             }
-            m_IsNew = true;
+            m_Owned = true;
         }
 
         /// <summary>
@@ -62,7 +64,7 @@ namespace PbCore
         /// </summary>
         public void ReleaseNotClose()
         {
-            if (m_IsNew)
+            if (m_Owned)
             {
                 try
                 {
@@ -71,7 +73,7 @@ namespace PbCore
                 catch (ApplicationException)
                 {
                 }
-                m_IsNew = false;
+                m_Owned = false;
             }
         }
 

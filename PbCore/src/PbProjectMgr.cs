@@ -147,13 +147,11 @@ namespace PbCore
 
         /// <summary>
         /// Saves a copy of the project to the file; the project keeps its own file and state.
+        /// False when the file cannot be written. The project's changed state is left as it is,
+        /// whatever the flag says.
         /// </summary>
-        public static bool SaveTempProject(string fileName, bool overwrite)
+        public static bool SaveTempProject(string fileName, bool isChanged)
         {
-            if (!overwrite && File.Exists(fileName) && new FileInfo(fileName).Length > 0)
-            {
-                return false;
-            }
             string ownFile = m_CurrentProject.Filename;
             try
             {
@@ -161,6 +159,10 @@ namespace PbCore
                 return true;
             }
             catch (IOException)
+            {
+                return false;
+            }
+            catch (UnauthorizedAccessException)
             {
                 return false;
             }
@@ -590,18 +592,13 @@ namespace PbCore
             UIElement picture = player.Window as UIElement;
             if (null != m_PlayHost && null != picture && !ReferenceEquals(m_PlayHost.Child, picture))
             {
-                Border oldHost = LogicalTreeHelperParent(picture);
+                Border oldHost = LogicalTreeHelper.GetParent(picture) as Border;
                 if (null != oldHost)
                 {
                     oldHost.Child = null;
                 }
                 m_PlayHost.Child = picture;
             }
-        }
-
-        private static Border LogicalTreeHelperParent(UIElement element)
-        {
-            return LogicalTreeHelper.GetParent(element) as Border;
         }
 
         private static void RunOnProgramThread(Action action)

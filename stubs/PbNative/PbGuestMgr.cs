@@ -10,21 +10,20 @@ namespace PbCore
 
         private static Mutex m_GuestMutext;
 
+        /// <summary>
+        /// The guest mutex; opened by MakeGuestUsable.
+        /// </summary>
         public static Mutex GuestMutext
         {
-            get
-            {
-                if (m_GuestMutext == null)
-                {
-                    m_GuestMutext = new Mutex(false, GUEST_MUTEX_NAME);
-                }
-                return m_GuestMutext;
-            }
+            get { return m_GuestMutext; }
         }
 
         public static void MakeGuestUsable()
         {
-            Mutex mutex = GuestMutext;
+            if (m_GuestMutext == null)
+            {
+                m_GuestMutext = new Mutex(false, GUEST_MUTEX_NAME);
+            }
         }
     }
 }
