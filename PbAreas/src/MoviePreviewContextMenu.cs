@@ -50,10 +50,8 @@ namespace PbAreas
             switch (e.CurrentPreviewSizeOption)
             {
                 case PreviewSizeOption.Actual:
-                case PreviewSizeOption.ActualPixels:
                     m_ActualPixels.IsGroupChecked = true;
                     break;
-                case PreviewSizeOption.Fit:
                 case PreviewSizeOption.FitToWindow:
                     m_FitWindow.IsGroupChecked = true;
                     break;
