@@ -74,7 +74,6 @@ namespace Bravenia.UI.Base
         private Thread UpdateDVDEjectThrd;
         private Thread CheckHDDSpaceThread;
         private Thread AddContentsFromPMBThrd;
-        private readonly object syncObj = new object();
 
         /// <summary>Raised when Undo becomes possible or impossible (the content edit windows follow it).</summary>
         internal event IsUndoEnableChanged IsUndoEnableChangedEvent;

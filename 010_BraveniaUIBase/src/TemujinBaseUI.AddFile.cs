@@ -1,0 +1,111 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Interop;
+using Bravenia.UI.ResourceLoad;
+using Bravenia.Utility;
+
+namespace Bravenia.UI.Base
+{
+    /// <summary>
+    /// The ways files come into the project from the main window and the content edit windows:
+    /// the file dialog, the outside importer and the online albums. The files go to the file add
+    /// controller.
+    /// </summary>
+    public partial class TemujinBaseUI
+    {
+        /// <summary>The drag in progress over a content edit window (cancelled when a dialog opens).</summary>
+        public DragEventArgs mye;
+
+        public bool IsAddingFile
+        {
+            get { return m_IsAddingFile; }
+            set { m_IsAddingFile = value; }
+        }
+
+        public List<DataOfAddFileByType> DataWaittingForAdd
+        {
+            get { return m_DataWaittingForAdd; }
+        }
+
+        /// <summary>
+        /// A new add begins: whoever waits for the end of adding waits again.
+        /// </summary>
+        public void ReSetAddFileEvent()
+        {
+            m_AddFileEvent.Reset();
+        }
+
+        public bool AddFileToLogic(ArrayList filelist, string playListName, bool isFromImporter, AddFileFromType fromtype)
+        {
+            if (m_FileAddControler == null)
+            {
+                return false;
+            }
+            return m_FileAddControler.AddFileToLogic(filelist, playListName, isFromImporter, fromtype);
+        }
+
+        /// <summary>
+        /// The media file dialog, opened in the folder used last; the chosen files are added to
+        /// the current playlist.
+        /// </summary>
+        public void AddFileFromDialog()
+        {
+            IntPtr hWnd = new WindowInteropHelper(this.MainWindow ?? this).Handle;
+            string initialDirectory = m_registerEditor.ReadValue(PelvovanProject.Temujin, TemujinModule.Global, ConstDef.CONTENTADD_OPENDIALOG_KEYWORD_CONTENTOPENPATH);
+            if (string.IsNullOrEmpty(initialDirectory))
+            {
+                initialDirectory = GetCurrentUserDocmentPath(false);
+            }
+            IOpenFileDialog openFileDialog = OpenFileDialogManager.GetMaterialsSelectDialog(hWnd, initialDirectory);
+            if (ShowChildDialog(openFileDialog) != VistaFileDialogResualt.OK)
+            {
+                return;
+            }
+            ArrayList files = openFileDialog.FileNames;
+            if (files == null || files.Count == 0)
+            {
+                return;
+            }
+            string folder = System.IO.Path.GetDirectoryName(files[0].ToString());
+            if (!string.IsNullOrEmpty(folder))
+            {
+                m_registerEditor.WriteValue(PelvovanProject.Temujin, TemujinModule.Global, ConstDef.CONTENTADD_OPENDIALOG_KEYWORD_CONTENTOPENPATH, folder);
+            }
+            AddFileToLogic(files, null, false, AddFileFromType.File);
+        }
+
+        /// <summary>
+        /// The outside importer (its path in the registry) brings in the files of the import
+        /// instruction file; the importer's list is added when it ends.
+        /// </summary>
+        public void ImportFile()
+        {
+            StartImporter(m_VciFileForImporter);
+        }
+
+        /// <summary>
+        /// The online album window, from which album contents are added.
+        /// </summary>
+        public void AddContentFromAlbum()
+        {
+            ChangeUI(TemujinChildrenUIType.OnlineAlbumAddUIType, null);
+        }
+
+        private void OnClickAddFileFromDialog(object sender, RoutedEventArgs e)
+        {
+            AddFileFromDialog();
+        }
+
+        private void OnClickImport(object sender, RoutedEventArgs e)
+        {
+            ImportFile();
+        }
+
+        private void OnClickOnlineAlbum(object sender, RoutedEventArgs e)
+        {
+            AddContentFromAlbum();
+        }
+    }
+}
