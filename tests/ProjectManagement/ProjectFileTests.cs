@@ -67,24 +67,22 @@ namespace Tests.ProjectManagement
             string projectPath = Path.Combine(m_dir, "holiday.ctde");
             Assert.Equal(PROJECT_ERROR.SUCCESS, saved.SaveProject(projectPath));
 
-            {
-                ProjectManager read = new ProjectManager();
-                read.SetDispatcher(UiDispatcher.Shared);
-                ArrayList needConverted = new ArrayList();
-                Assert.Equal(PROJECT_ERROR.SUCCESS, read.ReadCtdeProject(projectPath, ref needConverted));
+            ProjectManager read = new ProjectManager();
+            read.SetDispatcher(UiDispatcher.Shared);
+            ArrayList needConverted = new ArrayList();
+            Assert.Equal(PROJECT_ERROR.SUCCESS, read.ReadCtdeProject(projectPath, ref needConverted));
 
-                Assert.Empty(needConverted);
-                Assert.Equal(2, read.GetContentsModel().GetTrayBindingData().Count);
-                Collection<PlaylistData> playlists = new Collection<PlaylistData>();
-                read.GetContentsModel().GetPlaylistData(playlists);
-                Assert.Single(playlists);
-                Assert.Equal("Summer", playlists[0].Name);
-                Assert.Equal(FileType.VIDEO, playlists[0].Type);
-                Assert.Equal(new[] { picture, movie }, new[] { playlists[0].ContentsData[0].FileFullPath, playlists[0].ContentsData[1].FileFullPath });
-                Assert.Equal("Holiday", read.GetDiscModel().GetDiscTitle());
-                Assert.Equal(DISC_FORMAT.DVD, read.GetDiscModel().GetDiscFormat().GetDiscFormat());
-                Assert.True(read.IsHavingProjectData());
-            }
+            Assert.Empty(needConverted);
+            Assert.Equal(2, read.GetContentsModel().GetTrayBindingData().Count);
+            Collection<PlaylistData> playlists = new Collection<PlaylistData>();
+            read.GetContentsModel().GetPlaylistData(playlists);
+            Assert.Single(playlists);
+            Assert.Equal("Summer", playlists[0].Name);
+            Assert.Equal(FileType.VIDEO, playlists[0].Type);
+            Assert.Equal(new[] { picture, movie }, new[] { playlists[0].ContentsData[0].FileFullPath, playlists[0].ContentsData[1].FileFullPath });
+            Assert.Equal("Holiday", read.GetDiscModel().GetDiscTitle());
+            Assert.Equal(DISC_FORMAT.DVD, read.GetDiscModel().GetDiscFormat().GetDiscFormat());
+            Assert.True(read.IsHavingProjectData());
         }
 
         [Fact]
@@ -96,19 +94,17 @@ namespace Tests.ProjectManagement
             Assert.Equal(PROJECT_ERROR.SUCCESS, saved.SaveProject(projectPath));
             File.Delete(picture);
 
-            {
-                ProjectManager read = new ProjectManager();
-                read.SetDispatcher(UiDispatcher.Shared);
-                ArrayList needConverted = new ArrayList();
-                read.ReadCtdeProject(projectPath, ref needConverted);
+            ProjectManager read = new ProjectManager();
+            read.SetDispatcher(UiDispatcher.Shared);
+            ArrayList needConverted = new ArrayList();
+            read.ReadCtdeProject(projectPath, ref needConverted);
 
-                tagFileInfo missing = Assert.IsType<tagFileInfo>(Assert.Single(needConverted));
-                Assert.Equal(picture, missing.filePath);
-                Assert.Equal(enumFileType.CONTENT_NOT_EXIST, missing.fileType);
-                Collection<PlaylistData> playlists = new Collection<PlaylistData>();
-                read.GetContentsModel().GetPlaylistData(playlists);
-                Assert.Equal(movie, Assert.Single(playlists[0].ContentsData).FileFullPath);
-            }
+            tagFileInfo missing = Assert.IsType<tagFileInfo>(Assert.Single(needConverted));
+            Assert.Equal(picture, missing.filePath);
+            Assert.Equal(enumFileType.CONTENT_NOT_EXIST, missing.fileType);
+            Collection<PlaylistData> playlists = new Collection<PlaylistData>();
+            read.GetContentsModel().GetPlaylistData(playlists);
+            Assert.Equal(movie, Assert.Single(playlists[0].ContentsData).FileFullPath);
         }
 
         [Fact]
@@ -161,21 +157,19 @@ namespace Tests.ProjectManagement
         {
             string movie = MakeFile("old.mpg");
             string projectPath = MakeClickToDvdProject(movie, "ntsc");
-            {
-                ProjectManager manager = new ProjectManager();
-                manager.SetDispatcher(UiDispatcher.Shared);
-                ArrayList needConverted = new ArrayList();
-                Assert.Equal(PROJECT_ERROR.SUCCESS, manager.ReadCtdProject(projectPath, ref needConverted));
+            ProjectManager manager = new ProjectManager();
+            manager.SetDispatcher(UiDispatcher.Shared);
+            ArrayList needConverted = new ArrayList();
+            Assert.Equal(PROJECT_ERROR.SUCCESS, manager.ReadCtdProject(projectPath, ref needConverted));
 
-                Assert.Equal(enumFileType.CONTENT_NOT_EXIST, ((tagFileInfo)Assert.Single(needConverted)).fileType);
-                MediaFileProperty file = Assert.Single(manager.GetContentsModel().GetTrayBindingData());
-                Assert.Equal(new long[] { 0, 600 }, new[] { file.ChapterList[0].StartPosition, file.ChapterList[1].StartPosition });
-                Assert.Equal(new DateTime(2008, 7, 14, 10, 0, 0), DateTime.Parse(file.TakenTime, System.Globalization.CultureInfo.GetCultureInfo("en-US")));
-                Collection<PlaylistData> playlists = new Collection<PlaylistData>();
-                manager.GetContentsModel().GetPlaylistData(playlists);
-                Assert.Equal("Old trip", Assert.Single(playlists).Name);
-                Assert.Same(file, Assert.Single(playlists[0].ContentsData));
-            }
+            Assert.Equal(enumFileType.CONTENT_NOT_EXIST, ((tagFileInfo)Assert.Single(needConverted)).fileType);
+            MediaFileProperty file = Assert.Single(manager.GetContentsModel().GetTrayBindingData());
+            Assert.Equal(new long[] { 0, 600 }, new[] { file.ChapterList[0].StartPosition, file.ChapterList[1].StartPosition });
+            Assert.Equal(new DateTime(2008, 7, 14, 10, 0, 0), DateTime.Parse(file.TakenTime, System.Globalization.CultureInfo.GetCultureInfo("en-US")));
+            Collection<PlaylistData> playlists = new Collection<PlaylistData>();
+            manager.GetContentsModel().GetPlaylistData(playlists);
+            Assert.Equal("Old trip", Assert.Single(playlists).Name);
+            Assert.Same(file, Assert.Single(playlists[0].ContentsData));
         }
 
         [Fact]
@@ -183,14 +177,39 @@ namespace Tests.ProjectManagement
         {
             string movie = MakeFile("old.mpg");
             string projectPath = MakeClickToDvdProject(movie, "pal");
-            {
-                ProjectManager manager = new ProjectManager();
-                manager.SetDispatcher(UiDispatcher.Shared);
-                ArrayList needConverted = new ArrayList();
-                Assert.Equal(PROJECT_ERROR.DIFFERENT_NTSC_PAL_OLD_PROJECT_FILE_OPEN, manager.ReadCtdProject(projectPath, ref needConverted));
-                Assert.Equal(VIDEO_SYSTEM_MODEL.NTSC, manager.GetDiscModel().GetDetailSetting().GetVideoSystemModel());
-                Assert.Single(manager.GetContentsModel().GetTrayBindingData());
-            }
+            ProjectManager manager = new ProjectManager();
+            manager.SetDispatcher(UiDispatcher.Shared);
+            ArrayList needConverted = new ArrayList();
+            Assert.Equal(PROJECT_ERROR.DIFFERENT_NTSC_PAL_OLD_PROJECT_FILE_OPEN, manager.ReadCtdProject(projectPath, ref needConverted));
+            Assert.Equal(VIDEO_SYSTEM_MODEL.NTSC, manager.GetDiscModel().GetDetailSetting().GetVideoSystemModel());
+            Assert.Single(manager.GetContentsModel().GetTrayBindingData());
+        }
+        [Fact]
+        public void RecorderProjectGivesItsDiscSettingsAndPlaylists()
+        {
+            string movie = MakeFile("rec.mpg");
+            string picture = MakeFile("rec.jpg");
+            string projectPath = Path.Combine(m_dir, "recorder.xml");
+            File.WriteAllText(projectPath,
+                "<vcmxml xmlns=\"http://xmlns.vendor.example/vcm\">" +
+                "<sceneList type=\"contentTray\" unit=\"frame\"><item sourcePath=\"" + movie + "\"/><item sourcePath=\"" + picture + "\"/></sceneList>" +
+                "<sceneList type=\"movie\" name=\"Recorded\" unit=\"frame\"><item sourcePath=\"" + movie + "\"/></sceneList>" +
+                "<operationList><operation><parameters><discInformation title=\"From the recorder\" type=\"DVD-VIDEO\" mediaFormat=\"Format\"/></parameters></operation></operationList>" +
+                "</vcmxml>");
+
+            ProjectManager manager = new ProjectManager();
+            manager.SetDispatcher(UiDispatcher.Shared);
+            ArrayList needConverted = new ArrayList();
+            Assert.Equal(PROJECT_ERROR.SUCCESS, manager.ReadOnimushaProject(projectPath, ref needConverted));
+
+            DiscModel disc = manager.GetDiscModel();
+            Assert.Equal(DISC_FORMAT.DVD, disc.GetDiscFormat().GetDiscFormat());
+            Assert.Equal("From the recorder", disc.GetDiscTitle());
+            Assert.Equal(DISC_STATE.DT_Format, disc.GetDiscState());
+            Collection<PlaylistData> playlists = new Collection<PlaylistData>();
+            manager.GetContentsModel().GetPlaylistData(playlists);
+            Assert.Equal("Recorded", Assert.Single(playlists).Name);
+            Assert.Equal(movie, Assert.Single(playlists[0].ContentsData).FileFullPath);
         }
     }
 }
