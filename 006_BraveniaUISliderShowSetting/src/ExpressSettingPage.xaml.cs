@@ -10,6 +10,7 @@ using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Bravenia.Logic.DiscEditor;
+using Bravenia.Model;
 using Bravenia.Utility;
 using Bravenia.UI.ResourceLoad;
 using System.Diagnostics;
@@ -124,7 +125,7 @@ namespace Bravenia.UI.SliderShowSetting
             slideShowTransitionList = new ObservableCollection<SlideShowData>();
 
             //Init Default Value from registry
-            string sTimeString = m_registryEditor.ReadValue(PelvovanProject.DiscEditor, BraveniaModule.SliderShow, VideoAndSliderShowSettingKey.ShowTime);
+            string sTimeString = m_registryEditor.ReadValue(PelvovanProject.DiscEditor, TemujinModule.SliderShow, VideoAndSliderShowSettingKey.ShowTime);
 
             if (!string.IsNullOrEmpty(sTimeString))
             {
@@ -147,7 +148,7 @@ namespace Bravenia.UI.SliderShowSetting
                 this.m_showPicSpanTime = NUMBER_3;
             }
 
-            string sShowTimeMax = m_registryEditor.ReadValue(PelvovanProject.DiscEditor, BraveniaModule.SliderShow, VideoAndSliderShowSettingKey.ShowTimeMax);
+            string sShowTimeMax = m_registryEditor.ReadValue(PelvovanProject.DiscEditor, TemujinModule.SliderShow, VideoAndSliderShowSettingKey.ShowTimeMax);
 
             if (!string.IsNullOrEmpty(sShowTimeMax))
             {
@@ -166,7 +167,7 @@ namespace Bravenia.UI.SliderShowSetting
                 this.maxShowPicSpan = NUMBER_99;
             }
 
-            string sShowTimeMin = m_registryEditor.ReadValue(PelvovanProject.DiscEditor, BraveniaModule.SliderShow, VideoAndSliderShowSettingKey.ShowTimeMin);
+            string sShowTimeMin = m_registryEditor.ReadValue(PelvovanProject.DiscEditor, TemujinModule.SliderShow, VideoAndSliderShowSettingKey.ShowTimeMin);
 
             if (!string.IsNullOrEmpty(sShowTimeMin))
             {

@@ -153,12 +153,12 @@ namespace Bravenia.UI.SliderShowSetting
 
             MusicBoxInitializeParam param = InitializeParam();
             param.PathLocation = audioOpenPath;
-            // The owner window must implement IBraveniaBaseUI; any other owner makes this cast
+            // The owner window must implement ITemujinBaseUI; any other owner makes this cast
             // throw.
-            IBraveniaBaseUI wnd = (IBraveniaBaseUI)window.Owner;
+            ITemujinBaseUI wnd = (ITemujinBaseUI)window.Owner;
             // Param is filled in by the picker, including Result, SelectedFiles and the saved
             // state.
-            wnd.ChangeUI(BraveniaChildrenUIType.MusicBoxUI, param);
+            wnd.ChangeUI(TemujinChildrenUIType.MusicBoxUI, param);
 
             if (param.Result == MusicBoxResult.OK)
             {

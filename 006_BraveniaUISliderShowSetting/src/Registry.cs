@@ -11,7 +11,7 @@ namespace Bravenia.UI.SliderShowSetting
         /// <summary>
         /// To read the registry value
         /// </summary>
-        public static string ReadRegistryValue(BraveniaModule module, string readKey)
+        public static string ReadRegistryValue(TemujinModule module, string readKey)
         {
             string readValue = string.Empty;
             readValue = m_registryEditor.ReadValue(PelvovanProject.PCV, module, readKey);
@@ -22,7 +22,7 @@ namespace Bravenia.UI.SliderShowSetting
         /// <summary>
         /// To write the registry value
         /// </summary>
-        public static void WriteRegistryValue(BraveniaModule module, string writeKey, string writeValue)
+        public static void WriteRegistryValue(TemujinModule module, string writeKey, string writeValue)
         {
             m_registryEditor.WriteValue(PelvovanProject.PCV, module, writeKey, writeValue);
         }

@@ -49,7 +49,7 @@ namespace Bravenia.UI.SliderShowSetting
             m_mainWin = mainWin;
 
             // 获取上次设置的图片显示持续时间
-            string tempShowTime = m_registryEditor.ReadValue(PelvovanProject.PCG, BraveniaModule.SlideShow, "ShowTime");
+            string tempShowTime = m_registryEditor.ReadValue(PelvovanProject.PCG, TemujinModule.SlideShow, "ShowTime");
             if (!string.IsNullOrEmpty(tempShowTime))
             {
                 try
@@ -68,7 +68,7 @@ namespace Bravenia.UI.SliderShowSetting
             }
 
             // 初始化最大显示时间
-            string tempShowMaxTime = m_registryEditor.ReadValue(PelvovanProject.PCG, BraveniaModule.SlideShow, "ShowTimeMax");
+            string tempShowMaxTime = m_registryEditor.ReadValue(PelvovanProject.PCG, TemujinModule.SlideShow, "ShowTimeMax");
             if (!string.IsNullOrEmpty(tempShowMaxTime))
             {
                 try
@@ -87,7 +87,7 @@ namespace Bravenia.UI.SliderShowSetting
             }
 
             // 初始化最小显示时间
-            string tempShowMinTime = m_registryEditor.ReadValue(PelvovanProject.PCG, BraveniaModule.SlideShow, "ShowTimeMin");
+            string tempShowMinTime = m_registryEditor.ReadValue(PelvovanProject.PCG, TemujinModule.SlideShow, "ShowTimeMin");
             if (!string.IsNullOrEmpty(tempShowMinTime))
             {
                 try

@@ -16,13 +16,13 @@ namespace Bravenia.UI.SliderShowSetting
         public static string ReadRegistryValue(string readKey)
         {
             string ReadVal = string.Empty;
-            ReadVal = m_registryEditor.ReadValue(PelvovanProject.CtdeProj, BraveniaModule.SliderShow, readKey);
+            ReadVal = m_registryEditor.ReadValue(PelvovanProject.CtdeProj, TemujinModule.SliderShow, readKey);
             return ReadVal;
         }
 
         public static void WriteRegistryValue(string writeKey, string writeValue)
         {
-            m_registryEditor.WriteValue(PelvovanProject.CtdeProj, BraveniaModule.SliderShow, writeKey, writeValue);
+            m_registryEditor.WriteValue(PelvovanProject.CtdeProj, TemujinModule.SliderShow, writeKey, writeValue);
         }
     }
 }
