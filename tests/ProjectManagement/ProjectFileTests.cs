@@ -211,5 +211,27 @@ namespace Tests.ProjectManagement
             Assert.Equal("Recorded", Assert.Single(playlists).Name);
             Assert.Equal(movie, Assert.Single(playlists[0].ContentsData).FileFullPath);
         }
+        [Fact]
+        public void ClickToDvdProjectDroppedAsMaterialJoinsTheOpenProject()
+        {
+            string movie, picture;
+            ProjectManager manager = MakeProject(out movie, out picture);
+            string oldMovie = MakeFile("old.mpg");
+            string projectPath = MakeClickToDvdProject(oldMovie, "ntsc");
+            Collection<PlaylistData> playlists = new Collection<PlaylistData>();
+            manager.GetContentsModel().GetPlaylistData(playlists);
+
+            manager.SetDispatcher(UiDispatcher.Shared);
+            ArrayList needConverted = new ArrayList();
+            Assert.Equal(PROJECT_ERROR.SUCCESS, manager.ReadCtdProjectVEC(projectPath, playlists[0], ref needConverted));
+
+            Assert.Equal("Holiday", manager.GetDiscModel().GetDiscTitle());
+            Assert.Equal(3, manager.GetContentsModel().GetTrayBindingData().Count);
+            Assert.Equal(3, playlists[0].ContentsData.Count);
+            MediaFileProperty added = (MediaFileProperty)Assert.Single(manager.GetVECData());
+            Assert.Same(added, playlists[0].ContentsData[2]);
+            Assert.Equal(2, added.ChapterList.Count);
+            Assert.Equal(3, new System.Collections.Generic.HashSet<int>(new[] { playlists[0].ContentsData[0].ID, playlists[0].ContentsData[1].ID, added.ID }).Count);
+        }
     }
 }
