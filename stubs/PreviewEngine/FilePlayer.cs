@@ -1,6 +1,5 @@
 // Stands in for the preview engine's player of one media file. There is no decoder here: the
-// player shows a black area and answers Play with a start and an end of a clip of no frames;
-// the other commands change nothing.
+// player shows a black area, takes its commands and plays nothing, so it reports no events.
 using System.Windows.Controls;
 using System.Windows.Media;
 
@@ -16,7 +15,6 @@ namespace Poolbar.DataSource.PreviewData
         public FilePlayer(string filePath)
         {
             m_FilePath = filePath;
-            m_Command.OnCommandChange += OnCommandChange;
         }
 
         public string FilePath
@@ -44,22 +42,6 @@ namespace Poolbar.DataSource.PreviewData
                     m_Window.Background = Brushes.Black;
                 }
                 return m_Window;
-            }
-        }
-
-        private void OnCommandChange(object sender, PreviewCommand command)
-        {
-            switch (command.Id)
-            {
-                case PreviewCommandID.PreviewCommandID_Play:
-                case PreviewCommandID.StartPreviewMovie:
-                case PreviewCommandID.PLAY_CMD:
-                    PreviewEventArgs args = new PreviewEventArgs();
-                    m_Handler.raise_OnPreviewStart(this, args);
-                    m_Handler.raise_OnPreviewEnd(this, args);
-                    break;
-                default:
-                    break;
             }
         }
     }

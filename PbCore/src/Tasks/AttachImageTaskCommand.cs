@@ -6,9 +6,9 @@ using System.Windows.Media.Imaging;
 namespace PbCore
 {
     /// <summary>
-    /// Makes the thumbnails of materials: a still picture is decoded small from its file, a
-    /// video keeps the picture it already has. Each thumbnail is reported (frozen, so that the
-    /// UI thread can use it) with its material.
+    /// Makes the thumbnails of materials: a still picture is decoded small from its file (frozen,
+    /// so that the UI thread can use it), a video keeps the picture it already has. Each
+    /// thumbnail is reported with its material.
     /// </summary>
     public class AttachImageTaskCommand : TaskCommand
     {
@@ -59,12 +59,9 @@ namespace PbCore
                     // A picture that cannot be decoded keeps the picture it has.
                 }
             }
+            // Any other material keeps the picture it has (handed back untouched: it belongs to
+            // the UI thread).
             ImageSource current = material.ImageSource;
-            if (current != null && current.CanFreeze && !current.IsFrozen)
-            {
-                current = current.Clone();
-                current.Freeze();
-            }
             return current;
         }
     }
