@@ -12,5 +12,6 @@ namespace Poolbar.DataSource.RenderData
         emtMpeg4Video,
         emtWindowsMediaVideo9,
         emtWindowsMediaVideo9HD,
+        MEDIATYPE_NONE,
     }
 }

@@ -9,6 +9,9 @@ namespace Poolbar.DataSource.RenderData
         string ExportFilename { get; set; }
         ExportMediaType ExportType { get; set; }
         RenderMP4AVCQuality Mp4AvcQuality { get; set; }
+        RenderAVCHDQuality AvchdQuality { get; set; }
+        RenderMPEG2Quality Mpeg2Quality { get; set; }
+        RenderEnhanceVideo EnhanceVideo { get; set; }
         ExportStandar StandarType { get; set; }
         RenderAspectType AspectType { get; set; }
         long ExportOutPoint { get; set; }

@@ -28,6 +28,9 @@ namespace Poolbar.DataSource.RenderData
         public string ExportFilename { get; set; }
         public ExportMediaType ExportType { get; set; }
         public RenderMP4AVCQuality Mp4AvcQuality { get; set; }
+        public RenderAVCHDQuality AvchdQuality { get; set; }
+        public RenderMPEG2Quality Mpeg2Quality { get; set; }
+        public RenderEnhanceVideo EnhanceVideo { get; set; }
         public ExportStandar StandarType { get; set; }
         public RenderAspectType AspectType { get; set; }
         public long ExportOutPoint { get; set; }

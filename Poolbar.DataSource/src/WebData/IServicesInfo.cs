@@ -19,7 +19,7 @@ namespace Poolbar.DataSource.WebData
         /// <summary>
         /// Longest movie, in seconds.
         /// </summary>
-        double MaxDuration { get; }
+        long MaxDuration { get; }
 
         /// <summary>
         /// Largest file, in bytes.

@@ -1,10 +1,7 @@
 using System;
 using System.Windows;
 using System.Runtime.InteropServices;
-using PoolBar.DataSource;
 using Poolbar.DataSource.ProjectData;
-using Poolbar.PreferenceData;
-using Briradex.PoolBar.Control;
 using PbControls;
 using PbResource;
 using Briradex.PoolBar.Area;

@@ -1,13 +1,14 @@
 namespace Briradex.Export
 {
     /// <summary>
-    /// How an export step ended.
+    /// The result of an export step. ErOK is the name ExporterBase checks the preparation by, and
+    /// the exporters' preparation reports ErSucceeded: they are one value.
     /// </summary>
     public enum ExportResult
     {
-        ErOK,
         ErSucceeded,
-        ErCanceled,
+        ErOK = ErSucceeded,
         ErError,
+        ErCanceled,
     }
 }

@@ -52,7 +52,7 @@ namespace Briradex.Export
             //OSのシャットダウンと重主関連してるから、登録する
             Application.Current.SessionEnding += new SessionEndingCancelEventHandler(Current_SessionEnding);
             // 出力進捗ダイアログ取得
-            PoolBar.DataSource.PbExportManager.ExportProgressDalog = this;
+            PbExportManager.ExportProgressDalog = this;
             
             // 出力エリア初期化
             #region

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Forms;
 
-using MusicDataSource;
 using PbCore;
 using PbResource;
 using PbAreas;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using Briradex.Storyboard;
 using Poolbar.HelperFacade;
 using PbCore;
 using Poolbar.DataSource.PMBData;

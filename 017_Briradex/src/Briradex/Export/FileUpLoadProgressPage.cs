@@ -14,7 +14,6 @@ namespace Briradex.Export
     using PbCore;
     using PbResource;
 
-    using Poolbar.DataSource.ExportData;
     using Poolbar.DataSource.WebData;
     using Poolbar.HelperFacade;
 

@@ -10,7 +10,6 @@ using PbCore;
 using PbControls;
 using PbResource;
 using PbServiceCore;
-using MusicDataSource;
 using Poolbar.DataSource.RenderData;
 using Microsoft.Win32;
 

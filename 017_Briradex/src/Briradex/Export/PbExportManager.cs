@@ -9,8 +9,6 @@ using System.Threading;
 using System.IO;
 using PbCore;
 using PbControls;
-using Poolbar.DataSource.Common;
-using Poolbar.DataSource.ClipData;
 using Poolbar.DataSource.TemplateData;
 using Poolbar.DataSource.RenderData;
 using Poolbar.DataSource.PMBData;

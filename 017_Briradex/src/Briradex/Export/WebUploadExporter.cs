@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using Poolbar.EngineFacade;
 using PbCore;
-using PbExport;
 using System.IO;
 using PbApplication;
 using System.Windows;

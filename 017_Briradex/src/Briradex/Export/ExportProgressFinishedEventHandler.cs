@@ -1,0 +1,4 @@
+namespace Briradex.Export
+{
+    public delegate void ExportProgressFinishedEventHandler(IExportProgressWindow sender, ExportProgressFinishedEventArgs e);
+}
