@@ -103,7 +103,7 @@ namespace Bravenia.UI.Base
             ImportFile();
         }
 
-        private void OnClickOnlineAlbum(object sender, RoutedEventArgs e)
+        public void OnClickOnlineAlbum(object sender, RoutedEventArgs e)
         {
             AddContentFromAlbum();
         }

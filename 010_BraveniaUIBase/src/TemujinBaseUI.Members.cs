@@ -127,6 +127,32 @@ namespace Bravenia.UI.Base
             }
         }
 
+        public bool IsStartNextProject
+        {
+            get { return m_isStartNextProject; }
+            set { m_isStartNextProject = value; }
+        }
+
+        /// <summary>
+        /// The disc type can be changed while the authoring server is not starting and the
+        /// project is not being appended to a disc.
+        /// </summary>
+        private void SetDiscTypeSelectBtnState()
+        {
+            bool enable = !m_IsInitiallingAuthorServer && !m_BurningASAddMode;
+            btnSelectDiscType.IsEnabled = enable;
+            miSelectDiscType.IsEnabled = enable;
+        }
+
+        /// <summary>
+        /// The disc type button names the kind of disc being made (BD or DVD).
+        /// </summary>
+        private void UpdateDiscTypeSelectBtnContent()
+        {
+            bool isBD = m_ExportFormat == DISC_FORMAT.BLURAY_BDJ || m_ExportFormat == DISC_FORMAT.HDMV || m_ExportFormat == DISC_FORMAT.BDAV;
+            btnSelectDiscType.Content = m_StringLoader.GetString(isBD ? "DISC_COMMON_TITLEBAR_NAME_BD" : "DISC_COMMON_TITLEBAR_NAME_DVD");
+        }
+
         #region authoring server and drive callbacks
 
         public void AuthoringCompleted()

@@ -10,6 +10,7 @@ using Bravenia.UI.Play;
 using Bravenia.UI.ctdeDefinition;
 using Bravenia.UI.Base.PELVOVANUpdateManager;
 using Bravenia.Utility;
+using Bravenia.Model;
 using System.Windows.Interop;
 using System.Windows.Controls.Primitives;
 
@@ -595,10 +596,10 @@ namespace Bravenia.UI.Base
             // The default detail settings set the video system, and the disc template's thumbnail
             // path sets the template folder, before export starts through DiscCreateMode.
             DetailSettingInfo discInfo = BaseUI.CurrentTemujinApp.GetDiscEditorInterface().LoadDefaultDetailSettingInfo();
-            Model.VIDEO_SYSTEM_MODEL videoFormat = discInfo.GetVideoSystemModel();
+            Temujin.Model.VIDEO_SYSTEM_MODEL videoFormat = discInfo.GetVideoSystemModel();
             Model.VIManager.GetInstance().VIManagerSetVideoFormat(videoFormat);
 
-            Model.DiscModel disc = BaseUI.CurrentTemujinApp.GetProjectManagerInterface().GetDiscModel();
+            Temujin.Model.DiscModel disc = BaseUI.CurrentTemujinApp.GetProjectManagerInterface().GetDiscModel();
             Model.VIManager.GetInstance().TemplateFolderName = disc.GetDiscTemplate().GetThumbnailPath();
 
             ChangeUI(ViewModeEnum.DiscCreateMode);
