@@ -42,7 +42,7 @@ namespace PbControls
             m_ProgressBar.Maximum = fileNames == null ? 0 : fileNames.Count;
             panel.Children.Add(m_ProgressBar);
             panel.Children.Add(m_Count);
-            Button cancel = new Button { Content = "Cancel", IsCancel = true, HorizontalAlignment = HorizontalAlignment.Right };
+            Button cancel = new Button { Content = "Cancel", HorizontalAlignment = HorizontalAlignment.Right };
             cancel.Click += delegate { m_Command.Stop(); };
             panel.Children.Add(cancel);
             Content = panel;
@@ -72,7 +72,10 @@ namespace PbControls
             {
                 m_IsEnded = true;
                 PbMaterialMgr.ResetIsMVC();
-                Close();
+                if (IsVisible)
+                {
+                    Close();
+                }
                 if (m_IsErrorShown && ErrorExisted != null)
                 {
                     ErrorExisted(this, EventArgs.Empty);

@@ -21,6 +21,7 @@ namespace PbControls
         private bool m_IsSucceed;
         private bool m_IsRendering;
         private bool m_IsStopped;
+        private bool m_IsClosed;
 
         public event OnErrorExit ErrorExisted;
 
@@ -36,8 +37,8 @@ namespace PbControls
             StackPanel panel = new StackPanel { Margin = new Thickness(10) };
             m_ProgressBar.Height = 15;
             panel.Children.Add(m_ProgressBar);
-            Button stop = new Button { Content = "Stop", IsCancel = true, HorizontalAlignment = HorizontalAlignment.Right };
-            stop.Click += delegate { if (IsStopExportingFile()) { Close(); } };
+            Button stop = new Button { Content = "Stop", HorizontalAlignment = HorizontalAlignment.Right };
+            stop.Click += delegate { if (IsStopExportingFile()) { CloseWindow(); } };
             panel.Children.Add(stop);
             Content = panel;
 
@@ -54,7 +55,7 @@ namespace PbControls
         {
             if (PbProjectMgr.CurrentProject == null)
             {
-                Close();
+                CloseWindow();
                 return;
             }
             m_Render = RenderEngine.CreateRender(PbProjectMgr.CurrentProject.TimelineObject);
@@ -91,7 +92,7 @@ namespace PbControls
             }
             m_IsRendering = false;
             m_IsSucceed = !m_IsStopped;
-            Close();
+            CloseWindow();
         }
 
         private void OnRenderCanceled(object sender, IRenderEventArgs e)
@@ -102,7 +103,7 @@ namespace PbControls
                 return;
             }
             m_IsRendering = false;
-            Close();
+            CloseWindow();
         }
 
         private void OnRenderError(object sender, IRenderEventArgs e)
@@ -135,7 +136,7 @@ namespace PbControls
             {
                 ErrorExisted(this, EventArgs.Empty);
             }
-            Close();
+            CloseWindow();
         }
 
         /// <summary>
@@ -158,8 +159,18 @@ namespace PbControls
             return true;
         }
 
+        private void CloseWindow()
+        {
+            if (!m_IsClosed)
+            {
+                m_IsClosed = true;
+                Close();
+            }
+        }
+
         protected override void OnClosed(EventArgs e)
         {
+            m_IsClosed = true;
             PbProjectMgr.IsMP4Exporting = false;
             if (m_Render != null)
             {
