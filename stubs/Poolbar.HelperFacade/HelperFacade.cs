@@ -1,7 +1,7 @@
-// Stands in for the helper service. No helper service, photo manager or web service is
-// reachable here: the system settings (sleep, screen saver, shut-down) are left as they are, the photo manager
-// knows no file and no label, there is no upload service to list or to prepare, and an upload ends
-// with an error. The vendor check refuses.
+// Stands in for the helper service. No helper service or photo manager is reachable here: the
+// system settings (sleep, screen saver, shut-down) are left as they are, and the photo manager
+// knows no file and no label. The web services are those of UploadServices. The vendor check
+// refuses.
 using System;
 using System.Collections.Generic;
 using Poolbar.DataSource.PMBData;
@@ -95,43 +95,29 @@ namespace Poolbar.HelperFacade
 
         public IList<IServicesInfo> GetAllServiceInfo()
         {
-            return new List<IServicesInfo>();
+            return UploadServices.Read();
         }
 
+        /// <summary>
+        /// No sign-in is asked for: a listed service is ready.
+        /// </summary>
         public bool PrepareUpload(string serviceId, string title, string dialogName)
         {
-            return false;
+            return null != UploadServices.Find(serviceId);
         }
 
         public void UploadFile(IUploadInfo info, IUploadTrack track)
         {
-            track.UploadEvent.RaiseUploadError(this, new UploadEventArgs(0, 0, null));
+            UploadServices.Upload(info, track, this);
         }
 
         public void CancelUploading()
         {
+            UploadServices.Cancel();
         }
 
         public void ReleaseUploadObject()
         {
-        }
-
-        private sealed class UploadEventArgs : IUploadEventArgs
-        {
-            public UploadEventArgs(long current, long total, string url)
-            {
-                Current = current;
-                Total = total;
-                Url = url;
-            }
-
-            public long Current { get; private set; }
-
-            public long Total { get; private set; }
-
-            public bool BNeedTrim { get { return false; } }
-
-            public string Url { get; private set; }
         }
     }
 }
