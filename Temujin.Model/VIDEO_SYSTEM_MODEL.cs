@@ -7,6 +7,8 @@ namespace Temujin.Model
 		PAL = 1,
 		VIDEO_NTSC = NTSC,
 		VIDEO_PAL = PAL,
+		VIDEO_NTSC_MODE = NTSC,
+		VIDEO_PAL_MODE = PAL,
 		PAL60 = 2,
 		/// <summary>No video system chosen yet (the main window's start value)</summary>
 		NONE = -1

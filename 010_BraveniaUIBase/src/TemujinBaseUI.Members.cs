@@ -153,6 +153,72 @@ namespace Bravenia.UI.Base
             btnSelectDiscType.Content = m_StringLoader.GetString(isBD ? "DISC_COMMON_TITLEBAR_NAME_BD" : "DISC_COMMON_TITLEBAR_NAME_DVD");
         }
 
+        /// <summary>Whether a project has been opened in this window (set by the open).</summary>
+        private bool isProjectFileOpen;
+
+        /// <summary>The thread that reads a project while the progress dialog shows.</summary>
+        private System.Threading.Thread OpenProjectThread;
+
+        public bool AddPictureSuccess
+        {
+            get { return m_AddPictureSuccess; }
+            set { m_AddPictureSuccess = value; }
+        }
+
+        public bool AddMovieSuccess
+        {
+            get { return m_AddMovieSuccess; }
+            set { m_AddMovieSuccess = value; }
+        }
+
+        /// <summary>True while the editor's main window is the active window.</summary>
+        public bool IsGetFocus
+        {
+            get { return (m_MainWindow ?? this).IsActive; }
+        }
+
+        /// <summary>
+        /// The contents handed over by the photo browser have been added; whoever waits for
+        /// them goes on.
+        /// </summary>
+        public void SetAddContentsFromPMBEvent()
+        {
+            if (m_addContentsFromPMBEvent != null)
+            {
+                m_addContentsFromPMBEvent.Set();
+            }
+        }
+
+        /// <summary>
+        /// Tells the user why a project could not be read or written.
+        /// </summary>
+        private void ShowProjectErrorMsg(Bravenia.Logic.ProjectManagement.PROJECT_ERROR errorCase)
+        {
+            string id;
+            switch (errorCase)
+            {
+                case Bravenia.Logic.ProjectManagement.PROJECT_ERROR.CANT_ACCESS_AND_WRITE_FOLDER:
+                    id = ID_CANT_ACCESS_AND_WRITE_FOLDER;
+                    break;
+                case Bravenia.Logic.ProjectManagement.PROJECT_ERROR.NOT_ENOUGH_SPACE_FOR_PROJECT_FILE:
+                    id = ID_NOT_ENOUGH_SPACE_FOR_PROJECT_FILE;
+                    break;
+                case Bravenia.Logic.ProjectManagement.PROJECT_ERROR.CANT_FIND_FILES:
+                    id = ID_CANT_FIND_FILES;
+                    break;
+                case Bravenia.Logic.ProjectManagement.PROJECT_ERROR.DIFFERENT_NTSC_PAL_OLD_PROJECT_FILE_OPEN:
+                    id = ID_DIFFERENT_NTSC_PAL_OLD_PROJECT_FILE_OPEN;
+                    break;
+                case Bravenia.Logic.ProjectManagement.PROJECT_ERROR.CANT_OPEN_PROJECT_FILE:
+                    id = ID_CANT_OPEN_PROJECT_FILE;
+                    break;
+                default:
+                    id = ID_INVALID_OPEN_PROJECT;
+                    break;
+            }
+            ShowMessageBox(m_StringLoader.GetString(id), m_messageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Error);
+        }
+
         #region authoring server and drive callbacks
 
         public void AuthoringCompleted()
