@@ -143,6 +143,15 @@ namespace Briradex.Export
         {
             if (this.Dispatcher.CheckAccess())
             {
+                // Once the engine runs, the export can be stopped: the window's Close item and
+                // its stop button are turned on.
+                IntPtr menuHandle = APIs.GetSystemMenu(WindowHandleGetter.GetWindowHandle(m_Parent.WPFWindow), 0);
+                APIs.EnableMenuItem(menuHandle, Constants.SC_CLOSE, APIs.MF_BYCOMMAND | APIs.MF_ENABLED);
+                FileExportProgressDlg dlg = m_Parent as FileExportProgressDlg;
+                if (dlg != null)
+                {
+                    dlg.btnStop.IsEnabled = true;
+                }
                 if (m_ProcessControl == null)
                 {
                     m_ProcessControl = Param.ProcessControl;
