@@ -241,9 +241,12 @@ namespace PbCore
             PbFacadeManager.CreateFacade().GetComments(PbProjectMgr.CurrentProject);
         }
 
+        /// <summary>
+        /// The engine reads the comments of every scene at once.
+        /// </summary>
         public static void GetCurrentCommentFromPMB()
         {
-            PbFacadeManager.CreateFacade().GetComments(PbProjectMgr.CurrentProject);
+            GetCommentFromPMB();
         }
 
         /// <summary>
