@@ -219,6 +219,74 @@ namespace Bravenia.UI.Base
             ShowMessageBox(m_StringLoader.GetString(id), m_messageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
+        /// <summary>The project that a second launch of the editor asked to open.</summary>
+        private string m_NextProjectFileName;
+
+        /// <summary>
+        /// A second launch handed a project file to this editor: the current project is saved
+        /// if the user wants it, then the new one is opened.
+        /// </summary>
+        private void DisplayContentFromNextProject(string fileName)
+        {
+            m_NextProjectFileName = fileName;
+            SetWindowForeground();
+            if (m_StateManager != null && m_StateManager.GetProjectChange())
+            {
+                MessageBoxResult result = CheckProject();
+                if (result == MessageBoxResult.Cancel || (result == MessageBoxResult.Yes && !SaveProject()))
+                {
+                    m_NextProjectFileName = null;
+                    return;
+                }
+            }
+            OpenFromNextProject();
+        }
+
+        private void OpenFromNextProject()
+        {
+            string fileName = m_NextProjectFileName;
+            m_NextProjectFileName = null;
+            if (!string.IsNullOrEmpty(fileName))
+            {
+                OpenProject(fileName, false);
+            }
+        }
+
+        /// <summary>
+        /// The start, or a restart of the authoring server, has ended: the window is usable again.
+        /// May be called from a worker thread.
+        /// </summary>
+        private void UpdateInitailEnd()
+        {
+            Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
+            {
+                m_IsInitiallingAuthorServer = false;
+                SetDiscTypeSelectBtnState();
+                UpdateDiscTypeSelectBtnContent();
+                EnableDialog(true);
+            }));
+        }
+
+        /// <summary>
+        /// Files may be dropped on the window only while it is usable.
+        /// </summary>
+        private void SetDragDropEnableState(bool enable)
+        {
+            AllowDrop = enable;
+            if (m_MainWindow != null)
+            {
+                m_MainWindow.AllowDrop = enable;
+            }
+        }
+
+        /// <summary>
+        /// The main window's place is kept for the next start.
+        /// </summary>
+        private void SetWindowPosition()
+        {
+            WindowPositionManager.Save(m_MainWindow ?? this, Bravenia.Utility.PelvovanProject.Movie2BluRay, Bravenia.Utility.TemujinModule.BASE_APP);
+        }
+
         #region authoring server and drive callbacks
 
         public void AuthoringCompleted()
