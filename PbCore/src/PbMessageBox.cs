@@ -118,7 +118,7 @@ namespace PbCore
 
         public static MessageBoxResult ShowNotVAIOPCInfo(object owner)
         {
-            return Show(owner, "PB_MSG_NOT_V_A_I_O_P_C_INFO", MessageBoxButton.OK, MessageBoxImage.Error);
+            return Show(owner, "PB_MSG_NOT_SUPPORTED_PC_INFO", MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
         public static MessageBoxResult ShowOutputFolderInvalidInfo(object owner)
