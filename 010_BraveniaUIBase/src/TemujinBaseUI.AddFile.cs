@@ -107,5 +107,16 @@ namespace Bravenia.UI.Base
         {
             AddContentFromAlbum();
         }
+
+        /// <summary>
+        /// The online albums shown in the BD-J content edit window are read again.
+        /// </summary>
+        private void OnClickReLoadAlbum(object sender, RoutedEventArgs e)
+        {
+            if (m_BDJContentEditUI != null)
+            {
+                m_BDJContentEditUI.RefreshAlbumList();
+            }
+        }
     }
 }
