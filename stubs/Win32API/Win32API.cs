@@ -93,7 +93,8 @@ namespace Bravenia.UI.DiscDetailSetting
             /// <summary>The CSIDL numbers are those of Environment.SpecialFolder; a folder with no path gives no item list.</summary>
             public static int SHGetSpecialFolderLocation(IntPtr hwndOwner, int nFolder, out IntPtr ppidl)
             {
-                string path = Environment.GetFolderPath((Environment.SpecialFolder)nFolder);
+                string path = Enum.IsDefined(typeof(Environment.SpecialFolder), nFolder)
+                    ? Environment.GetFolderPath((Environment.SpecialFolder)nFolder) : null;
                 if (string.IsNullOrEmpty(path))
                 {
                     ppidl = IntPtr.Zero;
