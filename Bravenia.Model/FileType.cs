@@ -38,6 +38,72 @@ namespace Bravenia.Model
 		Audio = 4,
 
 		/// <summary>Playlist of cuts (older project files)</summary>
-		Cut = 5
+		Cut = 5,
+
+		// the names the content edit windows and the add-file flow give the kinds above
+		Video = VIDEO,
+		VideoData = VIDEO,
+		VIDEO_FILE = VIDEO,
+		VideoFile = VIDEO,
+		FileType_Video = VIDEO,
+		FILE_TYPE_MOV = VIDEO,
+		MOVIE = VIDEO,
+		movie = VIDEO,
+		MPEG = VIDEO,
+		MPEGMovie = VIDEO,
+		MovieMPEG2A = VIDEO,
+		Picture = IMAGE,
+		picture = IMAGE,
+		PICTURE = IMAGE,
+		StillMap = IMAGE,
+		Still = IMAGE,
+		PictureFile = IMAGE,
+		IMAGE_FILE = IMAGE,
+		SINGLEIMAGE_FILE = IMAGE,
+		FileType_Image = IMAGE,
+		FILE_TYPE_JPG = IMAGE,
+		JPEG = IMAGE,
+		File_Photo = IMAGE,
+		SLIDESHOW = IMAGE,
+		SLIDE_FILE = IMAGE,
+		/// <summary>A BD-J playlist holds movies and pictures.</summary>
+		BDJ = VIDEL_IMAGE,
+		BDJINFO = VIDEL_IMAGE,
+		BDJPlayList = VIDEL_IMAGE,
+		BDJPlaylistType = VIDEL_IMAGE,
+		VideoData_BDAV = VIDEL_IMAGE,
+		/// <summary>BDJContentEditDialog (ContentEditUI.7.xaml.cs) names its BD-J playlists so.</summary>
+		MUSIC = VIDEL_IMAGE,
+		None = Unknown,
+		NONE = Unknown,
+		FileType_Unknown = Unknown,
+		FILE_TYPE_UNKNOWN = Unknown,
+		UnDetermine = Unknown,
+		Other = Unknown,
+
+		/// <summary>A web album shown as a playlist (BD-J)</summary>
+		OnlineAlbumPlaylist = 6,
+		OnlineAlbum = OnlineAlbumPlaylist,
+		ONLINE = OnlineAlbumPlaylist,
+		ONLINEALBUM = OnlineAlbumPlaylist,
+		ONLINEALBUMS = OnlineAlbumPlaylist,
+		/// <summary>Counts over all kinds (error messages count files per kind)</summary>
+		File_Root = 7,
+		/// <summary>Contents of every kind</summary>
+		ALL = 8,
+		/// <summary>A chapter of a movie</summary>
+		AVChapter = 9,
+		/// <summary>Menus of a disc</summary>
+		DvdMenu = 10,
+		FollowPlayMenu = 11,
+		PopupMenu = 12,
+		/// <summary>Where added contents came from</summary>
+		Folder = 13,
+		Missing = 14,
+		FILE_TYPE_TMP = 15,
+		PICASA = 16,
+		FLICKR = 17,
+		XBLOG = 18
 	}
+
 }

@@ -51,6 +51,16 @@ namespace Bravenia.Model
 		public bool Is3D { get; set; }
 		/// <summary>The user has set the file to be shown as 3D</summary>
 		public bool IsSetTo3D { get; set; }
+		/// <summary>How the contents views show the file</summary>
+		public DisplayModel PlayModel { get; set; }
+		/// <summary>Added since the contents view was last shown</summary>
+		public bool IsNew { get; set; }
+		public bool IsThumbnailVisible { get; set; }
+		public bool IsSelected { get; set; }
+		/// <summary>The file's format</summary>
+		public MediaFileType FType { get; set; }
+
+
 
 		/// <summary>Appends the scenes to the file's chapter list.</summary>
 		public void AddChapter(Collection<Chapter> chapters)

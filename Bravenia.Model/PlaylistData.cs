@@ -20,5 +20,16 @@ namespace Bravenia.Model
 		/// <summary>The "add a playlist" entry of a playlist list, not a playlist yet</summary>
 		public bool IsAddModel { get; set; }
 		public ObservableCollection<MediaFileProperty> ContentsData { get; set; }
+		/// <summary>The name before the rename under way</summary>
+		public string OldName { get; set; }
+		/// <summary>The playlist chosen in its list</summary>
+		public bool IsSelected { get; set; }
+
+		// a web album shown as a playlist (FileType.OnlineAlbumPlaylist)
+		public string AlbumID { get; set; }
+		public string AlbumUrl { get; set; }
+		public int ServiceID { get; set; }
+		public ServiceType ServiceType { get; set; }
 	}
+
 }

@@ -7,5 +7,7 @@ namespace Bravenia.Model
     {
         Picasa = 0,
         WindowsLive = 1,
+        WINDOWSLIVE = WindowsLive,
+
     }
 }

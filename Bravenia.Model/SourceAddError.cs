@@ -35,6 +35,22 @@ namespace Bravenia.Model
 		M_CLUSTERING_DONT_NEED_CLUSTERING,
 		M_CLUSTERING_LIMIT_CLUSTERING,
 		M_CLUSTERING_UPPER_LIMIT,
-		M_DELETE_MEDAFILE_INFO
+		M_DELETE_MEDAFILE_INFO,
+		/// <summary>A file of a kind the editor does not take</summary>
+		UNSUPPORTED_FILE,
+		/// <summary>A damaged file</summary>
+		UNSUPPORTED_FILE1,
+		/// <summary>A movie coded in a way the editor does not take</summary>
+		UNSUPPORTED_CODEC_LIST,
+		/// <summary>No playlist of the kind may be made any more</summary>
+		PLAYLIST_REACH_LIMIT,
+		/// <summary>More playlists of converted files than the disc may hold</summary>
+		PlaylistOverMIDMAXCount,
+
+		// the names the add-file flow gives the results above
+		OK = None,
+		Success = None,
+		OF_FILE_NOT_EXISTS = FileNotExist
 	}
+
 }

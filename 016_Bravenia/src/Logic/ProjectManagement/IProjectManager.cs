@@ -59,6 +59,12 @@ namespace Bravenia.Logic.ProjectManagement
 		ContentsModel GetContentsModel();
 
 		/// <summary>
+		/// Cancels (or lets go on) the reading of the project under way.
+		/// </summary>
+		void SetReadState(bool isCancel);
+
+
+		/// <summary>
 		/// ディックデータを返す
 		/// </summary>
 		/// <returns>「ディックデータ」</returns>
