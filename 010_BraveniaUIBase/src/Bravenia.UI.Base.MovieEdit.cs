@@ -16,6 +16,7 @@ using Bravenia.Logic;
 using System.Text;
 using Bravenia.Logic.ProjectManagement;
 using Bravenia.Model;
+using Bravenia.UI.ctdeDefinition;
 namespace Bravenia.UI.Base
 {
     /// <summary>

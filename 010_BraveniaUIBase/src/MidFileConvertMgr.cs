@@ -6,6 +6,7 @@ using Bravenia.Utility;
 using Bravenia.Logic.ProjectManagement;
 using Bravenia.Logic;
 using Temujin.Model;
+using Bravenia.Model;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;

@@ -7,6 +7,12 @@ namespace Bravenia.UI.ResourceLoad
     {
         FromAddFile = 0,
         FromReadProject,
-        FromCheckContents
+        FromCheckContents,
+
+        // where else the editor's windows (010) start a file conversion: the material tray's
+        // resources, the multi-slide settings, the append burn
+        FromResources,
+        MuliSlide,
+        BURNNING_ADDED
     }
 }

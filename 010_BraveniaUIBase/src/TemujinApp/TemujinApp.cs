@@ -51,7 +51,7 @@ namespace Bravenia.Logic.TemujinApp
             m_discEditor = new DiscEditorManager();
             m_discEditor.SetDiscModel(m_projectManager.GetDiscModel());
 
-            m_discExport = new DiscExport();
+            m_discExport = new DiscExport(m_projectManager);
             m_discExport.CreateAuthoringServer2(m_langType);
             if (m_discEditor.SetAuthoringServerInterface(m_discExport.GetAuthoringServerInterface()))
             {
@@ -99,7 +99,7 @@ namespace Bravenia.Logic.TemujinApp
         /// </summary>
         public void SetDiscType(DISC_FORMAT discFormat)
         {
-            DiscType discType = Enum.IsDefined(typeof(DiscType), (int)discFormat) ? (DiscType)(int)discFormat : DiscType.NONE_TYPE;
+            Bravenia.Model.DiscType discType = Enum.IsDefined(typeof(Bravenia.Model.DiscType), (int)discFormat) ? (Bravenia.Model.DiscType)(int)discFormat : Bravenia.Model.DiscType.NONE_TYPE;
             m_contentsEditor.SetDiscType(discType);
         }
 
