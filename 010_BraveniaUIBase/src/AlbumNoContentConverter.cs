@@ -2,6 +2,7 @@ using System;
 using System.Windows.Data;
 using Temujin.Model;
 using System.Windows;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

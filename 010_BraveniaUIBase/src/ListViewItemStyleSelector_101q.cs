@@ -3,6 +3,7 @@ using System.Collections.Generic ;
 using System.Windows;
 using System.Windows.Controls;
 using Temujin.Model;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

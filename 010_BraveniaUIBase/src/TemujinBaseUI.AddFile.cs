@@ -15,8 +15,8 @@ namespace Bravenia.UI.Base
     /// </summary>
     public partial class TemujinBaseUI
     {
-        /// <summary>The drag in progress over a content edit window (cancelled when a dialog opens).</summary>
-        public DragEventArgs mye;
+        /// <summary>The closing of the edit window in front (cancelled while a dialog opened from it is up).</summary>
+        public System.ComponentModel.CancelEventArgs mye;
 
         public bool IsAddingFile
         {

@@ -163,7 +163,7 @@ namespace Bravenia.UI.Base
         private bool m_isToTopMenu;
         private bool m_KeepTreeState;
         private bool isUpdateCancelled;
-        private bool isEditWndCloseing;
+        internal bool isEditWndCloseing;
         private bool IsToUpdateDVDInfoOnEjected;
         private bool isPlaylistReachLimit;
         private bool isContentReachLimit;

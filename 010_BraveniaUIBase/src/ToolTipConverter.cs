@@ -4,6 +4,7 @@ using System.Windows.Data;
 using Temujin.Model;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Utility;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -5,6 +5,7 @@ using System.Windows.Data;
 using Temujin.Model;
 using Bravenia.Logic.DiscPreview;
 using System.Windows.Controls;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -10,6 +10,7 @@ using Bravenia.Utility;
 using Temujin.Model;
 using Bravenia.UI.Base;
 using Bravenia.UI.ResourceLoad;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base.PreviewInlineEdit
 {
