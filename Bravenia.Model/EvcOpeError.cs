@@ -14,6 +14,15 @@ namespace Bravenia.Model
 		Unknown,
 		EVE_FAILED,
 		ChangedDefaultPlaylist,
-		SplitError
+		SplitError,
+		// the names the content edit windows give the results above
+		ERROR_SUCCESS = NoError,
+		NO_ERROR = NoError,
+		/// <summary>Nothing was split: the files make one event only</summary>
+		ERROR_DID_NOT_OPERATION = EVE_SPLIT,
+		/// <summary>More playlists would be made than may be</summary>
+		ERROR_TOO_MUCH_LIST = ChangedDefaultPlaylist,
+		ERROR_CTRL_UNINIT = Unknown,
+		PARAM_ERROR = Unknown
 	}
 }

@@ -80,7 +80,6 @@ namespace Bravenia.Model
 		FILE_TYPE_UNKNOWN = Unknown,
 		UnDetermine = Unknown,
 		Other = Unknown,
-
 		/// <summary>A web album shown as a playlist (BD-J)</summary>
 		OnlineAlbumPlaylist = 6,
 		OnlineAlbum = OnlineAlbumPlaylist,
@@ -105,5 +104,4 @@ namespace Bravenia.Model
 		FLICKR = 17,
 		XBLOG = 18
 	}
-
 }

@@ -8,6 +8,22 @@ namespace Bravenia.Model
 	/// </summary>
 	public class MediaFileProperty
 	{
+		public MediaFileProperty()
+		{
+		}
+
+		/// <summary>A copy of the file's properties (the lists are shared with the source).</summary>
+		public MediaFileProperty(MediaFileProperty source)
+		{
+			foreach (System.Reflection.PropertyInfo property in typeof(MediaFileProperty).GetProperties())
+			{
+				if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0)
+				{
+					property.SetValue(this, property.GetValue(source, null), null);
+				}
+			}
+		}
+
 		public int ID { get; set; }
 		public string FileFullPath { get; set; }
 		/// <summary>Path of the source file when FileFullPath is its converted output</summary>

@@ -24,12 +24,10 @@ namespace Bravenia.Model
 		public string OldName { get; set; }
 		/// <summary>The playlist chosen in its list</summary>
 		public bool IsSelected { get; set; }
-
 		// a web album shown as a playlist (FileType.OnlineAlbumPlaylist)
 		public string AlbumID { get; set; }
 		public string AlbumUrl { get; set; }
 		public int ServiceID { get; set; }
 		public ServiceType ServiceType { get; set; }
 	}
-
 }

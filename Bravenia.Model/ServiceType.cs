@@ -8,6 +8,5 @@ namespace Bravenia.Model
         Picasa = 0,
         WindowsLive = 1,
         WINDOWSLIVE = WindowsLive,
-
     }
 }

@@ -11,7 +11,6 @@ namespace Bravenia.Model
 		UpdateTime,
 		/// <summary>Sorted once by the user's choice and left so</summary>
 		Sort,
-
 		// the names the content edit windows give the orders above
 		None = OneRotate,
 		NoSort = OneRotate,
@@ -48,5 +47,4 @@ namespace Bravenia.Model
 		SORT_UPDATE_TIME = UpdateTime,
 		Dec = UpdateTime
 	}
-
 }

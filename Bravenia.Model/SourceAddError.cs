@@ -51,7 +51,6 @@ namespace Bravenia.Model
 		OK = None,
 		Success = None,
 		OF_FILE_NOT_EXISTS = FileNotExist,
-
 		// the names the main window's add-error messages give them (010)
 		SAD_OPEN_FILE_NOT_FOUND = FileNotExist,
 		SAD_UNEXPECTED = FileOpenFailed,
@@ -81,5 +80,4 @@ namespace Bravenia.Model
 		SAD_CAN_NOT_EXECUTE,
 		SAD_EMPTY_MEDIA_SELECT
 	}
-
 }

@@ -13,7 +13,6 @@ namespace Bravenia.Model
 		PlayListName,
 		ContentSize,
 		UpdateTime,
-
 		// the names the content edit windows give the columns above
 		TS_Name = FileName,
 		TYPE_FILE_NAME = FileName,
@@ -50,5 +49,4 @@ namespace Bravenia.Model
 		SORT_BY_UPDATE_TIME = UpdateTime,
 		SORT_UPDATEDATE = UpdateTime
 	}
-
 }

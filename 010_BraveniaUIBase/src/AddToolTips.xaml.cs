@@ -154,9 +154,9 @@ namespace Bravenia.UI.Base
         {
             // The GridView is captured from the list view once and reused. Later calls only swap
             // the styles.
-            if (this.m_GridViewStyle == null)
+            if (m_GridViewStyle == null)
             {
-                this.m_GridViewStyle = this.lstImageView.View as GridView;
+                m_GridViewStyle = this.lstImageView.View as GridView;
             }
             if (displayModel == Bravenia.Model.DisplayModel.THUMBNAIL)
             {
@@ -164,12 +164,12 @@ namespace Bravenia.UI.Base
                 // header style uses FindResource, which also searches parent and application
                 // resources.
                 this.lstImageView.SetValue(FrameworkElement.StyleProperty, this.Resources[M_THUMBNAILSTYLE] as Style);
-                this.m_GridViewStyle.SetValue(GridView.ColumnHeaderContainerStyleProperty, this.FindResource(M_DETAILMODEL_HEADERSTYLE1) as Style);
+                m_GridViewStyle.SetValue(GridView.ColumnHeaderContainerStyleProperty, this.FindResource(M_DETAILMODEL_HEADERSTYLE1) as Style);
             }
             else
             {
                 this.lstImageView.SetValue(FrameworkElement.StyleProperty, this.Resources[M_DETAILSTYLE] as Style);
-                this.m_GridViewStyle.SetValue(GridView.ColumnHeaderContainerStyleProperty, this.FindResource(M_DETAILMODEL_HEADERSTYLE2) as Style);
+                m_GridViewStyle.SetValue(GridView.ColumnHeaderContainerStyleProperty, this.FindResource(M_DETAILMODEL_HEADERSTYLE2) as Style);
             }
         }
 
@@ -531,7 +531,7 @@ namespace Bravenia.UI.Base
             // Copy replaces any pending cut. The cut list is cleared, all items are made opaque
             // again, and the cut flag is reset, so paste then means copy.
             m_ContentEditBase.ResetUndoRedoState(this.UndoRedo);
-            m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.ContentEditPasteItemType, true);
+            m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.ContentEditPasteItemType, true);
             this.ContentsIsCopied = true;
             this.ContentsIsCutedFromPlayList = false;
             if (this.CutPasteContents != null)
@@ -584,7 +584,7 @@ namespace Bravenia.UI.Base
             // Cut clears the copy flag but leaves the old copy list in place. The copy list is
             // ignored while the cut flag is set.
             m_ContentEditBase.ResetUndoRedoState(this.UndoRedo);
-            m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.ContentEditPasteItemType, true);
+            m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.ContentEditPasteItemType, true);
             this.ContentsIsCutedFromPlayList = true;
             this.ContentsIsCopied = false;
             if (this.CutPasteContents != null)
@@ -679,7 +679,7 @@ namespace Bravenia.UI.Base
                     currentPlaylistData = null;
                     this.ContentsIsCutedFromPlayList = false;
                     m_ContentEditBase.ResetUndoRedoState(this.UndoRedo);
-                    m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.ContentEditPasteItemType, false);
+                    m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.ContentEditPasteItemType, false);
                     // The displayer is told that the mode changed so it rebuilds the view and does
                     // not reuse item containers.
                     this.m_ListViewDisplayer.DisplayModeChanged = true;
@@ -722,7 +722,7 @@ namespace Bravenia.UI.Base
                 }
                 this.SetMenuOrderEnableState(isEnable);
                 this.PlayListPlay.IsEnabled = isEnable;
-                m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.ContentEditSlideShowType, isEnable);
+                m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.ContentEditSlideShowType, isEnable);
                 this.RefreshContentEditUI();
             }
             catch

@@ -64,7 +64,7 @@ namespace Bravenia.UI.Base
                 // re-sorted by the old column.
                 if (_lastHeaderClicked != null)
                 {
-                    GridViewColumnHeaderSortHelper.SetSortMode(_lastHeaderClicked, GridViewSortMode.Disable); 
+                    GridViewColumnHeaderSortHelper.SetSortMode(_lastHeaderClicked, GridViewSortMode.None); 
                     lstImageView.UpdateLayout();
                 }
 

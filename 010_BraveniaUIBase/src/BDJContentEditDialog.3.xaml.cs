@@ -639,7 +639,7 @@ namespace Bravenia.UI.Base
                                 m_TemujinBaseUI.IsAddingFile = true;
 
                                 int iRemove = 0;
-                                m_editor.AddMediaSource(tempArr, sel_playData, false, false, out m_AddError);
+                                m_editor.AddMediaSource(tempArr, sel_playData, false, false, ref m_AddError);
 
                                 // IsAddingFile may be cleared during AddMediaSource; the progress
                                 // dialog is shown only if adding is still underway.
@@ -809,7 +809,7 @@ namespace Bravenia.UI.Base
                 {
                     PLListBox thisListBox = CurrentSelectListGroup(playlist);
                     if (thisListBox != null)
-                        m_ContentEditBase.OnDropOnListBoxItem(pllbi, m_SelectedPlayList, lstImageView, thisListBox, out fromTray);
+                        m_ContentEditBase.OnDropOnListBoxItem(pllbi, m_SelectedPlayList, lstImageView, thisListBox, ref fromTray);
                 }
 
                 if (m_ContentEditBase.IsMoveContent || m_ContentEditBase.IsShiftDown)

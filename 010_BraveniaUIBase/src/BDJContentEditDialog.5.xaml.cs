@@ -347,7 +347,6 @@ namespace Bravenia.UI.Base
             m_LoginAlbumStat = LoginAlbumStatus.RefreshAlbum;
         }
 
-        private delegate void UpdateCompeletedAlbumInfoDelegate();
         private void UpdateCompeletedAlbumInfo()
         {
             if (this.Dispatcher.CheckAccess())

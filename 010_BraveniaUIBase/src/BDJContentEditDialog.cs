@@ -101,7 +101,7 @@ namespace Bravenia.UI.Base
                     this.m_ContentsIsCutedFromPlayList = false;
 
                     m_ContentEditBase.ResetUndoRedoState(UndoRedo);
-                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.Cut, false);
+                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.Cut, false);
                 }
                 //大量复制IsSelectedModel = true的项到播放列表
                 //复制粘贴-只有当媒体源类型和当前播放列表内容类型相同时进行粘贴.
@@ -164,13 +164,13 @@ namespace Bravenia.UI.Base
                 {
                     SetMenuOrderEnableState(true);
                     this.PlayListPlay.IsEnabled = true;
-                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.PlayPlayList, true);
+                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.PlayPlayList, true);
                 }
                 else
                 {
                     SetMenuOrderEnableState(false);
                     this.PlayListPlay.IsEnabled = false;
-                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.PlayPlayList, false);
+                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.PlayPlayList, false);
                 }
             }
             catch
@@ -775,14 +775,14 @@ namespace Bravenia.UI.Base
             {
                 m_ContentEditBase.ResetUndoRedoState(UndoRedo);
                 // Undo and redo are always disabled when this screen's menu state is rebuilt.
-                this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.ReDo, false);
-                this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.UnDo, false);
+                this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.ReDo, false);
+                this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.UnDo, false);
                 if (this.m_TrayIsSelected)
                 {
-                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.Copy, false);
-                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.Cut, false);
-                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.PasteContent, false);
-                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.PlayPlayList, false);
+                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.Copy, false);
+                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.Cut, false);
+                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.PasteContent, false);
+                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.PlayPlayList, false);
                     this.PlayListPlay.IsEnabled = false;
                     SetMenuOrderEnableState(false);
                 }
@@ -796,30 +796,30 @@ namespace Bravenia.UI.Base
                         {
                             SetMenuOrderEnableState(true);
                         }
-                        this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.PlayPlayList, true);
+                        this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.PlayPlayList, true);
                         this.PlayListPlay.IsEnabled = true;
                     }
                     else
                     {
                         SetMenuOrderEnableState(false);
-                        this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.PlayPlayList, false);
+                        this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.PlayPlayList, false);
                         this.PlayListPlay.IsEnabled = false;
                     }
 
                     //播放功能一直开放，不与播放按钮联动
                     if (this.OnlineAlbumlstGroup.SelectedIndex != -1)
                     {
-                        this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.PlayOenlineAlbum, true);
+                        this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.PlayOenlineAlbum, true);
                     }
                 }
 
                 if (this.m_TrayDataCollection.Count > 0)
                 {
-                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.SelectAll, true);
+                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.SelectAll, true);
                 }
                 else
                 {
-                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.ResourceLoad.TemujinMenuItemType.SelectAll, false);
+                    this.m_TemujinBaseUI.SetMenuItemEnable(Bravenia.UI.Base.TemujinMenuItemType.SelectAll, false);
                 }
                 ListViewSelectionChangedButensState();
             }

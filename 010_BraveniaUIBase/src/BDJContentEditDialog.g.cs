@@ -38,9 +38,9 @@ namespace Bravenia.UI.Base {
         
         private static System.Windows.Controls.GridView m_GridViewStyle = null;
         
-        public static Bravenia.UI.ResourceLoad.ListViewAdorner m_WrapAdorner = null;
+        public static Bravenia.UI.Base.ListViewAdorner m_WrapAdorner = null;
         
-        public static Bravenia.UI.ResourceLoad.ListViewAdorner m_StackAdorner = null;
+        public static Bravenia.UI.Base.ListViewAdorner m_StackAdorner = null;
         
         public enum InvaidPlayNameType : int {
             NoneName = 0,
@@ -323,7 +323,7 @@ namespace Bravenia.UI.Base {
             this.ZoomSlider.MouseWheel += new System.Windows.Input.MouseWheelEventHandler(this.MouseWheelRollOnSliderbar);
             return;
             case 74:
-            this.lstImageView = ((Bravenia.UI.ResourceLoad.MaterialListView)(target));
+            this.lstImageView = ((Bravenia.UI.Base.MaterialListView)(target));
             this.lstImageView.AddHandler(System.Windows.Controls.Primitives.ButtonBase.ClickEvent, new System.Windows.RoutedEventHandler(this.GridViewColumnHeaderClickedHandler));
             return;
             case 76:

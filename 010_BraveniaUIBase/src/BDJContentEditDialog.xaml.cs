@@ -41,6 +41,7 @@ using IWin32Window = System.Windows.Forms.IWin32Window;
 using System.Windows.Automation.Peers;
 using System.Windows.Shell;
 using Bravenia.Model;
+using Chapter = Bravenia.Model.Chapter;
 
 #endregion
 

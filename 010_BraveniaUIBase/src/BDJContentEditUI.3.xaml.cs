@@ -11,6 +11,7 @@ using System.Windows.Interop;
 using Temujin.Model;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.UI.Base.Properties;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

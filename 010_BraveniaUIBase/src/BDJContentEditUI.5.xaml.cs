@@ -141,7 +141,7 @@ namespace Bravenia.UI.Base
                             // This ends any pending edit before files are added.
                             result = m_editor.RenamePlaylist(currentPlayList, null);// 重命名Playlist
 
-                            if (result == (int)PlayListRenameResult.PLAYLIST_RENAME_IS_SAME)
+                            if (result == Temujin.Model.ContentsModel.RENAME_SAME_NAME)
                             {
                                 m_BDJDataPlayListGroup[BDJPlaylistGroup.SelectedIndex].Name = m_SavePlaylistName;
                             }
@@ -185,7 +185,7 @@ namespace Bravenia.UI.Base
                                         // Conversion runs first, and only then are the converted
                                         // sources added to the playlist. The cancel check after
                                         // that also counts how many files went through conversion.
-                                        m_TemujinBaseUI.StartMidFileConvert(resultList, FromType.ADD);
+                                        m_TemujinBaseUI.StartMidFileConvert(resultList, FromType.FromAddFile);
                                         m_editor.AddConvertedMediaSource(resultList, currentPlayList);
                                         
                                         isCancelConvert = m_TemujinBaseUI.IsCancelConvert(fileList, resultList, ref convertFileCount);

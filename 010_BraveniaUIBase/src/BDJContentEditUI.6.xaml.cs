@@ -27,15 +27,7 @@ namespace Bravenia.UI.Base
         /// Decides which context menu a right-click builds. When true the list shows the project
         /// tray, not a playlist or online album.
         /// </summary>
-        bool m_TrayIsSelected = false;
-        bool m_MouseIsInListview = false;
         double m_ListViewWidth;
-        bool m_NeedKeepSelection = false;
-        bool m_isNeedShowNoContentInfo = false;
-        bool m_isShowedErrorMessage = false;
-        LoginAlbumStatus m_LoginAlbumStat = LoginAlbumStatus.Unkonwn;
-        bool m_isRefreshAlbum = false;
-        string m_WinLiveLink = string.Empty;
         #endregion
         #region Event
 
@@ -527,7 +519,7 @@ namespace Bravenia.UI.Base
 
         private void OnOnlineAlbumAdd(object sender, EventArgs e)
         {
-            m_BraveniaBaseUI.ChangeUI(BraveniaChildrenUIType.OnlineAlbumAddUIType, null);
+            m_BraveniaBaseUI.ChangeUI(TemujinChildrenUIType.OnlineAlbumAddUIType, null);
         }
 
         /// <summary>

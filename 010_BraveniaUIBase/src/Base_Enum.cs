@@ -20,6 +20,7 @@ namespace Bravenia.UI.Base
         RefreshAlbum,
         LoginAlbums,
         SkipAlbum,
+        Unkonwn,
     }
 
     public enum MaterialTypeEnum

@@ -17,6 +17,7 @@ using Bravenia.Utility;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.UI.ctdeDefinition;
 using Bravenia.Model;
+using StateManagerLogic = Bravenia.Utility.StateManagerLogic;
 
 namespace Bravenia.UI.Base
 {

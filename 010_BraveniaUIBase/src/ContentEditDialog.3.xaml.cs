@@ -55,7 +55,7 @@ namespace Bravenia.UI.Base
                 }
                 else
                 {
-                    VideoPlaylistData = m_editor.CreatePlaylist(FileType.Video);
+                    VideoPlaylistData = m_editor.CreatePlaylist(FileType.Video, null, false);
                     // The new name is kept so that a rename that is cancelled or left empty can
                     // restore it.
                     m_SavePlaylistName = VideoPlaylistData.Name;
@@ -79,7 +79,7 @@ namespace Bravenia.UI.Base
                 }
                 else
                 {
-                    VideoPlaylistData = m_editor.CreatePlaylist(FileType.Video);
+                    VideoPlaylistData = m_editor.CreatePlaylist(FileType.Video, null, false);
                     m_SavePlaylistName = VideoPlaylistData.Name;
 
                     m_ContentEditBase.ResetUndoRedoState(UndoRedo);
@@ -121,7 +121,7 @@ namespace Bravenia.UI.Base
                 }
                 else
                 {
-                    PicturePlaylistData = m_editor.CreatePlaylist(FileType.Picture);
+                    PicturePlaylistData = m_editor.CreatePlaylist(FileType.Picture, null, false);
                     m_SavePlaylistName = PicturePlaylistData.Name;
 
                     m_ContentEditBase.ResetUndoRedoState(UndoRedo);
@@ -140,7 +140,7 @@ namespace Bravenia.UI.Base
                 }
                 else
                 {
-                    PicturePlaylistData = m_editor.CreatePlaylist(FileType.Picture);
+                    PicturePlaylistData = m_editor.CreatePlaylist(FileType.Picture, null, false);
                     m_SavePlaylistName = PicturePlaylistData.Name;
 
                     m_ContentEditBase.ResetUndoRedoState(UndoRedo);

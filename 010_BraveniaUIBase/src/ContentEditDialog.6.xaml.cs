@@ -294,7 +294,7 @@ namespace Bravenia.UI.Base
             // button handler.
             try
             {
-                EventClustering(isAutoAdd: false);
+                EventClustering(false);
             }
             catch
             {
@@ -380,7 +380,7 @@ namespace Bravenia.UI.Base
 
         private void RenamePlaylistItem(object sender, RoutedEventArgs e)
         {
-            OnPlayListItemRename(isMenuHandle: true);
+            OnPlayListItemRename(true);
         }
 
         private void OnTextEditPreviewKeyDown(object sender, KeyEventArgs e)
@@ -790,12 +790,6 @@ namespace Bravenia.UI.Base
         }
        
 
-        private enum RenameResult
-        {
-            Empty,
-            Existed,
-            Succeed
-        }
 
 
         /// <summary>

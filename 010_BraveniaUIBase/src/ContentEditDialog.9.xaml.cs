@@ -837,7 +837,6 @@ namespace Bravenia.UI.Base
             m_MouseLeftButtonIsdown = false;
             m_secondClickOnListBoxItem = false;
         }
-        bool m_secondClickOnListBoxItem = false;
 
         private void MouseLeftButtonDownOnListBoxItem(object sender, RoutedEventArgs e)
         {

@@ -531,7 +531,7 @@ namespace Bravenia.UI.Base
                                 // クラスタリング不要のメッセージ
                                 ShowMessageBox(
                                     this.m_stringLoader.GetString(M_MESID_DONT_NEED_CLUSTERING),
-                                    this.m_messageBoxTitle,
+                                    m_messageBoxTitle,
                                     MessageBoxButton.OK,
                                     MessageBoxImage.Exclamation);
                             }
@@ -547,7 +547,7 @@ namespace Bravenia.UI.Base
                     // クラスタリング不要のメッセージ
                     ShowMessageBox(
                         this.m_stringLoader.GetString(M_MESID_DONT_NEED_CLUSTERING),
-                        this.m_messageBoxTitle,
+                        m_messageBoxTitle,
                         MessageBoxButton.OK,
                         MessageBoxImage.Exclamation);
                 }

@@ -616,7 +616,7 @@ namespace Bravenia.UI.Base
                 }
                 // Video editing needs the external editor installed and exactly one selected item
                 // that is a video.
-                if (m_HaveInstallSelnenoEditor)
+                if (m_HaveInstallOminushaEditor)
                 {
                     if (lstImageView.SelectedItems.Count == 1 && (lstImageView.SelectedItems[0] as MediaFileProperty).Type == FileType.Video)
                     {

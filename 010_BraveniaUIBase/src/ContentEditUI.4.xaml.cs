@@ -167,7 +167,7 @@ namespace Bravenia.UI.Base
                                 this.m_TemujinBaseUI.ReSetAddFileEvent();
                                 this.m_TemujinBaseUI.IsAddingFile = true;
 
-                                ConvertedFilePahList = this.m_editor.DragDropAdd(AddMovieFileList, PlaylistDataExist, out addError);
+                                ConvertedFilePahList = this.m_editor.DragDropAdd(AddMovieFileList, PlaylistDataExist, ref addError);
                                 bool iscancel = false;
                                 int convertError = 0;
                                 // Conversion runs only when DragDropAdd reports AVCONV and returns
@@ -175,9 +175,9 @@ namespace Bravenia.UI.Base
                                 // playlist before the cancel check.
                                 if (addError == SourceAddError.AVCONV &&ConvertedFilePahList != null &&  ConvertedFilePahList.Count > 0)
                                 {
-                                    this.m_TemujinBaseUI.StartMidFileConvert(ConvertedFilePahList, FromType.Other);
+                                    this.m_TemujinBaseUI.StartMidFileConvert(ConvertedFilePahList, FromType.FromAddFile);
                                     this.m_editor.AddConvertedMediaSource(ConvertedFilePahList, PlaylistDataExist);
-                                    iscancel = this.m_TemujinBaseUI.IsCancelConvert(AddMovieFileList, ConvertedFilePahList, out convertError);
+                                    iscancel = this.m_TemujinBaseUI.IsCancelConvert(AddMovieFileList, ConvertedFilePahList, ref convertError);
 
                                 }
                                 if (iscancel)
@@ -226,14 +226,14 @@ namespace Bravenia.UI.Base
                                 this.m_TemujinBaseUI.AddMovieSuccess = true;
                                 this.m_TemujinBaseUI.IsAddingFile = true;
 
-                                ConvertedFilePahList = this.m_editor.DragDropAdd(AddMovieFileList, PlaylistDataExist, out addError);
+                                ConvertedFilePahList = this.m_editor.DragDropAdd(AddMovieFileList, PlaylistDataExist, ref addError);
                                 bool iscancel = false;
                                 int convertError = 0;
                                 if (addError == SourceAddError.AVCONV && ConvertedFilePahList != null && ConvertedFilePahList.Count > 0)
                                 {
-                                    this.m_TemujinBaseUI.StartMidFileConvert(ConvertedFilePahList, FromType.Other);
+                                    this.m_TemujinBaseUI.StartMidFileConvert(ConvertedFilePahList, FromType.FromAddFile);
                                     this.m_editor.AddConvertedMediaSource(ConvertedFilePahList, PlaylistDataExist);
-                                    iscancel = this.m_TemujinBaseUI.IsCancelConvert(AddMovieFileList, ConvertedFilePahList, out convertError);
+                                    iscancel = this.m_TemujinBaseUI.IsCancelConvert(AddMovieFileList, ConvertedFilePahList, ref convertError);
                                 }
                                 if (iscancel)
                                 {
@@ -346,14 +346,14 @@ namespace Bravenia.UI.Base
                                 this.m_TemujinBaseUI.ReSetAddFileEvent();
                                 this.m_TemujinBaseUI.IsAddingFile = true;
 
-                                ConvertedFilePahList = this.m_editor.DragDropAdd(AddPictureFileList, PlaylistDataExist, out addError);
+                                ConvertedFilePahList = this.m_editor.DragDropAdd(AddPictureFileList, PlaylistDataExist, ref addError);
                                 bool iscancel = false;
                                 int convertError = 0;
                                 if (addError == SourceAddError.AVCONV && ConvertedFilePahList != null &&  ConvertedFilePahList.Count > 0)
                                 {
-                                    this.m_TemujinBaseUI.StartMidFileConvert(ConvertedFilePahList, FromType.Other);
+                                    this.m_TemujinBaseUI.StartMidFileConvert(ConvertedFilePahList, FromType.FromAddFile);
                                     this.m_editor.AddConvertedMediaSource(ConvertedFilePahList, PlaylistDataExist);
-                                    iscancel = this.m_TemujinBaseUI.IsCancelConvert(AddPictureFileList, ConvertedFilePahList, out convertError);
+                                    iscancel = this.m_TemujinBaseUI.IsCancelConvert(AddPictureFileList, ConvertedFilePahList, ref convertError);
                                 }
                                 if (iscancel)
                                 {
@@ -391,14 +391,14 @@ namespace Bravenia.UI.Base
                                 this.m_TemujinBaseUI.AddPictureSuccess = true;
                                 this.m_TemujinBaseUI.IsAddingFile = true;
 
-                                ConvertedFilePahList = this.m_editor.DragDropAdd(AddPictureFileList, PlaylistDataExist, out addError);
+                                ConvertedFilePahList = this.m_editor.DragDropAdd(AddPictureFileList, PlaylistDataExist, ref addError);
                                 bool iscancel = false;
                                 int convertError = 0;
                                 if (addError == SourceAddError.AVCONV && ConvertedFilePahList != null && ConvertedFilePahList.Count > 0)
                                 {
-                                    this.m_TemujinBaseUI.StartMidFileConvert(ConvertedFilePahList, FromType.Other);
+                                    this.m_TemujinBaseUI.StartMidFileConvert(ConvertedFilePahList, FromType.FromAddFile);
                                     this.m_editor.AddConvertedMediaSource(ConvertedFilePahList, PlaylistDataExist);
-                                    iscancel = this.m_TemujinBaseUI.IsCancelConvert(AddPictureFileList, ConvertedFilePahList, out convertError);
+                                    iscancel = this.m_TemujinBaseUI.IsCancelConvert(AddPictureFileList, ConvertedFilePahList, ref convertError);
                                 }
                                 if (iscancel)
                                 {

@@ -496,7 +496,7 @@ namespace Bravenia.UI.Base
                 int notConvertedForProperty = 0;
                 if (discLibNodeResult == SourceAddError.NeedConvertMid && (preConvertedList != null && preConvertedList.Count > 0))
                 {
-                    m_MainUI.StartMidFileConvert(preConvertedList, FromType.None);
+                    m_MainUI.StartMidFileConvert(preConvertedList, FromType.FromAddFile);
                     // The converted files are added with a new, empty PlaylistData, unlike the
                     // single-playlist path, which passes the selected playlist.
                     m_ContentsEditor.AddConvertedMediaSource(preConvertedList, new PlaylistData());
@@ -799,7 +799,7 @@ namespace Bravenia.UI.Base
                     }
 
                     SelectPlayListUI selectPlayListUI = new SelectPlayListUI(listPlayListName, playlisttype, m_MainUI.ExportFormat, selectedIndex, m_MainUI.FileSource);
-                    if (m_MainUI.FileSource == FILE_SOURCE_TYPE.PMB)
+                    if (m_MainUI.FileSource == AddedFileSource.PMB)
                     {
                         selectPlayListUI.IsHasLable = true;
                         m_ContentsEditor.IsPMBLabelInfo(fileList);
@@ -981,7 +981,7 @@ namespace Bravenia.UI.Base
                     // subtracted from the progress count.
                     if (newDiscLib == SourceAddError.NeedConvertMid && (preConvertedList != null && preConvertedList.Count > 0))
                     {
-                        m_MainUI.StartMidFileConvert(preConvertedList, FromType.None);
+                        m_MainUI.StartMidFileConvert(preConvertedList, FromType.FromAddFile);
                         m_ContentsEditor.AddConvertedMediaSource(preConvertedList, selectedPlayList);
                         userCancelConvert = m_MainUI.IsCancelConvert(fileList, preConvertedList, ref notConvertedForProperty);
                     }

@@ -14,6 +14,7 @@ using WPF=System.Windows.Threading;
 using Temujin.Model;
 using System.Text;
 using Bravenia.Model;
+using Bravenia.UI.Editor;
 
 namespace Bravenia.UI.Base
 {

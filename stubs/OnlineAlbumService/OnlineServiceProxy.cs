@@ -68,6 +68,5 @@ namespace Bravenia.Model
         public void UpdateAlbumlistInProejct(ArrayList albumIdList)
         {
         }
-
     }
 }

@@ -24,6 +24,8 @@ namespace Bravenia.UI.Base
         BDJType = 3,
         OnlineAlbumType = 4,
         UnknownType = 5,
+        VideoPlayListType = VideoType,
+        VideoPlaylistType = VideoType,
     }
 
     /// <summary>
@@ -44,6 +46,7 @@ namespace Bravenia.UI.Base
         PMB = 0,
         Explorer = 1,//资源管理器
         Unknown = 2,
+        FilesFoldersAndPMB = PMB,
     }
     /// <summary>
     /// Classifies a folder by whether it holds media files, subfolders, or both.

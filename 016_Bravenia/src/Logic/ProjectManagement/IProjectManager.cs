@@ -63,7 +63,6 @@ namespace Bravenia.Logic.ProjectManagement
 		/// </summary>
 		void SetReadState(bool isCancel);
 
-
 		/// <summary>
 		/// ディックデータを返す
 		/// </summary>
