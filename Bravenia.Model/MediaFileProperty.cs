@@ -72,6 +72,8 @@ namespace Bravenia.Model
 		/// <summary>Added since the contents view was last shown</summary>
 		public bool IsNew { get; set; }
 		public bool IsThumbnailVisible { get; set; }
+		/// <summary>The file's thumbnail picture (an ImageSource of the windows)</summary>
+		public object ThumbNail { get; set; }
 		public bool IsSelected { get; set; }
 		/// <summary>The file's format</summary>
 		public MediaFileType FType { get; set; }

@@ -7,5 +7,7 @@ namespace Bravenia.Model
 		public int CurrentIndex { get; set; }
 		/// <summary>The file could not be fetched</summary>
 		public bool IsFailedDownload { get; set; }
+		/// <summary>The picture shown while the file is fetched, or when it failed (an ImageSource of the windows)</summary>
+		public object Dummy { get; set; }
 	}
 }
