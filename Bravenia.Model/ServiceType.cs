@@ -8,5 +8,9 @@ namespace Bravenia.Model
         Picasa = 0,
         WindowsLive = 1,
         WINDOWSLIVE = WindowsLive,
+
+        // the other album services the main window asks the service proxy about (010)
+        SERVICE_FLICKR = 2,
+        SERVICE_FACEBOOK = 3,
     }
 }

@@ -52,6 +52,9 @@ namespace Bravenia.Model
 		Success = None,
 		OF_FILE_NOT_EXISTS = FileNotExist,
 		// the names the main window's add-error messages give them (010)
+		SUCCESS = None,
+		PLAYLIST_OVER = PLAYLIST_REACH_LIMIT,
+		PlaylistReachesLimit = PLAYLIST_REACH_LIMIT,
 		SAD_OPEN_FILE_NOT_FOUND = FileNotExist,
 		SAD_UNEXPECTED = FileOpenFailed,
 		SAD_INVALID_FILETYPE = UNSUPPORTED_FILE,

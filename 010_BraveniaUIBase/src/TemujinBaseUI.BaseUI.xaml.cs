@@ -143,7 +143,7 @@ namespace Bravenia.UI.Base
                 // The authoring server is torn down and rebuilt at once for the current system
                 // language. This runs only while the BDJ mode dialog raises DestroyASEvent.
                 m_DiscExport.Destroy();
-                m_DiscExport.CreateAuthoringServer2(SystemInfo.GetLanguageType());
+                m_DiscExport.CreateAuthoringServer2(Bravenia.UI.ResourceLoad.SystemInfo.GetLanguageType());
             }
         }
         /// <summary>
@@ -879,7 +879,6 @@ namespace Bravenia.UI.Base
                             }
                         }
                         break;
-                    case DISC_FORMAT.DVD:
                     case DISC_FORMAT.DVDVIDEO:
                         {
                             playList = m_ContentsEditor.GetUIBindingData(FileType.FT_VIDEO);
