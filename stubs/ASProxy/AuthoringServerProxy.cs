@@ -34,6 +34,8 @@ namespace ASProxy
         public ITemplateProxy GetTemplateInterface() { return this; }
         public IDiscImageProxy GetDiscImageProxyInterface() { return this; }
         public ISlideShowProxy GetSlideShowInterface() { return this; }
+        public IPreviewProxy GetPreviewInterface() { return m_preview ?? (m_preview = new PreviewProxy(this)); }
+        private PreviewProxy m_preview;
 
         public AuthoringServerResult GetUsableThemes(ref uint usableThemes)
         {
