@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Input;
 using Bravenia.Logic.TemujinApp;
 using Temujin.Model;
+using Bravenia.Model;
 using Bravenia.UI.ctdeControl;
 using Bravenia.UI.ctdeDefinition;
 namespace Bravenia.UI.Base

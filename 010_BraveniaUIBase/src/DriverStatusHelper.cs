@@ -373,13 +373,13 @@ namespace Bravenia.UI.Base
 
                     if (m_discExportInterface != null)
                     {
-                        nResult = this.m_discExportInterface.GetMediaType(ref m_currentDiscType);
+                        nResult = this.m_discExportInterface.GetMediaType(out m_currentDiscType);
                         if (nResult != AuthoringServerResult.SUCCEEDED)
                         {   // Can't get media info, change to not match
                             this.m_currentDiscType = MediaType.MEDIA_NONE;
                         }
 
-                        nResult = this.m_discExportInterface.GetMediaStatus(ref m_currentDiscStatus, ref pulPercent);
+                        nResult = this.m_discExportInterface.GetMediaStatus(out m_currentDiscStatus, out pulPercent);
                         if (nResult != AuthoringServerResult.SUCCEEDED)
                         {// Can't get media info, change to not match
                             this.m_currentDiscStatus = MediaStatus.MEDIA_NOTREADY;
@@ -703,7 +703,7 @@ namespace Bravenia.UI.Base
                     if (IsASInitialized)
                     {
                         m_discExportInterface.Destroy();
-                        m_discExportInterface.CreateAuthoringServer2(SystemInfo.GetLanguageType());
+                        m_discExportInterface.CreateAuthoringServer2(Bravenia.UI.ResourceLoad.SystemInfo.GetLanguageType());
                     }
                 }
             }

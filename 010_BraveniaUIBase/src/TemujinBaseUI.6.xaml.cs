@@ -273,6 +273,7 @@ namespace Bravenia.UI.Base
                     return;
                 case 55:
                     this.miDetailSetting = ((MenuItem)(target));
+                    this.miDetailSetting.Click += new RoutedEventHandler(OnClickDetailSetting);
                     return;
                 case 56:
                     this.miHelp = ((MenuItem)(target));
