@@ -6,10 +6,10 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
-using Microsoft.Win32;
 using Bravenia.Logic;
 using Bravenia.Logic.DiscEditor;
 using Bravenia.Model;
+using Bravenia.Utility;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.UI.ctdeControl;
 
@@ -24,21 +24,15 @@ namespace Bravenia.UI.Base
     {
         // The drag data format of contents dragged out of the list view.
         internal const string DragContentsFormat = "ContentEditBase.Contents";
-        private const string ID_UNSUPPORTED_FILE = "DISC_MSG_UNSUPPORTED_FILE";
-        private const string ID_CONTENT_REACH_LIMIT = "DISC_MSG_CONTENT_REACH_LIMIT";
-        private const string ID_TITLEBAR_NAME = "DISC_COMMON_TITLEBAR_NAME";
-        private const string RegeditKeyPath = @"Software\Bravenia\ctdEditor\ShowMessage";
         private const double ZoomStep = 10;
         // A title holds at most 99 chapters, one for each content of its playlist.
         private const int MaxContentsPerPlaylist = 99;
-
 
         private static ContentEditBase m_EditBase = null;
 
         private IUndoRedo m_UndoRedo = null;
         private IDiscEditorManager m_DiscEditorManager = null;
         private ListViewDisplayer m_ListViewDisplayer = null;
-        private StringLoader m_StringLoader = new StringLoader();
         private Point m_DragStartPoint;
         private bool m_IsDragging = false;
         private ListBoxItem m_DragOverItem = null;
@@ -145,29 +139,40 @@ namespace Bravenia.UI.Base
             }
             if (playlist.ContentsData.Count < MaxContentsPerPlaylist)
             {
-
                 return false;
             }
-            MessageBox.Show(m_StringLoader.GetString(ID_CONTENT_REACH_LIMIT), m_StringLoader.GetString(ID_TITLEBAR_NAME), MessageBoxButton.OK, MessageBoxImage.Warning);
+            ErrorInfo error = new ErrorInfo();
+            error.Error = SourceAddError.CONTENT_REACH_LIMIT;
+            error.RelateFiles.Add((int)(playlist.Type == FileType.IMAGE ? FileType.File_Photo : FileType.File_Root));
+            error.RelateFiles.Add(MaxContentsPerPlaylist);
+            SourceAddErrorMessage.Instance.ShowAddErrorInfo(new Collection<ErrorInfo> { error });
             return true;
         }
 
-        /// <summary>True while the message kept under key has not been turned off.</summary>
+        /// <summary>
+        /// True while the message kept under key has not been turned off (the setting is kept
+        /// where FileAddControler keeps its own: any nonzero value shows the message).
+        /// </summary>
         public bool ReadRegeditShowMessage(string key)
         {
-            using (RegistryKey regKey = Registry.CurrentUser.OpenSubKey(RegeditKeyPath))
+            bool result = true;
+            string value = new RegistryEditor().ReadValue(PelvovanProject.ctde, TemujinModule.UI, key);
+            if (!string.IsNullOrEmpty(value))
             {
-                object value = regKey == null ? null : regKey.GetValue(key);
-                return value == null || Convert.ToInt32(value) != 0;
+                try
+                {
+                    result = Convert.ToBoolean(Convert.ToInt16(value));
+                }
+                catch
+                {
+                }
             }
+            return result;
         }
 
         public void WriteRegeditShowMessage(bool isShowMessage, string key)
         {
-            using (RegistryKey regKey = Registry.CurrentUser.CreateSubKey(RegeditKeyPath))
-            {
-                regKey.SetValue(key, isShowMessage ? 1 : 0, RegistryValueKind.DWord);
-            }
+            new RegistryEditor().WriteValue(PelvovanProject.ctde, TemujinModule.UI, key, (int)Convert.ToInt16(isShowMessage));
         }
         #endregion
 
