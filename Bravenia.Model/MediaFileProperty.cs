@@ -38,6 +38,8 @@ namespace Bravenia.Model
 		public long OutPointFrame { get; set; }
 		public int Framerate { get; set; }
 		public int FramerateBase { get; set; }
+		/// <summary>The video system of a movie (Unknown while it has not been read)</summary>
+		public VideoFormats VideoFormat { get; set; }
 		public string TakenTime { get; set; }
 		/// <summary>TakenTime as read from the file, to tell whether it was edited</summary>
 		public string OldTakenTime { get; set; }

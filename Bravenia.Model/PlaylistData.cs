@@ -20,6 +20,19 @@ namespace Bravenia.Model
 		/// <summary>The "add a playlist" entry of a playlist list, not a playlist yet</summary>
 		public bool IsAddModel { get; set; }
 		public ObservableCollection<MediaFileProperty> ContentsData { get; set; }
+		/// <summary>The chapters of the playlist: those of its contents together</summary>
+		public int CurChapterCount
+		{
+			get
+			{
+				int chapters = 0;
+				foreach (MediaFileProperty content in ContentsData)
+				{
+					chapters += content.ChapterList == null ? 0 : content.ChapterList.Count;
+				}
+				return chapters;
+			}
+		}
 		/// <summary>The name before the rename under way</summary>
 		public string OldName { get; set; }
 		/// <summary>The playlist chosen in its list</summary>

@@ -1,0 +1,10 @@
+namespace Bravenia.Model
+{
+	/// <summary>The video system of a movie file.</summary>
+	public enum VideoFormats
+	{
+		Unknown = 0,
+		NTSC,
+		PAL,
+	}
+}
