@@ -45,6 +45,8 @@ namespace Bravenia.Model
 		VideoData = VIDEO,
 		VIDEO_FILE = VIDEO,
 		VideoFile = VIDEO,
+		/// <summary>The movie playlists whose files the BD online notice looks through (TemujinBaseUI)</summary>
+		Play = VIDEO,
 		FileType_Video = VIDEO,
 		FILE_TYPE_MOV = VIDEO,
 		MOVIE = VIDEO,
