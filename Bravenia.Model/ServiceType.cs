@@ -12,5 +12,6 @@ namespace Bravenia.Model
         // the other album services the main window asks the service proxy about (010)
         SERVICE_FLICKR = 2,
         SERVICE_FACEBOOK = 3,
+        FrameIt = 4,
     }
 }

@@ -2,6 +2,7 @@ using System;
 using Temujin.Model;
 using Bravenia.UI.ResourceLoad;
 using System.Windows.Data;
+using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {

@@ -3,6 +3,7 @@ using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using Temujin.Model;
 using System.Collections.ObjectModel;
+using Bravenia.Model;
 namespace Bravenia.UI.Base
 {
     /// <summary>

@@ -11,7 +11,7 @@ namespace Bravenia.UI.Base {
     class PicasaTextVisibilityConverter : IValueConverter {
         public object Convert(object value, System.Type targetType, object parameter, CultureInfo culture) {
             PlaylistData data = value as PlaylistData;
-            if (data !=  null && data.ServiceType == OnlineAlbumServiceID.Picasa) {
+            if (data !=  null && data.ServiceType == ServiceType.Picasa) {
                 return Visibility.Hidden;
             } else {
                 return Visibility.Visible;

@@ -23,7 +23,7 @@ namespace Bravenia.UI.Base
             // Both bound values are unboxed directly to int; a null or non-int value throws.
             // Hidden keeps the title's layout space, while the TextBox converter below uses
             // Collapsed.
-            if ((int)values[0]  == (int)TrayDiplayStyle.List && ((int)values[1]) == (int)TrayDiplayStyle.List )
+            if ((int)values[0]  == (int)DisplayModel.List && ((int)values[1]) == (int)DisplayModel.List )
             {
                 return Visibility.Visible;
             }
@@ -51,7 +51,7 @@ namespace Bravenia.UI.Base
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // The reverse of the title rule: the TextBox is shown only when the style is not List.
-            if ((int)value != (int)TrayDiplayStyle.List)
+            if ((int)value != (int)DisplayModel.List)
             {
                 return Visibility.Visible;
             }
@@ -89,10 +89,10 @@ namespace Bravenia.UI.Base
                 {
                     switch (menu.ServiceType)
                     {
-                        case OnlineAlbumServiceID.FrameIt:
+                        case ServiceType.FrameIt:
                             sourcePath = "pack://Application:,,,/ctdEditor;component/res/Web_service_FrameItLogo.png";
                             break;
-                        case OnlineAlbumServiceID.Picasa:
+                        case ServiceType.Picasa:
                             sourcePath = "pack://Application:,,,/ctdEditor;component/res/web_service_01_PicasaLogo.png";
                             break;
                         default:

@@ -3,6 +3,7 @@ using System.Windows.Input;
 using System.Windows.Controls;
 
 using Temujin.Model;
+using Bravenia.Model;
 using Bravenia.UI.Base;
 
 

@@ -1,9 +1,11 @@
+using System;
+using System.Runtime.InteropServices;
 using System.Windows;
 
 namespace Bravenia.UI.ctdeDefinition
 {
     /// <summary>
-    /// Activates a window and brings it in front of the others.
+    /// Activates a window and brings it in front of the others; enables or disables a window.
     /// </summary>
     public static class ActiveWindow
     {
@@ -16,5 +18,16 @@ namespace Bravenia.UI.ctdeDefinition
             window.Activate();
             new WindowHelper(window).SetForegroundWindows();
         }
+
+        /// <summary>
+        /// Lets a window (by its handle) take input again, or not.
+        /// </summary>
+        public static bool EnableWindow(IntPtr hWnd, bool enable)
+        {
+            return NativeEnableWindow(hWnd, enable);
+        }
+
+        [DllImport("user32.dll", EntryPoint = "EnableWindow")]
+        private static extern bool NativeEnableWindow(IntPtr hWnd, bool bEnable);
     }
 }
