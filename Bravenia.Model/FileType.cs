@@ -104,6 +104,35 @@ namespace Bravenia.Model
 		FILE_TYPE_TMP = 15,
 		PICASA = 16,
 		FLICKR = 17,
-		XBLOG = 18
+		XBLOG = 18,
+
+		// the names the main window and the material tray (010) give the kinds above
+		FT_NULL = Unknown,
+		UNKNOWN_TYPE = Unknown,
+		UNKNOW = Unknown,
+		FT_VIDEO = VIDEO,
+		PlaylistTypeMovie = VIDEO,
+		VIDEO_PLAYLIST = VIDEO,
+		MpegPlaylist = VIDEO,
+		FT_AUDIO = Audio,
+		PlaylistTypeSlideshow = IMAGE,
+		PhotoPlaylist = IMAGE,
+		PicturePlayList = IMAGE,
+		PICTURE_PLAYLIST = IMAGE,
+		PlaylistTypeMixed = VIDEL_IMAGE,
+		VIDEO_AND_PICTURE = VIDEL_IMAGE,
+		VideoAndPicture = VIDEL_IMAGE,
+		PC_PLAYLIST = VIDEL_IMAGE,
+		OW = OnlineAlbumPlaylist,
+		// and the kinds that only they name: title playlists (2D, 3D), the tray's Flash movies, 3D
+		// pictures and thumbnails, and the sorting of added files into supported, basic-edit-only
+		// and unsupported ones
+		Title = 23,
+		Title3D = 24,
+		Flash = 25,
+		Picture_3D = 26,
+		Thumbnail = 27,
+		basicEditItem = 28,
+		cannotSupport = 29
 	}
 }
