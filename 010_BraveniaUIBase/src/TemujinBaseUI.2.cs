@@ -482,7 +482,7 @@ namespace Bravenia.UI.Base
 				PowerManager powermanager = PowerManager.GetPowermanager();
 				if (powermanager != null)
 				{
-					powermanager.EndAllowScreen();
+					powermanager.AllowScreen();
 					// Screen blanking and timer power are given back to the system before the
 					// power manager instance is freed.
 					powermanager.AllowTimerPower(true);

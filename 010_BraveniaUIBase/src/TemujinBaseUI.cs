@@ -273,7 +273,7 @@ namespace Bravenia.UI.Base
                 Bravenia.Utility.PowerManager powerManager = Bravenia.Utility.PowerManager.GetPowermanager();
                 if (powerManager != null)
                 {
-                    powerManager.StartPreventScreen();
+                    powerManager.PreventScreen();
                     powerManager.PreventTimerPower(false);
                 }
 
@@ -670,6 +670,7 @@ namespace Bravenia.UI.Base
 
                 if (m_RunMode == StartMode.ContentEditor)
                 {
+                    ShowContentEditPage();
                     tabMainUI.SelectedIndex = 1;
                 }
                 else

@@ -69,6 +69,31 @@ namespace Bravenia.Utility
             CLIhelper.SetScreenLock(m_pPower, false);
         }
 
+        /// <summary>
+        /// Whether the system may sleep on its idle timer (false while a disc is being made).
+        /// </summary>
+        unsafe public void PreventTimerPower(bool allow)
+        {
+            CLIhelper.SetTimerPower(m_pPower, allow);
+        }
+
+        unsafe public void AllowTimerPower(bool allow)
+        {
+            CLIhelper.SetTimerPower(m_pPower, allow);
+        }
+
+        /// <summary>
+        /// Releases the one power manager; the next GetPowermanager makes a new one.
+        /// </summary>
+        public static void FreeInstance()
+        {
+            if (null != m_pThis)
+            {
+                m_pThis.Dispose();
+                m_pThis = null;
+            }
+        }
+
         #region IDisposable Implement
         /// <summary>
         /// m_pPower is static, so disposing frees the subject for every user. m_pThis stays set, so

@@ -1,5 +1,5 @@
 // Stand-in for the native C++ helpers of BraveniaUtility (log writer process, power subject,
-// auto-play cancel registration, DRP media library). The real ones are Windows DLLs; these keep
+// timer sleep allowance, auto-play cancel registration, DRP media library). The real ones are Windows DLLs; these keep
 // the managed wrappers running: the log goes to System.Diagnostics.Trace, power and auto-play
 // calls only record their state, and the DRP media object is created for a file that exists.
 using System;
@@ -10,7 +10,7 @@ using System.Runtime.InteropServices;
 namespace Bravenia.Utility
 {
     public struct ILogWriterProcess { public int Lines; }
-    public struct IPowerSubject { public int ScreenLock; }
+    public struct IPowerSubject { public int ScreenLock; public int TimerPowerAllowed; }
     public struct IPowerObserverProxyList { public int Count; }
     public struct IDrpMediaObject { public int Handle; }
 
@@ -46,6 +46,11 @@ namespace Bravenia.Utility
         public static void SetScreenLock(IPowerSubject* p, bool prevent)
         {
             if (p != null) p->ScreenLock += prevent ? 1 : -1;
+        }
+
+        public static void SetTimerPower(IPowerSubject* p, bool allow)
+        {
+            if (p != null) p->TimerPowerAllowed = allow ? 1 : 0;
         }
 
         public static uint RegisterQueryCancelAutoPlay() { return ++s_rotCookie; }
