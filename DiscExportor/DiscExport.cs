@@ -395,18 +395,41 @@ namespace Bravenia.Logic.DiscExportor
         /// Starts the export of the project to the disc in the chosen drive (emptied first when
         /// eraseDisc is set); the callback hears how it goes, on other threads. No running server,
         /// a project whose definition cannot be written, no chosen drive, or a definition that the
-        /// server refuses
-        /// (a file it names is missing) fails at once, with the reason in GetLastError.
+        /// server refuses (a file it names is missing) fails at once, with the reason in
+        /// GetLastError.
         /// </summary>
         public DiscExportResult ExportDisc(bool eraseDisc, IDiscExportCallbackRef callback)
+        {
+            return StartExport(MakeExportDefinition(), eraseDisc, callback);
+        }
+
+        /// <summary>
+        /// Starts the BD-J update of the disc in the chosen drive (ProjectConverter's update
+        /// definition, added to what the disc holds), as ExportDisc does.
+        /// </summary>
+        public DiscExportResult UpdateBDJDisc(IDiscExportCallbackRef callback)
+        {
+            string definition = null;
+            if (m_projectManager != null)
+            {
+                ProjectConverter converter = new ProjectConverter();
+                converter.SetProjectData(m_projectManager.GetProjectData());
+                if (!converter.MakeUpdateFile(ref definition))
+                {
+                    definition = null;
+                }
+            }
+            return StartExport(definition, false, callback);
+        }
+
+        private DiscExportResult StartExport(string definition, bool eraseDisc, IDiscExportCallbackRef callback)
         {
             if (m_authoringServer == null)
             {
                 m_lastError = (uint)AuthoringServerResult.InitializeFailed;
                 return DiscExportResult.DISC_EXPORT_FAIL_SDK;
             }
-            string definition = MakeExportDefinition();
-            if (definition == null)
+            if (string.IsNullOrEmpty(definition))
             {
                 m_lastError = (uint)AuthoringServerResult.ERROR_FILE;
                 return DiscExportResult.DISC_EXPORT_FAIL_SDK;

@@ -6,8 +6,8 @@ namespace Bravenia.Logic.DiscExportor
     /// <summary>
     /// The disc exporter: it starts the authoring server in the program's language and for a disc
     /// type, watches the burner drives and reads the disc in the chosen drive, checks the local
-    /// disk space an export needs, and exports the project (the disc image made by the authoring
-    /// server, written by the burner).
+    /// disk space an export needs, and exports the project or the BD-J update (the disc image made
+    /// by the authoring server, written by the burner).
     /// </summary>
     public interface IDiscExport
     {
@@ -60,6 +60,8 @@ namespace Bravenia.Logic.DiscExportor
         uint GetLastError();
 
         DiscExportResult ExportDisc(bool eraseDisc, IDiscExportCallbackRef callback);
+
+        DiscExportResult UpdateBDJDisc(IDiscExportCallbackRef callback);
 
         void CancelExport();
     }

@@ -7,23 +7,25 @@ namespace Bravenia.UI.Base
 {
     /// <summary>
     /// Shows how a disc export goes in the progress window (012): the file conversion page while
-    /// the disc image is made, the disc write page while it is written, the error page when the
-    /// export fails. The exporter reports from its own threads; the pages are changed on the
+    /// the disc image is made (for a BD-J update, the disc write page in its update step), the
+    /// disc write page while it is written, the error page when the export fails. The exporter reports from its own threads; the pages are changed on the
     /// window's thread. The window closes itself when the export has ended well.
     /// </summary>
     internal class DiscExportProgressReporter : IDiscExportCallbackRef
     {
         private readonly DiscExporterProgressUI m_progressUI;
         private readonly Func<string> m_errorMessage;
+        private readonly bool m_isBDJUpdate;
         private DiscExporterFileConvert m_fileConvertPage;
         private DiscExporterDiscWrite m_discWritePage;
         private bool m_isClosed;
 
         /// <param name="errorMessage">The text of the error page, asked for when the export fails.</param>
-        public DiscExportProgressReporter(DiscExporterProgressUI progressUI, Func<string> errorMessage)
+        public DiscExportProgressReporter(DiscExporterProgressUI progressUI, Func<string> errorMessage, bool isBDJUpdate)
         {
             m_progressUI = progressUI;
             m_errorMessage = errorMessage;
+            m_isBDJUpdate = isBDJUpdate;
             m_progressUI.Closed += delegate { m_isClosed = true; };
         }
 
@@ -43,6 +45,11 @@ namespace Bravenia.UI.Base
 
         public void FileConvertProgress(uint state, uint percent, uint totalPercent)
         {
+            if (m_isBDJUpdate)
+            {
+                ShowOnDiscWritePage(DiscExporterDiscWrite.DiscWritePhase.BDJUpdate, percent, totalPercent);
+                return;
+            }
             OnWindowThread(delegate
             {
                 if (m_fileConvertPage == null)
@@ -57,13 +64,18 @@ namespace Bravenia.UI.Base
 
         public void DiscWriteProgress(uint percent, uint totalPercent)
         {
+            ShowOnDiscWritePage(DiscExporterDiscWrite.DiscWritePhase.DiscWrite, percent, totalPercent);
+        }
+
+        private void ShowOnDiscWritePage(DiscExporterDiscWrite.DiscWritePhase phase, uint percent, uint totalPercent)
+        {
             OnWindowThread(delegate
             {
                 if (m_discWritePage == null)
                 {
                     m_discWritePage = m_progressUI.ShowDiscWritePage();
-                    m_discWritePage.UpdateDiscWritePhaseIno(DiscExporterDiscWrite.DiscWritePhase.DiscWrite);
                 }
+                m_discWritePage.UpdateDiscWritePhaseIno(phase);
                 m_discWritePage.UpdateDiscWriteProgressInfo(percent, 0);
                 m_discWritePage.UpdateDiscWriteTotalProgressInfo(totalPercent, 0);
             });

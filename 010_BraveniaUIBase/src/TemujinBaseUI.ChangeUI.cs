@@ -21,10 +21,11 @@ namespace Bravenia.UI.Base
         /// Opens the child window of the given type with its argument (ITemujinBaseUI).
         /// The previews take a list of the files to play: either the index to start at followed by
         /// the files, or the files alone (played from the start), or the disc preview's play info.
-        /// PlayUI begins the writing of the disc once its checks have passed (OnClickStartExport).
+        /// PlayUI begins the writing of the disc once its checks have passed (OnClickStartExport);
+        /// UpdateBDJ writes the BD-J update to it.
         /// The online album viewers, the slideshow players, the recorded date editor, the opening
-        /// movie change, the BD-J update and the intermediate file list have no window in this
-        /// program; those types open nothing.
+        /// movie change and the intermediate file list have no window in this program; those types
+        /// open nothing.
         /// </summary>
         public void ChangeUI(TemujinChildrenUIType uiType, object param)
         {
@@ -32,6 +33,10 @@ namespace Bravenia.UI.Base
             {
                 case TemujinChildrenUIType.PlayUI:
                     StartDiscExport();
+                    break;
+
+                case TemujinChildrenUIType.UpdateBDJ:
+                    StartBDJUpdate();
                     break;
 
                 case TemujinChildrenUIType.Play:

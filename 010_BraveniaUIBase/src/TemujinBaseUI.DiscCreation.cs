@@ -43,10 +43,34 @@ namespace Bravenia.UI.Base
             }
 
             DiscExporterProgressUI progressUI = new DiscExporterProgressUI();
-            DiscExportProgressReporter reporter = new DiscExportProgressReporter(progressUI, GetDiscExportErrorMessage);
+            DiscExportProgressReporter reporter = new DiscExportProgressReporter(progressUI, GetDiscExportErrorMessage, false);
             progressUI.ShowFileConvertPage();
-            DiscExportResult result = m_DiscExport.ExportDisc(eraseDisc, reporter);
-            if (result != DiscExportResult.DISC_EXPORT_SUCCESS)
+            ShowDiscExportProgress(progressUI, reporter, m_DiscExport.ExportDisc(eraseDisc, reporter));
+        }
+
+        /// <summary>
+        /// The BD-J update of the disc in the drive (the BD-J update menu item), shown on the disc
+        /// write page.
+        /// </summary>
+        private void StartBDJUpdate()
+        {
+            if (m_DiscExport == null)
+            {
+                return;
+            }
+            DiscExporterProgressUI progressUI = new DiscExporterProgressUI();
+            DiscExportProgressReporter reporter = new DiscExportProgressReporter(progressUI, GetDiscExportErrorMessage, true);
+            progressUI.ShowDiscWritePage().UpdateDiscWritePhaseIno(DiscExporterDiscWrite.DiscWritePhase.BDJUpdate);
+            ShowDiscExportProgress(progressUI, reporter, m_DiscExport.UpdateBDJDisc(reporter));
+        }
+
+        /// <summary>
+        /// An export that could not start is told with the exporter's error; a started one is
+        /// followed in the progress window until it ends or the window is closed (which stops it).
+        /// </summary>
+        private void ShowDiscExportProgress(DiscExporterProgressUI progressUI, DiscExportProgressReporter reporter, DiscExportResult startResult)
+        {
+            if (startResult != DiscExportResult.DISC_EXPORT_SUCCESS)
             {
                 ShowMessageWithErrorID(StringLoader.AUTHORING_SERVER_ID, (int)m_DiscExport.GetLastError());
                 EndDiscExport();

@@ -129,6 +129,23 @@ namespace Tests.DiscCreation
         }
 
         [Fact]
+        public void BdjUpdateIsAddedToWhatTheDiscHolds()
+        {
+            string movie = Path.Combine(m_dir, "trip.mpg");
+            File.WriteAllBytes(movie, new byte[] { 1, 2, 3 });
+            File.WriteAllText(Path.Combine(m_disc, "earlier.m2ts"), "earlier");
+            DiscExport exporter = ExporterWithDriveE(DvdProject(movie));
+            ExportWatcher watcher = new ExportWatcher();
+
+            Assert.Equal(DiscExportResult.DISC_EXPORT_SUCCESS, exporter.UpdateBDJDisc(watcher));
+
+            Assert.True(watcher.Ended.WaitOne(10000));
+            Assert.True(watcher.Completed);
+            Assert.True(File.Exists(Path.Combine(m_disc, "earlier.m2ts")));
+            Assert.True(File.Exists(Path.Combine(m_disc, "Definition.xml")));
+        }
+
+        [Fact]
         public void DiskSpaceCheckPassesAProjectThatFitsTheWorkDrive()
         {
             string movie = Path.Combine(m_dir, "trip.mpg");
