@@ -24,9 +24,11 @@ namespace Tests.DiscCreation
         private readonly string m_dir;
         private readonly string m_disc;
         private readonly string m_burnerFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DiscBurner.xml");
+        private readonly string m_shippedBurnerFile;
 
         public DiscExportTests()
         {
+            m_shippedBurnerFile = File.Exists(m_burnerFile) ? File.ReadAllText(m_burnerFile) : null;
             m_dir = Path.Combine(Path.GetTempPath(), "discexporttest-" + Guid.NewGuid().ToString("N"));
             m_disc = Path.Combine(m_dir, "disc");
             Directory.CreateDirectory(m_disc);
@@ -36,7 +38,14 @@ namespace Tests.DiscCreation
 
         public void Dispose()
         {
-            File.Delete(m_burnerFile);
+            if (m_shippedBurnerFile != null)
+            {
+                File.WriteAllText(m_burnerFile, m_shippedBurnerFile);
+            }
+            else
+            {
+                File.Delete(m_burnerFile);
+            }
             Directory.Delete(m_dir, true);
         }
 
