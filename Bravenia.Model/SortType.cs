@@ -23,6 +23,7 @@ namespace Bravenia.Model
 		Title = OneRotate,
 		Auto = OneRotate,
 		Add = OneRotate,
+		byAddedOrder = OneRotate,
 		SORT_NAME = OneRotate,
 		TakenDate = TakenTime,
 		ByDateTaken = TakenTime,

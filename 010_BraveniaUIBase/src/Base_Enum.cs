@@ -169,6 +169,7 @@ namespace Bravenia.UI.Base
     public enum StartSource
     {
         ProjectFile,
+        Temujin = ProjectFile,
         Onimusha,
         Omacase,
         PMB,

@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows.Threading;
 using ASProxy;
 using Bravenia.Logic.DiscEditor;
+using Bravenia.Logic.DiscPreview;
 using Bravenia.Logic.DiscExportor;
 using Bravenia.Logic.Player;
 using Bravenia.Logic.ProjectManagement;
@@ -15,7 +16,8 @@ namespace Bravenia.Logic.TemujinApp
     /// The editor's logic, one object of each part, handed out through the Get*Interface calls:
     /// the project manager (016) owns the contents and disc models, the contents editor (011) edits
     /// the contents model with the undo history (011), the disc editor (007) edits the disc model
-    /// over the authoring server that the disc exporter starts.
+    /// over the authoring server that the disc exporter starts, and the disc menu preview (the
+    /// DiscPreview library) reads the project through the same server.
     /// The constructor builds and joins them and starts the authoring server, so that the start
     /// screen can ask the disc editor which templates are usable; Initialize then loads the
     /// templates of the server (again after the server was restarted).
@@ -31,6 +33,7 @@ namespace Bravenia.Logic.TemujinApp
         private readonly ContentsEditor m_contentsEditor;
         private readonly DiscEditorManager m_discEditor;
         private readonly DiscExport m_discExport;
+        private readonly DiscPreviewManager m_discPreview;
         private PlayerWrapper m_player;
         private bool m_isInitialize = false;
 
@@ -51,8 +54,11 @@ namespace Bravenia.Logic.TemujinApp
             m_discEditor = new DiscEditorManager();
             m_discEditor.SetDiscModel(m_projectManager.GetDiscModel());
 
+            m_discPreview = new DiscPreviewManager(m_projectManager);
+
             m_discExport = new DiscExport(m_projectManager);
             m_discExport.CreateAuthoringServer2(m_langType);
+            m_discPreview.SetAuthoringServerInterface(m_discExport.GetAuthoringServerInterface());
             if (m_discEditor.SetAuthoringServerInterface(m_discExport.GetAuthoringServerInterface()))
             {
                 m_discEditor.LoadUsableTemplates();
@@ -85,6 +91,7 @@ namespace Bravenia.Logic.TemujinApp
         public bool Initialize()
         {
             m_discExport.CreateAuthoringServer2(m_langType);
+            m_discPreview.SetAuthoringServerInterface(m_discExport.GetAuthoringServerInterface());
             if (!m_discEditor.SetAuthoringServerInterface(m_discExport.GetAuthoringServerInterface()))
             {
                 return false;
@@ -126,6 +133,11 @@ namespace Bravenia.Logic.TemujinApp
         public IDiscExport GetDiscExporterInterface()
         {
             return m_discExport;
+        }
+
+        public IDiscPreview GetDiscPreviewInterface()
+        {
+            return m_discPreview;
         }
 
         public PlayerWrapper GetPlayerInterface()
