@@ -3,6 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Interop;
+using Bravenia.Logic.PMBPlayList;
+using Bravenia.Logic.ProjectManagement;
+using Bravenia.Model;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Utility;
 
@@ -91,6 +94,55 @@ namespace Bravenia.UI.Base
         public void AddContentFromAlbum()
         {
             ChangeUI(TemujinChildrenUIType.OnlineAlbumAddUIType, null);
+        }
+
+        /// <summary>
+        /// The contents that the photo browser handed over (its content information, in
+        /// m_ProjectFileName) are read through the playlist import (008) and added to the project;
+        /// what they carry besides the files is put on the added items afterwards
+        /// (m_nextPMBContentsTray). Whoever waits for them is released when the add has ended, or
+        /// at once when nothing can be added.
+        /// </summary>
+        private void AddPMBDataToProject()
+        {
+            try
+            {
+                IPlayList playList = new PlayListBuilder(m_ProjectFileName).Build();
+                if (playList == null)
+                {
+                    SetAddContentsFromPMBEvent();
+                    return;
+                }
+                playList.SetProjectManager(m_ProjectManager);
+                ArrayList contentsTray = new ArrayList();
+                ArrayList mediaId = new ArrayList();
+                ArrayList needConvertFileList = new ArrayList();
+                PROJECT_ERROR result = playList.PrepareData(ref contentsTray, ref mediaId, ref needConvertFileList);
+                if (result != PROJECT_ERROR.SUCCESS)
+                {
+                    ShowProjectErrorMsg(result);
+                    SetAddContentsFromPMBEvent();
+                    return;
+                }
+                m_nextPMBContentsTray = contentsTray;
+                ArrayList files = new ArrayList();
+                foreach (object content in contentsTray)
+                {
+                    MediaFileProperty prop = content as MediaFileProperty;
+                    if (prop != null)
+                    {
+                        files.Add(prop.FileFullPath);
+                    }
+                }
+                if (files.Count == 0 || !AddFileToLogic(files, null, false, AddFileFromType.PMB))
+                {
+                    SetAddContentsFromPMBEvent();
+                }
+            }
+            catch (Exception)
+            {
+                SetAddContentsFromPMBEvent();
+            }
         }
 
         private void OnClickAddFileFromDialog(object sender, RoutedEventArgs e)
