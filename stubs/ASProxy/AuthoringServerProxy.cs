@@ -4,7 +4,8 @@
 //     <Category DiscType="0|1|2" ID="guid" Name="..."> <Template ID="guid" Name="..." Thumbnail="..."/> </Category>
 //     <Transition ID="guid" PluginID="guid" Name="..." File="..."/>
 //   </AuthoringServer>
-// A missing catalogue serves nothing.
+// Thumbnail and File are named relative to the catalogue's folder (or in full). A missing
+// catalogue serves nothing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,9 +19,11 @@ namespace ASProxy
         private readonly List<XElement> m_categories = new List<XElement>();
         private readonly List<XElement> m_transitions = new List<XElement>();
         private string m_workFolder = string.Empty;
+        private readonly string m_catalogFolder;
 
         public AuthoringServerProxy(string catalogFile)
         {
+            m_catalogFolder = Path.GetDirectoryName(Path.GetFullPath(catalogFile));
             if (File.Exists(catalogFile))
             {
                 XElement root = XDocument.Load(catalogFile).Root;
@@ -103,7 +106,7 @@ namespace ASProxy
             XElement template = templates[(int)index];
             info.SetTemplateID(ToLGuid((string)template.Attribute("ID")));
             info.SetName((string)template.Attribute("Name") ?? string.Empty);
-            info.SetThumbnailPath((string)template.Attribute("Thumbnail") ?? string.Empty);
+            info.SetThumbnailPath(InCatalogFolder((string)template.Attribute("Thumbnail")));
             return AuthoringServerResult.ASR_OK;
         }
 
@@ -123,8 +126,13 @@ namespace ASProxy
             info.SetTransitionID(ToLGuid((string)transition.Attribute("ID")));
             info.SetPluginID(ToLGuid((string)transition.Attribute("PluginID")));
             info.SetName((string)transition.Attribute("Name") ?? string.Empty);
-            info.SetTransitionFilePath((string)transition.Attribute("File") ?? string.Empty);
+            info.SetTransitionFilePath(InCatalogFolder((string)transition.Attribute("File")));
             return AuthoringServerResult.ASR_OK;
+        }
+
+        private string InCatalogFolder(string file)
+        {
+            return string.IsNullOrEmpty(file) ? string.Empty : Path.Combine(m_catalogFolder, file);
         }
 
         private static LGuid ToLGuid(string text)

@@ -3,10 +3,10 @@
 //   <DiscBurner>
 //     <Drive Letter="E" Name="E:\ BD-RE" Folder="..." MediaType="BD25_BD_RE" Capacity="25025314816"/>
 //   </DiscBurner>
-// A drive holds a disc while its folder exists; the disc is blank while the folder is empty. An
-// eject empties the drive until its folder is written again. Writing copies a disc image folder
-// into the drive's folder, refusing an image larger than the room left on the disc. No file, no
-// drives.
+// The folder is named relative to DiscBurner.xml's folder (or in full). A drive holds a disc while
+// its folder exists; the disc is blank while the folder is empty. An eject empties the drive until
+// its folder is written again. Writing copies a disc image folder into the drive's folder, refusing
+// an image larger than the room left on the disc. No file, no drives.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -38,7 +38,8 @@ namespace DiscBurner
                 BurnerDrive burnerDrive = new BurnerDrive();
                 burnerDrive.Letter = (sbyte)char.ToUpperInvariant(((string)drive.Attribute("Letter"))[0]);
                 burnerDrive.Name = (string)drive.Attribute("Name") ?? burnerDrive.Letter.ToString(CultureInfo.InvariantCulture);
-                burnerDrive.Folder = (string)drive.Attribute("Folder");
+                string folder = (string)drive.Attribute("Folder");
+                burnerDrive.Folder = string.IsNullOrEmpty(folder) ? folder : Path.Combine(Path.GetDirectoryName(Path.GetFullPath(settingsFile)), folder);
                 burnerDrive.MediaType = (MediaType)Enum.Parse(typeof(MediaType), (string)drive.Attribute("MediaType") ?? "MEDIA_NONE");
                 burnerDrive.Capacity = (ulong?)drive.Attribute("Capacity") ?? 0;
                 m_drives.Add(burnerDrive);

@@ -2,7 +2,8 @@
 // in UploadServices.xml beside the program:
 //   <services><service id="" name="" order="" contentType="video/mp4" maxDuration="" maxSize=""
 //     maxWidth="" maxHeight="" folder=""/></services>
-// (maxDuration in seconds, -1 or left out when the service gives none; maxSize in bytes).
+// (maxDuration in seconds, -1 or left out when the service gives none; maxSize in bytes; folder
+// named relative to the program's folder, or in full).
 // Uploading to a service copies the movie into its folder, reporting the copy's progress, and
 // gives the copy's address. Without that file there is no service.
 using System;
@@ -137,6 +138,10 @@ namespace Poolbar.HelperFacade
                 MaxWidth = (int)ReadLong(item, "maxWidth", 0);
                 MaxHeight = (int)ReadLong(item, "maxHeight", 0);
                 Folder = item.GetAttribute("folder");
+                if (Folder.Length > 0)
+                {
+                    Folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Folder);
+                }
             }
 
             public string ServiceId { get; private set; }

@@ -126,7 +126,7 @@ namespace Tests.DiscEditor
             chosen.SetCurrentTransitionIndex(1);
             Assert.True(m_editor.SaveSlideShow(chosen));
             Assert.Equal(Wipe, m_model.GetSlideShow().GetTransitionID());
-            Assert.Equal("wipe.wmv", m_model.GetSlideShow().GetTransitionFilePath());
+            Assert.Equal(Path.Combine(Path.GetTempPath(), "wipe.wmv"), m_model.GetSlideShow().GetTransitionFilePath());
             Assert.True(m_editor.ReleaseSlideShowCollection());
 
             Assert.True(m_editor.InitlizeSlideShowCollection());
