@@ -632,14 +632,14 @@ namespace Bravenia
         }
 
         /// <summary>
-        /// Maps the template set value from the editor to a start-menu choice: 1 means any menu, 6
-        /// BD only, 7 DVD only. Any other value, or a failed query, gives the not-running result.
+        /// Maps the template set value from the editor to a start-menu choice: 7 means any menu, 6
+        /// BD only, 1 DVD only. Any other value, or a failed query, gives the not-running result.
         /// </summary>
         private ctdeDefinition.StartMenuCheck CheckUsableTemplates()
         {
-            const uint ANYMENUS = 1;
+            const uint ANYMENUS = 7;
             const uint BDONLY = 6;
-            const uint DVDONLY = 7;
+            const uint DVDONLY = 1;
 
             ctdeDefinition.StartMenuCheck res = ctdeDefinition.StartMenuCheck.IMO_StartMenuCheck_NotRunning;
 
