@@ -105,6 +105,18 @@ namespace Bravenia.Model
 		PICASA = 16,
 		FLICKR = 17,
 		XBLOG = 18,
+		FILE_TYPE_VIDEO = VIDEO,
+		FILE_TYPE_PICTURE = IMAGE,
+		MoviePlaylist = VIDEO,
+		StillPlaylist = IMAGE,
+		MixedPlaylist = VIDEL_IMAGE,
+		OnlinePlaylistType1 = OnlineAlbumPlaylist,
+		OnlinePlaylistType2 = 19,
+		// which title the disc menu preview edits: none, the disc's, a playlist's, a file's
+		ASPECT_UNDEF = Unknown,
+		ASPECT_DISC = 20,
+		ASPECT_PLIST = 21,
+		ASPECT_VFILTER = 22,
 
 		// the names the main window and the material tray (010) give the kinds above
 		FT_NULL = Unknown,

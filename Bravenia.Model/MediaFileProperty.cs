@@ -69,6 +69,12 @@ namespace Bravenia.Model
 		public bool Is3D { get; set; }
 		/// <summary>The user has set the file to be shown as 3D</summary>
 		public bool IsSetTo3D { get; set; }
+		/// <summary>How the user set the file to be shown as 3D</summary>
+		public string ManualSet3DType { get; set; }
+		/// <summary>A .jps picture, shown as 3D whatever the user set</summary>
+		public bool IsSetJPS3D { get; set; }
+		/// <summary>The file's title in the disc menu</summary>
+		public string Title { get; set; }
 		/// <summary>How the contents views show the file</summary>
 		public DisplayModel PlayModel { get; set; }
 		/// <summary>Added since the contents view was last shown</summary>

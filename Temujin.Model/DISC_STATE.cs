@@ -8,6 +8,8 @@ namespace Temujin.Model
 		DISC_STATE_NEW_DISC = DT_MEDIA_ONLY,
 		DT_Format = 1,
 		DT_Add = 2,
+		ADD_STATE = DT_Add,
+		DISC_STATE_APPEND_DVD_VIDEO = DT_Add,
 		DS_OPENNING_MOVIE = 3
 	}
 }

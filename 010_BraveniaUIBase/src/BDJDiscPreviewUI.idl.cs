@@ -27,7 +27,7 @@ using Grid = System.Windows.Controls.Grid;
 
 namespace Bravenia.UI.Base
 {
-    public partial class BDJDiscPreviewUI : Page, IPreviewCallbackRef
+    public partial class BDJDiscPreviewPage : Page, IPreviewCallbackRef
     {
         #region variables_definitions
         #region private_variable
@@ -187,7 +187,7 @@ namespace Bravenia.UI.Base
 
         private static readonly string TOPMENUGRID = "topMenuGrid";
 
-        public BDJDiscPreviewUI()
+        public BDJDiscPreviewPage()
         {
             InitializeComponent();
         }

@@ -3,6 +3,8 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using Bravenia.Logic.DiscPreview;
+using PlayContents = Bravenia.Logic.DiscPreview.PlayContents;
+using Image = System.Windows.Controls.Image;
 using Bravenia.UI.ResourceLoad;
 using System.Windows.Media.Imaging;
 using System.Windows;
@@ -22,7 +24,7 @@ using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {
-    public partial class BDJDiscPreviewUI
+    public partial class BDJDiscPreviewPage
     {
         #region menuPlaylist_Subcontent_item_click
         /// <summary>
@@ -168,7 +170,7 @@ namespace Bravenia.UI.Base
                         // StartPoint is not rejected here.
                         if (currentIndex < onlinePlayCommand.PlayContentsList[0].ContentDef.Count)
                         {
-                            DiscPrevieOnlineStill onlineStill = onlinePlayCommand.PlayContentsList[0].ContentDef[currentIndex] as DiscPrevieOnlineStill;
+                            PartsContenDefOnlineStill onlineStill = onlinePlayCommand.PlayContentsList[0].ContentDef[currentIndex] as PartsContenDefOnlineStill;
                             if (onlineStill != null)
                             {
                                 // Copies only index, playListId and serviceId into a new
@@ -1913,7 +1915,7 @@ namespace Bravenia.UI.Base
                     m_TemujinUI.IsReadFromProject = false;
 
                     m_layoutStrategy = LayoutStrategy.GetLayoutStrategy(currentImage, BindingGrid, parts, PreviewType.BDJ, menuFolderID, this);
-                    m_layoutFactory = LayoutFactory.GetLayoutFactory(m_layoutStrategy, BindingGrid);
+                    m_layoutFactory = new LayoutFactory(m_layoutStrategy, BindingGrid);
                     m_layoutFactory.CreateLayout();
                     // Enabling the button after the layout is built lets
                     // BDJsettingbtnShowSubMenuIsEnabled check the menu count that was just filled.

@@ -11,7 +11,7 @@ using Bravenia.Utility.StateManagerLogic;
 
 namespace Bravenia.UI.Base
 {
-    public partial class BDJDiscPreviewUI
+    public partial class BDJDiscPreviewPage
     {
         private bool IsFirstOnLoad = true;
 

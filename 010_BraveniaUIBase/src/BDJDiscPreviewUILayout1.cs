@@ -7,7 +7,7 @@ using Temujin.Model;
 
 namespace Bravenia.UI.Base
 {
-    public partial class BDJDiscPreviewUI
+    public partial class BDJDiscPreviewPage
     {
         #region Image_display_and_visible
         /// <summary>
@@ -35,7 +35,7 @@ namespace Bravenia.UI.Base
                         {
                             int width = 0;
                             int height = 0;
-                            edit.GetDimension(out width, out height);
+                            edit.GetDimension(ref width, ref height);
                             BitmapImage img = new BitmapImage();
                             img.BeginInit();
                             img.CacheOption = BitmapCacheOption.OnLoad;

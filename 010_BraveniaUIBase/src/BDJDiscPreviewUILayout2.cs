@@ -10,7 +10,7 @@ using Bravenia.Model;
 
 namespace Bravenia.UI.Base
 {
-    public partial class BDJDiscPreviewUI
+    public partial class BDJDiscPreviewPage
     {
         #region Setting_treeview,menuitem_class_resource
         /// <summary>
@@ -269,6 +269,7 @@ namespace Bravenia.UI.Base
                 trvMovieMenu.Visibility = Visibility.Visible;
 
                 BDJSettingTreeviewFoucs();
+                RaiseUpdateTreeEvent();
             }
             else
             {

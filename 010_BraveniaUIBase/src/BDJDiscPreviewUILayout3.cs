@@ -10,7 +10,7 @@ using Bravenia.UI.ResourceLoad;
 
 namespace Bravenia.UI.Base
 {
-    public partial class BDJDiscPreviewUI
+    public partial class BDJDiscPreviewPage
     {
         #region Setting_main_UI_class_resource
         public void BDJsettingCurItemKeyFocus()

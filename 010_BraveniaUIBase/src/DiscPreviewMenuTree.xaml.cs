@@ -14,13 +14,6 @@ namespace Bravenia.UI.Base
     /// DiscPreviewMenuTree.xaml 的交互逻辑
     /// </summary>
 
-    // 事件传递函数
-    /// <summary>
-    /// 缩略图事件委托。
-    /// </summary>
-    /// <param name="menuFolder"></param>
-    public delegate void DiscPreviewUpdateEventHandler(Bravenia.Logic.DiscPreview.DiscPreviewMenuFolder menuFolder);
-
     /// <summary>
     /// 菜单显示栏。
     /// </summary>

@@ -25,6 +25,7 @@ using Bravenia.UI.ResourceLoad;
 using Bravenia.Logic.TemujinApp;
 using Bravenia.Logic.DiscEditor;
 using Bravenia.Logic.DiscPreview;
+using PlayContents = Bravenia.Logic.DiscPreview.PlayContents;
 using Bravenia.Utility;
 using Bravenia.UI.Base.PreviewInlineEdit;
 using ASProxy;

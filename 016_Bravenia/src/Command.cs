@@ -41,6 +41,14 @@ namespace Utility
 			set { m_playContents = value; }
 		}
 
+		/// <summary>The command's button can be used (as PlayCommand.enable)</summary>
+		public bool enable
+		{
+			get { return m_enable; }
+			set { m_enable = value; }
+		}
+
+		private bool m_enable = true ;
 		private string m_caption ;  
 		private string m_type ;  
 		private SlideShowInformation m_slideShow ;  

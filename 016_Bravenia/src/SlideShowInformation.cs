@@ -116,6 +116,14 @@ namespace Utility
 			set { m_outPointFrame = value; }
 		}
 
+		/// <summary>The music file's path</summary>
+		public string ContentPath
+		{
+			get { return m_contentPath; }
+			set { m_contentPath = value; }
+		}
+
+		private string m_contentPath ;
 		private int m_contentId ;  
 		private long m_inPointFrame ; 
 		private long m_outPointFrame ; 
@@ -144,6 +152,14 @@ namespace Utility
 			set { m_audioList = value; }
 		}
 
+		/// <summary>Pictures are shown in random order</summary>
+		public bool useShuffle
+		{
+			get { return m_useShuffle; }
+			set { m_useShuffle = value; }
+		}
+
+		private bool m_useShuffle ;
 		private long m_playTime ;  
 		private Collection<Audio> m_audioList ;  
 	}
@@ -178,6 +194,29 @@ namespace Utility
 			set { m_count = value; }
 		}
 
+		/// <summary>The menu button's contents (of a preview's button layout)</summary>
+		public Collection<PartsContenDef> partsContenDef
+		{
+			get { return m_partsContenDef; }
+			set { m_partsContenDef = value; }
+		}
+
+		/// <summary>The index that playback starts at, and the chapter in it</summary>
+		public int start
+		{
+			get { return m_start; }
+			set { m_start = value; }
+		}
+
+		public int startChapterIndex
+		{
+			get { return m_startChapterIndex; }
+			set { m_startChapterIndex = value; }
+		}
+
+		private Collection<PartsContenDef> m_partsContenDef ;
+		private int m_start ;
+		private int m_startChapterIndex ;
 		private int m_playlistId ;  
 		private int m_from ;  
 		private int m_count ;  

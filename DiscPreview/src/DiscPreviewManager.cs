@@ -16,6 +16,8 @@ namespace Bravenia.Logic.DiscPreview
     public class DiscPreviewManager : IDiscPreview
     {
         private const string ONLINE_PLAYLISTS = "OnlinePlayLists";
+        private const string CALENDER_LIST = "PartOfYearLists";
+        private const string MAP_VIEW = "MapView";
         private const string STILL = "still";
 
         private readonly IProjectManager m_projectManager;
@@ -240,6 +242,22 @@ namespace Bravenia.Logic.DiscPreview
                             converted.OnlinePlayListsList = new ObservableCollection<DiscPreviewMenuFolder>();
                         }
                         converted.OnlinePlayListsList.Add(ToMenuFolder(child));
+                    }
+                    else if (child.type == CALENDER_LIST)
+                    {
+                        if (converted.CalenderList == null)
+                        {
+                            converted.CalenderList = new ObservableCollection<DiscPreviewMenuFolder>();
+                        }
+                        converted.CalenderList.Add(ToMenuFolder(child));
+                    }
+                    else if (child.type == MAP_VIEW)
+                    {
+                        if (converted.MapViewList == null)
+                        {
+                            converted.MapViewList = new ObservableCollection<DiscPreviewMenuFolder>();
+                        }
+                        converted.MapViewList.Add(ToMenuFolder(child));
                     }
                     else
                     {

@@ -23,6 +23,8 @@ namespace Bravenia.Logic.DiscPreview
         private double m_margin;
         private ObservableCollection<DiscPreviewMenuFolder> m_menuFolderList;
         private ObservableCollection<DiscPreviewMenuFolder> m_onlinePlayListsList;
+        private ObservableCollection<DiscPreviewMenuFolder> m_calenderList;
+        private ObservableCollection<DiscPreviewMenuFolder> m_mapViewList;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -120,6 +122,24 @@ namespace Bravenia.Logic.DiscPreview
         {
             get { return m_onlinePlayListsList; }
             set { m_onlinePlayListsList = value; }
+        }
+
+        /// <summary>
+        /// The calendar folders ("PartOfYearLists") under a top menu.
+        /// </summary>
+        public ObservableCollection<DiscPreviewMenuFolder> CalenderList
+        {
+            get { return m_calenderList; }
+            set { m_calenderList = value; }
+        }
+
+        /// <summary>
+        /// The map view folders ("MapView") under a top menu.
+        /// </summary>
+        public ObservableCollection<DiscPreviewMenuFolder> MapViewList
+        {
+            get { return m_mapViewList; }
+            set { m_mapViewList = value; }
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Temujin.Model;
+using Bravenia.Model;
 using Bravenia.Logic.DiscEditor;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Logic.TemujinApp;

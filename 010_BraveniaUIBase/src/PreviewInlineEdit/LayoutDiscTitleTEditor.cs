@@ -128,7 +128,7 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
         /// </summary>
         private void AttachBindingProperty()
         {
-            ControlInfo controlInfo = m_PropertyOwner.CommandInformation.ContorlInfo;
+            ControlInformation controlInfo = m_PropertyOwner.CommandInformation.ContorlInfo;
             Collection<BindingElements> bindings = new Collection<BindingElements>
             {
                 new BindingElements("", controlInfo.Width, ""),

@@ -71,9 +71,9 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
             PlayOptInformation playOptInfo = this.m_commandInformation.OperationInfo as PlayOptInformation;
             if (playOptInfo != null)
             {
-                // This cast assumes a play operation here always belongs to a BDJDiscPreviewUI
+                // This cast assumes a play operation here always belongs to a BDJDiscPreviewPage
                 // page; any other page type throws InvalidCastException.
-                this.m_menuFolderType = ((BDJDiscPreviewUI)playOptInfo.OperatePage).CurrentMenuFolder.MenuFolderType;
+                this.m_menuFolderType = ((BDJDiscPreviewPage)playOptInfo.OperatePage).CurrentMenuFolder.MenuFolderType;
 
                 // An unlisted folder type adds no edit item and leaves itemHeader empty, so the
                 // play item below gets a blank header.

@@ -11,6 +11,7 @@ using Temujin.Model;
 using Bravenia.UI.Base;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Model;
+using Chapter = Bravenia.Model.Chapter;
 
 namespace Bravenia.UI.Base.PreviewInlineEdit
 {

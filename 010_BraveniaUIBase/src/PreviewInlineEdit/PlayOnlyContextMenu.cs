@@ -36,14 +36,14 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
 
         /// <summary>
         /// With no play operation the menu stays empty, and the cast below assumes the operating
-        /// page is a BDJDiscPreviewUI.
+        /// page is a BDJDiscPreviewPage.
         /// </summary>
         private void CreateMenuItem()
         {
             PlayOptInformation playOptInfo = this.m_commandInformation.OperationInfo as PlayOptInformation;
             if (playOptInfo != null)
             {
-                this.m_menuFolderType = ((BDJDiscPreviewUI)playOptInfo.OperatePage).CurrentMenuFolder.MenuFolderType;
+                this.m_menuFolderType = ((BDJDiscPreviewPage)playOptInfo.OperatePage).CurrentMenuFolder.MenuFolderType;
                 switch (this.m_menuFolderType)
                 {
                     case "OnlineChapters":

@@ -29,6 +29,7 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
     {
         // 再生Command
         PlayCommand,
+        DiscPlayCommand = PlayCommand,
         // タイトル表示編集
         TitleEditCommand,
         // Disc Title表示編集
@@ -46,6 +47,8 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
     {
         // BDJ(Disc互換／無)
         BDJ,
+        Preview2 = BDJ,
+        Live = BDJ,
         // DVD
         DVD,
     };

@@ -7,7 +7,7 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
     /// テキストボックスのTextChanged処理
     /// </summary>
     /// <remarks></remarks>
-    class TitleTextBoxTextChangedOpt : Bravenia.UI.Base.IControlOperation
+    class TitleTextBoxTextChangedOpt : IControlOperation
     {
         private LayoutTitleTextBox m_EventOwner;
 
@@ -45,7 +45,7 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
         #endregion
     }
 
-    class DiscTitleTextBoxLostfocusOpt : Bravenia.UI.Base.IControlOperation
+    class DiscTitleTextBoxLostfocusOpt : IControlOperation
     {
         private LayoutDiscTitleTextBox m_EventOwner;
 
@@ -82,7 +82,7 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
         #endregion
     }
 
-    class TitleTextBoxLostfocusOpt : Bravenia.UI.Base.IControlOperation
+    class TitleTextBoxLostfocusOpt : IControlOperation
     {
         private LayoutTitleTextBox m_EventOwner;
 

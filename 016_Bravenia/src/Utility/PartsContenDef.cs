@@ -174,6 +174,11 @@ namespace Bravenia.Utility
             get { return m_commandType; }
             set { m_commandType = value; }
         }
+        /// <summary>
+        /// The user has set the content to be shown as 3D, and how
+        /// </summary>
+        public bool IsSetTo3D { get; set; }
+        public string ManualSet3DType { get; set; }
     }
 
 
