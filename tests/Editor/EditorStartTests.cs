@@ -85,6 +85,30 @@ namespace Tests.Editor
         }
 
         [Fact]
+        public void VMPFileAnalyzer_ReadsTheMaterialsOfAMovieStoryProject()
+        {
+            // The project as the movie story maker saves it before handing it over with /input.
+            string dir = Path.Combine(Path.GetTempPath(), "EditorStartTests");
+            Directory.CreateDirectory(dir);
+            string vmp = Path.Combine(dir, "story.vmp");
+            File.WriteAllText(vmp,
+                "<project xmlns=\"http://xmlns.sony.net/pelvovan/vcm\" uuid=\"1\"><settings template=\"\"/>" +
+                "<contents><material file=\"C:/m/a.jpg\" dateTime=\"\"/><material file=\"C:/m/b.mp4\" dateTime=\"\"/></contents>" +
+                "<sceneList><scene file=\"C:/m/x.mp4\" begin=\"0\" duration=\"1\"/></sceneList></project>");
+            string noContents = Path.Combine(dir, "empty.vmp");
+            File.WriteAllText(noContents, "<project xmlns=\"http://xmlns.sony.net/pelvovan/vcm\"><settings/></project>");
+
+            var materials = new System.Collections.Generic.Dictionary<string, VMPContentInfo>();
+            Assert.True(new VMPFileAnalyzer().VMPFileParser(vmp, materials));
+            Assert.Equal(new[] { "C:/m/a.jpg", "C:/m/b.mp4" }, materials.Keys);
+            Assert.Null(materials["C:/m/a.jpg"].m_ManualSet3DType);
+
+            var none = new System.Collections.Generic.Dictionary<string, VMPContentInfo>();
+            Assert.False(new VMPFileAnalyzer().VMPFileParser(noContents, none));
+            Assert.False(new VMPFileAnalyzer().VMPFileParser(Path.Combine(dir, "missing.vmp"), none));
+        }
+
+        [Fact]
         public void ProjectNameManager_KeepsTheCounterForAnOtherName()
         {
             ProjectNameManager names = new ProjectNameManager();
