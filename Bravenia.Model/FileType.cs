@@ -112,11 +112,12 @@ namespace Bravenia.Model
 		MixedPlaylist = VIDEL_IMAGE,
 		OnlinePlaylistType1 = OnlineAlbumPlaylist,
 		OnlinePlaylistType2 = 19,
-		// which title the disc menu preview edits: none, the disc's, a playlist's, a file's
+		// the kind of item whose title the disc menu preview edits (as the contents model tells
+		// it): a BD-J playlist (the disc as a playlist), a picture playlist, a movie playlist or file
 		ASPECT_UNDEF = Unknown,
-		ASPECT_DISC = 20,
-		ASPECT_PLIST = 21,
-		ASPECT_VFILTER = 22,
+		ASPECT_DISC = VIDEL_IMAGE,
+		ASPECT_PLIST = IMAGE,
+		ASPECT_VFILTER = VIDEO,
 
 		// the names the main window and the material tray (010) give the kinds above
 		FT_NULL = Unknown,
@@ -145,6 +146,10 @@ namespace Bravenia.Model
 		Picture_3D = 26,
 		Thumbnail = 27,
 		basicEditItem = 28,
-		cannotSupport = 29
+		cannotSupport = 29,
+		/// <summary>No kind could be told (the files of a list are neither movies nor pictures)</summary>
+		Invalid = Unknown,
+		/// <summary>Files added into a playlist (the tray's add-to-playlist drop)</summary>
+		ContentOfPlayList = 30
 	}
 }
