@@ -298,7 +298,7 @@ namespace Bravenia.UI.Base
                 {
                     if (m_BDJContentEditUI != null)
                     {
-                        ContentEditBDJ contentBDJEdit = m_BDJContentEditUI as ContentEditBDJ;
+                        BDJContentEditDialog contentBDJEdit = m_BDJContentEditUI as BDJContentEditDialog;
                         // The request to move focus into the playlist edit box is honoured once
                         // and then cleared.
                         if (contentBDJEdit.IsNeedMoveFocusToListAreaEditBox)
@@ -313,7 +313,7 @@ namespace Bravenia.UI.Base
                 {
                     if (m_ContentEditUI != null)
                     {
-                        ContentEditDVD contentDVDEdit = m_ContentEditUI as ContentEditDVD;
+                        ContentEditDialog contentDVDEdit = m_ContentEditUI as ContentEditDialog;
                         if (contentDVDEdit.IsNeedMoveFocusToListAreaEditBox)
                         {
                             Keyboard.Focus(contentDVDEdit.EditBoxOfHDMVPlayList);
