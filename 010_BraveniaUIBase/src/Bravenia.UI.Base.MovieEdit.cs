@@ -17,6 +17,7 @@ using System.Text;
 using Bravenia.Logic.ProjectManagement;
 using Bravenia.Model;
 using Bravenia.UI.ctdeDefinition;
+using Bravenia.UI.Editor;
 namespace Bravenia.UI.Base
 {
     /// <summary>

@@ -8,6 +8,7 @@ using Bravenia.Logic.TemujinApp;
 using Temujin.Model;
 using Bravenia.UI.Play;
 using Bravenia.Model;
+using Bravenia.UI.Editor;
 namespace Bravenia.UI.Base
 {
 	/// <summary>
