@@ -251,6 +251,7 @@ namespace Bravenia.UI.Base
             try
             {
                 // Index 1 is taken as the content-edit tab of tabMainUI.
+                ShowContentEditPage();
                 tabMainUI.SelectedIndex = 1;
             }
             catch { }
