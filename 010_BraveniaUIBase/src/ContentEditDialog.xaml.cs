@@ -21,6 +21,7 @@ using System.Linq;
 using System.Windows.Interop;
 using Microsoft.Windows.Themes;
 using Bravenia.Model;
+using Chapter = Bravenia.Model.Chapter;
 #endregion
 
 namespace Bravenia.UI.Base
