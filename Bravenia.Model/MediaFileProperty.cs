@@ -85,8 +85,34 @@ namespace Bravenia.Model
 		public bool IsSelected { get; set; }
 		/// <summary>The file's format</summary>
 		public MediaFileType FType { get; set; }
+		/// <summary>How the movie is coded (MVC / side by side tell its 3D kind)</summary>
+		public VideoCodecEnum VideoCodec { get; set; }
+		/// <summary>The file came from a movie story (VMP) project</summary>
+		public bool IsVMPContents { get; set; }
+		/// <summary>The file came from the photo library (PMB)</summary>
+		public bool IsPMB { get; set; }
+		/// <summary>The tray shows the file under the mouse</summary>
+		public bool IsMouseOver { get; set; }
+		/// <summary>The file's scenes were taken from the editor's cache, not read again</summary>
+		public bool IsAddChapterFromCache { get; set; }
+		/// <summary>Cuts made in the movie, and their count before the edit under way</summary>
+		public int CutCount { get; set; }
+		public int PreCutCount { get; set; }
 
 
+
+		/// <summary>Marks the file as used by one more playlist.</summary>
+		public void AddPlaylistIcon(PlaylistIcon icon)
+		{
+			if (PlayListIcons == null)
+			{
+				PlayListIcons = new Collection<PlaylistIcon>();
+			}
+			if (icon != null)
+			{
+				PlayListIcons.Add(icon);
+			}
+		}
 
 		/// <summary>Appends the scenes to the file's chapter list.</summary>
 		public void AddChapter(Collection<Chapter> chapters)

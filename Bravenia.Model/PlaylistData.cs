@@ -37,6 +37,8 @@ namespace Bravenia.Model
 		public string OldName { get; set; }
 		/// <summary>The playlist chosen in its list</summary>
 		public bool IsSelected { get; set; }
+		/// <summary>Made since the contents view was last shown (the view opens on it)</summary>
+		public bool IsNew { get; set; }
 		// a web album shown as a playlist (FileType.OnlineAlbumPlaylist)
 		public string AlbumID { get; set; }
 		public string AlbumUrl { get; set; }

@@ -7,6 +7,9 @@ namespace Temujin.Model
 		DT_MEDIA_ONLY = 0,
 		DISC_STATE_NEW_DISC = DT_MEDIA_ONLY,
 		DT_Format = 1,
+		/// <summary>010's names: the disc is formatted before writing / a new project writes onto blank media</summary>
+		FORMATE = DT_Format,
+		READY = DT_MEDIA_ONLY,
 		DT_Add = 2,
 		ADD_STATE = DT_Add,
 		DISC_STATE_APPEND_DVD_VIDEO = DT_Add,

@@ -16,5 +16,19 @@ namespace Temujin.Model
 		/// <summary>Whether the template may still be changed (false once an opening movie is made automatically)</summary>
 		public bool GetCanChangeFlag() { return m_canChange; }
 		public void SetCanChangeFlag(bool flag) { m_canChange = flag; }
+
+		private int m_templateIndex;
+		private string m_thumbnailPath = string.Empty;
+
+		/// <summary>
+		/// The template's place in its category, for projects that name it by number (ClickToDvd
+		/// projects) rather than by ID; 0, the category's first, when the project named none.
+		/// </summary>
+		public int GetTemplateIndex() { return m_templateIndex; }
+		public void SetTemplateIndex(int index) { m_templateIndex = index; }
+
+		/// <summary>The folder of the template's pictures (the story maker names it its template folder)</summary>
+		public string GetThumbnailPath() { return m_thumbnailPath; }
+		public void SetThumbnailPath(string path) { m_thumbnailPath = path ?? string.Empty; }
 	}
 }

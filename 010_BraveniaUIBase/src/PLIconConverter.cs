@@ -27,7 +27,8 @@ namespace Bravenia.UI.Base
             if (paramInt > 0 && paramInt <= iData)
             {
                 // A clone is returned so the binding target never shares the stored icon instance.
-                BitmapSource returnSource = collValue[paramInt - 1].Icon.Clone();
+                BitmapSource stored = collValue[paramInt - 1].Icon as BitmapSource;
+                BitmapSource returnSource = stored == null ? null : stored.Clone();
                 WeakReference wrSource = new WeakReference(returnSource);
                 returnSource = (BitmapSource)wrSource.Target;
                 return returnSource;

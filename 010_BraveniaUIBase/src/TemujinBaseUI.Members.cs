@@ -212,6 +212,16 @@ namespace Bravenia.UI.Base
                 case Bravenia.Logic.ProjectManagement.PROJECT_ERROR.CANT_OPEN_PROJECT_FILE:
                     id = ID_CANT_OPEN_PROJECT_FILE;
                     break;
+                case Bravenia.Logic.ProjectManagement.PROJECT_ERROR.VERSION_NOT_SURPPORT:
+                    id = ID_PROJECT_VERSION_NOT_SUPPORT;
+                    break;
+                case Bravenia.Logic.ProjectManagement.PROJECT_ERROR.VERSION_ERROR:
+                    id = ID_PROJECT_VERSION_ERROR;
+                    break;
+                case Bravenia.Logic.ProjectManagement.PROJECT_ERROR.VERSION_CHANGEADJUST:
+                    // a warning: the project still opens
+                    ShowMessageBox(m_StringLoader.GetString(ID_PROJECT_VERSION_CHANGEADJUST), m_messageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Warning);
+                    return;
                 default:
                     id = ID_INVALID_OPEN_PROJECT;
                     break;

@@ -106,6 +106,25 @@ namespace Bravenia.Logic.ProjectManagement
         /// return value, rather than only read.
         /// </summary>
         PROJECT_TYPE JudgeProjectType(string filePath, ref bool flag);
+
+		/// <summary>
+		/// JudgeProjectType as the editor's main window asks it: also tells how many converted
+		/// files of an older project are listed but no longer edited (their caches are dropped
+		/// before the read).
+		/// </summary>
+		PROJECT_TYPE JudgeProjectType(string filePath, ref bool flag, ref int unEditedConvertedFileCount);
+
+		/// <summary>Reports the progress of the next project read to the dialog.</summary>
+		void AttachProgressObj(Bravenia.Model.ProgressInfo progress);
+
+		/// <summary>Appends the web album playlists (OnlinePlayList) of the project read last.</summary>
+		void GetOnlinePlaylist(ArrayList onlinePlaylists);
+
+		/// <summary>Adds the files of a ClickToDvd project into a playlist of the open project.</summary>
+		PROJECT_ERROR ReadCtdProjectVEC(string filePath, Bravenia.Model.PlaylistData playlistData, ref ArrayList needConvertedFileList);
+
+		/// <summary>The files read by the last ReadCtdProjectVEC.</summary>
+		ArrayList GetVECData();
 	}
 
 	/// <summary>
@@ -142,7 +161,20 @@ namespace Bravenia.Logic.ProjectManagement
 		/// <summary>Names of the playlist import (008)</summary>
 		PTE_ERR_NONE = SUCCESS,
 		PTE_ERR_CORRUPTED_FILES = CANT_OPEN_PROJECT_FILE,
-		PTE_ERR_GENERALERROR = PROJECT_ERROR_UNKNOWN
+		PTE_ERR_GENERALERROR = PROJECT_ERROR_UNKNOWN,
+
+		/// <summary>Names the editor's main window and material tray (010) use</summary>
+		FILE_LIST_IS_NOT_EXIST = CANT_FIND_FILES,
+		INVALID_PROJECT = CANT_OPEN_PROJECT_FILE,
+		PROJECT_INCORRECT_FORMAT = CANT_OPEN_PROJECT_FILE,
+		/// <summary>Read, but some of its files could not be taken in</summary>
+		PARTIAL_SUCCESS = 8,
+		/// <summary>Saved by a newer version this one cannot read</summary>
+		VERSION_NOT_SURPPORT = 9,
+		/// <summary>The version written in the project cannot be told</summary>
+		VERSION_ERROR = 10,
+		/// <summary>Saved by a newer version; read after taking its settings down to this one's</summary>
+		VERSION_CHANGEADJUST = 11
 	}
 
 	/// <summary>
@@ -166,6 +198,8 @@ namespace Bravenia.Logic.ProjectManagement
 		/// クリックトゥーDVD保存のファイル
 		/// </summary>
 		CLICKTODVD = 2,
+		/// <summary>A ClickToDvd project: it names no disc type, the user chooses one (010)</summary>
+		DISCPROJECT = CLICKTODVD,
 
 		/// <summary>
 		/// 上記以外のファイル
@@ -180,7 +214,13 @@ namespace Bravenia.Logic.ProjectManagement
 		/// <summary>
 		/// ファイルが壊れている場合
 		/// </summary>
-		FILE_RUINED = 5
+		FILE_RUINED = 5,
+
+		/// <summary>
+		/// A project of the online disc service (010 keeps the preview open for it); this program
+		/// makes none, so JudgeProjectType never returns it
+		/// </summary>
+		ONLINEDISCPROJECT = 6
 	}
 
     /// <summary>

@@ -344,6 +344,57 @@ namespace Bravenia.Logic.ProjectManagement
         }
 
         /// <summary>
+        /// JudgeProjectType with the count of converted files of an older project that are listed
+        /// but no longer edited. This program keeps no such files between projects (its converted
+        /// files are listed in the converted-file table, told by flag), so the count is always 0
+        /// and the editor reads the project without first dropping its caches.
+        /// </summary>
+        public virtual PROJECT_TYPE JudgeProjectType(String filePath, ref bool flag, ref int unEditedConvertedFileCount)
+        {
+            unEditedConvertedFileCount = 0;
+            return JudgeProjectType(filePath, ref flag);
+        }
+
+        /// <summary>
+        /// The project's files are read into its contents model, which reports each file added to
+        /// the progress objects attached to it.
+        /// </summary>
+        public virtual void AttachProgressObj(Bravenia.Model.ProgressInfo progress)
+        {
+            if (progress != null)
+            {
+                m_projectData.GetContentsModel().AttachProgressObj(progress);
+            }
+        }
+
+        /// <summary>
+        /// Appends an OnlinePlayList for each web album playlist of the project (the playlists of
+        /// kind OnlineAlbumPlaylist, with their album and service).
+        /// </summary>
+        public virtual void GetOnlinePlaylist(ArrayList onlinePlaylists)
+        {
+            if (onlinePlaylists == null)
+            {
+                return;
+            }
+            Collection<Bravenia.Model.PlaylistData> playlists = new Collection<Bravenia.Model.PlaylistData>();
+            m_projectData.GetContentsModel().GetPlaylistData(playlists);
+            foreach (Bravenia.Model.PlaylistData playlist in playlists)
+            {
+                if (playlist != null && playlist.Type == Bravenia.Model.FileType.OnlineAlbumPlaylist)
+                {
+                    OnlinePlayList online = new OnlinePlayList();
+                    online.PlayListType = playlist.Type;
+                    online.Name = playlist.Name;
+                    online.ServiceId = playlist.ServiceID;
+                    online.AlbumId = playlist.AlbumID;
+                    online.ServiceType = (int)playlist.ServiceType;
+                    onlinePlaylists.Add(online);
+                }
+            }
+        }
+
+        /// <summary>
         /// Same classification as JudgeProjectType.
         /// </summary>
         public virtual PROJECT_TYPE IfOnimushaFile(String filePath, ref bool flag)
