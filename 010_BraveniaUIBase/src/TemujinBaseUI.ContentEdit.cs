@@ -56,6 +56,16 @@ namespace Bravenia.UI.Base
             }
         }
 
+        /// <summary>
+        /// After the division editor changed a movie, the disc space is counted again and the
+        /// content edit window shows the changed movie.
+        /// </summary>
+        public void RushDiscSpaceForEditor()
+        {
+            UpdateUIAfterAddOrRemoveFile(true, true);
+            RefreshContentEditUI();
+        }
+
         /// <summary>The error of a web album that could not be read, as the network error list words it.</summary>
         public void ShowMessageWithOnlineAlbume(DataErrorEventArgs e)
         {
