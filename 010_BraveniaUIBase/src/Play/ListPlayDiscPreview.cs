@@ -30,7 +30,7 @@ namespace Bravenia.UI.Play
             Content = new Grid();
         }
 
-        public void Initialize(Bravenia.Logic.TemujinApp.TemujinApp temujinApp)
+        public virtual void Initialize(Bravenia.Logic.TemujinApp.TemujinApp temujinApp)
         {
             m_player = temujinApp == null ? null : temujinApp.GetPlayerInterface();
         }
