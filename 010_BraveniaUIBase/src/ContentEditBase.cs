@@ -24,6 +24,8 @@ namespace Bravenia.UI.Base
     {
         // The drag data format of contents dragged out of the list view.
         internal const string DragContentsFormat = "ContentEditBase.Contents";
+        // The drag data format of a playlist dragged in its list.
+        internal const string DragPlaylistFormat = "ContentEditBase.Playlist";
         private const double ZoomStep = 10;
         // A title holds at most 99 chapters, one for each content of its playlist.
         private const int MaxContentsPerPlaylist = 99;
@@ -33,7 +35,8 @@ namespace Bravenia.UI.Base
         private IUndoRedo m_UndoRedo = null;
         private IDiscEditorManager m_DiscEditorManager = null;
         private ListViewDisplayer m_ListViewDisplayer = null;
-        private Point m_DragStartPoint;
+        private Point? m_ContentsDragStart;
+        private PlaylistData m_DraggedPlaylist = null;
         private bool m_IsDragging = false;
         private ListBoxItem m_DragOverItem = null;
 
@@ -403,19 +406,55 @@ namespace Bravenia.UI.Base
             }
         }
 
+        /// <summary>A press in a playlist list starts afresh: no playlist is being dragged yet.</summary>
         public void OnPreviewMouseDown(object sender, MouseEventArgs e, ListView listView, bool isTextEditing)
         {
-            if (e != null && listView != null && !isTextEditing)
+            if (!isTextEditing)
             {
-                m_DragStartPoint = e.GetPosition(listView);
+                m_DraggedPlaylist = null;
             }
         }
 
+        /// <summary>
+        /// Dragging the selected contents out of the list view: once the left button has moved far
+        /// enough from where it was pressed over an item, the contents go out as a drag.
+        /// </summary>
         public void OnListViewPreviewMouseMove(ListView listView, MouseEventArgs e)
         {
-            if (e.LeftButton != MouseButtonState.Pressed)
+            if (listView == null || e.LeftButton != MouseButtonState.Pressed)
+            {
+                m_ContentsDragStart = null;
+                return;
+            }
+            Point position = e.GetPosition(listView);
+            if (m_ContentsDragStart == null)
+            {
+                // the press must be on an item, not on the scroll bar or an empty place
+                DependencyObject over = e.OriginalSource as DependencyObject;
+                if (FindParent<ListViewItem>(over) != null && FindParent<ScrollBar>(over) == null)
+                {
+                    m_ContentsDragStart = position;
+                }
+                return;
+            }
+            Vector move = m_ContentsDragStart.Value - position;
+            if (m_IsDragging || listView.SelectedItems.Count == 0
+                || (Math.Abs(move.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(move.Y) < SystemParameters.MinimumVerticalDragDistance))
+            {
+                return;
+            }
+            ListViewSelectedItems.Clear();
+            ListViewSelectedItems.AddRange(listView.SelectedItems);
+            m_IsDragging = true;
+            try
+            {
+                DragDrop.DoDragDrop(listView, new DataObject(DragContentsFormat, new ArrayList(ListViewSelectedItems)), DragDropEffects.Copy | DragDropEffects.Move);
+            }
+            finally
             {
                 m_IsDragging = false;
+                m_ContentsDragStart = null;
+                SetDragContentStateOff(listView);
             }
         }
 
@@ -625,36 +664,29 @@ namespace Bravenia.UI.Base
 
         #region drag and drop
         /// <summary>
-        /// Starts dragging the selected contents out of the list view once the mouse has moved far
-        /// enough with the left button held; true when the drag changed the selection.
+        /// Drags a playlist of a playlist list to another place in it (the mouse has left the
+        /// press point with the left button held); true when the drag was made. needKeepSelection
+        /// tells that the dragged playlist was not the chosen one, so that the choice is kept.
         /// </summary>
         public bool MouseMoveOnListBoxItem(ListView listView, ListBoxItem item, ListBox playlistBox, ref bool needKeepSelection)
         {
-            if (listView == null || item == null || Mouse.LeftButton != MouseButtonState.Pressed)
+            PlaylistData playlist = item == null ? null : item.DataContext as PlaylistData;
+            if (playlist == null || playlist.IsAddModel || playlistBox == null || Mouse.LeftButton != MouseButtonState.Pressed)
             {
                 return false;
             }
-            Vector move = m_DragStartPoint - Mouse.GetPosition(listView);
-            if (Math.Abs(move.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(move.Y) < SystemParameters.MinimumVerticalDragDistance)
+            needKeepSelection = !item.IsSelected;
+            m_DraggedPlaylist = playlist;
+            try
             {
-                return false;
+                DragDrop.DoDragDrop(item, new DataObject(DragPlaylistFormat, playlist), DragDropEffects.Move);
             }
-            bool selectionChanged = false;
-            if (!item.IsSelected)
+            finally
             {
-                listView.SelectedItems.Clear();
-                item.IsSelected = true;
-                selectionChanged = true;
+                m_DraggedPlaylist = null;
+                SetDragContentStateOff(listView);
             }
-            ListViewSelectedItems.Clear();
-            ListViewSelectedItems.AddRange(listView.SelectedItems);
-            needKeepSelection = true;
-            m_IsDragging = true;
-            DataObject data = new DataObject(DragContentsFormat, new ArrayList(ListViewSelectedItems));
-            DragDrop.DoDragDrop(listView, data, DragDropEffects.Copy | DragDropEffects.Move);
-            m_IsDragging = false;
-            SetDragContentStateOff(listView);
-            return selectionChanged;
+            return true;
         }
 
         public void ShowContentDragingIcon(ListView listView)
@@ -754,7 +786,12 @@ namespace Bravenia.UI.Base
             PlaylistData target = item == null ? null : item.DataContext as PlaylistData;
             ArrayList contents = GetDraggedContents(e);
             bool canDrop = target != null && (e.Data.GetDataPresent(DataFormats.FileDrop) || (contents != null && target != selectedPlaylist));
-            if (canDrop && contents != null && contents.Count > 0)
+            if (e.Data.GetDataPresent(DragPlaylistFormat))
+            {
+                // a playlist moves only within its own list
+                canDrop = target != null && !target.IsAddModel && listBox != null && listBox.Items.Contains(e.Data.GetData(DragPlaylistFormat));
+            }
+            else if (canDrop && contents != null && contents.Count > 0)
             {
                 MediaFileProperty first = contents[0] as MediaFileProperty;
                 canDrop = first != null && (target.Type == first.Type || target.Type == FileType.FILE_TYPE_UNKNOWN);
@@ -793,6 +830,17 @@ namespace Bravenia.UI.Base
             isRefresh = false;
             PlaylistData target = item == null ? null : item.DataContext as PlaylistData;
             OnDragLeaveListBoxItem(item);
+            if (m_DraggedPlaylist != null)
+            {
+                // a playlist dropped on another of its list takes that one's place
+                int from = listBox == null ? -1 : listBox.Items.IndexOf(m_DraggedPlaylist);
+                int to = listBox == null || target == null ? -1 : listBox.Items.IndexOf(target);
+                if (Editor != null && from >= 0 && to >= 0 && from != to && !target.IsAddModel)
+                {
+                    isRefresh = Editor.SortPlaylist(target.Type, from, to);
+                }
+                return;
+            }
             if (target == null || Editor == null || ListViewSelectedItems.Count == 0 || target == selectedPlaylist)
             {
                 return;
