@@ -543,34 +543,57 @@ namespace Bravenia.UI.Base
         }
 
         /// <summary>
-        /// Of the contents chosen for deletion, those still in a playlist stay in the tray and are
-        /// only taken out of their playlist; the others leave the tray too.
+        /// Of the contents of a playlist that is being deleted (playlistFiles), those that another
+        /// playlist of the group still holds are only taken out of the playlist; the others move
+        /// to traySources and leave the tray too.
         /// </summary>
         public void CheckDeleteFileMethodData(ref ArrayList playlistFiles, ref ArrayList traySources, ObservableCollection<PlaylistData> playlists)
         {
-            if (traySources == null || playlists == null)
+            if (playlistFiles == null || playlistFiles.Count == 0)
             {
                 return;
             }
-            if (playlistFiles == null)
+            if (traySources == null)
             {
-                playlistFiles = new ArrayList();
+                traySources = new ArrayList();
             }
-            for (int i = traySources.Count - 1; i >= 0; i--)
+            // the playlist being deleted: the one of the group that holds all of the contents
+            PlaylistData owner = null;
+            if (playlists != null)
             {
-                MediaFileProperty source = traySources[i] as MediaFileProperty;
-                if (source == null)
-                {
-                    continue;
-                }
                 foreach (PlaylistData playlist in playlists)
                 {
-                    if (playlist.ContentsData != null && playlist.ContentsData.Contains(source))
+                    bool holdsAll = playlist.ContentsData != null;
+                    foreach (object file in playlistFiles)
                     {
-                        playlistFiles.Add(source);
-                        traySources.RemoveAt(i);
+                        holdsAll = holdsAll && playlist.ContentsData.Contains(file as MediaFileProperty);
+                    }
+                    if (holdsAll)
+                    {
+                        owner = playlist;
                         break;
                     }
+                }
+            }
+            for (int i = playlistFiles.Count - 1; i >= 0; i--)
+            {
+                MediaFileProperty file = playlistFiles[i] as MediaFileProperty;
+                bool usedElsewhere = false;
+                if (playlists != null && file != null)
+                {
+                    foreach (PlaylistData playlist in playlists)
+                    {
+                        if (playlist != owner && playlist.ContentsData != null && playlist.ContentsData.Contains(file))
+                        {
+                            usedElsewhere = true;
+                            break;
+                        }
+                    }
+                }
+                if (!usedElsewhere)
+                {
+                    traySources.Insert(0, playlistFiles[i]);
+                    playlistFiles.RemoveAt(i);
                 }
             }
         }
