@@ -296,7 +296,10 @@ namespace Bravenia.UI.Base
             e.Handled = true;
         }
 
-        /// <summary>The item at index loses its selection.</summary>
+        /// <summary>
+        /// The item at index (just selected) takes the keyboard focus, so that a selection of
+        /// several items goes on from it.
+        /// </summary>
         public void LstViewMissFocus(ListView listView, int index)
         {
             if (listView == null || index < 0 || index >= listView.Items.Count)
@@ -306,11 +309,7 @@ namespace Bravenia.UI.Base
             ListViewItem item = listView.ItemContainerGenerator.ContainerFromIndex(index) as ListViewItem;
             if (item != null)
             {
-                item.IsSelected = false;
-            }
-            else
-            {
-                listView.SelectedItems.Remove(listView.Items[index]);
+                item.Focus();
             }
         }
 
@@ -400,7 +399,7 @@ namespace Bravenia.UI.Base
         public void OnMouseLeftButtonDown(object sender, bool isTextEditing)
         {
             ListBox listBox = sender as ListBox ?? FindParent<ListBox>(sender as DependencyObject);
-            if (listBox != null && !isTextEditing && Mouse.DirectlyOver is Panel)
+            if (listBox != null && !isTextEditing)
             {
                 listBox.UnselectAll();
             }
