@@ -66,6 +66,8 @@ namespace Bravenia.UI.Base
         private const string ID_DISC_MSG_WARING_SBS_MATERIAL = "DISC_MSG_INPUTSBS";
         private const string ID_DRIVER_ISUSING = "DISC_MSG_DRIVER_ISUSING";
         private const string ID_INVALID_OPEN_PROJECT = "DISC_MSG_INVALID_OPEN_PROJECT";
+        /// <summary>The preview's answer when a BD-J menu's background movie (a template file) is missing</summary>
+        private const uint RLT_BDJ_FILE_NOT_EXIT_ID = (uint)ASProxy.AuthoringServerResult.ASR_ERR_TEMPLATE_FILE_NOT_FOUND;
         private const string ID_PROJECT_VERSION_NOT_SUPPORT = "DISC_MSG_PROJECT_VERSION_NOT_SUPPORT";
         private const string ID_PROJECT_VERSION_ERROR = "DISC_MSG_PROJECT_VERSION_ERROR";
         private const string ID_PROJECT_VERSION_CHANGEADJUST = "DISC_MSG_PROJECT_VERSION_CHANGEADJUST";
