@@ -52,6 +52,10 @@ namespace Bravenia.UI.Base
 
         private StringLoader m_AppStringLoader = new StringLoader();
 
+        private const int NORMAL_RESOLUTION = 614400; //(1024 * 600)
+        private const int NORMAL_WIDTH = 992;
+        private const int NORMAL_HEIGHT = 568;
+        private const int NORMAL_DPI = 96;
 
         private const string ID_CONFIRM_TO_LAUNCH_DPI_SCALE = "DISC_MSG_CONFIRM_TO_LAUNCH_DPI_SCALE";
         private const string ID_CONFIRM_TO_LAUNCH_SCREEN_RESOLUTION = "DISC_MSG_CONFIRM_TO_LAUNCH_SCREEN_RESOLUTION";
@@ -275,7 +279,13 @@ namespace Bravenia.UI.Base
                     break;
             }
 
-            bRet = StartChecks.IsNeedUpdate(dsv, cmv);
+            // Versions are compared as plain strings, not numerically, so "10.0" sorts below
+            // "2.5"; an empty installed version or an unknown product never reports a need to
+            // update.
+            if((!string.IsNullOrEmpty(dsv)) && !string.IsNullOrEmpty(cmv) && (cmv.CompareTo(dsv) > 0))
+            {
+                bRet = true;
+            }
             return bRet;
         }
 
@@ -289,20 +299,42 @@ namespace Bravenia.UI.Base
             }
             int width = SystemInfo.GetWindowScreenWidth();
             int height = SystemInfo.GetWindowScreenHeight();
+            int screenresolution = width * height;
             int dpiscale = SystemInfo.GetSystemDPI();
+            int basewidth = (NORMAL_WIDTH * dpiscale / NORMAL_DPI);
+            // The extra 32 pixels are added on top of the scaled client height; e.g. at 120 DPI
+            // the base size is 992*120/96 = 1240 by 568*120/96 + 32 = 742.
+            int baseheight = (NORMAL_HEIGHT * dpiscale / NORMAL_DPI) + 32; //Temujin UI bound).;
             // The confirmation is asked only when the screen is smaller than the scaled base size
-            // and the DPI is above 96 (StartChecks.GetScreenPrompt). Both prompts default to No,
-            // so pressing Enter or closing the box shuts the application down.
-            StartScreenPrompt prompt = StartChecks.GetScreenPrompt(width, height, dpiscale);
-            if (prompt != StartScreenPrompt.None)
+            // and the DPI is above 96; at 96 DPI a small screen launches without asking.
+            if (basewidth > width || baseheight > height)
             {
-                string caption = _stringResLoader.GetString(prompt == StartScreenPrompt.ScreenResolution ? ID_CONFIRM_TO_LAUNCH_SCREEN_RESOLUTION : ID_CONFIRM_TO_LAUNCH_DPI_SCALE);
-                string text = _stringResLoader.GetString(ID_DISC_COMMON_TITLEBAR_NAME);
-                MessageBoxResult ret = MessageBox.Show(caption, text, MessageBoxButton.YesNo, MessageBoxImage.Warning, MessageBoxResult.No);
-                if (ret != MessageBoxResult.Yes)
+                if (dpiscale > NORMAL_DPI)
                 {
-                    appmgr.CurrentApp.Shutdown();
-                    return false;
+                    MessageBoxResult ret = MessageBoxResult.Yes;
+
+                    // A screen of exactly 1024*600 pixels matches neither branch, so ret stays Yes
+                    // and the app starts without a prompt.
+                    if (screenresolution < NORMAL_RESOLUTION)
+                    {
+                        string caption = _stringResLoader.GetString(ID_CONFIRM_TO_LAUNCH_SCREEN_RESOLUTION);
+                        string text = _stringResLoader.GetString(ID_DISC_COMMON_TITLEBAR_NAME);
+                        ret = MessageBox.Show(caption, text, MessageBoxButton.YesNo, MessageBoxImage.Warning, MessageBoxResult.No);
+                    }
+                    else if (screenresolution > NORMAL_RESOLUTION)
+                    {
+                        string caption = _stringResLoader.GetString(ID_CONFIRM_TO_LAUNCH_DPI_SCALE);
+                        string text = _stringResLoader.GetString(ID_DISC_COMMON_TITLEBAR_NAME);
+                        // Both prompts default to No, so pressing Enter or closing the box shuts
+                        // the application down.
+                        ret = MessageBox.Show(caption, text, MessageBoxButton.YesNo, MessageBoxImage.Warning, MessageBoxResult.No); 
+                    }
+
+                    if (ret != MessageBoxResult.Yes)
+                    {
+                        appmgr.CurrentApp.Shutdown();
+                        return false;
+                    }
                 }
             }
             // This check runs after the screen prompts, so the user may confirm a prompt and the
