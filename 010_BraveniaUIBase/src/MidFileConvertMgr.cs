@@ -158,6 +158,31 @@ namespace Bravenia.UI.Base {
         }
 
         /// <summary>
+        /// The intermediate file to make of a source: beside the converted-file table (else in the
+        /// temporary folder), named after the source so that sources of the same name stay apart.
+        /// </summary>
+        public string GetMidFilePath(string sourceFile) {
+            string table = new RegistryEditor().ReadValue(PelvovanProject.TMJ4, TemujinModule.NONE, CONVERTED_FILE_MANAGEMENT_FILE_PATH);
+            string folder = string.IsNullOrEmpty(table) ? Path.GetTempPath() : Path.GetDirectoryName(table);
+            return Path.Combine(folder, Path.GetFileNameWithoutExtension(sourceFile) + "_"
+                + Guid.NewGuid().ToString("N").Substring(0, 8) + Path.GetExtension(sourceFile));
+        }
+
+        /// <summary>
+        /// Enters a finished conversion in the converted-file table that CheckFileState reads, with
+        /// the source's date written as CheckFileState compares it.
+        /// </summary>
+        public bool SetConvertedFile(string sourceFile, string midFile) {
+            MidFileInfo info = new MidFileInfo();
+            info.sourceFile = sourceFile;
+            info.midFile = midFile;
+            info.SourceDate = System.IO.File.GetLastWriteTimeUtc(sourceFile).Add(System.TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now))
+                .ToString("yyyy/MM/dd HH:mm:ss", DateTimeFormatInfo.InvariantInfo);
+            string table = new RegistryEditor().ReadValue(PelvovanProject.TMJ4, TemujinModule.NONE, CONVERTED_FILE_MANAGEMENT_FILE_PATH);
+            return !string.IsNullOrEmpty(table) && new XmlFileWriter().SetMidFileFormXml(info, table);
+        }
+
+        /// <summary>
         /// Lock the LockForMidFileMgr
         /// </summary>
         /// <param name="convertFileList">ArrayList which stores the convert file list</param>

@@ -22,9 +22,10 @@ namespace Bravenia.UI.Base
         /// The previews take a list of the files to play: either the index to start at followed by
         /// the files, or the files alone (played from the start), or the disc preview's play info.
         /// PlayUI begins the writing of the disc once its checks have passed (OnClickStartExport);
-        /// UpdateBDJ writes the BD-J update to it.
-        /// The online album viewers, the slideshow players, the recorded date editor, the opening
-        /// movie change and the intermediate file list have no window in this program; those types
+        /// UpdateBDJ writes the BD-J update to it; FILE_NOTEXIST_DISPLAY converts the files without
+        /// intermediate files (StartMidFileConvert) in MidFileConvertProgressUI.
+        /// The online album viewers, the slideshow players, the recorded date editor and the opening
+        /// movie change have no window in this program; those types
         /// open nothing.
         /// </summary>
         public void ChangeUI(TemujinChildrenUIType uiType, object param)
@@ -98,8 +99,32 @@ namespace Bravenia.UI.Base
                     ShowTemplateSelect();
                     break;
 
+                case TemujinChildrenUIType.FILE_NOTEXIST_DISPLAY:
+                    ShowMidFileConvertProgress(param as ArrayList);
+                    break;
+
                 default:
                     break;
+            }
+        }
+
+        /// <summary>
+        /// Converts the files StartMidFileConvert found without intermediate files, showing the
+        /// progress window beside the main window while it runs (StartMidFileConvert then reads
+        /// IsComplete).
+        /// </summary>
+        private void ShowMidFileConvertProgress(ArrayList convertFiles)
+        {
+            if (convertFiles == null)
+            {
+                return;
+            }
+            m_MidFileConvertProgressUI = new MidFileConvertProgressUI();
+            m_MidFileConvertProgressUI.StartConvert(convertFiles);
+            if (!m_MidFileConvertProgressUI.IsComplete)
+            {
+                m_MidFileConvertProgressUI.Owner = ModelWindowOwnerUtility.GetModelWindowOwner(MainWindow);
+                m_MidFileConvertProgressUI.Show();
             }
         }
 
