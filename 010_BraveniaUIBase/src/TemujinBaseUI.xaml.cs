@@ -184,7 +184,7 @@ namespace Bravenia.UI.Base
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void OnClickHelp(object sender, RoutedEventArgs e)
+        public void OnClickHelp(object sender, RoutedEventArgs e)
         {
             try
             {

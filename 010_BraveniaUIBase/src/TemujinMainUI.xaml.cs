@@ -334,6 +334,10 @@ namespace Bravenia.UI.Base
                     ChangePlayControlStatus();
                     BaseUI.OnClickAboutApplication(null, null);
                     break;
+                case ViewModeEnum.HelpMode:
+                    ChangePlayControlStatus();
+                    BaseUI.OnClickHelp(null, null);
+                    break;
                 case ViewModeEnum.BDJUpdateMode:
                     ChangePlayControlStatus();
                     BaseUI.OnClickBDJUpdateApplication(null, null);
@@ -509,6 +513,7 @@ namespace Bravenia.UI.Base
                     this.ChangeUI(ViewModeEnum.TemplateSelectMode);
                     break;
                 case MenuSelectEnum.Help:
+                    this.ChangeUI(ViewModeEnum.HelpMode);
                     break;
                 default:
                     break;
