@@ -153,9 +153,14 @@ namespace Bravenia.UI.SliderShowSetting
 
             MusicBoxInitializeParam param = InitializeParam();
             param.PathLocation = audioOpenPath;
-            // The owner window must implement ITemujinBaseUI; any other owner makes this cast
-            // throw.
-            ITemujinBaseUI wnd = (ITemujinBaseUI)window.Owner;
+            // The picker is opened by the main window (ITemujinBaseUI): the first owner up the
+            // chain that is one, as the settings may be opened over an edit window.
+            Window owner = window.Owner;
+            while (owner != null && !(owner is ITemujinBaseUI))
+            {
+                owner = owner.Owner;
+            }
+            ITemujinBaseUI wnd = (ITemujinBaseUI)owner;
             // Param is filled in by the picker, including Result, SelectedFiles and the saved
             // state.
             wnd.ChangeUI(TemujinChildrenUIType.MusicBoxUI, param);
