@@ -1,13 +1,14 @@
 using System.ComponentModel;
 using System.Windows.Media;
 using Poolbar.DataSource.ProjectData;
+using Poolbar.HelperFacade;
 
 namespace PbCore
 {
     /// <summary>
     /// The tray's item for one piece of material, carrying its thumbnail once it is drawn.
     /// </summary>
-    public abstract class MaterialAdvanceBase : IMaterialAdvanceBase, INotifyPropertyChanged
+    public abstract class MaterialAdvanceBase : IMaterialAdvanceBase, ISamuraiItemBase, INotifyPropertyChanged
     {
         private IMaterial m_Material;
         private ImageSource m_ImageSource;
@@ -23,6 +24,8 @@ namespace PbCore
         {
             get { return m_Material; }
         }
+
+        public samurai_state SamuraiState { get; set; }
 
         public abstract MaterialType Type { get; }
 

@@ -190,8 +190,8 @@ namespace PbCore
         }
 
         /// <summary>
-        /// Loads the project file on the calling (worker) thread, reporting through the track, and
-        /// puts its material into the tray on the program's thread. A file that cannot be read
+        /// Loads the project file on the calling (worker) thread, reporting through the track; each
+        /// material's tray item goes out through OnLoading (the loading window puts it in the tray). A file that cannot be read
         /// raises the load error event.
         /// </summary>
         public static void LoadProject(string fileName, IProjectTrack track)
@@ -227,8 +227,7 @@ namespace PbCore
             {
                 loaded++;
                 MaterialAdvanceBase item = PbMaterialMgr.CreateMaterialAdvance(material);
-                RunOnProgramThread(() => PbMaterialMgr.GetMaterialCollection().Add(item));
-                events.RaiseLoading(project, new LoadEventArgs(material, loaded, total));
+                events.RaiseLoading(project, new LoadEventArgs(item, loaded, total));
             }
             if (project.TimelineObject != null)
             {
@@ -598,18 +597,6 @@ namespace PbCore
                     oldHost.Child = null;
                 }
                 m_PlayHost.Child = picture;
-            }
-        }
-
-        private static void RunOnProgramThread(Action action)
-        {
-            if (null != Application.Current && !Application.Current.Dispatcher.CheckAccess())
-            {
-                Application.Current.Dispatcher.Invoke(action);
-            }
-            else
-            {
-                action();
             }
         }
 

@@ -187,6 +187,11 @@ namespace Briradex.PoolBar.Dialog
                     m_waitHandle.Set();
                     m_waitAddHandle.Set();
                 }
+                else if (null != m_loadProjectCommand)
+                {
+                    // The materials handed over while loading go into the tray on the task thread.
+                    ThreadTaskManager.Instance.AddCommand(m_loadProjectCommand);
+                }
             }
             else
             {
@@ -301,6 +306,9 @@ namespace Briradex.PoolBar.Dialog
             {
                 // The materials of the project are counted against this total.
                 TotalTime = (long)Param.TotalTimelength;
+                m_loadProjectCommand = new LoadProjectMaterialTaskCommand();
+                m_loadProjectCommand.TaskWorking += this.m_loadProjectCommand_TaskWorking;
+                m_loadProjectCommand.TaskWorkEnded += this.m_loadProjectCommand_TaskWorkEnded;
             }
             else
             {

@@ -81,6 +81,7 @@ namespace Briradex.PoolBar.Area.BackgroundMusic
             bgmListView.ItemsSource = bgmCollection;
             bgmListView.ItemClicked += new EventHandler<ItemClickedEventArgs>(OnItemClicked);
             bgmListView.MusicSelectedClicked += new EventHandler<RoutedEventArgs>(OnMusicSelected);
+            bgmListView.BgmListDoubleClick += new EventHandler(bgmListView_BgmListDoubleClick);
 
         }
         #endregion
@@ -1436,6 +1437,7 @@ namespace Briradex.PoolBar.Area.BackgroundMusic
         {
             bgmListView.ItemClicked -= OnItemClicked;
             bgmListView.MusicSelectedClicked -= OnMusicSelected;
+            bgmListView.BgmListDoubleClick -= bgmListView_BgmListDoubleClick;
             bgmListView.Dispose();
         }
 

@@ -1,4 +1,5 @@
-// Stands in for the analysis engine's ("Samurai") view of a material: its analysis state.
+// The analysis engine's ("Samurai") view of a material: its analysis state (the tray's
+// materials carry it).
 using Poolbar.HelperFacade;
 
 namespace PbCore
