@@ -2,6 +2,10 @@ using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
+// The program's code shares fixed temporary files, registry keys and singletons between the
+// areas under test, so the test classes run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace System.Runtime.CompilerServices
 {
     [AttributeUsage(AttributeTargets.Method, Inherited = false)]
