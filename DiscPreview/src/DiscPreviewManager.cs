@@ -19,6 +19,10 @@ namespace Bravenia.Logic.DiscPreview
         private const string CALENDER_LIST = "PartOfYearLists";
         private const string MAP_VIEW = "MapView";
         private const string STILL = "still";
+        private const string TOP_MENU = "TopMenu";
+        private const string PLAYLIST = "PlayList";
+        private const int PAGE_WIDTH = 720;
+        private const int PAGE_HEIGHT = 480;
 
         private readonly IProjectManager m_projectManager;
         private IAuthoringServerProxy m_authoringServer;
@@ -159,8 +163,8 @@ namespace Bravenia.Logic.DiscPreview
         }
 
         /// <summary>
-        /// The play menu of the menu folder that a details file describes, with its menu picture;
-        /// null when the file can't be read.
+        /// The play menu of the menu folder that a details file describes, with its menu picture
+        /// and its buttons (MakeParts); null when the file can't be read.
         /// </summary>
         public ObservableCollection<DiscPreviewSubOption> GetCurrentNodeInfoAsync(string detailFile, ref string imagePath, ref Parts parts)
         {
@@ -171,6 +175,7 @@ namespace Bravenia.Logic.DiscPreview
             }
             MenuFolder node = preview.menuFolderList[0];
             imagePath = (node.image != null && node.image.path != null) ? node.image.path : string.Empty;
+            parts = MakeParts(node, preview);
             ObservableCollection<DiscPreviewSubOption> options = new ObservableCollection<DiscPreviewSubOption>();
             if (node.option == null)
             {
@@ -213,6 +218,165 @@ namespace Bravenia.Logic.DiscPreview
             AuthoringServerResult result = Server.CancelGetDetailsFile();
             errCode = (uint)result;
             errType = result == AuthoringServerResult.ASR_OK ? DiscPreviewErrorType.NoError : DiscPreviewErrorType.ConnectError;
+        }
+
+        /// <summary>
+        /// The buttons of a menu page as the preview pages lay them out: a root part over the page
+        /// and one part per button, each on a row of its own (the details file gives no layout).
+        /// The disc title on a top menu; then for each playlist folder of the page (the page's own,
+        /// or those under it) its title box where it names a playlist of the project, its link
+        /// where it is another page, and its play button, which holds the thumbnail edit of the
+        /// first chapter where the playlist has a movie with chapters.
+        /// </summary>
+        private Parts MakeParts(MenuFolder node, PreviewDefinition preview)
+        {
+            Parts root = Part();
+            root.rect = Rect(0, PAGE_WIDTH, PAGE_HEIGHT);
+            root.partsList = new Collection<Parts>();
+            if (node.type == TOP_MENU)
+            {
+                Parts discTitle = Part();
+                discTitle.commandData.discTitleEditCommand = new DiscTitleEditCommand();
+                discTitle.commandData.discTitleEditCommand.enable = true;
+                root.partsList.Add(discTitle);
+            }
+            Collection<MenuFolder> playlists = new Collection<MenuFolder>();
+            PlayListsOf(node, playlists);
+            foreach (MenuFolder playlist in playlists)
+            {
+                if (playlist.matchid > 0)
+                {
+                    Parts title = Part();
+                    title.commandData.titleEditCommand = new TitleEditCommand();
+                    title.commandData.titleEditCommand.matchingId = playlist.matchid;
+                    title.commandData.titleEditCommand.currentValue = playlist.caption;
+                    root.partsList.Add(title);
+                }
+                if (playlist != node)
+                {
+                    Parts link = Part();
+                    link.commandData.transitCommand = new TransitCommand();
+                    link.commandData.transitCommand.linkedMenuFolderID = playlist.id;
+                    root.partsList.Add(link);
+                }
+                Command command = FirstCommand(playlist.option);
+                if (command != null)
+                {
+                    Parts play = Part();
+                    play.commandData.playCommand = ToPlayCommand(command, preview);
+                    Bravenia.Model.Chapter chapter = FirstChapter(playlist.matchid);
+                    if (chapter != null)
+                    {
+                        Parts thumbnail = Part();
+                        thumbnail.commandData.thumbnailEditCommand = new ThumbnailEditCommand();
+                        thumbnail.commandData.thumbnailEditCommand.matchingId = chapter.ID;
+                        play.partsList = new Collection<Parts> { thumbnail };
+                    }
+                    root.partsList.Add(play);
+                }
+            }
+            for (int i = 0; i < root.partsList.Count; i++)
+            {
+                int top = PAGE_HEIGHT * i / root.partsList.Count;
+                int bottom = PAGE_HEIGHT * (i + 1) / root.partsList.Count;
+                root.partsList[i].rect = Rect(top, PAGE_WIDTH, bottom);
+                if (root.partsList[i].partsList != null)
+                {
+                    root.partsList[i].partsList[0].rect = Rect(top, PAGE_WIDTH / 4, bottom);
+                }
+            }
+            return root;
+        }
+
+        private static Parts Part()
+        {
+            Parts part = new Parts();
+            part.commandData = new CommandData();
+            return part;
+        }
+
+        private static Rects Rect(int top, int right, int bottom)
+        {
+            Rects rect = new Rects();
+            rect.top = top;
+            rect.right = right;
+            rect.bottom = bottom;
+            return rect;
+        }
+
+        private static void PlayListsOf(MenuFolder folder, Collection<MenuFolder> playlists)
+        {
+            if (folder.type == PLAYLIST)
+            {
+                playlists.Add(folder);
+                return;
+            }
+            foreach (MenuFolder child in folder.menuFolderList)
+            {
+                PlayListsOf(child, playlists);
+            }
+        }
+
+        private static Command FirstCommand(Option option)
+        {
+            if (option != null)
+            {
+                foreach (SubOption subOption in option.subOption)
+                {
+                    if (subOption.comList.Count > 0)
+                    {
+                        return subOption.comList[0];
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A play command as a play button plays it: each play contents with the contents it
+        /// names, from its first one, and the slideshow's music with its files.
+        /// </summary>
+        private static Command ToPlayCommand(Command command, PreviewDefinition preview)
+        {
+            foreach (Bravenia.Utility.PlayContents playContents in command.playContents)
+            {
+                playContents.partsContenDef = ContentsOf(playContents.playlistId, command.type, preview);
+                playContents.start = playContents.from;
+            }
+            if (command.slideShow != null && command.slideShow.audioList != null)
+            {
+                foreach (Audio audio in command.slideShow.audioList)
+                {
+                    ContentsDef content = FindContent(audio.contentID, preview);
+                    audio.ContentPath = (content != null && content.source != null) ? content.source.filePath : string.Empty;
+                }
+            }
+            return command;
+        }
+
+        /// <summary>
+        /// The first chapter of the first movie with chapters in the project's playlist of the ID
+        /// (the chapter editor is opened on a chapter); null when there is none.
+        /// </summary>
+        private Bravenia.Model.Chapter FirstChapter(int playlistID)
+        {
+            Collection<Bravenia.Model.PlaylistData> playlists = new Collection<Bravenia.Model.PlaylistData>();
+            m_projectManager.GetProjectData().GetContentsModel().GetPlaylistData(playlists);
+            foreach (Bravenia.Model.PlaylistData playlist in playlists)
+            {
+                if (playlist.PlaylistID != playlistID)
+                {
+                    continue;
+                }
+                foreach (Bravenia.Model.MediaFileProperty file in playlist.ContentsData)
+                {
+                    if (file.Type == Bravenia.Model.FileType.VIDEO && file.ChapterList.Count > 0)
+                    {
+                        return file.ChapterList[0];
+                    }
+                }
+            }
+            return null;
         }
 
         private static uint TopMenuID(string definitionFile)

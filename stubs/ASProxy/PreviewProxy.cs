@@ -2,8 +2,10 @@
 // builds a plain menu from the authoring definition it is handed: a top menu holding a playlists
 // folder with one playlist folder for each content list of the definition (DVD/HDMV:
 // VideoContentList / StillContentList; BD-J: the ContentTray as one list), each playing its
-// contents. It renders no menu pictures and lays out no buttons. Files are written in the
-// server's work folder (the temporary folder when none was set):
+// contents. The details of the top menu (and of the playlists folder) hold the playlist folders
+// that its buttons lead to, each with its play command; a playlist is numbered by its matchingId
+// where it has one. It renders no menu pictures. Files are written in the server's work folder
+// (the temporary folder when none was set):
 //   PreviewDefinition.xml  <PreviewDefinition><MenuFolder id type visible selectable caption>...
 //   PreviewDetail_<id>.xml <PreviewDetail><ContentTray/><PlayListData/><MenuFolder ...><Option>...
 using System;
@@ -157,20 +159,19 @@ namespace ASProxy
                         play.Add(PlayContents(i));
                     }
                     folder.Add(new XElement("Option", new XElement("SubOption", new XAttribute("caption", "Play"), play)));
+                    XElement playlists = menuFolderID == TOP_MENU_ID ? Folder(PLAYLISTS_ID, "PlayLists", "PlayLists", false) : folder;
+                    for (int i = 0; i < m_lists.Count; i++)
+                    {
+                        playlists.Add(PlayListFolder(i));
+                    }
+                    if (playlists != folder)
+                    {
+                        folder.Add(playlists);
+                    }
                 }
                 else if (menuFolderID >= FIRST_PLAYLIST_ID && menuFolderID < FIRST_PLAYLIST_ID + m_lists.Count)
                 {
-                    int index = (int)menuFolderID - FIRST_PLAYLIST_ID;
-                    List list = m_lists[index];
-                    folder = Folder((int)menuFolderID, "PlayList", list.Title, true, list.MatchingId);
-                    string type = list.IsStill ? "PlaybackSlideShow" : "PlaybackAll";
-                    XElement play = new XElement("Command", new XAttribute("type", type), new XAttribute("caption", type));
-                    if (list.IsStill && list.PlayTime != null)
-                    {
-                        play.Add(new XElement("SlideShowInformation", new XAttribute("playTime", list.PlayTime)));
-                    }
-                    play.Add(PlayContents(index));
-                    folder.Add(new XElement("Option", new XElement("SubOption", new XAttribute("caption", "Play"), play)));
+                    folder = PlayListFolder((int)menuFolderID - FIRST_PLAYLIST_ID);
                 }
                 else
                 {
@@ -180,7 +181,7 @@ namespace ASProxy
                 XElement playListData = new XElement("PlayListData");
                 for (int i = 0; i < m_lists.Count; i++)
                 {
-                    XElement playList = new XElement("PlayList", new XAttribute("id", i + 1));
+                    XElement playList = new XElement("PlayList", new XAttribute("id", ListId(i)));
                     foreach (Item item in m_lists[i].Items)
                     {
                         tray.Add(new XElement("ContentDef",
@@ -243,8 +244,30 @@ namespace ASProxy
         private XElement PlayContents(int listIndex)
         {
             return new XElement("PlayContents",
-                new XAttribute("playlistId", listIndex + 1), new XAttribute("from", 0),
+                new XAttribute("playlistId", ListId(listIndex)), new XAttribute("from", 0),
                 new XAttribute("count", m_lists[listIndex].Items.Count));
+        }
+
+        private string ListId(int listIndex)
+        {
+            string matchingId = m_lists[listIndex].MatchingId;
+            return string.IsNullOrEmpty(matchingId) ? (listIndex + 1).ToString(CultureInfo.InvariantCulture) : matchingId;
+        }
+
+        /// <summary>A playlist's folder with its play command (a slideshow for a list of pictures).</summary>
+        private XElement PlayListFolder(int index)
+        {
+            List list = m_lists[index];
+            XElement folder = Folder(FIRST_PLAYLIST_ID + index, "PlayList", list.Title, true, list.MatchingId);
+            string type = list.IsStill ? "PlaybackSlideShow" : "PlaybackAll";
+            XElement play = new XElement("Command", new XAttribute("type", type), new XAttribute("caption", type));
+            if (list.IsStill && list.PlayTime != null)
+            {
+                play.Add(new XElement("SlideShowInformation", new XAttribute("playTime", list.PlayTime)));
+            }
+            play.Add(PlayContents(index));
+            folder.Add(new XElement("Option", new XElement("SubOption", new XAttribute("caption", "Play"), play)));
+            return folder;
         }
 
         private static XElement Folder(int id, string type, string caption, bool selectable, string matchingId = null)

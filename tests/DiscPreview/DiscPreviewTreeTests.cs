@@ -104,6 +104,65 @@ namespace Tests.DiscPreview
         }
 
         [Fact]
+        public void TopMenuButtonsAreTheDiscTitleAndEachPlaylistsTitleLinkAndPlayWithTheMoviesThumbnail()
+        {
+            TwoPlaylists();
+            Collection<PlaylistData> lists = new Collection<PlaylistData>();
+            m_manager.GetContentsModel().GetPlaylistData(lists);
+            Bravenia.Model.Chapter scene = new Bravenia.Model.Chapter { ID = 7, CutState = true, EndPosition = 100 };
+            lists[0].ContentsData[0].AddChapter(new Collection<Bravenia.Model.Chapter> { scene });
+            uint errCode = 0;
+            DiscPreviewErrorType errType = DiscPreviewErrorType.SystemError;
+            Assert.True(m_preview.StartPreviewReady(ref errCode, ref errType));
+            DiscPreviewMenuFolder top = m_preview.GetDiscPreviewTreeData().RootMenu.MenuFolderList[0];
+            string image = null;
+            Parts parts = new Parts();
+
+            m_preview.GetCurrentNodeInfo((uint)top.MenuFolderID, ref image, ref errCode, ref errType, ref parts, DISCTYPE.DISC_TYPE_NONE);
+
+            Assert.Null(parts.commandData.playCommand);
+            Assert.Equal(480, parts.rect.bottom);
+            Assert.Equal(7, parts.partsList.Count);
+            Assert.True(parts.partsList[0].commandData.discTitleEditCommand.enable);
+            TitleEditCommand tripTitle = parts.partsList[1].commandData.titleEditCommand;
+            Assert.Equal("Trip", tripTitle.currentValue);
+            Assert.Equal(top.MenuFolderList[0].MenuFolderList[0].MenuFolderID, parts.partsList[2].commandData.transitCommand.linkedMenuFolderID);
+            Command playTrip = parts.partsList[3].commandData.playCommand;
+            Assert.Equal("PlaybackAll", playTrip.type);
+            Assert.Equal(Path.Combine(m_dir, "b.mpg"), playTrip.playContents[0].partsContenDef[1].SourcePath);
+            ThumbnailEditCommand thumbnail = Assert.Single(parts.partsList[3].partsList).commandData.thumbnailEditCommand;
+            Bravenia.Model.Chapter edited;
+            m_manager.GetContentsModel().GetChapterByID(playTrip.playContents[0].playlistId, thumbnail.matchingId, out edited);
+            Assert.Same(scene, edited);
+            Assert.Equal("Photos", parts.partsList[4].commandData.titleEditCommand.currentValue);
+            Assert.Equal("PlaybackSlideShow", parts.partsList[6].commandData.playCommand.type);
+            Assert.Null(parts.partsList[6].partsList);
+            Assert.Equal(parts.partsList[0].rect.bottom, parts.partsList[1].rect.top);
+            FileType kind;
+            Assert.True(m_manager.GetContentsModel().RenamePlaylistByID(tripTitle.matchingId, "Beach", out kind));
+            Assert.Equal("Beach", lists[0].Name);
+        }
+
+        [Fact]
+        public void PlaylistPageHasItsTitleAndPlayButNoLinkToItself()
+        {
+            TwoPlaylists();
+            uint errCode = 0;
+            DiscPreviewErrorType errType = DiscPreviewErrorType.SystemError;
+            Assert.True(m_preview.StartPreviewReady(ref errCode, ref errType));
+            DiscPreviewMenuFolder photos = m_preview.GetDiscPreviewTreeData().RootMenu.MenuFolderList[0].MenuFolderList[0].MenuFolderList[1];
+            string image = null;
+            Parts parts = new Parts();
+
+            m_preview.GetCurrentNodeInfo((uint)photos.MenuFolderID, ref image, ref errCode, ref errType, ref parts, DISCTYPE.DISC_TYPE_NONE);
+
+            Assert.Equal(2, parts.partsList.Count);
+            Assert.Equal("Photos", parts.partsList[0].commandData.titleEditCommand.currentValue);
+            Assert.Equal("PlaybackSlideShow", parts.partsList[1].commandData.playCommand.type);
+            Assert.All(parts.partsList, p => Assert.Null(p.commandData.transitCommand));
+        }
+
+        [Fact]
         public void PreviewWithoutAnAuthoringServerIsAConnectError()
         {
             TwoPlaylists();
