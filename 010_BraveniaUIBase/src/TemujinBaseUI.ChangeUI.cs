@@ -217,11 +217,28 @@ namespace Bravenia.UI.Base
             ChangeUI(TemujinChildrenUIType.DiscSettingType, null);
         }
 
-        /// <summary>The choice of the online album service (001).</summary>
+        /// <summary>
+        /// The choice of the online album service (001). Once a service is chosen, the window asks
+        /// for the information dialog (001), shown until its check box turns it off; the window
+        /// keeps that setting. The chosen service (SelectService, when IsSelectedService) goes on
+        /// to its web album window, a screen of the larger program that is not held here.
+        /// </summary>
         private void ShowServiceSelectUI()
         {
             ServiceSelectUI serviceSelectUI = new ServiceSelectUI();
+            serviceSelectUI.ShowInfomationDialogEvent += OnShowOnlineAlbumInformation;
             ShowChildDialog(serviceSelectUI);
+        }
+
+        private void OnShowOnlineAlbumInformation(object sender, System.EventArgs e)
+        {
+            ServiceSelectUI serviceSelectUI = (ServiceSelectUI)sender;
+            if (serviceSelectUI.IsShowInfoDialog)
+            {
+                InformationDialog informationDialog = new InformationDialog(serviceSelectUI.IsShowInfoDialog, true);
+                ShowChildDialog(informationDialog);
+                serviceSelectUI.IsShowInfoDialog = !informationDialog.IsChecked;
+            }
         }
 
         /// <summary>

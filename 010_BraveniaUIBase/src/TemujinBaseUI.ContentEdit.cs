@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Windows;
 using OnlineAlbumSetting;
+using Temujin.Model;
 
 namespace Bravenia.UI.Base
 {
@@ -66,10 +68,14 @@ namespace Bravenia.UI.Base
             RefreshContentEditUI();
         }
 
-        /// <summary>The error of a web album that could not be read, as the network error list words it.</summary>
+        /// <summary>
+        /// The error of a web album that could not be read (the service's ErrorEvent in e.Data),
+        /// as the network error list words it.
+        /// </summary>
         public void ShowMessageWithOnlineAlbume(DataErrorEventArgs e)
         {
             NetworkErrorManager errorManager = NetworkErrorManager.Instance;
+            errorManager.ErrorList = new List<ErrorEvent> { e.Data as ErrorEvent };
             errorManager.AlbumsCount = e.AlbumCount;
             errorManager.IsReload = e.IsReload;
             string message = errorManager.GetErrorMessage();

@@ -1,12 +1,20 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using Bravenia.Logic;
+using Bravenia.Model;
+using Bravenia.UI.Base;
 using Bravenia.Utility;
+using Bravenia.Utility.StateManagerLogic;
 using OnlineAlbumSetting;
 using Temujin.Model;
 using Xunit;
 
 namespace Tests.OnlineAlbum
 {
-    // E22: the online album service's errors turned into messages (001 NetworkErrorManager).
+    // E22: the online album service's errors turned into messages (001 NetworkErrorManager), and
+    // a web album read again from the service that OnlineAlbums.xml beside the program lists.
+    [Collection("StateManager")]
     public class NetworkErrorManagerTests
     {
         static NetworkErrorManagerTests()
@@ -96,6 +104,61 @@ namespace Tests.OnlineAlbum
             NetworkErrorManager.Instance.IsReload = true;
             Assert.Equal("ONLINE_ALBUM_ERROR-21 Trip", Message(1, Error(OnlineServiceErrorEnum.DeviceNotConnected, "Trip", 0)));
             Assert.Equal("ONLINE_ALBUM_ERROR-10 Trip", Message(1, Error(OnlineServiceErrorEnum.DeviceTransferFailure, "Trip", 0)));
+        }
+
+        // As the BD-J content edit windows listen: OnlineAlbumAddContent hands the service's
+        // notices to OnlineAlbumAddProgress, each picture joins the playlist through
+        // ContentsEditor.AddOnlineContentsOneByOne, an error is worded as
+        // TemujinBaseUI.ShowMessageWithOnlineAlbume words it.
+        [Fact]
+        public void AnAlbumsPicturesArriveInItsPlaylistAndAGoneFolderIsWordedAsNotFound()
+        {
+            string albumsFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OnlineAlbums.xml");
+            string shipped = File.ReadAllText(albumsFile);
+            string dir = Path.Combine(Path.GetTempPath(), "OnlineAlbum" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(dir, "Trip"));
+            File.WriteAllBytes(Path.Combine(dir, "Trip", "b.jpg"), new byte[] { 1 });
+            File.WriteAllBytes(Path.Combine(dir, "Trip", "a.png"), new byte[] { 1 });
+            File.WriteAllText(Path.Combine(dir, "Trip", "notes.txt"), "");
+            File.WriteAllText(albumsFile, "<OnlineAlbums><Service Type=\"Picasa\" Address=\"" + dir + "\">" +
+                "<Album ID=\"trip\" Name=\"Trip\" Folder=\"" + Path.Combine(dir, "Trip") + "\"/>" +
+                "<Album ID=\"gone\" Name=\"Party\" Folder=\"" + Path.Combine(dir, "Party") + "\"/></Service></OnlineAlbums>");
+            try
+            {
+                ContentsEditor editor = new ContentsEditor();
+                editor.SetContentsModel(new ContentsModel());
+                editor.SetIUndoRedo(new UndoRedo());
+                PlaylistData playlist = editor.CreatePlaylist(FileType.OnlineAlbumPlaylist, "Trip", false);
+                OnlineAlbumAddProgress progress = new OnlineAlbumAddProgress();
+                List<string> steps = new List<string>();
+                DataErrorEventArgs error = null;
+                progress.BeginWorking += (sender, e) => steps.Add("begin");
+                progress.ProgressWorking += (sender, e) => steps.Add("progress");
+                progress.EnumerateWorking += (sender, e) => editor.AddOnlineContentsOneByOne(playlist, (OnlineFileProperty)e.Data);
+                progress.ErrorWorking += (sender, e) => error = e;
+                progress.EndWorking += (sender, e) => steps.Add("end");
+                OnlineAlbumAddContent content = new OnlineAlbumAddContent();
+                content.OnlineAlbumAddProgress = progress;
+                OnlineServiceProxy.GetInstance().AttachNotify(content);
+
+                OnlineServiceProxy.GetInstance().RefreshAlbumContent("trip", ServiceType.Picasa);
+
+                Assert.Equal(new[] { "begin", "progress", "progress", "end" }, steps);
+                Assert.Equal(new[] { "a.png", "b.jpg" }, new[] { playlist.ContentsData[0].FileName, playlist.ContentsData[1].FileName });
+                Assert.True(playlist.ContentsData[1].IsOnlineContent);
+                Assert.Null(error);
+
+                OnlineServiceProxy.GetInstance().RefreshAlbumContent("gone", ServiceType.Picasa);
+
+                Assert.Equal(2, playlist.ContentsData.Count);
+                Assert.Equal("ONLINE_ERR_HTTP-ERROR_404", Message(1, (ErrorEvent)error.Data));
+            }
+            finally
+            {
+                File.WriteAllText(albumsFile, shipped);
+                Directory.Delete(dir, true);
+                StateManager.GetStateManagerInstance().Dispose();
+            }
         }
     }
 }
