@@ -1,5 +1,5 @@
 // Stands in for the render engine. It keeps projects in memory and in project files (XML), adds
-// material as given (no media is probed), makes a timeline of one scene per material on a
+// material with its length read from the file, makes a timeline of one scene per material on a
 // worker thread, and has no comments to read from the photo manager.
 using System;
 using System.Collections.Generic;

@@ -1,9 +1,10 @@
-// Stands in for the render engine's material: the file as it was added. No media is probed
-// here: a movie's length and shape are not known (0), and when it was shot is taken from the
-// file's last write time.
+// Stands in for the render engine's material: the file as it was added. Its length is read from
+// the file's header with TagLibSharp (0 for a picture or a file it cannot read); its shape is not
+// known (0), and when it was shot is taken from the file's last write time.
 using System;
 using System.Globalization;
 using System.IO;
+using Poolbar.DataSource.PreviewData;
 using Poolbar.DataSource.ProjectData;
 
 namespace Poolbar.EngineFacade
@@ -14,6 +15,7 @@ namespace Poolbar.EngineFacade
         {
             Filename = fileName;
             DateTime = File.GetLastWriteTime(fileName).ToString(CultureInfo.InvariantCulture);
+            Timelength = MediaLength.Read(fileName);
         }
 
         public string Filename { get; private set; }
@@ -25,9 +27,6 @@ namespace Poolbar.EngineFacade
             get { return 0; }
         }
 
-        public ulong Timelength
-        {
-            get { return 0; }
-        }
+        public ulong Timelength { get; private set; }
     }
 }

@@ -1,11 +1,12 @@
 // Stands in for the music library of the movie maker: each music channel is a folder
 // Music\<channel number> beside the program holding its tracks; a channel's picture is its
-// folder's thumbnail.png. No track is decoded: the name is the file name, the artist and the
-// length are not known.
+// folder's thumbnail.png. No track is decoded: the name is the file name, the artist is not
+// known, the length is read from the file's header.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using Poolbar.DataSource.MusicData;
+using Poolbar.DataSource.PreviewData;
 
 namespace Poolbar.EngineFacade
 {
@@ -65,6 +66,7 @@ namespace Poolbar.EngineFacade
             public MusicData(string fileName)
             {
                 Filename = fileName;
+                Duration = (long)MediaLength.Read(fileName);
             }
 
             public string Filename { get; private set; }
@@ -79,10 +81,7 @@ namespace Poolbar.EngineFacade
                 get { return string.Empty; }
             }
 
-            public long Duration
-            {
-                get { return 0; }
-            }
+            public long Duration { get; private set; }
 
             public string ThumbnailPath
             {

@@ -61,14 +61,17 @@ namespace Tests.ShippedData
         }
 
         /// <summary>
-        /// The story maker: the music channel of the shipped template (channel 1) holds a track, and
-        /// the helper service offers a video upload service. (Its template manager's list holds a
+        /// The story maker: the music channel of the shipped template (channel 1) holds a track long
+        /// enough for the music screen (10 s), and the helper service offers a video upload service. (Its template manager's list holds a
         /// WPF list item, so it is not read here.)
         /// </summary>
         [Fact]
         public void TheStoryMakersMusicChannelHoldsATrackAndAnUploadServiceIsOffered()
         {
             Assert.Equal(1, PbChannelMgr.FindMusicCountOfChannel(1));
+            MusicChannelEx channel = new MusicChannelEx("1");
+            PbChannelMgr.FillChannelExMusic(channel);
+            Assert.True(Assert.Single(channel.MusicCollection).Duration >= 10 * 1000);
 
             IServicesInfo service = Assert.Single(PbFacadeManager.CreateHelperFacde().GetAllServiceInfo());
             Assert.Contains("video", service.ContentType);
