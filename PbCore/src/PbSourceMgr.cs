@@ -84,10 +84,11 @@ namespace PbCore
         }
 
         /// <summary>
-        /// Puts the material into the scene, shown from the given frame on.
+        /// Puts the material into the project's scene, shown from the given frame on.
         /// </summary>
         public static void ReplaceSource(IMaterialAdvanceBase material, SourceAdvance source, ulong startFrame, IMaterialAdvanceBase oldMaterial)
         {
+            source.Source.VedioFile = material.Filename;
             source.Material = material;
             source.Type = (MaterialType.Picture == material.Type) ? SourceType.PICTURE : SourceType.MOVIE;
             source.ActiveRange = new ActiveRange(startFrame, startFrame * 1000 / (ulong)Poolbar.EngineFacade.EngineFacade.FRAME_RATE);

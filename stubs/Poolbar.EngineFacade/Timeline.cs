@@ -35,7 +35,7 @@ namespace Poolbar.EngineFacade
 
         public ITitle Title { get; set; }
 
-        public string VedioFile { get; private set; }
+        public string VedioFile { get; set; }
     }
 
     public class Range : IRange

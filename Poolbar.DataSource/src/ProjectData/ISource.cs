@@ -13,6 +13,6 @@ namespace Poolbar.DataSource.ProjectData
 
         ITitle Title { get; set; }
 
-        string VedioFile { get; }
+        string VedioFile { get; set; }
     }
 }
