@@ -1,6 +1,7 @@
 // Stands in for the render engine. It keeps projects in memory and in project files (XML), adds
 // material with its length read from the file, makes a timeline of one scene per material on a
-// worker thread, and has no comments to read from the photo manager.
+// worker thread, and has no comments to read from the photo manager: each scene's comment is
+// handed out as its title stands.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -32,7 +33,7 @@ namespace Poolbar.EngineFacade
         public const ulong DEFAULT_SCENE_FRAMES = 5 * FRAME_RATE;
 
         /// <summary>
-        /// Raised when the comment of a scene was read; the engine reads none here.
+        /// Raised when the comment of a scene was read, with the scene's index in the timeline.
         /// </summary>
         public event UpdateCommentsHandler OnUpdateComments;
 
@@ -66,6 +67,12 @@ namespace Poolbar.EngineFacade
 
         public void GetComments(IProject project)
         {
+            UpdateCommentsHandler handler = OnUpdateComments;
+            ITimeline timeline = project.TimelineObject;
+            for (int i = 0; handler != null && timeline != null && i < timeline.Count; i++)
+            {
+                handler(this, i);
+            }
         }
 
         public void CancelGetComments(bool wait)
