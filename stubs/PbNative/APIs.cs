@@ -1,6 +1,9 @@
 // Stands in for the Windows API calls (user32, wtsapi32, advapi32) that the movie story maker
-// makes: no window is found, no session list or account is read, and menus are left as they are.
+// makes: finding a window, the processes of the sessions and their accounts are the Windows
+// calls themselves; windows are not shown, destroyed or brought forward, and menus are left as
+// they are.
 using System;
+using System.Runtime.InteropServices;
 using System.Text;
 
 namespace PbCore
@@ -12,10 +15,8 @@ namespace PbCore
         public const int MF_ENABLED = 0x0;
         public const int MF_GRAYED = 0x1;
 
-        public static IntPtr FindWindow(string className, string windowName)
-        {
-            return IntPtr.Zero;
-        }
+        [DllImport("user32.dll", CharSet = CharSet.Auto)]
+        public static extern IntPtr FindWindow(string className, string windowName);
 
         public static bool ShowWindow(IntPtr hWnd, int command)
         {
@@ -42,20 +43,17 @@ namespace PbCore
             return -1;
         }
 
-        public static bool WTSEnumerateProcesses(IntPtr server, int reserved, int version, ref IntPtr processInfo, ref int count)
-        {
-            count = 0;
-            return false;
-        }
+        /// <summary>
+        /// The ANSI call: WTS_PROCESS_INFO holds the process name as an ANSI string.
+        /// </summary>
+        [DllImport("wtsapi32.dll", CharSet = CharSet.Ansi)]
+        public static extern bool WTSEnumerateProcesses(IntPtr server, int reserved, int version, ref IntPtr processInfo, ref int count);
 
-        public static void WTSFreeMemory(IntPtr memory)
-        {
-        }
+        [DllImport("wtsapi32.dll")]
+        public static extern void WTSFreeMemory(IntPtr memory);
 
-        public static bool LookupAccountSid(string systemName, int sid, StringBuilder name, ref uint nameSize,
-            StringBuilder domainName, ref uint domainSize, ref SID_NAME_USE use)
-        {
-            return false;
-        }
+        [DllImport("advapi32.dll", CharSet = CharSet.Auto)]
+        public static extern bool LookupAccountSid(string systemName, int sid, StringBuilder name, ref uint nameSize,
+            StringBuilder domainName, ref uint domainSize, ref SID_NAME_USE use);
     }
 }

@@ -1,5 +1,5 @@
 // Stands in for the process-sharing library's channel between sessions of different users:
-// data set here reaches the listeners of this process.
+// data set here goes, as its text, through a named pipe (SharedPipe) to the listening process.
 using System;
 
 namespace PbCore
@@ -23,45 +23,41 @@ namespace PbCore
 
     public class PbProcessSharer
     {
-        private static event DataReceivedEventHandler Received;
+        private const string PIPE_NAME = "PbApplication_ProcessSharer";
 
-        private bool m_Listening;
+        private SharedPipe m_Pipe;
 
         public event DataReceivedEventHandler DataReceived;
 
         public void StartListening()
         {
-            if (!m_Listening)
+            if (m_Pipe == null)
             {
-                Received += OnReceived;
-                m_Listening = true;
+                m_Pipe = new SharedPipe(PIPE_NAME, OnReceived);
+                m_Pipe.Start();
             }
         }
 
         public void StopListening()
         {
-            if (m_Listening)
+            if (m_Pipe != null)
             {
-                Received -= OnReceived;
-                m_Listening = false;
+                m_Pipe.Stop();
+                m_Pipe = null;
             }
         }
 
         public void SetSharedData(object data)
         {
-            DataReceivedEventHandler handler = Received;
-            if (handler != null)
-            {
-                handler(this, new DataReceivedEventArgs(data));
-            }
+            SharedPipe.Send(PIPE_NAME, data == null ? null : new string[] { data.ToString() });
         }
 
-        private void OnReceived(object sender, DataReceivedEventArgs e)
+        private void OnReceived(string[] data)
         {
             DataReceivedEventHandler handler = DataReceived;
             if (handler != null)
             {
-                handler(sender, e);
+                handler(this, new DataReceivedEventArgs(data == null ? null : data[0]));
             }
         }
     }
