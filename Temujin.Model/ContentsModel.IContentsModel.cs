@@ -61,6 +61,7 @@ namespace Temujin.Model
 				{
 				}
 			}
+			UpdatePlaylistIcons();
 			return true;
 		}
 
@@ -77,7 +78,9 @@ namespace Temujin.Model
 
 		public bool DeletePlaylist(PlaylistData playlist)
 		{
-			return m_playlists.Remove(playlist);
+			bool removed = m_playlists.Remove(playlist);
+			UpdatePlaylistIcons();
+			return removed;
 		}
 
 		/// <summary>
@@ -97,6 +100,7 @@ namespace Temujin.Model
 				}
 			}
 			orgPlaylist.Name = name;
+			UpdatePlaylistIcons();
 			return RENAME_OK;
 		}
 
@@ -114,6 +118,7 @@ namespace Temujin.Model
 			int target = m_playlists.IndexOf(ofType[to]);
 			m_playlists.Remove(moved);
 			m_playlists.Insert(target, moved);
+			UpdatePlaylistIcons();
 			return true;
 		}
 
@@ -205,6 +210,7 @@ namespace Temujin.Model
 			{
 				m_playlists.Add(playlist);
 			}
+			UpdatePlaylistIcons();
 			return true;
 		}
 
@@ -235,6 +241,7 @@ namespace Temujin.Model
 				to.ContentsData.Add(prop);
 				count++;
 			}
+			UpdatePlaylistIcons();
 			return count;
 		}
 
@@ -410,6 +417,7 @@ namespace Temujin.Model
 					m_playlists.Insert(index, undated);
 				}
 			}
+			UpdatePlaylistIcons();
 			return EvcOpeError.NoError;
 		}
 
@@ -863,6 +871,7 @@ namespace Temujin.Model
 			}
 			file.IsOnlineContent = true;
 			playlist.ContentsData.Add(file);
+			UpdatePlaylistIcons();
 			return true;
 		}
 
@@ -957,6 +966,7 @@ namespace Temujin.Model
 					filled.Add(target);
 				}
 			}
+			UpdatePlaylistIcons();
 			return filled;
 		}
 
@@ -1079,6 +1089,7 @@ namespace Temujin.Model
 					playlist.ContentsData.Add(prop);
 				}
 			}
+			UpdatePlaylistIcons();
 			return EvcOpeError.NoError;
 		}
 

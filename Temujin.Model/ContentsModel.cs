@@ -133,6 +133,7 @@ namespace Temujin.Model
 					playlist.ContentsData.Add(prop);
 				}
 			}
+			UpdatePlaylistIcons();
 			return preConvertedList;
 		}
 
@@ -173,6 +174,7 @@ namespace Temujin.Model
 					playlist.ContentsData.Add(prop);
 				}
 			}
+			UpdatePlaylistIcons();
 			return SourceAddError.None;
 		}
 
@@ -202,6 +204,7 @@ namespace Temujin.Model
 					}
 				}
 			}
+			UpdatePlaylistIcons();
 			return count;
 		}
 
@@ -237,6 +240,38 @@ namespace Temujin.Model
 			m_trayData.Clear();
 			m_playlists.Clear();
 			m_curID = 0;
+		}
+
+		/// <summary>
+		/// Marks each file with the playlists that hold it (PlayListIcons: the playlist's name and
+		/// the icon of its place among the playlists of its kind, of SetPlaylistIcons), after the
+		/// playlists or their files changed. A BD-J disc takes the tray files so marked.
+		/// </summary>
+		private void UpdatePlaylistIcons()
+		{
+			foreach (MediaFileProperty file in m_trayData)
+			{
+				file.PlayListIcons.Clear();
+			}
+			foreach (PlaylistData playlist in m_playlists)
+			{
+				foreach (MediaFileProperty file in playlist.ContentsData)
+				{
+					file.PlayListIcons.Clear();
+				}
+			}
+			foreach (PlaylistData playlist in m_playlists)
+			{
+				int index = GetUIBindingData(playlist.Type).IndexOf(playlist);
+				PlaylistIcon icon = new PlaylistIcon(playlist.Name, index < m_playlistIcons.Count ? m_playlistIcons[index] : null);
+				foreach (MediaFileProperty file in playlist.ContentsData)
+				{
+					if (!file.PlayListIcons.Contains(icon))
+					{
+						file.AddPlaylistIcon(icon);
+					}
+				}
+			}
 		}
 
 		private MediaFileProperty FindByID(int id)

@@ -143,11 +143,13 @@ namespace Tests.ContentsEditing
             Assert.Equal("2020/05/01", clustered[0].Name);
             Assert.Single(clustered[0].ContentsData);
             Assert.Equal(2, clustered[1].ContentsData.Count);
+            Assert.Equal("2020/05/01", Assert.Single(playlist.ContentsData[1].PlayListIcons).PlaylistName);
 
             m_undoRedo.Undo();
             ObservableCollection<PlaylistData> restored = m_editor.GetUIBindingData(FileType.IMAGE);
             Assert.Same(playlist, Assert.Single(restored));
             Assert.Equal(3, playlist.ContentsData.Count);
+            Assert.Equal("List", Assert.Single(playlist.ContentsData[1].PlayListIcons).PlaylistName);
         }
 
         [Fact]

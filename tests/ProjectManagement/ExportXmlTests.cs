@@ -72,6 +72,42 @@ namespace Tests.ProjectManagement
             Assert.Equal(movie, videos[1].SelectSingleNode("Source/@FilePath").Value);
         }
 
+        // E8, E18: a BD-J disc takes the tray files that a playlist holds, as the playlists
+        // stand after files were added, moved between playlists and taken out of one.
+        [Fact]
+        public void BdjExportXmlHoldsTheFilesThePlaylistsHold()
+        {
+            ProjectManager manager = new ProjectManager();
+            ContentsModel contents = manager.GetContentsModel();
+            ArrayList files = new ArrayList();
+            foreach (string name in new[] { "a.mpg", "b.jpg", "c.mpg" })
+            {
+                files.Add(Path.Combine(m_dir, name));
+                File.WriteAllBytes((string)files[files.Count - 1], new byte[] { 0 });
+            }
+            SourceAddError error = SourceAddError.None;
+            contents.AddMediaSource(files, null, false, false, ref error);
+            ObservableCollection<MediaFileProperty> tray = contents.GetTrayBindingData();
+            PlaylistData first = contents.CreatePlaylist(FileType.BDJ, "First", false);
+            PlaylistData second = contents.CreatePlaylist(FileType.BDJ, "Second", false);
+            contents.AddMediaFile(new ArrayList { tray[0].ID, tray[1].ID, tray[2].ID }, first, false);
+            contents.CutPasteContents(new Collection<MediaFileProperty> { tray[1] }, first, second);
+            contents.DeleteMediaFile(new ArrayList { tray[2] }, first);
+            manager.GetDiscModel().GetDiscFormat().SetDiscFormat(DISC_FORMAT.BD);
+
+            ProjectConverter converter = new ProjectConverter();
+            converter.SetProjectData(manager.GetProjectData());
+            string exportPath = null;
+            Assert.True(converter.MakeExporterFile(ref exportPath));
+
+            XmlDocument doc = new XmlDocument();
+            doc.Load(exportPath);
+            XmlNodeList sources = doc.SelectNodes("//ContentTray/ContentDef/Source/@filePath");
+            Assert.Equal(new[] { files[0], files[1] }, new[] { sources[0].Value, sources[1].Value });
+            Assert.Equal(2, sources.Count);
+            Assert.Equal("Second", Assert.Single(tray[1].PlayListIcons).PlaylistName);
+        }
+
         [Fact]
         public void CuttingScenesShortensTheMovieByTheirShare()
         {
