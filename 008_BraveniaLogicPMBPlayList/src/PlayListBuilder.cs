@@ -104,10 +104,6 @@ namespace Bravenia.Logic.PMBPlayList
                             conContents[0] = KeyFormater.FILE;
                             DictArray filesArray = new DictArray(filesEntry.NODE, conContents);
                             filesArray.Analyze();
-                            // Indexes the items of group contentsIndex by the group's own index,
-                            // so it throws when a later group has fewer items than its position;
-                            // the result is not used.
-                            string path = filesArray[contentsIndex].ToString();
 
                             // Overwritten on every pass, so the count ends as the item count of
                             // the last group.

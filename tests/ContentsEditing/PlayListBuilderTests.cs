@@ -111,6 +111,21 @@ namespace Tests.ContentsEditing
             Assert.Equal(new ArrayList { "/x/a.jpg", "/x/b.mpg" }, paths);
         }
 
+        // E14: the material tray reads a playlist file whose groups hold no item or one item each.
+        [Fact]
+        public void GroupsOfNoneOrOneItemAreRead()
+        {
+            string group = "<dict><key>contentslist</key><array>{0}</array></dict>";
+            string file = Path.Combine(m_dir, "groups.xml");
+            File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict>"
+                + "<key>contentsgrouplist</key><array>" + string.Format(group, Item("/x/a.jpg", "43831", "1", "2"))
+                + string.Format(group, Item("/x/b.jpg", "43832", "1", "2")) + string.Format(group, "") + "</array></dict></plist>");
+
+            ArrayList paths;
+            Assert.True(new PlayListBuilder(file).Build().GetDataList(out paths));
+            Assert.Equal("/x/a.jpg", paths[0]);
+        }
+
         [Fact]
         public void DocumentWithoutContentsGroupListIsNoPlaylist()
         {
