@@ -385,6 +385,9 @@ namespace Bravenia.UI.Base
         public BDJContentEditDialog()
         {
             InitializeComponent();
+            // Redo beside the XAML's Undo binding (a binding added there would renumber the
+            // connections of the hand-written Connect in BDJContentEditDialog.g.cs).
+            CommandBindings.Add(new CommandBinding(ApplicationCommands.Redo, new ExecutedRoutedEventHandler(OnClickRedo)));
 
             this.KeyDown += new KeyEventHandler(BDJContentEditDialog_KeyDown);
 

@@ -267,6 +267,7 @@ namespace Bravenia.UI.Base
 
 			// 명령.
 			CommandBindings.Add(new CommandBinding(ApplicationCommands.Undo, new ExecutedRoutedEventHandler(OnClickUndo)));
+			CommandBindings.Add(new CommandBinding(ApplicationCommands.Redo, new ExecutedRoutedEventHandler(OnClickRedo)));
 			CommandBindings.Add(new CommandBinding(ApplicationCommands.Cut, new ExecutedRoutedEventHandler(OnClickCut)));
 			CommandBindings.Add(new CommandBinding(ApplicationCommands.Copy, new ExecutedRoutedEventHandler(OnClickCopy)));
 			CommandBindings.Add(new CommandBinding(new RoutedCommand("Set3D", typeof(ContentEditDialog)), new ExecutedRoutedEventHandler(OnClickSet3D)));
