@@ -146,7 +146,10 @@ namespace Temujin.Model
 		/// <summary>
 		/// Takes back the files that AddMediaSource left waiting for conversion: a file whose
 		/// intermediate file was made (FileFullPath) is read, one whose conversion failed leaves the
-		/// tray and the playlists. Each file handled is told to the attached progress views.
+		/// tray and the playlists. fileList holds such files, or the paths AddMediaSource returned
+		/// as the conversion left them: each the intermediate file of the file added in its place
+		/// (whose source becomes its PreConvertedPath), or empty when none was made. The views
+		/// following the add are told its end (the files were counted when AddMediaSource took them).
 		/// </summary>
 		public SourceAddError AddConvertedMediaSource(ArrayList fileList, PlaylistData playlist)
 		{
@@ -156,10 +159,15 @@ namespace Temujin.Model
 				return error;
 			}
 			ArrayList failed = new ArrayList();
-			int handled = 0;
-			foreach (object item in fileList)
+			for (int i = 0; i < fileList.Count; i++)
 			{
-				MediaFileProperty prop = item as MediaFileProperty;
+				MediaFileProperty prop = fileList[i] as MediaFileProperty;
+				if (prop == null && i < m_waitingFiles.Count)
+				{
+					prop = m_waitingFiles[i];
+					prop.PreConvertedPath = prop.FileFullPath;
+					prop.FileFullPath = fileList[i] as string;
+				}
 				if (prop != null)
 				{
 					if (!string.IsNullOrEmpty(prop.FileFullPath) && File.Exists(prop.FileFullPath))
@@ -172,13 +180,10 @@ namespace Temujin.Model
 						error = SourceAddError.FileNotExist;
 					}
 				}
-				handled++;
-				foreach (ProgressInfo progress in m_progressObjs)
-				{
-					progress.HandledFileNum(handled);
-				}
 			}
+			m_waitingFiles.Clear();
 			DeleteMediaSource(failed);
+			ReportAddEnd(new Collection<ErrorInfo>());
 			return error;
 		}
 
@@ -742,6 +747,8 @@ namespace Temujin.Model
 			{
 				return preConverted;
 			}
+			Collection<ErrorInfo> errors = new Collection<ErrorInfo>();
+			m_waitingFiles.Clear();
 			Dictionary<string, MediaFileProperty> added = new Dictionary<string, MediaFileProperty>(StringComparer.OrdinalIgnoreCase);
 			foreach (KeyValuePair<PlaylistData, ArrayList> pair in filesOfPlaylist)
 			{
@@ -761,7 +768,7 @@ namespace Temujin.Model
 				}
 				int trayCount = m_trayData.Count;
 				SourceAddError error = SourceAddError.None;
-				preConverted.AddRange(AddMediaSource(newFiles, pair.Key, isFromImporter, isFromProject, ref error));
+				preConverted.AddRange(AddSources(newFiles, pair.Key, isFromProject, errors, ref error));
 				for (int i = trayCount; i < m_trayData.Count; i++)
 				{
 					MediaFileProperty prop = m_trayData[i];
@@ -772,6 +779,7 @@ namespace Temujin.Model
 					}
 				}
 			}
+			ReportAddEnd(errors);
 			return preConverted;
 		}
 

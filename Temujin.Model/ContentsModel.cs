@@ -19,6 +19,8 @@ namespace Temujin.Model
 		private DiscType m_discType = DiscType.NONE_TYPE;
 		/// <summary>Highest ID given to a tray file or playlist so far</summary>
 		private int m_curID = 0;
+		/// <summary>The files of the add under way that wait for conversion, in the order of the paths it returned</summary>
+		private List<MediaFileProperty> m_waitingFiles = new List<MediaFileProperty>();
 
 		/// <summary>The tray files, as the tray view binds them.</summary>
 		public ObservableCollection<MediaFileProperty> GetTrayBindingData()
@@ -83,9 +85,22 @@ namespace Temujin.Model
 		/// Adds files to the tray and, when playlist is given, to the end of that playlist.
 		/// fileList holds paths (files the user adds) or MediaFileProperty entries (files read from
 		/// a project, which keep their IDs). Returns the entries that still wait for conversion
-		/// (a source path and no converted file yet). error tells the last file that could not be added.
+		/// (a source path and no converted file yet), and the paths of the .dvr-ms and .gif files
+		/// added, with NeedConvertMid (their files are their sources until AddConvertedMediaSource
+		/// takes their intermediate files); else error tells the last file that could not be
+		/// added (missing, or of a kind the editor does not take). The views following the add
+		/// (SetFileAddInfoIf, AttachProgressObj) are told each file, the errors and the end.
 		/// </summary>
 		public ArrayList AddMediaSource(ArrayList fileList, PlaylistData playlist, bool isFromImporter, bool isFromProject, ref SourceAddError error)
+		{
+			Collection<ErrorInfo> errors = new Collection<ErrorInfo>();
+			m_waitingFiles.Clear();
+			ArrayList preConvertedList = AddSources(fileList, playlist, isFromProject, errors, ref error);
+			ReportAddEnd(errors);
+			return preConvertedList;
+		}
+
+		private ArrayList AddSources(ArrayList fileList, PlaylistData playlist, bool isFromProject, Collection<ErrorInfo> errors, ref SourceAddError error)
 		{
 			ArrayList preConvertedList = new ArrayList();
 			error = SourceAddError.None;
@@ -95,6 +110,7 @@ namespace Temujin.Model
 			}
 			foreach (object item in fileList)
 			{
+				ReportHandledFile();
 				MediaFileProperty prop = item as MediaFileProperty;
 				if (prop == null)
 				{
@@ -102,11 +118,24 @@ namespace Temujin.Model
 					if (string.IsNullOrEmpty(path) || !File.Exists(path))
 					{
 						error = SourceAddError.FileNotExist;
+						AddError(errors, error, item);
+						continue;
+					}
+					if (!MediaFileManager.GetInstance().IsVideo(path) && !MediaFileManager.GetInstance().IsPicture(path))
+					{
+						error = SourceAddError.UNSUPPORTED_FILE;
+						AddError(errors, error, path);
 						continue;
 					}
 					prop = new MediaFileProperty();
 					MediaFileManager.GetInstance().GetMediaFileProperty(path, prop, false);
 					prop.ID = ++m_curID;
+					string extension = Path.GetExtension(path).ToLowerInvariant();
+					if (extension == ".dvr-ms" || extension == ".gif")
+					{
+						preConvertedList.Add(path);
+						m_waitingFiles.Add(prop);
+					}
 				}
 				else
 				{
@@ -132,6 +161,10 @@ namespace Temujin.Model
 				{
 					playlist.ContentsData.Add(prop);
 				}
+			}
+			if (m_waitingFiles.Count > 0)
+			{
+				error = SourceAddError.NeedConvertMid;
 			}
 			UpdatePlaylistIcons();
 			return preConvertedList;
@@ -272,6 +305,45 @@ namespace Temujin.Model
 					}
 				}
 			}
+		}
+
+		/// <summary>Tells the attached progress views that one more file was handled.</summary>
+		private void ReportHandledFile()
+		{
+			foreach (ProgressInfo progress in m_progressObjs)
+			{
+				progress.HandledFileNum(1);
+			}
+		}
+
+		/// <summary>Tells the views following the add its errors, if any, and its end.</summary>
+		private void ReportAddEnd(Collection<ErrorInfo> errors)
+		{
+			foreach (MediaFileAddInfo info in m_fileAddInfos.ToArray())
+			{
+				if (errors.Count > 0)
+				{
+					info.SourceAddErrorInfo(errors);
+				}
+				info.FinishedAddingFile();
+			}
+		}
+
+		/// <summary>Puts the file in the add's entry for the error (one entry for each error).</summary>
+		private static void AddError(Collection<ErrorInfo> errors, SourceAddError error, object file)
+		{
+			foreach (ErrorInfo info in errors)
+			{
+				if (info.Error == error)
+				{
+					info.RelateFiles.Add(file);
+					return;
+				}
+			}
+			ErrorInfo added = new ErrorInfo();
+			added.Error = error;
+			added.RelateFiles.Add(file);
+			errors.Add(added);
 		}
 
 		private MediaFileProperty FindByID(int id)

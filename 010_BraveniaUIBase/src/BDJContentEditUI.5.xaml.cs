@@ -178,7 +178,7 @@ namespace Bravenia.UI.Base
 
                                 bool isCancelConvert = false;
                                 int convertFileCount = 0;
-                                if (addFileResult == SourceAddError.NeedConvert)
+                                if (addFileResult == SourceAddError.NeedConvertMid)
                                 {
                                     if (resultList != null && resultList.Count > 0)
                                     {

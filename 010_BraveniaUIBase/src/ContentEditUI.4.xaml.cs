@@ -170,10 +170,10 @@ namespace Bravenia.UI.Base
                                 ConvertedFilePahList = this.m_editor.DragDropAdd(AddMovieFileList, PlaylistDataExist, ref addError);
                                 bool iscancel = false;
                                 int convertError = 0;
-                                // Conversion runs only when DragDropAdd reports AVCONV and returns
+                                // Conversion runs only when DragDropAdd reports NeedConvertMid and returns
                                 // converted paths. The converted sources are added to the same
                                 // playlist before the cancel check.
-                                if (addError == SourceAddError.AVCONV &&ConvertedFilePahList != null &&  ConvertedFilePahList.Count > 0)
+                                if (addError == SourceAddError.NeedConvertMid &&ConvertedFilePahList != null &&  ConvertedFilePahList.Count > 0)
                                 {
                                     this.m_TemujinBaseUI.StartMidFileConvert(ConvertedFilePahList, FromType.FromAddFile);
                                     this.m_editor.AddConvertedMediaSource(ConvertedFilePahList, PlaylistDataExist);
@@ -229,7 +229,7 @@ namespace Bravenia.UI.Base
                                 ConvertedFilePahList = this.m_editor.DragDropAdd(AddMovieFileList, PlaylistDataExist, ref addError);
                                 bool iscancel = false;
                                 int convertError = 0;
-                                if (addError == SourceAddError.AVCONV && ConvertedFilePahList != null && ConvertedFilePahList.Count > 0)
+                                if (addError == SourceAddError.NeedConvertMid && ConvertedFilePahList != null && ConvertedFilePahList.Count > 0)
                                 {
                                     this.m_TemujinBaseUI.StartMidFileConvert(ConvertedFilePahList, FromType.FromAddFile);
                                     this.m_editor.AddConvertedMediaSource(ConvertedFilePahList, PlaylistDataExist);
@@ -349,7 +349,7 @@ namespace Bravenia.UI.Base
                                 ConvertedFilePahList = this.m_editor.DragDropAdd(AddPictureFileList, PlaylistDataExist, ref addError);
                                 bool iscancel = false;
                                 int convertError = 0;
-                                if (addError == SourceAddError.AVCONV && ConvertedFilePahList != null &&  ConvertedFilePahList.Count > 0)
+                                if (addError == SourceAddError.NeedConvertMid && ConvertedFilePahList != null &&  ConvertedFilePahList.Count > 0)
                                 {
                                     this.m_TemujinBaseUI.StartMidFileConvert(ConvertedFilePahList, FromType.FromAddFile);
                                     this.m_editor.AddConvertedMediaSource(ConvertedFilePahList, PlaylistDataExist);
@@ -394,7 +394,7 @@ namespace Bravenia.UI.Base
                                 ConvertedFilePahList = this.m_editor.DragDropAdd(AddPictureFileList, PlaylistDataExist, ref addError);
                                 bool iscancel = false;
                                 int convertError = 0;
-                                if (addError == SourceAddError.AVCONV && ConvertedFilePahList != null && ConvertedFilePahList.Count > 0)
+                                if (addError == SourceAddError.NeedConvertMid && ConvertedFilePahList != null && ConvertedFilePahList.Count > 0)
                                 {
                                     this.m_TemujinBaseUI.StartMidFileConvert(ConvertedFilePahList, FromType.FromAddFile);
                                     this.m_editor.AddConvertedMediaSource(ConvertedFilePahList, PlaylistDataExist);

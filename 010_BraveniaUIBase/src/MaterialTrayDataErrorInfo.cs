@@ -25,5 +25,10 @@ namespace Bravenia.UI.Base
                 m_infoList.Add(info);
             }
         }
+
+        /// <summary>Nothing waits for the end of the tray's add: the window shows the errors once ready.</summary>
+        public void FinishedAddingFile()
+        {
+        }
     }
 }

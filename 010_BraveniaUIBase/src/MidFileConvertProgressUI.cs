@@ -11,12 +11,15 @@ namespace Bravenia.UI.Base
     /// The progress window of the conversion of intermediate files; IsComplete tells whether the
     /// conversion it shows has ended (the main window does not close while it runs).
     /// The files go to 004's MidFileManagerWrapper; each one finished is entered in the
-    /// converted-file table, where the next MidFileConvertMgr.CheckFileState finds it.
+    /// converted-file table, where the next MidFileConvertMgr.CheckFileState finds it, and, once
+    /// the window closes, in the list it was given in place of its source (empty when not made).
     /// </summary>
     public class MidFileConvertProgressUI : Window, IMidFileManageCallbackWrapper
     {
         private MidFileManagerWrapper m_wrapper;
         private readonly Hashtable m_midFiles = new Hashtable();
+        private readonly Hashtable m_convertedFiles = new Hashtable();
+        private ArrayList m_sourceFiles;
         private readonly TextBlock m_fileText = new TextBlock();
         private readonly ProgressBar m_progress = new ProgressBar();
 
@@ -41,6 +44,7 @@ namespace Bravenia.UI.Base
         public void StartConvert(ArrayList sourceFiles)
         {
             MidFileConvertMgr convertMgr = MidFileConvertMgr.GetMidFileConvertMgr();
+            m_sourceFiles = sourceFiles;
             foreach (object source in sourceFiles)
             {
                 if (!string.IsNullOrEmpty(source as string) && !m_midFiles.ContainsKey(source))
@@ -68,6 +72,7 @@ namespace Bravenia.UI.Base
                 && m_midFiles.ContainsKey(arg.fileConverting))
             {
                 MidFileConvertMgr.GetMidFileConvertMgr().SetConvertedFile(arg.fileConverting, (string)m_midFiles[arg.fileConverting]);
+                m_convertedFiles[arg.fileConverting] = m_midFiles[arg.fileConverting];
             }
             bool end = (arg.ulStatus == CFileDivider.STATUS_COMPLETE || arg.ulStatus == CFileDivider.STATUS_STOPPED);
             Dispatcher.BeginInvoke(new Action(delegate
@@ -90,6 +95,13 @@ namespace Bravenia.UI.Base
                 m_wrapper.StopConvert();
                 m_wrapper.Dispose();
                 m_wrapper = null;
+            }
+            for (int i = 0; i < m_sourceFiles.Count; i++)
+            {
+                if (m_midFiles.ContainsKey(m_sourceFiles[i]))
+                {
+                    m_sourceFiles[i] = m_convertedFiles[m_sourceFiles[i]] ?? string.Empty;
+                }
             }
             base.OnClosed(e);
         }

@@ -369,10 +369,12 @@ namespace Bravenia.UI.Base
         {
             try
             {
-                // Adds coming from a project load do not trigger the finish sequence here.
+                // Adds coming from a project load do not trigger the finish sequence here. The model
+                // tells the end before the caller opens the progress dialog, which closes only once
+                // loaded: the finish is queued below the Loaded priority.
                 if (!m_AddFileFromProject)     
                 {
-                    this.Dispatcher.BeginInvoke(DispatcherPriority.Send, new UpdateFinishedAddingFileFunc(this.FinishedAddingFileFunc));
+                    this.Dispatcher.BeginInvoke(DispatcherPriority.Background, new UpdateFinishedAddingFileFunc(this.FinishedAddingFileFunc));
                 }
             }
             catch

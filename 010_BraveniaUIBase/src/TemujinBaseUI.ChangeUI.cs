@@ -110,8 +110,8 @@ namespace Bravenia.UI.Base
 
         /// <summary>
         /// Converts the files StartMidFileConvert found without intermediate files, showing the
-        /// progress window beside the main window while it runs (StartMidFileConvert then reads
-        /// IsComplete).
+        /// progress window over the main window until it ends (StartMidFileConvert then hands back
+        /// each file's intermediate file, which the window put in the list).
         /// </summary>
         private void ShowMidFileConvertProgress(ArrayList convertFiles)
         {
@@ -124,7 +124,7 @@ namespace Bravenia.UI.Base
             if (!m_MidFileConvertProgressUI.IsComplete)
             {
                 m_MidFileConvertProgressUI.Owner = ModelWindowOwnerUtility.GetModelWindowOwner(MainWindow);
-                m_MidFileConvertProgressUI.Show();
+                m_MidFileConvertProgressUI.ShowDialog();
             }
         }
 

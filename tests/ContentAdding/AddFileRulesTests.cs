@@ -1,4 +1,6 @@
 using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using Bravenia.Logic;
 using Bravenia.Model;
@@ -31,6 +33,29 @@ namespace Tests.ContentAdding
             StateManager.GetStateManagerInstance().Dispose();
         }
 
+        // A window following the add, as the main window and its progress dialog register.
+        private class AddWatcher : MediaFileAddInfo, ProgressInfo
+        {
+            public readonly List<int> Handled = new List<int>();
+            public Collection<ErrorInfo> Errors;
+            public int Ends;
+
+            public void HandledFileNum(int number)
+            {
+                Handled.Add(number);
+            }
+
+            public void SourceAddErrorInfo(Collection<ErrorInfo> info)
+            {
+                Errors = info;
+            }
+
+            public void FinishedAddingFile()
+            {
+                Ends++;
+            }
+        }
+
         private string NewFile(string name)
         {
             string path = Path.Combine(m_dir, name);
@@ -53,6 +78,64 @@ namespace Tests.ContentAdding
             Assert.Single(playlist.ContentsData);
             Assert.Equal(FileType.Picture, playlist.ContentsData[0].Type);
             Assert.Single(m_editor.GetTrayBindingData());
+        }
+
+        // E12: the add tells its windows each file it handled (the progress dialog adds them up),
+        // its errors with their files, and its end once.
+        [Fact]
+        public void TheAddTellsItsWindowsEachFileItsErrorsAndItsEnd()
+        {
+            AddWatcher watcher = new AddWatcher();
+            m_editor.SetFileAddInfoIf(watcher);
+            m_editor.AttachProgressObj(watcher);
+            string gone = Path.Combine(m_dir, "gone.jpg");
+            SourceAddError error = SourceAddError.None;
+
+            m_editor.AddMediaSource(new ArrayList { NewFile("a.jpg"), gone, NewFile("b.jpg") }, null, false, false, ref error);
+
+            Assert.Equal(new[] { 1, 1, 1 }, watcher.Handled);
+            ErrorInfo missing = Assert.Single(watcher.Errors);
+            Assert.Equal(SourceAddError.SAD_OPEN_FILE_NOT_FOUND, missing.Error);
+            Assert.Equal(gone, Assert.Single(missing.RelateFiles));
+            Assert.Equal(1, watcher.Ends);
+        }
+
+        // E12: a file of a kind the editor does not take, sent along with pictures, is refused
+        // under the error the windows report.
+        [Fact]
+        public void AnUnsupportedFileIsRefusedBesideSupportedOnes()
+        {
+            PlaylistData playlist = m_editor.CreatePlaylist(FileType.StillMap, null, false);
+            SourceAddError error = SourceAddError.None;
+
+            m_editor.AddMediaSource(new ArrayList { NewFile("c.jpg"), NewFile("d.jpg"), NewFile("notes.txt") }, playlist, false, false, ref error);
+
+            Assert.Equal(SourceAddError.UNSUPPORTED_FILE, error);
+            Assert.Equal(new[] { "c.jpg", "d.jpg" }, new[] { playlist.ContentsData[0].FileName, playlist.ContentsData[1].FileName });
+            Assert.Equal(2, m_editor.GetTrayBindingData().Count);
+        }
+
+        // E15: added .gif files wait for conversion; as the conversion leaves their paths, one
+        // intermediate file takes its source's place in the playlist, and one not made leaves it.
+        [Fact]
+        public void AnAddedGifIsTakenBackAsItsIntermediateFile()
+        {
+            PlaylistData playlist = m_editor.CreatePlaylist(FileType.StillMap, null, false);
+            string gif = NewFile("b.gif");
+            SourceAddError error = SourceAddError.None;
+
+            ArrayList waiting = m_editor.AddMediaSource(new ArrayList { NewFile("a.jpg"), gif, NewFile("c.gif") }, playlist, false, false, ref error);
+            Assert.Equal(SourceAddError.NeedConvertMid, error);
+            Assert.Equal(new ArrayList { gif, Path.Combine(m_dir, "c.gif") }, waiting);
+
+            waiting[0] = NewFile("b_mid.gif");
+            waiting[1] = string.Empty;
+            m_editor.AddConvertedMediaSource(waiting, playlist);
+
+            Assert.Equal(2, playlist.ContentsData.Count);
+            Assert.Equal("b_mid.gif", playlist.ContentsData[1].FileName);
+            Assert.Equal(gif, playlist.ContentsData[1].PreConvertedPath);
+            Assert.Equal(2, m_editor.GetTrayBindingData().Count);
         }
 
         // E11: contents cut from one playlist (the windows keep them in an ArrayList) are pasted
