@@ -22,7 +22,8 @@ namespace Bravenia.UI.Base
         /// <summary>
         /// After files were added to or removed from the project (or edited): whether there is
         /// anything to export is told again, the disc menu preview is marked stale and, when
-        /// asked, rebuilt, and the disc space shown again. Called from any thread; the work is
+        /// asked, rebuilt, and the disc space shown again, with whether the contents fit the disc
+        /// (the writing refuses a project that does not). Called from any thread; the work is
         /// done on the window's.
         /// </summary>
         /// <param name="needRushDiscPreview">rebuild the disc menu preview now (false while the
@@ -45,6 +46,7 @@ namespace Bravenia.UI.Base
             if (needRushDiscSpace)
             {
                 m_MediaRequireSpace = GetContentsSize();
+                m_WritableIfAdjustBitrate = (m_MediaUsedSpace + m_MediaRequireSpace <= m_MediaMaxCapacity);
                 RushSpaceShow();
             }
 
