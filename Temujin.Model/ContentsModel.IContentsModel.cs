@@ -159,12 +159,15 @@ namespace Temujin.Model
 				return error;
 			}
 			ArrayList failed = new ArrayList();
+			List<MediaFileProperty> waiting;
+			m_waitingFiles.TryGetValue(fileList, out waiting);
+			m_waitingFiles.Remove(fileList);
 			for (int i = 0; i < fileList.Count; i++)
 			{
 				MediaFileProperty prop = fileList[i] as MediaFileProperty;
-				if (prop == null && i < m_waitingFiles.Count)
+				if (prop == null && waiting != null && i < waiting.Count)
 				{
-					prop = m_waitingFiles[i];
+					prop = waiting[i];
 					prop.PreConvertedPath = prop.FileFullPath;
 					prop.FileFullPath = fileList[i] as string;
 				}
@@ -181,7 +184,6 @@ namespace Temujin.Model
 					}
 				}
 			}
-			m_waitingFiles.Clear();
 			DeleteMediaSource(failed);
 			ReportAddEnd(new Collection<ErrorInfo>());
 			return error;
@@ -748,7 +750,7 @@ namespace Temujin.Model
 				return preConverted;
 			}
 			Collection<ErrorInfo> errors = new Collection<ErrorInfo>();
-			m_waitingFiles.Clear();
+			List<MediaFileProperty> waiting = new List<MediaFileProperty>();
 			Dictionary<string, MediaFileProperty> added = new Dictionary<string, MediaFileProperty>(StringComparer.OrdinalIgnoreCase);
 			foreach (KeyValuePair<PlaylistData, ArrayList> pair in filesOfPlaylist)
 			{
@@ -768,7 +770,7 @@ namespace Temujin.Model
 				}
 				int trayCount = m_trayData.Count;
 				SourceAddError error = SourceAddError.None;
-				preConverted.AddRange(AddSources(newFiles, pair.Key, isFromProject, errors, ref error));
+				preConverted.AddRange(AddSources(newFiles, pair.Key, isFromProject, errors, waiting, ref error));
 				for (int i = trayCount; i < m_trayData.Count; i++)
 				{
 					MediaFileProperty prop = m_trayData[i];
@@ -778,6 +780,10 @@ namespace Temujin.Model
 						added.Add(key, prop);
 					}
 				}
+			}
+			if (waiting.Count > 0)
+			{
+				m_waitingFiles[preConverted] = waiting;
 			}
 			ReportAddEnd(errors);
 			return preConverted;

@@ -19,8 +19,8 @@ namespace Temujin.Model
 		private DiscType m_discType = DiscType.NONE_TYPE;
 		/// <summary>Highest ID given to a tray file or playlist so far</summary>
 		private int m_curID = 0;
-		/// <summary>The files of the add under way that wait for conversion, in the order of the paths it returned</summary>
-		private List<MediaFileProperty> m_waitingFiles = new List<MediaFileProperty>();
+		/// <summary>The files waiting for conversion of each list of paths an add returned, in its order</summary>
+		private Dictionary<ArrayList, List<MediaFileProperty>> m_waitingFiles = new Dictionary<ArrayList, List<MediaFileProperty>>();
 
 		/// <summary>The tray files, as the tray view binds them.</summary>
 		public ObservableCollection<MediaFileProperty> GetTrayBindingData()
@@ -94,13 +94,18 @@ namespace Temujin.Model
 		public ArrayList AddMediaSource(ArrayList fileList, PlaylistData playlist, bool isFromImporter, bool isFromProject, ref SourceAddError error)
 		{
 			Collection<ErrorInfo> errors = new Collection<ErrorInfo>();
-			m_waitingFiles.Clear();
-			ArrayList preConvertedList = AddSources(fileList, playlist, isFromProject, errors, ref error);
+			List<MediaFileProperty> waiting = new List<MediaFileProperty>();
+			ArrayList preConvertedList = AddSources(fileList, playlist, isFromProject, errors, waiting, ref error);
+			if (waiting.Count > 0)
+			{
+				m_waitingFiles[preConvertedList] = waiting;
+			}
 			ReportAddEnd(errors);
 			return preConvertedList;
 		}
 
-		private ArrayList AddSources(ArrayList fileList, PlaylistData playlist, bool isFromProject, Collection<ErrorInfo> errors, ref SourceAddError error)
+		private ArrayList AddSources(ArrayList fileList, PlaylistData playlist, bool isFromProject, Collection<ErrorInfo> errors,
+			List<MediaFileProperty> waiting, ref SourceAddError error)
 		{
 			ArrayList preConvertedList = new ArrayList();
 			error = SourceAddError.None;
@@ -134,7 +139,7 @@ namespace Temujin.Model
 					if (extension == ".dvr-ms" || extension == ".gif")
 					{
 						preConvertedList.Add(path);
-						m_waitingFiles.Add(prop);
+						waiting.Add(prop);
 					}
 				}
 				else
@@ -162,7 +167,7 @@ namespace Temujin.Model
 					playlist.ContentsData.Add(prop);
 				}
 			}
-			if (m_waitingFiles.Count > 0)
+			if (waiting.Count > 0)
 			{
 				error = SourceAddError.NeedConvertMid;
 			}

@@ -170,9 +170,9 @@ namespace Bravenia.UI.Base
                                 ConvertedFilePahList = this.m_editor.DragDropAdd(AddMovieFileList, PlaylistDataExist, ref addError);
                                 bool iscancel = false;
                                 int convertError = 0;
-                                // Conversion runs only when DragDropAdd reports NeedConvertMid and returns
-                                // converted paths. The converted sources are added to the same
-                                // playlist before the cancel check.
+                                // Conversion runs only when DragDropAdd reports NeedConvertMid and
+                                // returns converted paths. The converted sources are added to the
+                                // same playlist before the cancel check.
                                 if (addError == SourceAddError.NeedConvertMid &&ConvertedFilePahList != null &&  ConvertedFilePahList.Count > 0)
                                 {
                                     this.m_TemujinBaseUI.StartMidFileConvert(ConvertedFilePahList, FromType.FromAddFile);
