@@ -61,6 +61,7 @@ namespace Temujin.Model
 				{
 				}
 			}
+			UpdatePlaylistIcons();
 			return true;
 		}
 
@@ -77,7 +78,9 @@ namespace Temujin.Model
 
 		public bool DeletePlaylist(PlaylistData playlist)
 		{
-			return m_playlists.Remove(playlist);
+			bool removed = m_playlists.Remove(playlist);
+			UpdatePlaylistIcons();
+			return removed;
 		}
 
 		/// <summary>
@@ -97,6 +100,7 @@ namespace Temujin.Model
 				}
 			}
 			orgPlaylist.Name = name;
+			UpdatePlaylistIcons();
 			return RENAME_OK;
 		}
 
@@ -114,6 +118,7 @@ namespace Temujin.Model
 			int target = m_playlists.IndexOf(ofType[to]);
 			m_playlists.Remove(moved);
 			m_playlists.Insert(target, moved);
+			UpdatePlaylistIcons();
 			return true;
 		}
 
@@ -141,7 +146,10 @@ namespace Temujin.Model
 		/// <summary>
 		/// Takes back the files that AddMediaSource left waiting for conversion: a file whose
 		/// intermediate file was made (FileFullPath) is read, one whose conversion failed leaves the
-		/// tray and the playlists. Each file handled is told to the attached progress views.
+		/// tray and the playlists. fileList holds such files, or the paths AddMediaSource returned
+		/// as the conversion left them: each the intermediate file of the file added in its place
+		/// (whose source becomes its PreConvertedPath), or empty when none was made. The views
+		/// following the add are told its end (the files were counted when AddMediaSource took them).
 		/// </summary>
 		public SourceAddError AddConvertedMediaSource(ArrayList fileList, PlaylistData playlist)
 		{
@@ -151,10 +159,18 @@ namespace Temujin.Model
 				return error;
 			}
 			ArrayList failed = new ArrayList();
-			int handled = 0;
-			foreach (object item in fileList)
+			List<MediaFileProperty> waiting;
+			m_waitingFiles.TryGetValue(fileList, out waiting);
+			m_waitingFiles.Remove(fileList);
+			for (int i = 0; i < fileList.Count; i++)
 			{
-				MediaFileProperty prop = item as MediaFileProperty;
+				MediaFileProperty prop = fileList[i] as MediaFileProperty;
+				if (prop == null && waiting != null && i < waiting.Count)
+				{
+					prop = waiting[i];
+					prop.PreConvertedPath = prop.FileFullPath;
+					prop.FileFullPath = fileList[i] as string;
+				}
 				if (prop != null)
 				{
 					if (!string.IsNullOrEmpty(prop.FileFullPath) && File.Exists(prop.FileFullPath))
@@ -167,13 +183,9 @@ namespace Temujin.Model
 						error = SourceAddError.FileNotExist;
 					}
 				}
-				handled++;
-				foreach (ProgressInfo progress in m_progressObjs)
-				{
-					progress.HandledFileNum(handled);
-				}
 			}
 			DeleteMediaSource(failed);
+			ReportAddEnd(new Collection<ErrorInfo>());
 			return error;
 		}
 
@@ -205,6 +217,7 @@ namespace Temujin.Model
 			{
 				m_playlists.Add(playlist);
 			}
+			UpdatePlaylistIcons();
 			return true;
 		}
 
@@ -235,6 +248,7 @@ namespace Temujin.Model
 				to.ContentsData.Add(prop);
 				count++;
 			}
+			UpdatePlaylistIcons();
 			return count;
 		}
 
@@ -410,6 +424,7 @@ namespace Temujin.Model
 					m_playlists.Insert(index, undated);
 				}
 			}
+			UpdatePlaylistIcons();
 			return EvcOpeError.NoError;
 		}
 
@@ -734,6 +749,8 @@ namespace Temujin.Model
 			{
 				return preConverted;
 			}
+			Collection<ErrorInfo> errors = new Collection<ErrorInfo>();
+			List<MediaFileProperty> waiting = new List<MediaFileProperty>();
 			Dictionary<string, MediaFileProperty> added = new Dictionary<string, MediaFileProperty>(StringComparer.OrdinalIgnoreCase);
 			foreach (KeyValuePair<PlaylistData, ArrayList> pair in filesOfPlaylist)
 			{
@@ -753,7 +770,7 @@ namespace Temujin.Model
 				}
 				int trayCount = m_trayData.Count;
 				SourceAddError error = SourceAddError.None;
-				preConverted.AddRange(AddMediaSource(newFiles, pair.Key, isFromImporter, isFromProject, ref error));
+				preConverted.AddRange(AddSources(newFiles, pair.Key, isFromProject, errors, waiting, ref error));
 				for (int i = trayCount; i < m_trayData.Count; i++)
 				{
 					MediaFileProperty prop = m_trayData[i];
@@ -764,6 +781,11 @@ namespace Temujin.Model
 					}
 				}
 			}
+			if (waiting.Count > 0)
+			{
+				m_waitingFiles[preConverted] = waiting;
+			}
+			ReportAddEnd(errors);
 			return preConverted;
 		}
 
@@ -863,6 +885,7 @@ namespace Temujin.Model
 			}
 			file.IsOnlineContent = true;
 			playlist.ContentsData.Add(file);
+			UpdatePlaylistIcons();
 			return true;
 		}
 
@@ -957,6 +980,7 @@ namespace Temujin.Model
 					filled.Add(target);
 				}
 			}
+			UpdatePlaylistIcons();
 			return filled;
 		}
 
@@ -1079,6 +1103,7 @@ namespace Temujin.Model
 					playlist.ContentsData.Add(prop);
 				}
 			}
+			UpdatePlaylistIcons();
 			return EvcOpeError.NoError;
 		}
 

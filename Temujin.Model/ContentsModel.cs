@@ -19,6 +19,8 @@ namespace Temujin.Model
 		private DiscType m_discType = DiscType.NONE_TYPE;
 		/// <summary>Highest ID given to a tray file or playlist so far</summary>
 		private int m_curID = 0;
+		/// <summary>The files waiting for conversion of each list of paths an add returned, in its order</summary>
+		private Dictionary<ArrayList, List<MediaFileProperty>> m_waitingFiles = new Dictionary<ArrayList, List<MediaFileProperty>>();
 
 		/// <summary>The tray files, as the tray view binds them.</summary>
 		public ObservableCollection<MediaFileProperty> GetTrayBindingData()
@@ -83,9 +85,27 @@ namespace Temujin.Model
 		/// Adds files to the tray and, when playlist is given, to the end of that playlist.
 		/// fileList holds paths (files the user adds) or MediaFileProperty entries (files read from
 		/// a project, which keep their IDs). Returns the entries that still wait for conversion
-		/// (a source path and no converted file yet). error tells the last file that could not be added.
+		/// (a source path and no converted file yet), and the paths of the .dvr-ms and .gif files
+		/// added, with NeedConvertMid (their files are their sources until AddConvertedMediaSource
+		/// takes their intermediate files); else error tells the last file that could not be
+		/// added (missing, or of a kind the editor does not take). The views following the add
+		/// (SetFileAddInfoIf, AttachProgressObj) are told each file, the errors and the end.
 		/// </summary>
 		public ArrayList AddMediaSource(ArrayList fileList, PlaylistData playlist, bool isFromImporter, bool isFromProject, ref SourceAddError error)
+		{
+			Collection<ErrorInfo> errors = new Collection<ErrorInfo>();
+			List<MediaFileProperty> waiting = new List<MediaFileProperty>();
+			ArrayList preConvertedList = AddSources(fileList, playlist, isFromProject, errors, waiting, ref error);
+			if (waiting.Count > 0)
+			{
+				m_waitingFiles[preConvertedList] = waiting;
+			}
+			ReportAddEnd(errors);
+			return preConvertedList;
+		}
+
+		private ArrayList AddSources(ArrayList fileList, PlaylistData playlist, bool isFromProject, Collection<ErrorInfo> errors,
+			List<MediaFileProperty> waiting, ref SourceAddError error)
 		{
 			ArrayList preConvertedList = new ArrayList();
 			error = SourceAddError.None;
@@ -95,6 +115,7 @@ namespace Temujin.Model
 			}
 			foreach (object item in fileList)
 			{
+				ReportHandledFile();
 				MediaFileProperty prop = item as MediaFileProperty;
 				if (prop == null)
 				{
@@ -102,11 +123,24 @@ namespace Temujin.Model
 					if (string.IsNullOrEmpty(path) || !File.Exists(path))
 					{
 						error = SourceAddError.FileNotExist;
+						AddError(errors, error, item);
+						continue;
+					}
+					if (!MediaFileManager.GetInstance().IsVideo(path) && !MediaFileManager.GetInstance().IsPicture(path))
+					{
+						error = SourceAddError.UNSUPPORTED_FILE;
+						AddError(errors, error, path);
 						continue;
 					}
 					prop = new MediaFileProperty();
 					MediaFileManager.GetInstance().GetMediaFileProperty(path, prop, false);
 					prop.ID = ++m_curID;
+					string extension = Path.GetExtension(path).ToLowerInvariant();
+					if (extension == ".dvr-ms" || extension == ".gif")
+					{
+						preConvertedList.Add(path);
+						waiting.Add(prop);
+					}
 				}
 				else
 				{
@@ -133,6 +167,11 @@ namespace Temujin.Model
 					playlist.ContentsData.Add(prop);
 				}
 			}
+			if (waiting.Count > 0)
+			{
+				error = SourceAddError.NeedConvertMid;
+			}
+			UpdatePlaylistIcons();
 			return preConvertedList;
 		}
 
@@ -173,6 +212,7 @@ namespace Temujin.Model
 					playlist.ContentsData.Add(prop);
 				}
 			}
+			UpdatePlaylistIcons();
 			return SourceAddError.None;
 		}
 
@@ -202,6 +242,7 @@ namespace Temujin.Model
 					}
 				}
 			}
+			UpdatePlaylistIcons();
 			return count;
 		}
 
@@ -237,6 +278,77 @@ namespace Temujin.Model
 			m_trayData.Clear();
 			m_playlists.Clear();
 			m_curID = 0;
+		}
+
+		/// <summary>
+		/// Marks each file with the playlists that hold it (PlayListIcons: the playlist's name and
+		/// the icon of its place among the playlists of its kind, of SetPlaylistIcons), after the
+		/// playlists or their files changed. A BD-J disc takes the tray files so marked.
+		/// </summary>
+		private void UpdatePlaylistIcons()
+		{
+			foreach (MediaFileProperty file in m_trayData)
+			{
+				file.PlayListIcons.Clear();
+			}
+			foreach (PlaylistData playlist in m_playlists)
+			{
+				foreach (MediaFileProperty file in playlist.ContentsData)
+				{
+					file.PlayListIcons.Clear();
+				}
+			}
+			foreach (PlaylistData playlist in m_playlists)
+			{
+				int index = GetUIBindingData(playlist.Type).IndexOf(playlist);
+				PlaylistIcon icon = new PlaylistIcon(playlist.Name, index < m_playlistIcons.Count ? m_playlistIcons[index] : null);
+				foreach (MediaFileProperty file in playlist.ContentsData)
+				{
+					if (!file.PlayListIcons.Contains(icon))
+					{
+						file.AddPlaylistIcon(icon);
+					}
+				}
+			}
+		}
+
+		/// <summary>Tells the attached progress views that one more file was handled.</summary>
+		private void ReportHandledFile()
+		{
+			foreach (ProgressInfo progress in m_progressObjs)
+			{
+				progress.HandledFileNum(1);
+			}
+		}
+
+		/// <summary>Tells the views following the add its errors, if any, and its end.</summary>
+		private void ReportAddEnd(Collection<ErrorInfo> errors)
+		{
+			foreach (MediaFileAddInfo info in m_fileAddInfos.ToArray())
+			{
+				if (errors.Count > 0)
+				{
+					info.SourceAddErrorInfo(errors);
+				}
+				info.FinishedAddingFile();
+			}
+		}
+
+		/// <summary>Puts the file in the add's entry for the error (one entry for each error).</summary>
+		private static void AddError(Collection<ErrorInfo> errors, SourceAddError error, object file)
+		{
+			foreach (ErrorInfo info in errors)
+			{
+				if (info.Error == error)
+				{
+					info.RelateFiles.Add(file);
+					return;
+				}
+			}
+			ErrorInfo added = new ErrorInfo();
+			added.Error = error;
+			added.RelateFiles.Add(file);
+			errors.Add(added);
 		}
 
 		private MediaFileProperty FindByID(int id)
