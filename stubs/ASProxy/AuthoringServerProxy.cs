@@ -130,6 +130,9 @@ namespace ASProxy
             return AuthoringServerResult.ASR_OK;
         }
 
+        /// <summary>The plain menu picture (the page's size) that every preview page shows.</summary>
+        internal string GetMenuPicture() { return InCatalogFolder("AuthoringServer/Menu.png"); }
+
         private string InCatalogFolder(string file)
         {
             return string.IsNullOrEmpty(file) ? string.Empty : Path.Combine(m_catalogFolder, file);

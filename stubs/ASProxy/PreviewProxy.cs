@@ -4,8 +4,9 @@
 // VideoContentList / StillContentList; BD-J: the ContentTray as one list), each playing its
 // contents. The details of the top menu (and of the playlists folder) hold the playlist folders
 // that its buttons lead to, each with its play command; a playlist is numbered by its matchingId
-// where it has one. It renders no menu pictures. Files are written in the server's work folder
-// (the temporary folder when none was set):
+// where it has one. Every page shows the same plain menu picture (AuthoringServer/Menu.png, the
+// page's size, which the pages' buttons are sized against); it renders none. Files are written
+// in the server's work folder (the temporary folder when none was set):
 //   PreviewDefinition.xml  <PreviewDefinition><MenuFolder id type visible selectable caption>...
 //   PreviewDetail_<id>.xml <PreviewDetail><ContentTray/><PlayListData/><MenuFolder ...><Option>...
 using System;
@@ -177,6 +178,7 @@ namespace ASProxy
                 {
                     return AuthoringServerResult.ERROR_OTHER;
                 }
+                folder.AddFirst(new XElement("Image", new XAttribute("filePath", m_server.GetMenuPicture())));
                 XElement tray = new XElement("ContentTray");
                 XElement playListData = new XElement("PlayListData");
                 for (int i = 0; i < m_lists.Count; i++)

@@ -100,7 +100,7 @@ namespace Tests.DiscPreview
             Assert.Equal("PlaybackSlideShow", playPhotos.CommandType);
             Assert.Equal(5000, playPhotos.SliderShowInfo.PlayTime);
             Assert.IsType<PartsContenDefStill>(Assert.Single(Assert.Single(playPhotos.PlayContentsList).ContentDef));
-            Assert.Equal(string.Empty, image);
+            Assert.NotEmpty(image);
         }
 
         [Fact]
