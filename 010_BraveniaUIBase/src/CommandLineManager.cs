@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
+using Bravenia.UI.ctdeDefinition;
 
 
 namespace Bravenia.UI.Base
@@ -15,6 +16,9 @@ namespace Bravenia.UI.Base
 
         private const string CTD_FILE = ".ctd";
         private const string CTDE_FILE = ".ctde";
+        private const string CMD_INPUT = "/input";
+        private const string CMD_BD = "/bd";
+        private const string CMD_DVD = "/dvd";
 
         #endregion
 
@@ -142,6 +146,72 @@ namespace Bravenia.UI.Base
 
         }
         
+        /// <summary>
+        /// Fills the start data from a command line that IsNormalCommandLine accepts:
+        /// none (a plain start), a project file, "/input" and a file (a movie story project .vmp,
+        /// a media list .xml, a VEC project .ctde or material file .cde), or three arguments with
+        /// "/bd" or "/dvd" and a media list, or with "/input" and the media list that follows it.
+        /// </summary>
+        internal static void ReadCommandLine(ReadOnlyCollection<string> args, StartedData data)
+        {
+            data.sdStartSource = NewStartSource.NORMAL_START;
+            data.sdDiscType = NewStartDiscType.None_DFORMAT;
+            data.sdInputFileName = string.Empty;
+
+            if (args == null || args.Count == 0)
+            {
+                return;
+            }
+            if (args.Count == 1)
+            {
+                data.sdStartSource = NewStartSource.ssExternalProject;
+                data.sdInputFileName = args[0];
+                return;
+            }
+            if (args.Count == 2)
+            {
+                if (CMD_INPUT == args[0].ToLower())
+                {
+                    data.sdInputFileName = args[1];
+                    switch (Path.GetExtension(args[1]).ToLower())
+                    {
+                        case ".vmp":
+                            data.sdStartSource = NewStartSource.TrayListATOMEditor;
+                            break;
+                        case ".xml":
+                            data.sdStartSource = NewStartSource.OpenPMB;
+                            break;
+                        case ".ctde":
+                            data.sdStartSource = NewStartSource.OPEN_VEC_PROJECT;
+                            break;
+                        case ".cde":
+                            data.sdStartSource = NewStartSource.AssetsVEC;
+                            break;
+                    }
+                }
+                return;
+            }
+            string previous = null;
+            foreach (string arg in args)
+            {
+                string lower = arg.ToLower();
+                if (CMD_BD == lower)
+                {
+                    data.sdDiscType = NewStartDiscType.BLURAY;
+                }
+                else if (CMD_DVD == lower)
+                {
+                    data.sdDiscType = NewStartDiscType.DVD;
+                }
+                else if (CMD_INPUT != lower && (string.IsNullOrEmpty(data.sdInputFileName) || CMD_INPUT == previous))
+                {
+                    data.sdInputFileName = arg;
+                }
+                previous = lower;
+            }
+            data.sdStartSource = (data.sdDiscType != NewStartDiscType.None_DFORMAT) ? NewStartSource.STARTUP_FROM_SMB : NewStartSource.OpenPMB;
+        }
+
         #region 判断文件的类型是否正确
 
         /// <summary>

@@ -22,9 +22,6 @@ namespace Bravenia.UI.Base
     {
         private const string MUTEX_NAME = "Local\\ctdEditor.TemujinAppMgr";
         private const int WM_COPYDATA = 0x4A;
-        private const string CMD_INPUT = "/input";
-        private const string CMD_BD = "/bd";
-        private const string CMD_DVD = "/dvd";
         private const string ID_GUEST_CANNOT_LAUNCH = "DISC_MSG_GUEST_CANNOT_LAUNCH";
         private const string ID_DISC_COMMON_TITLEBAR_NAME = "DISC_COMMON_TITLEBAR_NAME";
 
@@ -108,7 +105,7 @@ namespace Bravenia.UI.Base
         public void GuestStartUp(ReadOnlyCollection<string> args)
         {
             m_args = args;
-            ReadCommandLine(args, m_appStartData);
+            CommandLineManager.ReadCommandLine(args, m_appStartData);
             if (!SendToRunningInstance(args.Count, m_appStartData))
             {
                 StringLoader loader = new StringLoader();
@@ -122,7 +119,7 @@ namespace Bravenia.UI.Base
         public void Run(string[] args)
         {
             m_args = new ReadOnlyCollection<string>(args ?? new string[0]);
-            ReadCommandLine(m_args, m_appStartData);
+            CommandLineManager.ReadCommandLine(m_args, m_appStartData);
             m_app.Run();
             if (m_instanceMutex != null)
             {
@@ -151,70 +148,6 @@ namespace Bravenia.UI.Base
                 return false;
             }
             return true;
-        }
-
-        /// <summary>
-        /// Fills the start data from a command line that CommandLineManager accepts:
-        /// none (a plain start), a project file, "/input" and a file (a movie story project .vmp,
-        /// a media list .xml, a VEC project .ctde or material file .cde), or three arguments with
-        /// "/bd" or "/dvd" and a media list.
-        /// </summary>
-        internal static void ReadCommandLine(ReadOnlyCollection<string> args, StartedData data)
-        {
-            data.sdStartSource = NewStartSource.NORMAL_START;
-            data.sdDiscType = NewStartDiscType.None_DFORMAT;
-            data.sdInputFileName = string.Empty;
-
-            if (args == null || args.Count == 0)
-            {
-                return;
-            }
-            if (args.Count == 1)
-            {
-                data.sdStartSource = NewStartSource.ssExternalProject;
-                data.sdInputFileName = args[0];
-                return;
-            }
-            if (args.Count == 2)
-            {
-                if (CMD_INPUT == args[0].ToLower())
-                {
-                    data.sdInputFileName = args[1];
-                    switch (Path.GetExtension(args[1]).ToLower())
-                    {
-                        case ".vmp":
-                            data.sdStartSource = NewStartSource.TrayListATOMEditor;
-                            break;
-                        case ".xml":
-                            data.sdStartSource = NewStartSource.OpenPMB;
-                            break;
-                        case ".ctde":
-                            data.sdStartSource = NewStartSource.OPEN_VEC_PROJECT;
-                            break;
-                        case ".cde":
-                            data.sdStartSource = NewStartSource.AssetsVEC;
-                            break;
-                    }
-                }
-                return;
-            }
-            foreach (string arg in args)
-            {
-                string lower = arg.ToLower();
-                if (CMD_BD == lower)
-                {
-                    data.sdDiscType = NewStartDiscType.BLURAY;
-                }
-                else if (CMD_DVD == lower)
-                {
-                    data.sdDiscType = NewStartDiscType.DVD;
-                }
-                else if (CMD_INPUT != lower && string.IsNullOrEmpty(data.sdInputFileName))
-                {
-                    data.sdInputFileName = arg;
-                }
-            }
-            data.sdStartSource = (data.sdDiscType != NewStartDiscType.None_DFORMAT) ? NewStartSource.STARTUP_FROM_SMB : NewStartSource.OpenPMB;
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using Bravenia.UI.Base;
+using Bravenia.UI.ctdeDefinition;
 using Xunit;
 
 namespace Tests.Editor
@@ -39,6 +40,15 @@ namespace Tests.Editor
             Assert.False(CommandLineManager.IsNormalCommandLine(Args("x", "/input", "list.txt")));
             Assert.True(CommandLineManager.IsNormalCommandLine(Args("x", "/input", "list.xml")));
             Assert.False(CommandLineManager.IsNormalCommandLine(Args("a", "b", "c", "d")));
+        }
+
+        [Fact]
+        public void CommandLine_InputTakesTheFileThatFollowsIt()
+        {
+            StartedData data = new StartedData();
+            CommandLineManager.ReadCommandLine(Args("x", "/input", "list.xml"), data);
+            Assert.Equal("list.xml", data.sdInputFileName);
+            Assert.Equal(NewStartSource.OpenPMB, data.sdStartSource);
         }
 
         [Fact]
