@@ -61,6 +61,31 @@ namespace Tests.ShippedData
         }
 
         /// <summary>
+        /// The editor's BD start (E6): the category that TemplateSelect reads for the HDMV disc type
+        /// that it lists, with its template, is kept by EntranceOnOK's SaveTemplate.
+        /// </summary>
+        [Fact]
+        public void TheBDStartKeepsTheChosenTemplate()
+        {
+            ProjectManager project = new ProjectManager();
+            DiscExport exporter = new DiscExport(project);
+            Assert.True(exporter.CreateAuthoringServer2(LangType.LANG_EN));
+            DiscEditorManager editor = new DiscEditorManager();
+            editor.SetDiscModel(project.GetDiscModel());
+            Assert.True(editor.SetAuthoringServerInterface(exporter.GetAuthoringServerInterface()));
+            editor.Initialize();
+
+            Assert.True(editor.SetASDiscType(Format(DISC_FORMAT.DISC_FORMAT_BDMV)));
+            Assert.True(editor.InitlializeTemplateCollection());
+            ASProxyCategoryInfo info = new ASProxyCategoryInfo();
+            exporter.GetAuthoringServerInterface().GetTemplateInterface().GetCategoryInfo(0, info, 1);
+
+            Assert.True(editor.SetDiscFormat(Format(DISC_FORMAT.DISC_FORMAT_BDMV)));
+            Assert.True(editor.SaveTemplate(info.GetCategoryID(), 0));
+            Assert.Equal("E3708098-38AA-4C2B-B1CA-66DDD1F54DC7", project.GetDiscModel().GetDiscTemplate().GetTemplateID());
+        }
+
+        /// <summary>
         /// The story maker: the music channel of the shipped template (channel 1) holds a track, and
         /// the helper service offers a video upload service. (Its template manager's list holds a
         /// WPF list item, so it is not read here.)

@@ -9,14 +9,14 @@ namespace Bravenia.UI.TemplateNavigator
 {
     /// <summary>
     /// The template choice: the categories of the authoring server for the disc kind of the mode
-    /// (DVD at a DVD start, the BD-J menu disc otherwise; the entrance opens the main window for
+    /// (DVD at a DVD start, the HDMV disc otherwise; the entrance opens the main window for
     /// these two), the templates of the chosen category, and OK / Cancel.
     /// TemplateSelectInfo holds the choice when the window has closed.
     /// </summary>
     public class TemplateSelect : Window
     {
         private const uint AS_DISC_DVD = 0;
-        private const uint AS_DISC_BDJ = 2;
+        private const uint AS_DISC_HDMV = 1;
 
         private readonly TemujinApplication m_temujinApp;
         private readonly APPMODE m_mode;
@@ -114,7 +114,7 @@ namespace Bravenia.UI.TemplateNavigator
             }
             ASProxyCategoryInfo info = new ASProxyCategoryInfo();
             IAuthoringServerProxy server = m_temujinApp.GetDiscExporterInterface().GetAuthoringServerInterface();
-            uint asDiscType = (m_mode == APPMODE.STARTUP_DVD) ? AS_DISC_DVD : AS_DISC_BDJ;
+            uint asDiscType = (m_mode == APPMODE.STARTUP_DVD) ? AS_DISC_DVD : AS_DISC_HDMV;
             if (server != null)
             {
                 server.GetTemplateInterface().GetCategoryInfo((uint)m_categoryList.SelectedIndex, info, asDiscType);
