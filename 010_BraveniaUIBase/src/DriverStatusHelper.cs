@@ -196,13 +196,14 @@ namespace Bravenia.UI.Base
                     m_discExportInterface.StopDiscWatcher();
                     m_discExportInterface.DetachDeviceDetectCallback(this);
 
-                    // Only one update runs at a time: Updating is set here, and only
-                    // MediaInfoCompleted or MediaInfoFailed set it back to Completed.
+                    // Only one update runs at a time: Updating is set here (before the call,
+                    // whose answer may come before it returns), and only MediaInfoCompleted or
+                    // MediaInfoFailed set it back to Completed.
                     if (m_currentStatus == UpdateMediaInfoStatus.Unknown
                         || m_currentStatus == UpdateMediaInfoStatus.Completed)
                     {
-                        m_discExportInterface.UpdateMediaInformationAsync(this);
                         m_currentStatus = UpdateMediaInfoStatus.Updating;
+                        m_discExportInterface.UpdateMediaInformationAsync(this);
                     }
                 }
             }

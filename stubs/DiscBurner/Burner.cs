@@ -1,7 +1,7 @@
 // Stand-in for the disc burner and its drive watcher (outside devices). The drives are listed in
 // DiscBurner.xml beside the program:
 //   <DiscBurner>
-//     <Drive Letter="E" Name="E:\ BD-RE" Folder="..." MediaType="BD25_BD_RE" Capacity="25025314816"/>
+//     <Drive Letter="E" Name="E:\ BD-RE" Folder="..." MediaType="MEDIA_BD_SRM" Capacity="25025314816"/>
 //   </DiscBurner>
 // The folder is named relative to DiscBurner.xml's folder (or in full). A drive holds a disc while
 // its folder exists; the disc is blank while the folder is empty. An eject empties the drive until
