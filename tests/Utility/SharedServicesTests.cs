@@ -1,14 +1,17 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using System.Xml;
 using Bravenia.UI.ResourceLoad;
 using Bravenia.Utility;
 using Bravenia.Utility.StateManagerLogic;
+using VistaFileOpenDialog;
 using Xunit;
 
 namespace Tests.Utility
 {
-    // E27: strings, trace log, registry and state (parts 013 and 015).
+    // E27: strings, file dialogs, trace log, registry and state (parts 005, 013 and 015).
     [Collection("StateManager")]
     public class SharedServicesTests
     {
@@ -17,6 +20,26 @@ namespace Tests.Utility
         {
             Assert.Equal("DISC_COMMON_PROGRAM_NAME", new StringLoader().GetString("DISC_COMMON_PROGRAM_NAME"));
             Assert.Null(new StringLoader().GetString("NO_SUCH_STRING_ID"));
+        }
+
+        private unsafe delegate IList SaveFileResult(tagOFNW* result);
+
+        [Fact]
+        public unsafe void ProjectSaveDialogGivesAPlainNameTheProjectExtension()
+        {
+            ISaveFileDialog dialog = OpenFileDialogManager.GetProjectFileSaveDialog(IntPtr.Zero, Path.GetTempPath());
+            Assert.NotNull(dialog.Title);
+            // 005 finds the extension in the filter text that the save dialog hands back.
+            string filter = (string)dialog.GetType().GetProperty("Filter").GetValue(dialog) + "\0\0";
+            string name = Path.Combine(Path.GetTempPath(), "proj");
+            fixed (char* pFilter = filter)
+            fixed (char* pFile = name)
+            {
+                tagOFNW ofn = new tagOFNW { lpstrFilter = pFilter, lpstrFile = pFile, nFilterIndex = 1, nFileOffset = (ushort)(name.Length - 4) };
+                MethodInfo method = typeof(VistaFileDialgEx).GetMethod("SaveFileResult", BindingFlags.NonPublic | BindingFlags.Instance);
+                SaveFileResult saveFileResult = (SaveFileResult)Delegate.CreateDelegate(typeof(SaveFileResult), VistaFileDialgEx.GetInstance(), method);
+                Assert.Equal(name + ".ctde", saveFileResult(&ofn)[0]);
+            }
         }
 
         [Fact]
