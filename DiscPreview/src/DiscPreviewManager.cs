@@ -347,8 +347,7 @@ namespace Bravenia.Logic.DiscPreview
             {
                 foreach (Audio audio in command.slideShow.audioList)
                 {
-                    ContentsDef content = FindContent(audio.contentID, preview);
-                    audio.ContentPath = (content != null && content.source != null) ? content.source.filePath : string.Empty;
+                    audio.ContentPath = AudioPath(audio, preview);
                 }
             }
             return command;
@@ -458,9 +457,8 @@ namespace Bravenia.Logic.DiscPreview
                 {
                     foreach (Audio audio in command.slideShow.audioList)
                     {
-                        ContentsDef content = FindContent(audio.contentID, preview);
                         DiscPreviewAudio converting = new DiscPreviewAudio();
-                        converting.ContentPath = (content != null && content.source != null) ? content.source.filePath : string.Empty;
+                        converting.ContentPath = AudioPath(audio, preview);
                         slideShow.AudioList.Add(converting);
                     }
                 }
@@ -521,6 +519,13 @@ namespace Bravenia.Logic.DiscPreview
                 }
             }
             return contents;
+        }
+
+        /// <summary>The file of a slideshow's music; empty when the menu names none.</summary>
+        private static string AudioPath(Audio audio, PreviewDefinition preview)
+        {
+            ContentsDef content = FindContent(audio.contentID, preview);
+            return (content != null && content.source != null) ? content.source.filePath : string.Empty;
         }
 
         private static ContentsDef FindContent(int contentID, PreviewDefinition preview)
