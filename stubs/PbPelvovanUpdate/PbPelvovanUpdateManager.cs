@@ -105,8 +105,7 @@ namespace PbCore
 
         public static void GoToHomePageByID(IntPtr owner)
         {
-            string page = Read("SupportPage");
-            Raise(OccurErrored, new ErrorEventArgs(PelvovanUpdateCommand.Command_Launch, Start(page.Length == 0 ? page : Resolve(page))));
+            Raise(OccurErrored, new ErrorEventArgs(PelvovanUpdateCommand.Command_Launch, Start(Resolve(Read("SupportPage")))));
         }
 
         private static void Raise<T>(EventHandler<T> handler, T e) where T : EventArgs
@@ -135,7 +134,7 @@ namespace PbCore
 
         private static string Resolve(string name)
         {
-            return Path.Combine(Path.GetDirectoryName(UpdateFile), name);
+            return name.Length == 0 ? name : Path.Combine(Path.GetDirectoryName(UpdateFile), name);
         }
 
         /// <summary>Version newer than the program's (its start assembly's).</summary>
