@@ -25,6 +25,22 @@ namespace Tests.ShippedData
         }
 
         /// <summary>
+        /// The disc editor of a project over the authoring server that the disc exporter starts, as
+        /// TemujinApp joins them.
+        /// </summary>
+        private static DiscEditorManager StartedEditor(ProjectManager project, out DiscExport exporter)
+        {
+            exporter = new DiscExport(project);
+            Assert.True(exporter.CreateAuthoringServer2(LangType.LANG_EN));
+            DiscEditorManager editor = new DiscEditorManager();
+            editor.SetDiscModel(project.GetDiscModel());
+            Assert.True(editor.SetAuthoringServerInterface(exporter.GetAuthoringServerInterface()));
+            // As TemujinApp.Initialize: its result is not relied on (no default template saved).
+            editor.Initialize();
+            return editor;
+        }
+
+        /// <summary>
         /// The editor: the authoring server that the disc exporter starts (as TemujinApp does)
         /// serves the disc editor a category with a template, and its picture, for every format,
         /// and the slideshow transitions with their files.
@@ -32,14 +48,8 @@ namespace Tests.ShippedData
         [Fact]
         public void TheEditorsServerServesEachFormatsTemplatesAndTheTransitions()
         {
-            ProjectManager project = new ProjectManager();
-            DiscExport exporter = new DiscExport(project);
-            Assert.True(exporter.CreateAuthoringServer2(LangType.LANG_EN));
-            DiscEditorManager editor = new DiscEditorManager();
-            editor.SetDiscModel(project.GetDiscModel());
-            Assert.True(editor.SetAuthoringServerInterface(exporter.GetAuthoringServerInterface()));
-            // As TemujinApp.Initialize: its result is not relied on (no default template saved).
-            editor.Initialize();
+            DiscExport exporter;
+            DiscEditorManager editor = StartedEditor(new ProjectManager(), out exporter);
 
             uint usable = 0;
             Assert.True(editor.GetUsableTemplates(ref usable));
@@ -68,12 +78,8 @@ namespace Tests.ShippedData
         public void TheBDStartKeepsTheChosenTemplate()
         {
             ProjectManager project = new ProjectManager();
-            DiscExport exporter = new DiscExport(project);
-            Assert.True(exporter.CreateAuthoringServer2(LangType.LANG_EN));
-            DiscEditorManager editor = new DiscEditorManager();
-            editor.SetDiscModel(project.GetDiscModel());
-            Assert.True(editor.SetAuthoringServerInterface(exporter.GetAuthoringServerInterface()));
-            editor.Initialize();
+            DiscExport exporter;
+            DiscEditorManager editor = StartedEditor(project, out exporter);
 
             Assert.True(editor.SetASDiscType(Format(DISC_FORMAT.DISC_FORMAT_BDMV)));
             Assert.True(editor.InitlializeTemplateCollection());
