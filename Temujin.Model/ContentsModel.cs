@@ -90,18 +90,61 @@ namespace Temujin.Model
 		/// takes their intermediate files); else error tells the last file that could not be
 		/// added (missing, or of a kind the editor does not take). The views following the add
 		/// (SetFileAddInfoIf, AttachProgressObj) are told each file, the errors and the end.
+		/// From the importer, fileList is its list as XmlFileReader.GetFileList reads it: first
+		/// the files (ImportedFileInfo), then its playlists, each made with its files.
 		/// </summary>
 		public ArrayList AddMediaSource(ArrayList fileList, PlaylistData playlist, bool isFromImporter, bool isFromProject, ref SourceAddError error)
 		{
 			Collection<ErrorInfo> errors = new Collection<ErrorInfo>();
 			List<MediaFileProperty> waiting = new List<MediaFileProperty>();
-			ArrayList preConvertedList = AddSources(fileList, playlist, isFromProject, errors, waiting, ref error);
+			int trayCount = m_trayData.Count;
+			ArrayList preConvertedList = AddSources(isFromImporter ? ImportedFiles(fileList) : fileList, playlist, isFromProject, errors, waiting, ref error);
+			if (isFromImporter)
+			{
+				AddImportedPlaylists(fileList, trayCount);
+			}
 			if (waiting.Count > 0)
 			{
 				m_waitingFiles[preConvertedList] = waiting;
 			}
 			ReportAddEnd(errors);
 			return preConvertedList;
+		}
+
+		/// <summary>The paths of the files of the importer's list (its first entry).</summary>
+		private static ArrayList ImportedFiles(ArrayList importedList)
+		{
+			ArrayList paths = new ArrayList();
+			foreach (ImportedFileInfo file in (ArrayList)importedList[0])
+			{
+				paths.Add(file.FilePath);
+			}
+			return paths;
+		}
+
+		/// <summary>
+		/// Makes each playlist of the importer's list (its entries after the first) with its kind
+		/// and name, holding those of its files that the add put in the tray (from trayCount on).
+		/// </summary>
+		private void AddImportedPlaylists(ArrayList importedList, int trayCount)
+		{
+			for (int i = 1; i < importedList.Count; i++)
+			{
+				ImportedFileInfo info = (ImportedFileInfo)importedList[i];
+				PlaylistData playlist = CreatePlaylist(info.Type, info.PlaylistName, false);
+				foreach (string path in info.Files)
+				{
+					for (int j = trayCount; j < m_trayData.Count; j++)
+					{
+						if (string.Equals(m_trayData[j].FileFullPath, path, StringComparison.OrdinalIgnoreCase))
+						{
+							playlist.ContentsData.Add(m_trayData[j]);
+							break;
+						}
+					}
+				}
+			}
+			UpdatePlaylistIcons();
 		}
 
 		private ArrayList AddSources(ArrayList fileList, PlaylistData playlist, bool isFromProject, Collection<ErrorInfo> errors,

@@ -272,7 +272,7 @@ namespace Bravenia.UI.Base
 										FileType fileType = FileType.cannotSupport;
 										if (arrayList.Count > 1)
 										{
-											// The entries from index 1 on describe single files.
+											// The entries from index 1 on are the playlists.
 											// If they all share one type, that type is kept. Two
 											// different types collapse to basicEditItem. With no
 											// typed entries, the cannotSupport default also

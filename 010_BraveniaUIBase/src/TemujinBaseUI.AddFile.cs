@@ -81,11 +81,18 @@ namespace Bravenia.UI.Base
 
         /// <summary>
         /// The outside importer (its path in the registry) brings in the files of the import
-        /// instruction file; the importer's list is added when it ends.
+        /// instruction file (the one handed at the start, else an empty one written in the
+        /// temporary folder); the importer's list is added when it ends.
         /// </summary>
         public void ImportFile()
         {
-            StartImporter(m_VciFileForImporter);
+            string instructionFile = m_VciFileForImporter;
+            if (string.IsNullOrEmpty(instructionFile))
+            {
+                instructionFile = System.IO.Path.GetTempPath() + "Import.vci";
+                System.IO.File.WriteAllText(instructionFile, string.Empty);
+            }
+            StartImporter(instructionFile);
         }
 
         /// <summary>

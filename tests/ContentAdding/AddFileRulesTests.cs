@@ -2,7 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 using Bravenia.Logic;
+using Bravenia.Logic.ProjectManagement;
 using Bravenia.Model;
 using Bravenia.UI.Base;
 using Bravenia.Utility.StateManagerLogic;
@@ -113,6 +115,27 @@ namespace Tests.ContentAdding
             Assert.Equal(SourceAddError.UNSUPPORTED_FILE, error);
             Assert.Equal(new[] { "c.jpg", "d.jpg" }, new[] { playlist.ContentsData[0].FileName, playlist.ContentsData[1].FileName });
             Assert.Equal(2, m_editor.GetTrayBindingData().Count);
+        }
+
+        // E12: File > Import: the importer's output, read as importProcess_Exited reads it
+        // (XmlFileReader.GetFileList), puts its files in the tray and makes its playlist of them.
+        [Fact]
+        public void TheImportersFilesGoToTheTrayAndItsPlaylistIsMade()
+        {
+            string[] files = { NewFile("a.jpg"), NewFile("b.png"), NewFile("c.mpg") };
+            string output = Path.Combine(m_dir, "ImportedFiles.txt");
+            File.WriteAllText(output, "<import><contents>" + string.Concat(files.Select(file => "<content sourcePath=\"" + file +
+                "\"><metadata groupGuid=\"g1\"/></content>")) + "</contents><sceneList type=\"movieAndImage\" name=\"Trip\"><content sourcePath=\"" +
+                files[2] + "\"/><content sourcePath=\"" + files[0] + "\"/></sceneList></import>");
+            SourceAddError error = SourceAddError.None;
+
+            m_editor.AddMediaSource(new XmlFileReader().GetFileList(output), null, true, false, ref error);
+
+            Assert.Equal(SourceAddError.None, error);
+            Assert.Equal(3, m_editor.GetTrayBindingData().Count);
+            PlaylistData playlist = Assert.Single(m_editor.GetUIBindingData(FileType.MovieAndImage));
+            Assert.Equal("Trip", playlist.Name);
+            Assert.Equal(new[] { "c.mpg", "a.jpg" }, playlist.ContentsData.Select(file => file.FileName));
         }
 
         // E15: added .gif files wait for conversion; as the conversion leaves their paths, one
