@@ -16,7 +16,7 @@ namespace PbCore
         private static int m_CurrentIndex;
 
         /// <summary>
-        /// The titles as they were before the comment screen changed them, by scene.
+        /// The titles as they were when the comment screen opened, by scene.
         /// </summary>
         private static Dictionary<int, Title> m_OriginalTitles = new Dictionary<int, Title>();
 
@@ -162,11 +162,11 @@ namespace PbCore
         }
 
         /// <summary>
-        /// The changes stay: the kept copies are dropped.
+        /// The changes stay: the kept copies become the titles as they now stand.
         /// </summary>
         public static void SaveTitleCollection()
         {
-            m_OriginalTitles.Clear();
+            KeepTitles();
         }
 
         /// <summary>
@@ -182,7 +182,20 @@ namespace PbCore
                     sources[original.Key].Title = original.Value;
                 }
             }
+            KeepTitles();
+        }
+
+        /// <summary>
+        /// Keeps a copy of each scene's title as it now stands, which the next opening of the
+        /// comment screen gives back on cancel.
+        /// </summary>
+        private static void KeepTitles()
+        {
             m_OriginalTitles.Clear();
+            foreach (SourceAdvance source in GetSourceCollection())
+            {
+                CloneTitleCollection(source.Title, source.Index, true);
+            }
         }
 
         /// <summary>
