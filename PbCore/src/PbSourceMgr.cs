@@ -20,6 +20,11 @@ namespace PbCore
         /// </summary>
         private static Dictionary<int, Title> m_OriginalTitles = new Dictionary<int, Title>();
 
+        /// <summary>
+        /// The scene whose copy CloneComment made last, after its title had changed; -1 for none.
+        /// </summary>
+        private static int m_ClonedAfterChange = -1;
+
         public static bool IsClosedTxtDlg { get; set; }
 
         /// <summary>
@@ -128,6 +133,7 @@ namespace PbCore
             SourceAdvanceCollection sources = GetSourceCollection();
             if (index >= 0 && index < sources.Count)
             {
+                m_ClonedAfterChange = m_OriginalTitles.ContainsKey(index) ? -1 : index;
                 CloneTitleCollection(sources[index].Title, index, false);
             }
         }
@@ -150,12 +156,13 @@ namespace PbCore
         }
 
         /// <summary>
-        /// The kept copy of the scene's title takes the size the title had.
+        /// The copy that CloneComment has just made of the changed title takes the size the title
+        /// had; a copy kept from before the change already has it.
         /// </summary>
         public static void SetOriginalTextSize(int index, ulong size)
         {
             Title original;
-            if (m_OriginalTitles.TryGetValue(index, out original))
+            if (index == m_ClonedAfterChange && m_OriginalTitles.TryGetValue(index, out original))
             {
                 original.TitleEx.TextSize = size;
             }
