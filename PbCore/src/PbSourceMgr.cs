@@ -16,9 +16,14 @@ namespace PbCore
         private static int m_CurrentIndex;
 
         /// <summary>
-        /// The titles as they were before the comment screen changed them, by scene.
+        /// The titles as they were when the comment screen opened, by scene.
         /// </summary>
         private static Dictionary<int, Title> m_OriginalTitles = new Dictionary<int, Title>();
+
+        /// <summary>
+        /// The scene whose copy CloneComment made last, after its title had changed; -1 for none.
+        /// </summary>
+        private static int m_ClonedAfterChange = -1;
 
         public static bool IsClosedTxtDlg { get; set; }
 
@@ -128,6 +133,7 @@ namespace PbCore
             SourceAdvanceCollection sources = GetSourceCollection();
             if (index >= 0 && index < sources.Count)
             {
+                m_ClonedAfterChange = m_OriginalTitles.ContainsKey(index) ? -1 : index;
                 CloneTitleCollection(sources[index].Title, index, false);
             }
         }
@@ -150,23 +156,24 @@ namespace PbCore
         }
 
         /// <summary>
-        /// The kept copy of the scene's title takes the size the title had.
+        /// The copy that CloneComment has just made of the changed title takes the size the title
+        /// had; a copy kept from before the change already has it.
         /// </summary>
         public static void SetOriginalTextSize(int index, ulong size)
         {
             Title original;
-            if (m_OriginalTitles.TryGetValue(index, out original))
+            if (index == m_ClonedAfterChange && m_OriginalTitles.TryGetValue(index, out original))
             {
                 original.TitleEx.TextSize = size;
             }
         }
 
         /// <summary>
-        /// The changes stay: the kept copies are dropped.
+        /// The changes stay: the kept copies become the titles as they now stand.
         /// </summary>
         public static void SaveTitleCollection()
         {
-            m_OriginalTitles.Clear();
+            KeepTitles();
         }
 
         /// <summary>
@@ -182,7 +189,20 @@ namespace PbCore
                     sources[original.Key].Title = original.Value;
                 }
             }
+            KeepTitles();
+        }
+
+        /// <summary>
+        /// Keeps a copy of each scene's title as it now stands, which the next opening of the
+        /// comment screen gives back on cancel.
+        /// </summary>
+        private static void KeepTitles()
+        {
             m_OriginalTitles.Clear();
+            foreach (SourceAdvance source in GetSourceCollection())
+            {
+                CloneTitleCollection(source.Title, source.Index, true);
+            }
         }
 
         /// <summary>
