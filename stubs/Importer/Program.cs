@@ -10,13 +10,12 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Bravenia.Model;
 
 namespace Importer
 {
     public static class Program
     {
-        private static readonly string[] PictureExtensions = { ".jpg", ".jpeg", ".bmp", ".png", ".gif", ".tif", ".tiff" };
-
         public static int Main(string[] args)
         {
             string device = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Device");
@@ -26,7 +25,7 @@ namespace Importer
                 return 0;
             }
             Array.Sort(files, StringComparer.OrdinalIgnoreCase);
-            int pictures = files.Count(file => PictureExtensions.Contains(Path.GetExtension(file).ToLowerInvariant()));
+            int pictures = files.Count(MediaFileManager.GetInstance().IsPicture);
             string type = pictures == files.Length ? "image" : pictures == 0 ? "movie" : "movieAndImage";
             string name = files.Min(file => File.GetLastWriteTime(file)).ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
             string group = Guid.NewGuid().ToString();
