@@ -80,13 +80,13 @@ namespace OnlineAlbumSetting
                 {
                     execOnce4URL = true;
                 }
-                // With two services the list is indexed at 1 without a count check, so a shorter
-                // list throws here and stops construction.
-                if (serviceCount == 2 && !string.IsNullOrEmpty(detailInfoList[1].ToString()))
+                // With two services the second entry is read only when the list holds it;
+                // otherwise STR_FRAME_IT keeps its built-in default address.
+                if (serviceCount == 2 && detailInfoList.Count > 1 && !string.IsNullOrEmpty(detailInfoList[1].ToString()))
                 {
                     ServiceSelectUI.STR_FRAME_IT = detailInfoList[1].ToString();
                 }
-                else if (serviceCount == 2 && string.IsNullOrEmpty(detailInfoList[1].ToString()))
+                else if (serviceCount == 2 && detailInfoList.Count > 1 && string.IsNullOrEmpty(detailInfoList[1].ToString()))
                 {
                     execOnce4URL = true;
                 }
