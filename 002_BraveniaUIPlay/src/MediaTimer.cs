@@ -105,8 +105,9 @@ namespace Bravenia.UI.Play
         {
             m_IsPause = false;
             m_IsEnd = false;
-            // Each Start call adds another handler, so calling it twice advances two frames per
+            // Any earlier handler is removed first, so repeated Start calls advance one frame per
             // tick.
+            Tick -= new EventHandler(MediaTimer_Tick);
             Tick += new EventHandler(MediaTimer_Tick);
             OnStarted();
         }
