@@ -801,6 +801,9 @@ namespace Bravenia.UI.Play
                     {
                         m_isProgressing = true;
 
+                        this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Send,
+                            new AnonymousDel(delegate()
+                            {
                         if (this.ProgressType != PlayProgressState.BProgress)
                         {
                             // On the first progress message, a pending initial seek to a saved
@@ -822,6 +825,7 @@ namespace Bravenia.UI.Play
                                 ProgressType = PlayProgressState.BProgress;
                             }
                         }
+                            }));
                         // While paused, progress messages do not move the slider, so a frame the
                         // user picked is not overwritten.
                         if (this.PlayType != ActionState.BPause)
@@ -883,13 +887,15 @@ namespace Bravenia.UI.Play
                     {
                         // Reset the state before closing so that Unloaded sees a stopped player.
                         SimulateStopbtn_Click();
-                        Close();
+                        this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Send,
+                            new AnonymousDel(delegate() { Close(); }));
                     }
                     break;
                 case CALLBACK_MSGID_POWER_MANAGER_PAUSE:
                     {
                         Pause();
-                        this.PlayType = ActionState.BPause;
+                        this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Send,
+                            new AnonymousDel(delegate() { this.PlayType = ActionState.BPause; }));
                     }
                     break;
                 case CALLBACK_MSGID_NOTIFY:
@@ -1401,6 +1407,7 @@ namespace Bravenia.UI.Play
                 this.Pause();
                 PlayType = ActionState.BPause;
             }
+            m_isProgressing = false;
             // Clamped to 0 so a step never goes below the slider minimum.
             if (Progresssldr.Value - m_perFrameRealVal > 0.0)
             {
@@ -1427,6 +1434,7 @@ namespace Bravenia.UI.Play
                 this.Pause();
                 PlayType = ActionState.BPause;
             }
+            m_isProgressing = false;
             // Clamped to the maximum, which is the player's frame count.
             if (Progresssldr.Value + m_perFrameRealVal < Progresssldr.Maximum)
             {
@@ -1526,6 +1534,7 @@ namespace Bravenia.UI.Play
             // The timer is stopped before resuming so no late tick pauses the restored playback.
             // m_isDragging stays true until after this, so seeks inside ContinueOrgPlay do not run
             // twice.
+            DragTimerTicked(this, EventArgs.Empty);
             ContinueOrgPlay(m_orgActionStateBeforeDrag);
 
             m_isDragging = false;
