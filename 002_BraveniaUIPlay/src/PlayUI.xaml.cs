@@ -363,6 +363,7 @@ namespace Bravenia.UI.Play
                 else
                 {
                     FileTakeTime.Text = string.Empty;
+                    m_CurrentFileTakeTime = string.Empty;
                 }
 
                 string fileinfoname = fileProperty.FileName.ToString().Trim();
