@@ -252,6 +252,11 @@ namespace Bravenia.UI.Play
         /// </summary>
         private void PlayCurrentSource()
         {
+            // 如果当前播放列表中无文件，则不显示
+            if (Count == 0)
+            {
+                return;
+            }
             // 是Fwd还是Rewind的方向
             var cacheDir = CacheDirection.Forward;
             // A negative rate means playback is running backwards, so the cache prefetches in that
@@ -272,6 +277,7 @@ namespace Bravenia.UI.Play
             // 文件存在 DrawingImage
             if (System.IO.File.Exists(item.ImageURL))
             {
+                m_timeline.WaitForPreparingSource(WaitEventEnum.EndWaitting);
                 DrawingImage(item);
                 return;
             }
