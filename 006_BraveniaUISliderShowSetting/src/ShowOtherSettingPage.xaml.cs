@@ -256,7 +256,7 @@ namespace Bravenia.UI.SliderShowSetting
             {
                 // A minus sign or any other non-digit fails the pattern, and the last accepted
                 // value is restored.
-                if (!m_CharacterRegex.IsMatch(regexInput))
+                if (!m_CharacterRegex.IsMatch(regexInput) || i > m_MaxShowPicSpan)
                 {
                     textBox.Text = Convert.ToString(m_showPicSpanTime);
                     return;
