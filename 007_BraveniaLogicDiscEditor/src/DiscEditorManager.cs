@@ -126,8 +126,8 @@ namespace Bravenia.Logic.DiscEditor
         public virtual bool SetCallBackImplInterface(IDiscEditorCallBackImpl pImpl)
         {
             LogWrite.GetLogWrite().Log("DiscEditor/BLL/DiscEditorManager.cs", string.Concat(base.GetType().ToString(), ".SetCallBackImplInterface"), 97, "SetCallBackImplInterface", "begin", "devuser");
-            // This registers with the power manager even when pImpl is null. SetUItype later
-            // detaches it.
+            // This registers with the power manager even when pImpl is null. SetUItype keeps
+            // it registered.
             this.m_powerManager.Attcach(this);
             if (pImpl != null)
             {
@@ -140,10 +140,11 @@ namespace Bravenia.Logic.DiscEditor
         }
         public virtual bool SetUItype(Enum type)
         {
-            // Setting the UI type detaches this manager from power notifications, even though
-            // ShutDownOn checks the UI type.
+            // Setting the UI type leaves this manager registered once for power notifications,
+            // because ShutDownOn checks the UI type.
             this.m_powerManager.Detach(this);
             this.m_pUIType = type;
+            this.m_powerManager.Attcach(this);
             return true;
         }
         public virtual bool Initialize()
