@@ -185,7 +185,7 @@ namespace Bravenia.Logic.PMBPlayList
             ArrayList mapDatum = conMapDatum.GetContent();
 
             // Each reader returns null when it finds no matching entries.
-            if (null == paths || null == dateTimes || null == latitudes || null == longitudes)
+            if (null == paths || null == dateTimes || null == latitudes || null == longitudes || null == mapDatum)
             {
                 return PROJECT_ERROR.PTE_ERR_GENERALERROR;
             }
@@ -411,6 +411,7 @@ namespace Bravenia.Logic.PMBPlayList
             }
             catch (Exception)
             {
+                ret = PROJECT_ERROR.PTE_ERR_GENERALERROR;
             }
 
             return ret;
