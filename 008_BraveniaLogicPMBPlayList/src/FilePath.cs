@@ -25,6 +25,7 @@ namespace Bravenia.Logic.PMBPlayList
         {
             string[] conContents = { KeyFormater.CONTENTS };
             ArrayList array = new ArrayList();
+            bool found = false;
 
             if (0 < m_DictArray.Count)
             {
@@ -60,12 +61,12 @@ namespace Bravenia.Logic.PMBPlayList
                                 this.Id.Add(cntFiles * (cntContents + 1));
                             }
                         }
-                        // Later groups are not read once one group returns items.
-                        return array;
+                        // Later groups are read as well; items from every group are collected.
+                        found = true;
                     }
                 }
             }
-            return null;
+            return found ? array : null;
         }
     }
 }
