@@ -685,9 +685,9 @@ namespace Bravenia.UI.Base
 		/// <param name="e"></param>
 		private void OnClickCut(object sender, RoutedEventArgs e)
 		{
-            // Cut acts only when the content list has focus, so cutting while a name is being
+            // Cut acts only when no name is being edited, so cutting while a name is being
             // edited does not remove contents.
-            if (lstImageView.IsFocused)
+            if (!m_IsTextBoxEditing && !m_EditBoxOfListAreaIsEditing)
             {
                 OnContentsCut();
             }
