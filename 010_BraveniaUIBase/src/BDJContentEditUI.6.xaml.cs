@@ -245,9 +245,10 @@ namespace Bravenia.UI.Base
                                     }
                                 }
 
-                                // Rotation follows whether any selected file is an MPEGMovie. A
-                                // selection of Still files only therefore gets rotation disabled.
-                                if (isMovieFile)
+                                // Rotation is enabled when the selection holds at least one Still
+                                // file, as with the toolbar; a selection of movies only gets it
+                                // disabled.
+                                if (isStaticFile)
                                 {
                                     menuRotateLeftItem.IsEnabled = true;
                                     menuRotateRightItem.IsEnabled = true;
@@ -259,11 +260,11 @@ namespace Bravenia.UI.Base
                                 }
 
                                 // Edit is enabled only when the external editor is installed and
-                                // exactly one item is selected and that item is a Still file. Any
+                                // exactly one item is selected and that item is an MPEGMovie file. Any
                                 // other case disables it.
                                 if (m_HaveInstallOminushaEditor)
                                 {
-                                    if (lstImageView.SelectedItems.Count == 1 && isStaticFile != false)
+                                    if (lstImageView.SelectedItems.Count == 1 && isMovieFile != false)
                                     {
                                         menuEditVideoItem.IsEnabled = true;
                                     }
@@ -477,7 +478,7 @@ namespace Bravenia.UI.Base
             // The left column may take the page width minus 745, but never more than a quarter of
             // the page. A 1200-wide page gives 455, capped to 300. A 1000-wide page gives 255,
             // capped to 250. An 800-wide page gives 55, which is under the cap and is kept.
-            colLeft.MaxWidth = this.ActualWidth - 745;
+            colLeft.MaxWidth = Math.Max(0, this.ActualWidth - 745);
             if (colLeft.MaxWidth > this.ActualWidth * 0.25)
             {
                 colLeft.MaxWidth = this.ActualWidth * 0.25;
