@@ -503,13 +503,15 @@ namespace Bravenia.UI.Base {
             }
 
             // The base reports whether anything was actually added. Only then is sorting reset to
-            // Title, in three places at once: the sort combo box, the selected playlist and the
+            // Title, in three places at once: the sort combo box, the shown playlist and the
             // editor. This keeps the displayed order, the playlist's own sort type and the logic's
             // auto-sort in agreement.
             isAdd = m_ContentEditBase.DropOnListView(sender, e, m_TrayIsSelected, selectPlaylistData, m_BDJDataPlayListGroup);
             if (isAdd) {
                 SortComboBox.SelectedItem = SortMenu;
-                selectPlaylistData.SType = SortType.Title;
+                if (!m_TrayIsSelected && selectPlaylistData != null) {
+                    selectPlaylistData.SType = SortType.Title;
+                }
                 m_editor.SetAutoSortType(SortType.Title);
             }
         }
