@@ -357,7 +357,7 @@ namespace Bravenia.UI.Base
             DiscPreviewMenuFolder tempData;
             tempData = BDJSettingTreeItemGrid(tempgrid);
             // BDJSettingTreeItemGrid returns null when the header is not a DiscPreviewMenuFolder.
-            if (tempData.SelectTable == true)
+            if ((tempData != null) && (tempData.SelectTable == true))
             {
                 RaiseUpdateEvent(tempData);
             }
@@ -449,8 +449,11 @@ namespace Bravenia.UI.Base
             }
             ContentPresenter ParentNameRect = new ContentPresenter();
             ParentNameRect = HeaderGrid.FindName(PART_HEADER) as ContentPresenter;
+            if (ParentNameRect == null)
+            {
+                return null;
+            }
             DiscPreviewMenuFolder tempData = new DiscPreviewMenuFolder();
-            // ParentNameRect is null when PART_Header is absent.
             tempData = ParentNameRect.Content as DiscPreviewMenuFolder;
             if (tempData == null)
             {
