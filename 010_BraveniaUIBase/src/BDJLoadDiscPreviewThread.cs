@@ -68,21 +68,32 @@ namespace Bravenia.UI.Base
         {
             if (m_ThreadMutex != null)
             {
-                // If either load path throws, CloseDiscDialog and ReleaseMutex are skipped and the
-                // mutex stays held by this thread.
+                // If either load path throws, the dialog is still closed and the mutex released.
                 this.m_ThreadMutex.WaitOne();
-                // A startup preview reuses the existing tree and only refreshes captions;
-                // otherwise the tree is cleared and rebuilt.
-                if (this.m_startupDiscPreview)
+                try
                 {
-                    this.LoadAndSetDataForNoneChange();
+                    // A startup preview reuses the existing tree and only refreshes captions;
+                    // otherwise the tree is cleared and rebuilt.
+                    if (this.m_startupDiscPreview)
+                    {
+                        this.LoadAndSetDataForNoneChange();
+                    }
+                    else
+                    {
+                        this.LoadAndSetDataForChange();
+                    }
                 }
-                else
+                finally
                 {
-                    this.LoadAndSetDataForChange();
+                    try
+                    {
+                        m_discPreviewUI.CloseDiscDialog();
+                    }
+                    finally
+                    {
+                        m_ThreadMutex.ReleaseMutex();
+                    }
                 }
-                m_discPreviewUI.CloseDiscDialog();
-                m_ThreadMutex.ReleaseMutex();
             }
         }
 
