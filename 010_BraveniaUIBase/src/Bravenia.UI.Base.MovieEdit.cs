@@ -173,6 +173,7 @@ namespace Bravenia.UI.Base
 
                 if (this.m_LstView.SelectedItems.Count != 1)
                 {
+                    SetUIEnableState(true);
                     return;
                 }
 
