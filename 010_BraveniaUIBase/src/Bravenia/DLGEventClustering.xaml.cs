@@ -441,8 +441,11 @@ namespace Bravenia
                 {
                     this.PLClusteringRadioBtn.IsEnabled = true;
                     this.PLDataList.ItemsSource = this.itemlist;
-                    // When the default index is -2, SelectedIndex is still assigned from it here.
-                    this.PLDataList.SelectedIndex = m_defaultSelectedPlaylistIndex;
+                    // When the default index is -2, SelectedIndex is left unassigned here.
+                    if (m_defaultSelectedPlaylistIndex >= -1)
+                    {
+                        this.PLDataList.SelectedIndex = m_defaultSelectedPlaylistIndex;
+                    }
                 }
                 
                 // With no playlist data, the video and photo list built above stays as the final
