@@ -307,6 +307,10 @@ namespace Bravenia
                     // BD authoring mode -> BD authoring launch in Add Mode.
                     {
                         // The BDAV quit mode is routed to BD add mode, not to template selection.
+                        if (null != m_threadTemplateLoad)
+                        {
+                            m_threadTemplateLoad.Join();
+                        }
                         this.EntranceBDJAddMode();
                         break;
                     }
@@ -480,9 +484,10 @@ namespace Bravenia
                             string msg = m_StringLoader.GetString(ID_AUTHORSERVER_INITIAL_FAILED);
                             string title = m_StringLoader.GetString(ID_DISC_COMMON_TITLEBAR_NAME); //get form executing assembly                        
                             MessageBox.Show(msg, title, MessageBoxButton.OK, MessageBoxImage.Hand);
-                            // Shutdown is only requested; it does not stop this method, which goes
-                            // on to open the main screen.
+                            // Shutdown is only requested, so this method returns here without
+                            // opening the main screen.
                             Application.Current.Shutdown();
+                            return;
                         }
                     }
 
