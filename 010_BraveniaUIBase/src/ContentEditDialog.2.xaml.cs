@@ -363,7 +363,7 @@ namespace Bravenia.UI.Base
                     lstImageView.SetValue(StyleProperty, Resources[M_THUMBNAILSTYLE] as System.Windows.Style);
                     break;
                 default:
-                    lstImageView.SetValue(StyleProperty, Resources[M_THUMBNAILSTYLE] as System.Windows.Style);
+                    lstImageView.ClearValue(StyleProperty);
                     break;
             }
         }
