@@ -887,17 +887,17 @@ namespace Bravenia.UI.Base
 							else if (theItem.Type == FileType.Video)
 							{
 								// Videos that are 3D or set to 3D do not enable rotation; a
-								// selection holding only such videos and images leaves both rotate
-								// items disabled.
+								// selection holding only such videos leaves both rotate items
+								// disabled.
 								if (!theItem.Is3D && !theItem.IsSetTo3D)
 								{
 									bVedioIsIncluded = true;
 								}
 							}
 						}
-						// Rotation is enabled only when at least one plain 2D video is selected;
-						// images alone do not enable it.
-						if (bVedioIsIncluded)
+						// Rotation is enabled when at least one non-carousel image or plain 2D
+						// video is selected.
+						if (bImageIsIncluded || bVedioIsIncluded)
 						{
 							ConvertFileTurnLeft.IsEnabled = true;
 							ConvertFileTurnRight.IsEnabled = true;
