@@ -178,6 +178,7 @@ namespace Bravenia.UI.Base
                 MemoryStream newMemory = new MemoryStream();
                 bmp.Save(memmory, System.Drawing.Imaging.ImageFormat.Png);
                 memmory.WriteTo(newMemory);
+                newMemory.Position = 0;
 
                 BitmapImage bm = new BitmapImage();
                 // Cache option is left at its default, so the returned image keeps reading its
