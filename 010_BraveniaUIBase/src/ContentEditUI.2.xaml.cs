@@ -255,8 +255,8 @@ namespace Bravenia.UI.Base
                         }
                         else
                         { m_SelectedPlayList = null; }
-                        m_TemujinBaseUI.SetMenuItemEnable(TemujinMenuItemType.PlaylistRightMenuRename, true);
-                        m_TemujinBaseUI.SetMenuItemEnable(TemujinMenuItemType.PlaylistRightMenuDelete, true);
+                        m_TemujinBaseUI.SetMenuItemEnable(TemujinMenuItemType.PlaylistRightMenuRename, m_SelectedPlayList == null || !m_SelectedPlayList.IsAddModel);
+                        m_TemujinBaseUI.SetMenuItemEnable(TemujinMenuItemType.PlaylistRightMenuDelete, m_SelectedPlayList == null || !m_SelectedPlayList.IsAddModel);
                     }
                     else if (VideolstGroup.SelectedItems.Count == 0 && PicturelstGroup.SelectedItems.Count == 0)
                     {
