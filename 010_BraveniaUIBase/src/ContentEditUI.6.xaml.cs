@@ -121,8 +121,8 @@ namespace Bravenia.UI.Base
 
             // Caps the left column so the fixed 350 + 395 of the other areas still fits, and never
             // lets it exceed a quarter of the page. At 1200 wide the cap is 455, then lowered to
-            // 300. Below 745 wide the first value goes negative.
-            this.colLeft.MaxWidth = this.ActualWidth - 350.0d - 395.0d;
+            // 300. Below 745 wide the first value is held at 0.
+            this.colLeft.MaxWidth = Math.Max(0.0d, this.ActualWidth - 350.0d - 395.0d);
             if (this.colLeft.MaxWidth > this.ActualWidth * 0.25d)
             {
                 this.colLeft.MaxWidth = this.ActualWidth * 0.25d;
