@@ -475,10 +475,14 @@ namespace Bravenia.UI.Base
                 EditBoxOfHDMVPlayList.Text = string.Empty;
             }
 
-            // These two lines run last and override every visibility set above, so a playlist
-            // panel with zero items stays collapsed even when that playlist is selected.
-            DurationOfHDMV_Video.Visibility = videoCount > 0 ? Visibility.Visible : Visibility.Collapsed;
-            DurationOfHDMV_Picture.Visibility = imageCount > 0 ? Visibility.Visible : Visibility.Collapsed;
+            // Unless the tray is selected, these two lines run last and override the visibility
+            // set above, so a playlist panel with zero items stays collapsed even when that
+            // playlist is selected.
+            if (!m_TrayIsSelected)
+            {
+                DurationOfHDMV_Video.Visibility = videoCount > 0 ? Visibility.Visible : Visibility.Collapsed;
+                DurationOfHDMV_Picture.Visibility = imageCount > 0 ? Visibility.Visible : Visibility.Collapsed;
+            }
         }
 
         /// <summary>
@@ -615,23 +619,21 @@ namespace Bravenia.UI.Base
                     bool hasContents = false;
                     if (m_VideoPlaylistIsSelected)
                     {
-                        // This indexes by SelectedIndex without a check; a selection index of -1
-                        // throws, and the surrounding catch then skips every remaining UI update.
-                        if (m_VideoPlayListGroup[VideolstGroup.SelectedIndex].ContentsData.Count > 0)
+                        // A selection index of -1 is treated as a playlist without contents.
+                        if (VideolstGroup.SelectedIndex != -1 && m_VideoPlayListGroup[VideolstGroup.SelectedIndex].ContentsData.Count > 0)
                         {
                             hasContents = true;
                         }
                     }
-                    else if (m_PicturePlayListIsSelected && m_PicturePlayListGroup[PicturelstGroup.SelectedIndex].ContentsData.Count > 0)
+                    else if (m_PicturePlayListIsSelected && PicturelstGroup.SelectedIndex != -1 && m_PicturePlayListGroup[PicturelstGroup.SelectedIndex].ContentsData.Count > 0)
                     {
                         hasContents = true;
                     }
                     SetMenuOrderEnableState(hasContents);
                     PlayListPlay.IsEnabled = hasContents;
                     this.m_TemujinBaseUI.SetMenuItemEnable(TemujinMenuItemType.PlayListPlay, hasContents);
-                    // This assumes both paste buffers are non-null at this point; a null buffer
-                    // throws into the silent catch.
-                    this.m_TemujinBaseUI.SetMenuItemEnable(TemujinMenuItemType.PlayListPaste, CopyPasteContentsArrayList.Count > 0 || CutPasteContents.Count > 0);
+                    // A null paste buffer counts as empty.
+                    this.m_TemujinBaseUI.SetMenuItemEnable(TemujinMenuItemType.PlayListPaste, (CopyPasteContentsArrayList != null && CopyPasteContentsArrayList.Count > 0) || (CutPasteContents != null && CutPasteContents.Count > 0));
                 }
                 UpdateUIAfterAddOrRemoveFile();
                 lstImageView.FocusVisualStyle = null;
