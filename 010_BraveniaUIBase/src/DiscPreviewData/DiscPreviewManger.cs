@@ -133,15 +133,27 @@ public static EventWaitHandle PreivewLock
                 m_BraveniaUI.EnableDialog(false);
             }
 
-            // Casts the callback to BDJDiscPreviewPage, so any other implementation of
-            // IPreviewCallbackRef throws here. A non-empty ImagePath cancels the pending
-            // details-file request before a new one starts.
-            if(!string.IsNullOrEmpty(((BDJDiscPreviewPage)previewCallbackRef).ImagePath))
+            try
             {
-                m_DiscPreview.CancelGetDetailsFileAsyc(ref errCode, ref DiscPreviewErrorType);
+                // Casts the callback to BDJDiscPreviewPage, so any other implementation of
+                // IPreviewCallbackRef throws here. A non-empty ImagePath cancels the pending
+                // details-file request before a new one starts.
+                if(!string.IsNullOrEmpty(((BDJDiscPreviewPage)previewCallbackRef).ImagePath))
+                {
+                    m_DiscPreview.CancelGetDetailsFileAsyc(ref errCode, ref DiscPreviewErrorType);
+                }
+                // Unlike the synchronous version, m_DiscPreview is used without a null check.
+                m_DiscPreview.GetCurrentNodeInfoAsync(MenuFolderID, ref errCode, ref DiscPreviewErrorType, previewCallbackRef);
             }
-            // Unlike the synchronous version, m_DiscPreview is used without a null check.
-            m_DiscPreview.GetCurrentNodeInfoAsync(MenuFolderID, ref errCode, ref DiscPreviewErrorType, previewCallbackRef);
+            catch
+            {
+                if (null != m_BraveniaUI && MainUIInstanceStatus)
+                {
+                    m_BraveniaUI.EnableDialog(true);
+                }
+                m_cancelEvent.Set();
+                throw;
+            }
                 
             // Any result other than Success shows an error dialog, restores the dialog state and
             // re-signals the handle, so later callers are not left blocked.
