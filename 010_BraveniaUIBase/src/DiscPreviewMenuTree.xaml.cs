@@ -125,28 +125,25 @@ namespace Bravenia.UI.Base
 
             // SelectedItem is a data folder when children are bound through ItemsSource. It is a
             // container item when the items were added by hand in UpdateDiscPreviewMenuTree. The
-            // header is tried before the container.
+            // container is tried before the header.
             menuFolder = this.HDMVTreeviewUI.SelectedItem as Bravenia.Logic.DiscPreview.DiscPreviewMenuFolder;
 
             if (menuFolder == null)
             {
-                if (menuTreeColls.MenuTreeHeader != null)
+                Bravenia.UI.Base.HDMVDiscPreviewTreeviewItem tempLeftTreeItem = HDMVTreeviewUI.SelectedItem as Bravenia.UI.Base.HDMVDiscPreviewTreeviewItem;
+
+                if (tempLeftTreeItem != null)
+                {
+                    menuFolder = tempLeftTreeItem.Header as Bravenia.Logic.DiscPreview.DiscPreviewMenuFolder;
+                }
+                else if (menuTreeColls.MenuTreeHeader != null)
                 {
                     menuFolder = this.menuTreeColls.MenuTreeHeader;
                 }
                 else
                 {
-                    Bravenia.UI.Base.HDMVDiscPreviewTreeviewItem tempLeftTreeItem = HDMVTreeviewUI.SelectedItem as Bravenia.UI.Base.HDMVDiscPreviewTreeviewItem;
 
-                    if (tempLeftTreeItem != null)
-                    {
-                        menuFolder = tempLeftTreeItem.Header as Bravenia.Logic.DiscPreview.DiscPreviewMenuFolder;
-                    }
-                    else
-                    {
-
-                        return;
-                    }
+                    return;
                 }
             }
 
@@ -726,6 +723,11 @@ namespace Bravenia.UI.Base
                 // top-level item.
                 if (menuTreeColls.TopMenuSelectable == true)
                 {
+                    if (!HDMVTreeviewUI.Items.Contains(HDMVtrvMovieMenu))
+                    {
+                        HDMVTreeviewUI.Items.Clear();
+                        HDMVTreeviewUI.Items.Add(HDMVtrvMovieMenu);
+                    }
                     HDMVtrvMovieMenu.Style = this.FindResource("TreeViewItemTopMenu") as Style;
                     HDMVtrvMovieMenu.Header = menuTreeColls.MenuTreeHeader;
                     HDMVtrvMovieMenu.ItemsSource = menuTreeColls.MenuTreeDataCollection;
