@@ -1091,7 +1091,7 @@ namespace Bravenia.UI.Base
 
                         for (int subelementcount = suboptionlist[subcount].From, nodefuncount = suboptionlist[subcount].From; subelementcount < suboptionlist[subcount].From + suboptionlist[subcount].Count; subelementcount++)
                         {
-                            if (subelementcount < suboptionlist[subcount].Count)
+                            if (subelementcount < plist.Count)
                             {
                                 curplaylist.Add(plist[subelementcount]);
                             }
@@ -2011,7 +2011,7 @@ namespace Bravenia.UI.Base
         {
             // A null folder, a folder with no list, or one with an empty type is returned
             // unchanged. Otherwise its last child is returned.
-            if (CurMenuFolderList == null || CurMenuFolderList.MenuFolderList == null || CurMenuFolderList.MenuFolderType == "")
+            if (CurMenuFolderList == null || CurMenuFolderList.MenuFolderList == null || CurMenuFolderList.MenuFolderList.Count == 0 || CurMenuFolderList.MenuFolderType == "")
             {
                 return CurMenuFolderList;
             }
