@@ -540,12 +540,15 @@ namespace Bravenia.UI.Base
             {
                 string reserved = string.Empty;
 
-                m_discExportInterface.Initialize(DiscType.DT_BD25,
-                                            ref reserved,//char vector need't initialize
-                                            0,
-                                            this);
+                if (m_discExportInterface != null)
+                {
+                    m_discExportInterface.Initialize(DiscType.DT_BD25,
+                                                ref reserved,//char vector need't initialize
+                                                0,
+                                                this);
 
-                this.IsASInitialized = true;
+                    this.IsASInitialized = true;
+                }
             }
         }
 
