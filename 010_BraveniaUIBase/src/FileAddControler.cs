@@ -546,6 +546,10 @@ namespace Bravenia.UI.Base
                 m_MainUI.CurrentFileList = (ArrayList)filelist.Clone();
 
                 bool isSucceed = false;
+                m_hasPicture = false;
+                m_hasVideo = false;
+                m_cancelAddPicture = false;
+                m_cancelAddVideo = false;
 
 
                 bool hasVideo = false;
@@ -614,9 +618,9 @@ namespace Bravenia.UI.Base
 
                             m_MainUI.DataWaittingForAdd.Add(imgWaitingData);
                         }
-                        foreach (string unsFilePath in unsupportedFileList)
+                        foreach (object unsFilePath in unsupportedFileList)
                         {
-                            if (!string.IsNullOrEmpty(unsFilePath))
+                            if (unsFilePath != null && !string.IsNullOrEmpty(unsFilePath.ToString()))
                             {
                                 fileListHasVideo.Add(unsFilePath);
                             }
@@ -946,8 +950,8 @@ namespace Bravenia.UI.Base
                             m_cancelAddVideo = true;
                             m_cancelAddPicture = true;
                         }
-                        // The cancel flags are instance fields of the singleton and are never
-                        // cleared in this class, so their values carry over to later adds.
+                        // The cancel flags are instance fields of the singleton and are cleared
+                        // at the start of each content-list add.
                         if (((m_cancelAddPicture && m_cancelAddVideo) || fileType == FileType.VideoData_BDAV) && m_MainUI.IsStartFromPMB)
                         {
                             m_MainUI.SetAddContentsFromPMBEvent();
