@@ -52,13 +52,27 @@ namespace Bravenia.UI.Base
         /// <param name="callBackTartget"></param>
         public void BindlargeData(MaterialListView targetListView, ObservableCollection<MediaFileProperty> dataList, IListViewControl callBackTartget, DisplayModel currentModel, int insertUnit)
         {
+            // Items still parked from an earlier bind go back to their own list before the new
+            // list is taken, so its timer neither drops them nor adds them to the new list.
+            if (m_InsertDataTimer != null)
+            {
+                m_InsertDataTimer.Stop();
+            }
+            if (m_DataSourceList != null)
+            {
+                foreach (MediaFileProperty prop in m_midDataList)
+                {
+                    m_DataSourceList.Add(prop);
+                }
+            }
+            m_midDataList.Clear();
             this.m_CallBackTarget = callBackTartget;
             m_DataSourceList = dataList;
             m_InsertUnit = insertUnit;
-            // Batching only starts when the list is larger than insertUnit. The first batch,
-            // though, is always a fixed 200 items, so insertUnit below 200 would make the index
-            // 200 go out of range when Count is 201 to 200+insertUnit.
-            if (m_DataSourceList.Count > m_InsertUnit)
+            // Batching only starts when the list is larger than insertUnit and larger than the
+            // first batch, which is always a fixed 200 items, so the index 200 always exists
+            // while items are parked.
+            if (m_DataSourceList.Count > m_InsertUnit && m_DataSourceList.Count > 200)
             {
                 m_midDataList.Clear();
 
