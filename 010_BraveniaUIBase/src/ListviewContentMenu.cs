@@ -77,9 +77,8 @@ namespace Bravenia.UI.Base
         {
             get
             {
-                // This getter is an assignment expression. Each read clears the flag and returns
-                // false.
-                return m_IsPlayContextClickSign = false;
+                // This getter returns the current value of the flag without changing it.
+                return m_IsPlayContextClickSign;
             }
             set
             {
