@@ -1838,6 +1838,7 @@ namespace Bravenia.UI.Base
                 this.m_materialSourceMgr.MoveToPrevious -= new EventHandler(m_materialSourceMgr_MoveToPrevious);
 
                 this.m_materialSourceMgr.Dispose();
+                this.m_materialSourceMgr = null;
             }
         }
 
