@@ -548,6 +548,7 @@ namespace Bravenia.UI.Base
                             }
                             else
                             {
+                                this.MTrayQuitInfo.IsVECProject = false;
                                 this.Close();
                             }
                         }
