@@ -118,10 +118,9 @@ namespace Bravenia.UI.Base
                         {
                             childWindow = MatchLastPopupWindow(ownedWindow, lastPopupWindowHnd);
 
-                            // Stops at the first non-null result; since leaves return themselves,
-                            // this is the first owned window searched, not necessarily the
-                            // matching one.
-                            if (childWindow != null)
+                            // Stops at the first result whose handle matches the last popup;
+                            // leaves return themselves, so non-null alone does not mean a match.
+                            if (childWindow != null && new WindowInteropHelper(childWindow).Handle == lastPopupWindowHnd)
                                 break;
                         }
                     }
