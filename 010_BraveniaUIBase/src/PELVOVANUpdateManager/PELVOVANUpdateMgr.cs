@@ -127,6 +127,10 @@ namespace Bravenia.UI.Base.PELVOVANUpdateManager
             try
             {
                 _Instance.UpdateState();
+                if (_Instance.IsServerInstalled && _Instance.IsServerAvailable)
+                {
+                    _Instance._threadDispatcher = Dispatcher.CurrentDispatcher;
+                }
 
                 // Initial blocks on this event, so the state properties are filled before Initial
                 // returns.
