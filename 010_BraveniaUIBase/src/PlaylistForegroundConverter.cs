@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Data;
 using System.Globalization;
+using System.Windows.Media;
 
 namespace Bravenia.UI.Base
 {
@@ -30,7 +31,7 @@ namespace Bravenia.UI.Base
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // The bound value is ignored, so every playlist item gets the same foreground.
-            return foregroundOfNormal;
+            return new BrushConverter().ConvertFromInvariantString(foregroundOfNormal);
         }
 
         ///<summary>
@@ -57,7 +58,7 @@ namespace Bravenia.UI.Base
         }
 
         /// <summary>
-        /// Returned as a string and left to WPF to turn into a brush for the target property.
+        /// Held as a string and turned into a brush for the target property by Convert.
         /// </summary>
         private string foregroundOfNormal = "Black";
     }
