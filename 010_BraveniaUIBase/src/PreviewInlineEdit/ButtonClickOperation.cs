@@ -250,8 +250,12 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
                                 }
                             }
                             
+                            if (temp == null)
+                            {
+                                break;
+                            }
                             livingPage = m_commandProcesser as IDiscPreviewNavigate;
-                            // temp is read here without a null check.
+                            // temp is non-null here.
                             if (temp.OperationInfo.PreviewType == PreviewType.Preview2)
                             {
                                 BDJDiscPreviewPage cPage = temp.OperationInfo.OperatePage as BDJDiscPreviewPage;
