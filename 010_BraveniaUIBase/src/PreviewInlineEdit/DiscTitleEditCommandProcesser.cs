@@ -387,6 +387,7 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
                         }
 
                         m_mainUI.txtDiscTitle.Text = m_changedName;
+                        m_currentValue = m_changedName;
                     }
                     UpdateDiscTitle();
                 }
