@@ -307,6 +307,11 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
                             !e.Key.Equals(Key.Back) &&
                             !e.Key.Equals(Key.Tab) &&
                             !e.Key.Equals(Key.Delete) &&
+                            !e.Key.Equals(Key.Home) &&
+                            !e.Key.Equals(Key.End) &&
+                            !e.Key.Equals(Key.PageUp) &&
+                            !e.Key.Equals(Key.PageDown) &&
+                            (e.KeyboardDevice.Modifiers & ModifierKeys.Control) == 0 &&
                             !e.Key.Equals(Key.Left) &&
                             !e.Key.Equals(Key.Right) &&
                             !e.Key.Equals(Key.Up) &&
