@@ -157,11 +157,10 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
         /// </summary>
         private void CreateLayoutButton(CommandInformation cmdInfo)
         {
-            if (cmdInfo == null)
+            if (cmdInfo == null || cmdInfo.OperationInfo == null)
                 return;
 
-            // OperationInfo is read without a null check. Children with no OperationInfo will
-            // throw here.
+            // OperationInfo is checked above. Children with no OperationInfo are skipped.
             if (cmdInfo.OperationInfo.CommandType == OperationType.ThumbnailEditCommand)
             {
                 if (cmdInfo.ContorlInfo.IsEnable)
