@@ -431,10 +431,9 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
                             {
                                 foreach (CommandInformation sCmdInfo in cmdInfo.ChildCollection)
                                 {
-                                    // This reads OperationInfo without a null check. A child
-                                    // wrapper with no command would throw here, and BuildeUILayout
-                                    // would then return null.
-                                    if (sCmdInfo.OperationInfo.CommandType == OperationType.ThumbnailEditCommand)
+                                    // A child wrapper with no command has no OperationInfo and is
+                                    // skipped here.
+                                    if (sCmdInfo.OperationInfo != null && sCmdInfo.OperationInfo.CommandType == OperationType.ThumbnailEditCommand)
                                     {
                                         ButtonClickOperation btnClickThumOp = new ButtonClickOperation(btnView7, _isEditable);
                                         break;
@@ -474,7 +473,7 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
                     {
                         foreach (CommandInformation sCmdInfo in cmdInfo.ChildCollection)
                         {
-                            if (sCmdInfo.OperationInfo.CommandType == OperationType.ThumbnailEditCommand)
+                            if (sCmdInfo.OperationInfo != null && sCmdInfo.OperationInfo.CommandType == OperationType.ThumbnailEditCommand)
                             {
                                 ButtonClickOperation btnClickThumOp = new ButtonClickOperation(btnView9, _isEditable);
                                 break;
@@ -510,7 +509,7 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
                 IDynamicControl subControl;
                 foreach (CommandInformation subCmd in dynamicControl.CommandInformation.ChildCollection)
                 {
-                    if (subCmd.OperationInfo.CommandType != OperationType.ThumbnailEditCommand)
+                    if (subCmd.OperationInfo == null || subCmd.OperationInfo.CommandType != OperationType.ThumbnailEditCommand)
                     {
                         subControl = CreateDynamicControl(subCmd);
                         // Content holds only one element, so when there are several children only
