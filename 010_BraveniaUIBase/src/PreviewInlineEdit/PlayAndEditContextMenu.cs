@@ -585,12 +585,12 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
         }
 
         /// <summary>
-        /// This reads m_textBox without a null check; the owner-level binding can exist even when
-        /// no text box was found, and then this throws.
+        /// The owner-level binding can exist even when no text box was found; the command then
+        /// cannot execute.
         /// </summary>
         private void CanExecuteRenameCommand(object sender, CanExecuteRoutedEventArgs e)
         {
-            if (this.m_textBox.IsEnabled)
+            if (this.m_textBox != null && this.m_textBox.IsEnabled)
             {
                 e.CanExecute = true;
             }
