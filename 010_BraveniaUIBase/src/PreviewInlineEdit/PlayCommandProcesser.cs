@@ -353,8 +353,9 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
                         playType = TEMUJIN_PB;
                         break;
                 }
-                // Unlike the DVD path, a null CommandType throws here.
-                if (playType != partsListtype.CommandType.Trim())
+                // As on the DVD path, a null CommandType is kept for every play type.
+                if ((null != partsListtype.CommandType) &&
+                    (playType != partsListtype.CommandType.Trim()))
                 {
                     continue;
                 }
@@ -849,10 +850,13 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
             {
                 ArrayList audioList = new ArrayList();
                 SliderShowInfo sliderShowInfo = null;
-                // A null audioList throws here.
-                foreach (Bravenia.Utility.Audio audio in m_playOptInformation.SlideShowInformation.audioList)
+                // A null audioList leaves the list empty.
+                if (m_playOptInformation.SlideShowInformation.audioList != null)
                 {
-                    audioList.Add(audio.ContentPath);
+                    foreach (Bravenia.Utility.Audio audio in m_playOptInformation.SlideShowInformation.audioList)
+                    {
+                        audioList.Add(audio.ContentPath);
+                    }
                 }
                 // With no audio, null is still added, so the list always has two items: the source
                 // and then the slideshow settings or null.
