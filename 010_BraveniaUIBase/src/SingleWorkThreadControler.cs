@@ -11,10 +11,10 @@ namespace Bravenia.UI.Base {
     public class SingleWorkThreadControler {
         /// <summary>
         /// The read semaphore counts queued items, while the write semaphore caps the queue at 300
-        /// and blocks producers beyond that. More than 50 unconsumed releases of the read semaphore
-        /// throw SemaphoreFullException in the adding thread.
+        /// and blocks producers beyond that. The read semaphore's maximum matches that cap, so a
+        /// release in the adding thread never exceeds it.
         /// </summary>
-        private Semaphore m_ReadSemaphore = new Semaphore(initialCount:0, maximumCount:50),
+        private Semaphore m_ReadSemaphore = new Semaphore(initialCount:0, maximumCount:300),
             m_WriteSemaphore = new Semaphore(initialCount: 300, maximumCount: 300);
 
         private Mutex m_DelegateListMutex = new Mutex();
