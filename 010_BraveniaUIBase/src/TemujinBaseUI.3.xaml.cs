@@ -658,13 +658,16 @@ namespace Bravenia.UI.Base
             if (this.Dispatcher.CheckAccess())
             {
                 // When re-enabling after a disable request on a window that is still enabled,
-                // pending Windows Forms messages are pumped and the call re-entered synchronously
-                // before the flags below are evaluated.
+                // pending Windows Forms messages are pumped, and the call is re-entered
+                // synchronously only if pumping changed the flags, before they are evaluated below.
                 if (bEnable && m_IsCallToSetDisable && m_IsEnabeDialog)
                 {
                     System.Windows.Forms.Application.DoEvents();
 
-                    this.Dispatcher.Invoke(DispatcherPriority.Send, new UpdateEnableDialog(EnableDialog), bEnable);
+                    if (!m_IsCallToSetDisable || !m_IsEnabeDialog)
+                    {
+                        this.Dispatcher.Invoke(DispatcherPriority.Send, new UpdateEnableDialog(EnableDialog), bEnable);
+                    }
                 }
                 if (this.EnableDialogChanged != null)
                 {
