@@ -666,7 +666,7 @@ namespace Bravenia.UI.Base
             {
                 foreach (PlaylistData data in playlists)
                 {
-                    curUsedChapter += GetCurChapterNumberSinglePlaylist(data.ContentsData, format);
+                    curUsedChapter += GetCurChapterNumberSinglePlaylist(null, format) - GetCurChapterNumberSinglePlaylist(data.ContentsData, format);
                 }
             }
 
