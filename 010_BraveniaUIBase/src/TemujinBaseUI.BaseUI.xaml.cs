@@ -70,20 +70,9 @@ namespace Bravenia.UI.Base
                     }
                 }
                 
-                // 取消当前相册的下载，并清空工程中的在线相册列表
-                if(m_BDJContentEditUI != null)
-                {
-                    // Any album download in progress is cancelled and the project's online album
-                    // list is cleared before the file dialog opens. If the user then cancels the
-                    // dialog, the list stays empty.
-                    m_BDJContentEditUI.CancelDownLoadCurrentAlbum();
-                }
-                m_OnlineServiceProxy.UpdateAlbumlistInProejct(new ArrayList());
-
                 IntPtr hWnd = IntPtr.Zero;
                 // The window handle parents the native file dialog; without one the dialog cannot
-                // be shown, so opening stops here after the unsaved-changes prompt and album reset
-                // have already run.
+                // be shown, so opening stops here after the unsaved-changes prompt has already run.
                 hWnd = new WindowInteropHelper(this.MainWindow).Handle;
                 if (hWnd == IntPtr.Zero)
                 {
@@ -106,6 +95,14 @@ namespace Bravenia.UI.Base
                     {
                         return;
                     }
+                    // 取消当前相册的下载，并清空工程中的在线相册列表
+                    if(m_BDJContentEditUI != null)
+                    {
+                        // Any album download in progress is cancelled and the project's online
+                        // album list is cleared once a file has been chosen.
+                        m_BDJContentEditUI.CancelDownLoadCurrentAlbum();
+                    }
+                    m_OnlineServiceProxy.UpdateAlbumlistInProejct(new ArrayList());
                     // Opening is queued on the dispatcher at Send priority rather than called
                     // inline, so it runs after this handler returns. Only the first selected file
                     // is opened; any further selections are ignored.
@@ -323,6 +320,7 @@ namespace Bravenia.UI.Base
                                                 this.MainWindow.Close();
                                             }
 
+                                            m_CanOpenProject = true;
                                             return;
                                         }
                                         projectType = ProjectType.CTD;
