@@ -91,6 +91,6 @@ namespace Bravenia.UI.Base
         /// Loaded once per converter instance from the application resources and cloned on every
         /// use.
         /// </summary>
-        BitmapImage m_DummyThumbnail = new BitmapImage(new System.Uri("pack://application:,,/res/Dummy_Thumbnail.PNG"));
+        BitmapImage m_DummyThumbnail = new BitmapImage(new System.Uri("pack://application:,,,/res/Dummy_Thumbnail.PNG"));
 	}
 }
