@@ -149,9 +149,11 @@ namespace Bravenia.UI.Base
                         break;
                     #endregion
                     #region DiscIsSuitable
-                    // Close is called without re-enabling Cancel; if DiscInsert disabled it
-                    // earlier, OnWindowClosing cancels this close and the dialog stays open.
+                    // Cancel is re-enabled before Close because OnWindowClosing would
+                    // otherwise cancel the close.
                     case DriverDiscInfo.DiscIsSuitable:
+                        CancelButton.IsEnabled = true;
+                        this.Cursor = Cursors.Arrow;
                         this.CheckResult = CheckResult.ResultOK;
                         this.Close();
                         break;
@@ -177,6 +179,7 @@ namespace Bravenia.UI.Base
                         }
 
                         this.Cursor = Cursors.Arrow;
+                        CancelButton.IsEnabled = true;
                         MessageBox.Show(this, strErrorMsg3, strTitle3, MessageBoxButton.OK, MessageBoxImage.None);
                         // Watching resumes only after the modal message is dismissed, so the
                         // dialog then waits for another disc.
