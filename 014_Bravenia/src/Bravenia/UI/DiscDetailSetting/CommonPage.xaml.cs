@@ -279,10 +279,14 @@ namespace Bravenia.UI.DiscDetailSetting
             string fullPath = string.Empty;
 
             FolderBrowser fldr = new FolderBrowser();
-            // An empty TextboxPath.Text makes the DirectoryInfo constructor throw an
-            // ArgumentException.
-            DirectoryInfo dirInfo = new DirectoryInfo(TextboxPath.Text);
-            fldr.ForderPath = new StringBuilder(dirInfo.FullName);
+            fldr.ForderPath = new StringBuilder();
+            // An empty TextboxPath.Text would make the DirectoryInfo constructor throw an
+            // ArgumentException, so the start folder is only set for a non-empty path.
+            if (false == string.IsNullOrEmpty(TextboxPath.Text))
+            {
+                DirectoryInfo dirInfo = new DirectoryInfo(TextboxPath.Text);
+                fldr.ForderPath = new StringBuilder(dirInfo.FullName);
+            }
 
             fldr.ErrorMessage = m_errorMessage;
             fldr.ApplicationTitle = m_ApplicationTitle;
