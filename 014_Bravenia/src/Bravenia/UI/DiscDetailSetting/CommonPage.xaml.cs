@@ -295,7 +295,7 @@ namespace Bravenia.UI.DiscDetailSetting
             {
                 if (null != fldr.DirectoryPath)
                 {
-                    // OK can come back for a folder that failed the checks, so IsEnableFolder
+                    // OK is enabled only for a folder that passes the checks; IsEnableFolder still
                     // decides whether to accept it or warn.
                     if (true == fldr.IsEnableFolder)
                     {

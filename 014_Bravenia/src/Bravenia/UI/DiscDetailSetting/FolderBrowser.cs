@@ -236,13 +236,13 @@ namespace Bravenia.UI.DiscDetailSetting
                 if (CanSelecte(NewSelectedDir.ToString()))
                 {
                     m_isEnableFolder = true;
-                    // OK is only enabled explicitly, never disabled here, so callers must also
-                    // check IsEnableFolder after OK.
+                    // OK is enabled only while the current selection passes CanSelecte.
                     Win32API.EnableWindow(okButton, true);
                 }
                 else
                 {
                     m_isEnableFolder = false;
+                    Win32API.EnableWindow(okButton, false);
                 }
             }
 
