@@ -67,8 +67,7 @@ namespace Bravenia.UI.ResourceLoad
         #region Property LogFileName
 
         /// <summary>
-        /// Also sets the path that LogDoc loads from; LogDoc reads m_logfileName, which is empty
-        /// until this getter runs.
+        /// Also sets m_logfileName; LogDoc reads the path through this getter.
         /// </summary>
         public string LogFileName
         {
@@ -93,9 +92,9 @@ namespace Bravenia.UI.ResourceLoad
                 {
                     m_logdoc = new XmlDocument();
 
-                    if (File.Exists(m_logfileName))
+                    if (File.Exists(LogFileName))
                     {
-                        m_logdoc.Load(m_logfileName);
+                        m_logdoc.Load(LogFileName);
                     }
                     else
                     {
@@ -264,10 +263,16 @@ namespace Bravenia.UI.ResourceLoad
         {
             lock (m_lockKey)
             {
-                CheckFile();
-                CreateMessageNode(msg);
-                LogDoc.Save(LogFileName);
-                m_logdoc = null;
+                try
+                {
+                    CheckFile();
+                    CreateMessageNode(msg);
+                    LogDoc.Save(LogFileName);
+                }
+                finally
+                {
+                    m_logdoc = null;
+                }
             }
         }
 
