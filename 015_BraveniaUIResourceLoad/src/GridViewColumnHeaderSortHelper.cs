@@ -95,7 +95,35 @@ namespace Bravenia.UI.ResourceLoad {
         private static void item_Unloaded(object sender, RoutedEventArgs e) {
             if (sender is GridViewColumnHeader) {
                 GridViewColumnHeader cm = sender as GridViewColumnHeader;
-                GridViewColumnHeaderSortHelper hlpr = new GridViewColumnHeaderSortHelper(cm);
+                GridViewColumnHeaderSortHelper hlpr = Find(cm);
+                if (hlpr != null) {
+                    if (hlpr == m_current) {
+                        m_current = null;
+                    }
+                    m_ColumnList.Remove(hlpr);
+                }
+                cm.Click -= item_Click;
+                cm.Unloaded -= item_Unloaded;
+                cm.Loaded -= item_Loaded;
+                cm.Loaded += item_Loaded;
+            }
+        }
+
+        private static void item_Loaded(object sender, RoutedEventArgs e) {
+            GridViewColumnHeader cm = sender as GridViewColumnHeader;
+            if (cm != null) {
+                cm.Loaded -= item_Loaded;
+                if (GetIsSortedEnable(cm)) {
+                    AttachClickEvent(cm);
+                }
+                if (GetSortMode(cm) != GridViewSortMode.None) {
+                    if (m_current == null) {
+                        SetCurrent(cm);
+                    }
+                    else {
+                        SetSortMode(cm, GridViewSortMode.None);
+                    }
+                }
             }
         }
 
@@ -148,6 +176,8 @@ namespace Bravenia.UI.ResourceLoad {
                 }
                 m_ColumnList.Remove(hlpr);
                 item.Click -= item_Click;
+                item.Unloaded -= item_Unloaded;
+                item.Loaded -= item_Loaded;
             }
         }
 
@@ -170,7 +200,7 @@ namespace Bravenia.UI.ResourceLoad {
         private static void OnSortModePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             if (d is GridViewColumnHeader) {
                 if (DependencyProperty.UnsetValue != d.ReadLocalValue(SortModeProperty)) {
-                    GridViewSortMode mode = (GridViewSortMode)d.ReadLocalValue(SortModeProperty);
+                    GridViewSortMode mode = (GridViewSortMode)e.NewValue;
                     // Setting a mode of None never clears the current helper. Only
                     // UnAttachClickEvent or a click on another header do that.
                     if (mode != GridViewSortMode.None) {
