@@ -35,6 +35,7 @@ namespace Bravenia.UI.ResourceLoad
                 // file open.
                 m_BmpSource.Save(memStream, System.Drawing.Imaging.ImageFormat.Png);
                 memStream.WriteTo(mem);
+                mem.Position = 0;
                 System.Windows.Media.Imaging.BitmapImage bitmp = new System.Windows.Media.Imaging.BitmapImage();
                 bitmp.BeginInit();
                 bitmp.StreamSource = mem;
