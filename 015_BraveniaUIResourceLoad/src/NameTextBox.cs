@@ -229,6 +229,8 @@ namespace Bravenia.UI.ResourceLoad
                 && !e.Key.Equals(Key.Delete)
                 && !e.Key.Equals(Key.Left)
                 && !e.Key.Equals(Key.Right)
+                && !e.Key.Equals(Key.Home)
+                && !e.Key.Equals(Key.End)
                 && !e.Key.Equals(Key.Up)
                 && !e.Key.Equals(Key.Down)
                 && !e.Key.Equals(Key.Escape)
@@ -258,7 +260,8 @@ namespace Bravenia.UI.ResourceLoad
                 && !e.Key.Equals(Key.F9)
                 && !e.Key.Equals(Key.F10)
                 && !e.Key.Equals(Key.F11)
-                && !e.Key.Equals(Key.F12))
+                && !e.Key.Equals(Key.F12)
+                && (Keyboard.Modifiers & ModifierKeys.Control) == 0)
             {
                 return false;
             }
