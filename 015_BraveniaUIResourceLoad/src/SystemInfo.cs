@@ -131,7 +131,19 @@ namespace Bravenia.UI.ResourceLoad
             {
                 // WTS_CURRENT_SERVER (zero handle), WTS_CURRENT_SESSION (0xFFFFFFFF) and class 6,
                 // which is WTSWinStationName.
-                m_CheckResult = WTSQuerySessionInformation(IntPtr.Zero, 0xFFFFFFFF, 6, ref m_OwnerType, ref m_InfoLength);
+                IntPtr buffer;
+                m_CheckResult = WTSQuerySessionInformationPtr(IntPtr.Zero, 0xFFFFFFFF, 6, out buffer, out m_InfoLength);
+                if (m_CheckResult)
+                {
+                    try
+                    {
+                        m_OwnerType = Marshal.PtrToStringAnsi(buffer);
+                    }
+                    finally
+                    {
+                        WTSFreeMemory(buffer);
+                    }
+                }
                 if (m_CheckResult == false)
                 {
                     // If the query fails, or throws below, the session is reported as remote.
@@ -156,6 +168,10 @@ namespace Bravenia.UI.ResourceLoad
         }
         [DllImport("Wtsapi32.dll", EntryPoint = "WTSQuerySessionInformation")]
         private static extern bool WTSQuerySessionInformation(System.IntPtr hServer, uint SessionId, int WTSInfoClass, ref string ppBuffer, ref int pBytesReturned);
+        [DllImport("Wtsapi32.dll", EntryPoint = "WTSQuerySessionInformation")]
+        private static extern bool WTSQuerySessionInformationPtr(System.IntPtr hServer, uint SessionId, int WTSInfoClass, out IntPtr ppBuffer, out int pBytesReturned);
+        [DllImport("Wtsapi32.dll", EntryPoint = "WTSFreeMemory")]
+        private static extern void WTSFreeMemory(IntPtr pMemory);
 
         /// <summary>
         /// Get Language Type
