@@ -53,7 +53,7 @@ namespace Bravenia.UI.ResourceLoad {
             m_message = m_exception.Message;
             m_helpLink = m_exception.HelpLink;
             m_stackTrace = m_exception.StackTrace;
-            m_Method = m_exception.TargetSite.ToString();
+            m_Method = m_exception.TargetSite != null ? m_exception.TargetSite.ToString() : string.Empty;
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace Bravenia.UI.ResourceLoad {
             chlNode1.InnerText = m_message;
 
             XmlNode chlNode2 = doc.CreateElement(MARK_SOURCE);
-            chlNode2.InnerText = m_exception.TargetSite.ReflectedType.ToString();
+            chlNode2.InnerText = m_exception.TargetSite != null ? m_exception.TargetSite.ReflectedType.ToString() : string.Empty;
 
             XmlNode chlNode3 = doc.CreateElement(MARK_METHOD);
             chlNode3.InnerText = m_Method;
