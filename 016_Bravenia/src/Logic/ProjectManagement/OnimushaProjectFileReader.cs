@@ -456,6 +456,8 @@ namespace Bravenia.Logic.ProjectManagement
                             fileInfo.fileType = enumFileType.NEED_CONVERTED;
 
                             m_fileList.Add(fileInfo);
+
+                            conversionPending = true;
                         }
                         else
                         {//MidFileをチェックする
