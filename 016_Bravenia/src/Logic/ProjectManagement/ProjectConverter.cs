@@ -108,9 +108,9 @@ namespace Bravenia.Logic.ProjectManagement
                         {
                             // inPoint has already moved past j - 1, so no run is open yet.
                             // Advancing inPoint here skips a non-true chapter, or a true one still
-                            // waiting for its run to end. The last chapter is exempt so that a
+                            // waiting for its run to end. The last chapter is exempt if true so that a
                             // trailing run is still emitted.
-                            if ((inPoint > (j - 1)) && j != (chapter.Count - 1))
+                            if ((inPoint > (j - 1)) && (j != (chapter.Count - 1) || true != chapter[j].CutState))
                             {
                                 inPoint++;
                                 continue;
@@ -735,7 +735,7 @@ namespace Bravenia.Logic.ProjectManagement
 										// content IDs or chapter lists.
 										if (true != chapter[j2].CutState || j2 == chapter.Count - 1)
 										{
-											if ((inPoint > (j2 - 1)) && j2 != (chapter.Count - 1))
+											if ((inPoint > (j2 - 1)) && (j2 != (chapter.Count - 1) || true != chapter[j2].CutState))
 											{
 												inPoint++;
 												continue;
