@@ -152,9 +152,9 @@ namespace Bravenia.Logic.ProjectManagement
             discElement.SetAttribute("type", "clicktoDiscEditorProjectFile");
 
             // clicktoDiscEditorProjectFileｴﾚﾒﾝﾄの作成
-            XmlElement clicktoDiscEditorProjectFileElement = m_xmlDocument.CreateElement("clicktoDiscEditorProjectFile", USE_NAMESPACE);
-            // These are set as plain attributes on an element created in USE_NAMESPACE, so the
-            // element's own namespace stays USE_NAMESPACE while the attribute text names another.
+            XmlElement clicktoDiscEditorProjectFileElement = m_xmlDocument.CreateElement("clicktoDiscEditorProjectFile", "http://xmlns.vendor.example/ctde");
+            // These are set as plain attributes; the element is created in the same namespace that
+            // the xmlns attribute text names.
             clicktoDiscEditorProjectFileElement.SetAttribute("xmlns", "http://xmlns.vendor.example/ctde");
             clicktoDiscEditorProjectFileElement.SetAttribute("xmlns:xsi", "http://www.w3.org/2001/XMLSchema-instance");
             clicktoDiscEditorProjectFileElement.SetAttribute("xsi:schemaLocation", "http://xmlns.vendor.example/ctde clicktoDiscEditor.xsd");
