@@ -79,10 +79,14 @@ namespace Bravenia.Logic.ProjectManagement
 			// This throws NullReferenceException if sourcePath is absent; only the load and the
 			// structure checks above return false.
 			mediaFileProperty.FileFullPath = nodeMainTmp.Attributes["sourcePath"].Value;
-			// Every child node, including comments or whitespace nodes, is treated as a chapter.
+			// Every child element is treated as a chapter; comments and other non-element nodes are skipped.
 			// inPoint and outPoint are optional and keep Chapter's defaults when missing.
 			for (int node = 0; node < nodeMainTmp.ChildNodes.Count; node++)
 			{
+				if (nodeMainTmp.ChildNodes[node].NodeType != XmlNodeType.Element)
+				{
+					continue;
+				}
 				chap = new Bravenia.Model.Chapter();
 
 				XmlAttribute start = nodeMainTmp.ChildNodes[node].Attributes["inPoint"];
