@@ -157,9 +157,13 @@ namespace Bravenia.Utility
                 }
                 else if (PartsContenDef.ONLINESTILL == value)
                 {
-                    // There is no branch for AUDIO. Any unmatched value, null included, leaves
+                    // Any unmatched value, null included, leaves
                     // m_type as it was, which is Movie by default as the first enum member.
                     m_type = SourceType.OnlineStill;
+                }
+                else if (PartsContenDef.AUDIO == value)
+                {
+                    m_type = SourceType.Audio;
                 }
                 // The raw string is stored even when no branch matched, so ContenType and
                 // ResourceType can disagree.
