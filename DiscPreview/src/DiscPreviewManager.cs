@@ -336,7 +336,7 @@ namespace Bravenia.Logic.DiscPreview
         /// A play command as a play button plays it: each play contents with the contents it
         /// names, from its first one, and the slideshow's music with its files.
         /// </summary>
-        private static Command ToPlayCommand(Command command, PreviewDefinition preview)
+        private static PlayCommand ToPlayCommand(Command command, PreviewDefinition preview)
         {
             foreach (Bravenia.Utility.PlayContents playContents in command.playContents)
             {
@@ -350,7 +350,13 @@ namespace Bravenia.Logic.DiscPreview
                     audio.ContentPath = AudioPath(audio, preview);
                 }
             }
-            return command;
+            PlayCommand play = new PlayCommand();
+            play.caption = command.caption;
+            play.type = command.type;
+            play.slideShow = command.slideShow;
+            play.playContents = command.playContents;
+            play.enable = command.enable;
+            return play;
         }
 
         /// <summary>

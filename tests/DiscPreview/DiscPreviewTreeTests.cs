@@ -127,7 +127,7 @@ namespace Tests.DiscPreview
             TitleEditCommand tripTitle = parts.partsList[1].commandData.titleEditCommand;
             Assert.Equal("Trip", tripTitle.currentValue);
             Assert.Equal(top.MenuFolderList[0].MenuFolderList[0].MenuFolderID, parts.partsList[2].commandData.transitCommand.linkedMenuFolderID);
-            Command playTrip = parts.partsList[3].commandData.playCommand;
+            PlayCommand playTrip = parts.partsList[3].commandData.playCommand;
             Assert.Equal("PlaybackAll", playTrip.type);
             Assert.Equal(Path.Combine(m_dir, "b.mpg"), playTrip.playContents[0].partsContenDef[1].SourcePath);
             ThumbnailEditCommand thumbnail = Assert.Single(parts.partsList[3].partsList).commandData.thumbnailEditCommand;

@@ -272,7 +272,7 @@ namespace Bravenia.Utility
         /// <summary>
         /// 「再生」情報
         /// </summary>
-        private Command m_playCommand;
+        private PlayCommand m_playCommand;
         /// <summary>
         /// 「タイトル文字編集」情報
         /// </summary>
@@ -307,10 +307,9 @@ namespace Bravenia.Utility
         /// <summary>
         /// 「再生」情報
         /// </summary>
-        public Command playCommand
+        public PlayCommand playCommand
         {
-            // Typed as Command rather than PlayCommand, so any object of that type can be stored
-            // here.
+            // Typed as PlayCommand, so only play-button information can be stored here.
             get { return m_playCommand; }
             set { m_playCommand = value; }
         }
