@@ -164,6 +164,7 @@ namespace Briradex.Export
                 PbMessageBox.ShowUnKnownErrorInfo(m_Parent);
                 m_IsErrorExisted = true;                
                 Release();
+                return;
             }
 
             // Start time for the rate in OnRenderring, measured in DateTime ticks.
