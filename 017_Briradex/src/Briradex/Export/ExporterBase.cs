@@ -34,13 +34,18 @@ namespace Briradex.Export
         public ExportResult Export(Window ownerWindow)
         {
             OwnerWindow = ownerWindow;
+            m_ExportResult = ExportResult.ErError;
             m_BeforeResult = BeforeExport();
             if (m_BeforeResult == ExportResult.ErOK)
             {
                 DoExport();
             }
 
-             AfterExport();
+             ExportResult afterResult = AfterExport();
+             if (m_ExportResult == ExportResult.ErOK && afterResult != ExportResult.ErOK)
+             {
+                 m_ExportResult = afterResult;
+             }
 
              return m_ExportResult;
         }
