@@ -526,6 +526,7 @@ namespace Briradex.Export
                         PbMessageBox.ShowMaxPathOverInfo(this);
                         bIsValidOk = false;
                     }
+                    m_strFileName = strValidName;
 
                 }
                 if (bIsValidOk)
@@ -1214,13 +1215,13 @@ namespace Briradex.Export
                     this.m_enMPEG4Videoquality = MPEG4Videoquality.AVC_MP_3M;
                     break;
                 case 3:
-                    this.m_enMPEG4Videoquality = MPEG4Videoquality.HIGHT;
+                    this.m_enMPEG4Videoquality = MPEG4Videoquality.LOW;
                     break;
                 case 4:
                     this.m_enMPEG4Videoquality = MPEG4Videoquality.LOW;
                     break;
                 case 5:
-                    this.m_enMPEG4Videoquality = MPEG4Videoquality.LOW;
+                    this.m_enMPEG4Videoquality = MPEG4Videoquality.HIGHT;
                     break;
                 case 6:
                     this.m_enMPEG4Videoquality = MPEG4Videoquality.HIGHT;
