@@ -45,7 +45,7 @@ namespace Briradex.Export
             // the dialog is the stop button or a cancel raised through closing.
             APIs.EnableMenuItem(MenuHandle, APIs.SC_CLOSE, APIs.MF_BYCOMMAND | APIs.MF_GRAYED);
 
-            // The stop button stays disabled until an export error turns it back on;
+            // The stop button stays disabled until the export succeeds or an error turns it back on;
             // IsStopExportingFile returns false while it is off.
             btnStop.IsEnabled = false;
 
@@ -104,6 +104,8 @@ namespace Briradex.Export
             imageEnd1.Visibility = Visibility.Visible;
             imageStart2.Visibility = Visibility.Visible;
             txtFileOutPut.Foreground = SystemColors.GrayTextBrush;
+            APIs.EnableMenuItem(APIs.GetSystemMenu(this.Handle, 0), APIs.SC_CLOSE, APIs.MF_BYCOMMAND | APIs.MF_ENABLED);
+            btnStop.IsEnabled = true;
             btnStop.Content = StringLoader.GlobalStringLoader.GetString("D_PRGF_STR_12");
             btnStop.IsDefault = true;
             #endregion
