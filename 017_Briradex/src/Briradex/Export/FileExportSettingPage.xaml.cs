@@ -211,10 +211,9 @@ namespace Briradex.Export
         {
             Boolean bIsOutputtingHD = true;
 
-            // Both Windows Media types trigger the prompt, the non-HD one included; MPEG types
+            // Only the HD Windows Media type triggers the prompt; the non-HD and MPEG types
             // pass without a prompt.
-            if (ExportMediaType.emtWindowsMediaVideo9 == PbExportManager.ExportFileType
-                || ExportMediaType.emtWindowsMediaVideo9HD == PbExportManager.ExportFileType)
+            if (ExportMediaType.emtWindowsMediaVideo9HD == PbExportManager.ExportFileType)
             {
                 MessageBoxResult msgResult =
                     PbMessageBox.ShowConfirmOutputHDFileInfo(PbExportManager.Parent);
