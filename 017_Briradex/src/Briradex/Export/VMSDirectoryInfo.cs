@@ -69,8 +69,15 @@ namespace Briradex.Export
 
 			try
 			{
-				// Unlike the other two methods, no UNC check is done; any exception from DriveInfo
+				// Local drives use DriveInfo, UNC paths use GetDiskFreeSpaceEx; any exception
 				// yields 0.
+				if( DiskInfoManager.IsUncPath(path) )
+				{// UNC path
+					long	nAvailable, nTotal, nFree;
+					DiskInfoManager.GetDiskFreeSpaceEx(path, out nAvailable, out nTotal, out nFree);
+					return nFree;
+				}
+
 				DriveInfo drive = new DriveInfo (path);
 
 				if( drive.IsReady )	// format ready
