@@ -116,8 +116,9 @@ namespace Briradex.Export
             IList<IServicesInfo> serviceInfoList;
             serviceInfoList = PbFacadeManager.CreateHelperFacde().GetAllServiceInfo();
             String id = PbExportManager.SelectedServiceType;
-            // If no service matches the selected id, m_ServicesInfo stays null and the next line
-            // throws.
+            // If no service matches the selected id, m_ServicesInfo stays null and the export
+            // returns ErError.
+            m_ServicesInfo = null;
             foreach (IServicesInfo info in serviceInfoList)
             {
                 if (info.ServiceId == id)
@@ -127,8 +128,14 @@ namespace Briradex.Export
                 }
             }
 
+            if (m_ServicesInfo == null)
+            {
+                return ret;
+            }
+
             // 動画時間がサービスの最大時間を超えている場合は警告出す
-            if (PbProjectMgr.CurrentMovieLength > (Int64)(UInt64)(m_ServicesInfo.MaxDuration * MESC))
+            if (m_ServicesInfo.MaxDuration >= 0
+                && PbProjectMgr.CurrentMovieLength > (Int64)(UInt64)(m_ServicesInfo.MaxDuration * MESC))
             {
                 if (MessageBoxResult.Yes
                     != PbMessageBox.ShowUploadWarningMessage(OwnerWindow as IMessageBoxParent, (Int32)m_ServicesInfo.MaxDuration/60))
