@@ -47,9 +47,12 @@ namespace Briradex.Export
         /// <returns></returns>
         public bool PrepareExport()
         {
-            // This is an ordinal string compare, not a numeric one. For example, "10.0" sorts
-            // before "3.0" and is rejected, while "3.0.1" passes.
-            if (0 > String.Compare(PBEnvironment.TorontoVersion, "3.0", StringComparison.Ordinal))
+            // A parsable version is compared numerically, so "10.0" and "3.0.1" pass. Any other
+            // value falls back to an ordinal string compare.
+            Version installedVersion;
+            if (Version.TryParse(PBEnvironment.TorontoVersion, out installedVersion)
+                ? installedVersion < new Version(3, 0)
+                : 0 > String.Compare(PBEnvironment.TorontoVersion, "3.0", StringComparison.Ordinal))
             {
                 PbMessageBox.ShowTorontoVersionErrorInfo(null);
                 return false;
