@@ -101,24 +101,6 @@ namespace Briradex.PoolBar.App
                     mbResult = MessageBoxResult.Cancel;
                     return mbResult;
                 }
-                // While the project is open its file is kept writable: PrepareLoading clears the
-                // read-only attribute and remembers it. Here that attribute is put back before the
-                // app can close. Failures are ignored so they never block closing.
-                try
-                {
-                    if (null != PbProjectMgr.CurrentProject
-                        && PbProjectMgr.IsProjectFileReadOnly)
-                    {
-                        if (File.Exists(PbProjectMgr.CurrentProject.Filename))
-                        {
-                            System.IO.FileInfo projectFile = new System.IO.FileInfo(PbProjectMgr.CurrentProject.Filename);
-                            projectFile.IsReadOnly = true;
-                        }
-                    }
-                }
-                catch
-                { }
-
                 // The user is asked to save only when there is a changed project with a built
                 // timeline. A project still in material selection closes without asking.
                 if (PbProjectMgr.IsChanged
@@ -127,6 +109,27 @@ namespace Briradex.PoolBar.App
                     && !SaveProject(win, true, out mbResult))
                 {
                     e.Cancel = true;
+                }
+
+                // While the project is open its file is kept writable: PrepareLoading clears the
+                // read-only attribute and remembers it. Here that attribute is put back once the
+                // app is going to close. Failures are ignored so they never block closing.
+                if (!e.Cancel)
+                {
+                    try
+                    {
+                        if (null != PbProjectMgr.CurrentProject
+                            && PbProjectMgr.IsProjectFileReadOnly)
+                        {
+                            if (File.Exists(PbProjectMgr.CurrentProject.Filename))
+                            {
+                                System.IO.FileInfo projectFile = new System.IO.FileInfo(PbProjectMgr.CurrentProject.Filename);
+                                projectFile.IsReadOnly = true;
+                            }
+                        }
+                    }
+                    catch
+                    { }
                 }
             }
             return mbResult;
@@ -268,20 +271,6 @@ namespace Briradex.PoolBar.App
                 {
                     if (null != PbProjectMgr.CurrentProject)
                     {
-                        try
-                        {
-                            if (PbProjectMgr.IsProjectFileReadOnly)
-                            {
-                                if (File.Exists(PbProjectMgr.CurrentProject.Filename))
-                                {
-                                    System.IO.FileInfo projectFile = new System.IO.FileInfo(PbProjectMgr.CurrentProject.Filename);
-                                    projectFile.IsReadOnly = true;
-                                }
-                            }
-                        }
-                        catch
-                        { }
-
                         if (PbProjectMgr.IsChanged
                             && null != PbProjectMgr.CurrentProject
                             && null != PbProjectMgr.CurrentProject.TimelineObject)
@@ -316,6 +305,23 @@ namespace Briradex.PoolBar.App
                                         break;
                                 }
                             }
+                        }
+
+                        if (bReturn)
+                        {
+                            try
+                            {
+                                if (PbProjectMgr.IsProjectFileReadOnly)
+                                {
+                                    if (File.Exists(PbProjectMgr.CurrentProject.Filename))
+                                    {
+                                        System.IO.FileInfo projectFile = new System.IO.FileInfo(PbProjectMgr.CurrentProject.Filename);
+                                        projectFile.IsReadOnly = true;
+                                    }
+                                }
+                            }
+                            catch
+                            { }
                         }
                     }
                 }
