@@ -570,7 +570,7 @@ namespace Briradex.PoolBar.Area.BackgroundMusic
             string thumbnailPath = string.Empty;
 
             IMusicData musicItemSelected = CheckRecommendedMusicSelected();
-            if (musicItemSelected != null)
+            if (musicItemSelected != null && !m_bIsCurrentMusicRecommened)
             {
                 #region Construct The Current Music
 
