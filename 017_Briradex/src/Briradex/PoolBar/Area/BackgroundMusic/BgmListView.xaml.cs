@@ -156,7 +156,8 @@ namespace Briradex.PoolBar.Area.BackgroundMusic
             {
                 // Tab from the list moves focus to the select button. Shift+Tab, or a Tab while
                 // the button already has focus, keeps default navigation.
-                if (m_MusicSelectedButton.IsFocused 
+                if (m_MusicSelectedButton == null
+                    || m_MusicSelectedButton.IsFocused 
                     || Keyboard.GetKeyStates(Key.LeftShift) == KeyStates.Down
                     || Keyboard.GetKeyStates(Key.RightShift) == KeyStates.Down)
                     return;
