@@ -63,7 +63,10 @@ namespace Briradex.PoolBar.Area.BackgroundMusic
                 currentVolume = value;
                 // SetVolume is only forwarded while playing or paused. While stopped, only the
                 // field changes.
-                SetPlayerCommand(PreviewCommandID.PreviewCommandID_SetVolume, currentVolume);//调用设置音量   
+                if (previewCommand != null)
+                {
+                    SetPlayerCommand(PreviewCommandID.PreviewCommandID_SetVolume, currentVolume);//调用设置音量   
+                }
             }
         }
 
