@@ -1350,11 +1350,14 @@ namespace Briradex.PoolBar.Area.Material
                 //ensure to get thumbnail of the first item
                 ListViewItem container =
                     this.ActiveListView.ItemContainerGenerator.ContainerFromItem(this.MaterialList.Items[0]) as System.Windows.Controls.ListViewItem;
-                // The container is used without a null check. ContainerFromItem returns null when
-                // item 0 has not been generated yet.
-                container.IsSelected = true;
-                //focus the mouse to 1st item
-                container.Focus();
+                // ContainerFromItem returns null when item 0 has not been generated yet, so the
+                // container is used only when it exists.
+                if (container != null)
+                {
+                    container.IsSelected = true;
+                    //focus the mouse to 1st item
+                    container.Focus();
+                }
             }
 
             //ensure to get thumbnail for the first item
