@@ -101,19 +101,18 @@ namespace Briradex.PoolBar.Area.Material
         /// <returns>window</returns>
         private Window GetTopParent()
         {
-            // The walk starts from the parent rather than from this control, and it stops only at
-            // an element whose direct base type is Window. A window of a class derived twice from
-            // Window is never matched.
-            DependencyObject obj = this.Parent;
+            // The walk starts from this control and stops at the first ancestor that is a Window,
+            // or at the top of the logical tree.
+            DependencyObject obj = this;
 
             do
             {
-                // If the walk reaches the top without finding such a window, GetParent returns
-                // null and the next GetType call throws.
+                // If the walk reaches the top without finding a window, GetParent returns null
+                // and the window hosting this control is used instead.
                 obj = System.Windows.LogicalTreeHelper.GetParent(obj);
-            } while (obj.GetType().BaseType != typeof(Window));
+            } while (obj != null && !(obj is Window));
 
-            return obj as Window;
+            return (obj as Window) ?? Window.GetWindow(this);
         }
 
         #endregion
