@@ -78,6 +78,8 @@ namespace Briradex.PoolBar.Area.Preview
         /// </summary>
         public void BackwardPreview()
         {
+            this.TimelineStatus.PlayStatus = PlayStatus.BackwardPlay;
+
             if (this.CheckEditScence(BackwardPreview))
             {
                 return;
@@ -100,6 +102,8 @@ namespace Briradex.PoolBar.Area.Preview
 
         public void BWSlowPreview()
         {
+            this.TimelineStatus.PlayStatus = PlayStatus.BackwardSlowPlay;
+
             if (this.CheckEditScence(BWSlowPreview))
             {
                 return;
@@ -140,6 +144,8 @@ namespace Briradex.PoolBar.Area.Preview
         /// </summary>
         public void FDSlowPreview()
         {
+            this.TimelineStatus.PlayStatus = PlayStatus.ForwardSlowPlay;
+
             if (this.CheckEditScence(FDSlowPreview))
             {
                 return;
@@ -178,6 +184,8 @@ namespace Briradex.PoolBar.Area.Preview
         /// </summary>
         public void ForwardPreview()
         {
+            this.TimelineStatus.PlayStatus = PlayStatus.ForwardPlay;
+
             if (this.CheckEditScence(ForwardPreview))
             {
                 return;
@@ -888,8 +896,8 @@ namespace Briradex.PoolBar.Area.Preview
             if (e.IsRaiseChangingEvent)
             {
                 // If no player is bound, this rebinds in edit state at the saved frame and
-                // restores the indicator from the saved state. If binding fails, it returns at
-                // once and leaves the wait cursor and mouse capture in place.
+                // restores the indicator from the saved state. If binding fails, it releases the
+                // mouse capture and clears the changing flag before returning.
                 if (null == m_previewCommand )
                 {
                     SaveTimelineStatus();
@@ -900,6 +908,8 @@ namespace Briradex.PoolBar.Area.Preview
                     }
                     else
                     {
+                        System.Windows.Application.Current.MainWindow.ReleaseMouseCapture();
+                        m_IsPreviewQualityChanging = false;
                         return;
                     }
 
