@@ -237,9 +237,19 @@ namespace Briradex.PoolBar.Area.TemplateView
 
         private void templateCategoryArea_Loaded(object sender, RoutedEventArgs e)
         {
-            // The initial index is used as a position in the list, although it holds a
-            // CategoryIndex; the two agree only when no category before it was skipped.
-            categorylistview.SelectedIndex = m_InitCategoryIndex;
+            // The initial index holds a CategoryIndex, so the list position of the item with
+            // that CategoryIndex is selected.
+            int position = SELECT_NONE;
+            for (int i = 0; i < categorylistview.Items.Count; i++)
+            {
+                TemplateCategoryListItem listItem = categorylistview.Items[i] as TemplateCategoryListItem;
+                if (listItem != null && listItem.CategoryIndex == m_InitCategoryIndex)
+                {
+                    position = i;
+                    break;
+                }
+            }
+            categorylistview.SelectedIndex = position;
 
             // Keyboard focus moves to the selected row only in template selection; the container
             // can be null if the row is not yet generated.
