@@ -332,7 +332,7 @@ namespace Briradex.PoolBar.Area.TemplateView
             {
                 // The old player is stopped and its handlers are removed before the new one
                 // subscribes. Otherwise both players would react to MediaOpened and MediaEnded.
-                StopMovie(m_TemplateSelectedIndex);
+                StopMovie(SELECT_NONE != m_TemplateSelectedIndex ? m_TemplatePreviewIndex : SELECT_NONE);
                 StartNextMoviePlay();
             }
 
@@ -568,9 +568,9 @@ namespace Briradex.PoolBar.Area.TemplateView
 
                 m_IsTemplateCollectionGotten = true;
 
-                // GetInitIndex scans the whole m_TemplateCollection across all categories, not the
-                // new category list. When no template has all three files it returns 0.
-                listview.SelectedIndex = GetInitIndex(FIRST_TEMPLATE);
+                // Every item in the new category list has all three files, so the first position
+                // is selected.
+                listview.SelectedIndex = FIRST_TEMPLATE;
             }
 
             // An error is shown if the category gave no template with all three files present.
@@ -719,7 +719,7 @@ namespace Briradex.PoolBar.Area.TemplateView
                         m_CurrentCategorySelectedIndex = templateAdvance.CategoryIndex;
                         m_CategorySelectedIndex = m_CurrentCategorySelectedIndex;
                         m_CurrentTemplateSelectedIndex = templateAdvance.TemplateIndex;
-                        m_TemplatePreviewIndex = templateAdvance.TemplateIndex;
+                        m_TemplatePreviewIndex = m_TemplateListListTemp.Count - 1;
                     }
                 }
             }
@@ -739,10 +739,18 @@ namespace Briradex.PoolBar.Area.TemplateView
             string categoryId = string.Empty;
 
             // When DisableDiscTemplate is nonzero and the saved category is the disc category, the
-            // first usable template in the whole collection decides the category.
+            // first usable template outside the disc category decides the category.
             if (DISC_DISPLAY != PBEnvironment.DisableDiscTemplate && DISC_GUID == categoryIdTemp)
             {
-                categoryId = GetInitIdForCategory(FIRST_TEMPLATE, m_TemplateCollection, out templateId);
+                foreach (TemplateAdvance templateAdvance in m_TemplateCollection)
+                {
+                    if (DISC_GUID != templateAdvance.CategoryId && CheckTemplateFileSafe(templateAdvance))
+                    {
+                        templateId = templateAdvance.Id;
+                        categoryId = templateAdvance.CategoryId;
+                        break;
+                    }
+                }
             }
             else if (CheckCategoryHaveItem(categoryIdTemp, m_TemplateCollection))
             {
@@ -1025,17 +1033,16 @@ namespace Briradex.PoolBar.Area.TemplateView
                     NewValue = MAX_VOLUME_VALUE;
                 }
 
-                if (m_TemplateListList.Count != 0)
+                if (m_TemplateListList.Count != 0 && SELECT_NONE != m_playingTemplateIndex)
                 {
-                    // m_playingTemplateIndex must be a valid position here; if it is -1 this
-                    // indexing fails even though the list is not empty.
+                    // The player is updated only when m_playingTemplateIndex is a valid position.
                     m_TemplateListList[m_playingTemplateIndex].TemplatePlayer.Volume = NewValue;
                 }
                 m_VolumnValue = NewValue;
             }
             else
             {
-                if (m_TemplateListList.Count != 0)
+                if (m_TemplateListList.Count != 0 && SELECT_NONE != m_playingTemplateIndex)
                 {
                     m_TemplateListList[m_playingTemplateIndex].TemplatePlayer.IsMuted = isMute;
                 }
