@@ -241,7 +241,8 @@ namespace Briradex.PoolBar.Dialog
         /// </summary>
         private void OnCancelClick(object sender, RoutedEventArgs e)
         {
-            if (m_IsOutError == false)
+            bool suspended = m_IsOutError == false && m_ProcessControl != null;
+            if (suspended)
             {
                 m_ProcessControl.Suspend(); 
             }
@@ -255,7 +256,7 @@ namespace Briradex.PoolBar.Dialog
                     m_ProcessControl.Cancel();
                 }
             }
-            else if (m_IsOutError == false)
+            else if (suspended)
             {
                  m_ProcessControl.Resume();
             }
@@ -621,7 +622,10 @@ namespace Briradex.PoolBar.Dialog
             PbProjectMgr.IsMakingTimeline = false;
             PbFacadeManager.CreateHelperFacde().EnableScreenProtect(true);
             PbFacadeManager.CreateHelperFacde().EnableSleep(true);
-            ReleaseEventHandler();
+            if (m_shakeHandler != null)
+            {
+                ReleaseEventHandler();
+            }
             base.OnClosed(e);
         }
 
@@ -723,7 +727,8 @@ namespace Briradex.PoolBar.Dialog
             {
                 if (IsReMakingTimeline == false)
                 {
-                    if (m_IsOutError == false)
+                    bool suspended = m_IsOutError == false && m_ProcessControl != null;
+                    if (suspended)
                     {
                         m_ProcessControl.Suspend();
                     }
@@ -737,7 +742,7 @@ namespace Briradex.PoolBar.Dialog
                             m_ProcessControl.Cancel();
                         }
                     }
-                    else if (m_IsOutError == false)
+                    else if (suspended)
                     {
                         m_ProcessControl.Resume();
                     }
