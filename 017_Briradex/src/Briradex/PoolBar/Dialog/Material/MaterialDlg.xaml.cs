@@ -197,6 +197,8 @@ namespace Briradex.PoolBar.Dialog.Material
             containerGrid.Children.Clear();
             materialArea = null;
             projectArea = null;
+
+            base.OnClosed(e);
         }
 
         protected override void OnKeyDown(System.Windows.Input.KeyEventArgs e)
