@@ -92,8 +92,8 @@ namespace Briradex.PoolBar.Dialog.Preview
         public PreviewDlg()
         {
             InitializeComponent();
-            // Zero marks the timeline frame count as not yet captured. It is filled in on the
-            // first successful quick export.
+            // Zero marks the timeline frame count as not yet captured. It is filled in on a
+            // successful quick export and cleared when the temporary MP4 is dropped.
             m_timeLineTotalFrames = INVALID_FRAME;
             WindowConfigure.RegisteConfigure(this, new PreveiwDlgWindowConfigureObject());
 
@@ -668,6 +668,7 @@ namespace Briradex.PoolBar.Dialog.Preview
                 // restored only if an MP4 was actually active.
                 if (!string.IsNullOrEmpty(m_tempMp4FilePath))
                 {
+                    m_timeLineTotalFrames = INVALID_FRAME;
                     PbProjectMgr.DestroyMp4Player(m_tempMp4FilePath);
                     Menuer.menuEasyExport.IsEnabled = true;
                     Menuer.IsEnabledQualityItem = true;
@@ -1096,8 +1097,8 @@ namespace Briradex.PoolBar.Dialog.Preview
             // so the rest of the window goes on treating the timeline as the active source.
             if (m_progress.IsSucceed && !m_IsExportMP4Error)
             {
-                // The timeline's frame count is captured only once, on the first successful quick
-                // export, while the player still holds the timeline. Later reloads show the MP4,
+                // The timeline's frame count is captured on each successful quick export while no
+                // MP4 is loaded, while the player still holds the timeline. Later reloads show the MP4,
                 // so reading Player.TotalFrames after that would return the MP4's count instead.
                 if (INVALID_FRAME == m_timeLineTotalFrames)
                 {
