@@ -63,8 +63,8 @@ namespace Briradex.PoolBar.Dialog.Preview
         private bool m_IsRelease = false;
 
         /// <summary>
-        /// Storyboard slot that the current drop targets; AttachImage later places the new material
-        /// there, so overlapping adds share this one slot.
+        /// Storyboard slot that the current drop targets; each add keeps its own slot and sets this
+        /// field on the UI thread just before its callbacks, so AttachImage places the material there.
         /// </summary>
         private StoryBoardListViewItem _templistItem;
 
@@ -142,6 +142,7 @@ namespace Briradex.PoolBar.Dialog.Preview
                 if (e.MaterialList != null)
                 {
                     ForegroundSetter.ActiveForeWindow(Application.Current.MainWindow);
+                    _templistItem = e.ListItem;
                     StartAddMaterial(e.MaterialList);
                 }
             }));
@@ -156,8 +157,20 @@ namespace Briradex.PoolBar.Dialog.Preview
         private void StartAddMaterial(MaterialArrayList m_addFileNames)
         {
             AddMaterialTaskCommand m_addMaterialCommand = new AddMaterialTaskCommand(m_addFileNames);
-            m_addMaterialCommand.TaskWorking += new TaskWorkingEventHandler(m_addMaterialCommand_TaskWorking);
+            m_addMaterialCommand.TaskWorking += ForItem(_templistItem, new TaskWorkingEventHandler(m_addMaterialCommand_TaskWorking));
             ThreadTaskManager.Instance.AddCommand(m_addMaterialCommand);
+        }
+
+        private TaskWorkingEventHandler ForItem(StoryBoardListViewItem targetItem, TaskWorkingEventHandler handler)
+        {
+            return delegate(object s, TaskWorkingEventArgs args)
+            {
+                this.Dispatcher.Invoke(DispatcherPriority.Send, new ThreadStart(delegate()
+                {
+                    _templistItem = targetItem;
+                    handler(s, args);
+                }));
+            };
         }
 
         /// <summary>
@@ -252,7 +265,7 @@ namespace Briradex.PoolBar.Dialog.Preview
 
                 PbMaterialMgr.GetMaterialCollection().Add(ie.Material);
                 AttachImageTaskCommand attachImageTask = new AttachImageTaskCommand();
-                attachImageTask.TaskWorking += new TaskWorkingEventHandler(AttachImage);
+                attachImageTask.TaskWorking += ForItem(_templistItem, new TaskWorkingEventHandler(AttachImage));
                 attachImageTask.AttachImageMaterialList.Add(ie.Material);
                 ThreadTaskManager.Instance.AddCommand(attachImageTask);
             }
