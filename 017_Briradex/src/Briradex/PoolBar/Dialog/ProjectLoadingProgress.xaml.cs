@@ -331,8 +331,13 @@ namespace Briradex.PoolBar.Dialog
             // Project-load end and material-list end can arrive in either order; the first to
             // arrive waits on m_waitHandle and the second sets it, so CloseWindow runs once in the
             // normal path.
-            m_IsLoadProjectFinished = true;
-            if (!m_IsLoadImageFnished)
+            bool isFirstToEnd;
+            lock (m_waitHandle)
+            {
+                m_IsLoadProjectFinished = true;
+                isFirstToEnd = !m_IsLoadImageFnished;
+            }
+            if (isFirstToEnd)
             {
                 m_waitHandle.WaitOne();
                 m_LoadProjectSuccess =
@@ -532,8 +537,13 @@ namespace Briradex.PoolBar.Dialog
         /// <param name="e"></param>
         private void m_loadProjectCommand_TaskWorkEnded(object sender, TaskWorkEndedEventArgs e)
         {
-            this.m_IsLoadImageFnished = true;
-            if (!this.m_IsLoadProjectFinished)
+            bool isFirstToEnd;
+            lock (m_waitHandle)
+            {
+                this.m_IsLoadImageFnished = true;
+                isFirstToEnd = !this.m_IsLoadProjectFinished;
+            }
+            if (isFirstToEnd)
             {
                 m_waitHandle.WaitOne();
                 m_LoadProjectSuccess =
@@ -698,7 +708,6 @@ namespace Briradex.PoolBar.Dialog
                         {
                             m_ProcessControl.Resume();
                         }
-                        PbProjectMgr.UnRegisteProjectLoadErrorEvent(new LoadProjectErrorEventHander(this.OnLoadProjectError));
                         this.CanCloseWin = false;
                     }
                 }
