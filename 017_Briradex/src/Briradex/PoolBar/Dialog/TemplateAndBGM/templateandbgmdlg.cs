@@ -143,6 +143,8 @@ namespace Briradex.PoolBar.Dialog.TemplateAndBGM
                 else if (PbTemplateMgr.CurrentTemplateIndex != templateView.templateListArea.TemplatePreviewListIndex ||
                          PbTemplateMgr.CurrentCategoryIndex != templateView.categoryListArea.CategoryListIndex)
                 {
+                    containerGrid.Children.Remove(templateView);
+                    templateView.Uninitialize();
                     templateView = null;
                     templateView = new TemplateView();
                 }
