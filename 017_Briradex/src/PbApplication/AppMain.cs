@@ -362,11 +362,13 @@ namespace PbApplication
 
             PbCore.PbProjectMgr.CreateProject();
             
-            // With no templates at all, startup returns without setting any state or calling
-            // base.OnStartup. Templates that exist but cannot be read show a message and shut
-            // down.
+            // With no templates at all, or templates that cannot be read, startup shows a message
+            // and shuts down.
             if (0 == PbCore.PbTemplateMgr.GetTemplateCollection().Count)
             {
+                PbCore.PbMessageBox.ShowTemplatesEmptyInfo(null);
+
+                Application.Current.Shutdown();
                 return;
             }
             if (!PbCore.PbTemplateMgr.IsTemplateAccessed())
