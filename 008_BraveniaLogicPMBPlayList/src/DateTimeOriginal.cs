@@ -25,6 +25,7 @@ namespace Bravenia.Logic.PMBPlayList
 
             string[] conContents = { KeyFormater.CONTENTS };
             ArrayList array = new ArrayList();
+            bool found = false;
 
             if (0 < m_DictArray.Count)
             {
@@ -58,11 +59,11 @@ namespace Bravenia.Logic.PMBPlayList
                         }
 
                         // Values are OLE Automation dates as text, converted in PrepareData.
-                        return array;
+                        found = true;
                     }
                 }
             }
-            return null;
+            return found ? array : null;
         }
     }
 }
