@@ -21,6 +21,7 @@ namespace Bravenia.Logic.PMBPlayList
 
             string[] conContents = { KeyFormater.CONTENTS };
             ArrayList array = new ArrayList();
+            bool found = false;
 
             if (0 < m_DictArray.Count)
             {
@@ -34,8 +35,7 @@ namespace Bravenia.Logic.PMBPlayList
                     DictArray latitudeArray = new DictArray(contentsEntry.NODE, conContents);
                     latitudeArray.Analyze();
 
-                    // Only the first group that has entries is read; later groups are never
-                    // reached.
+                    // Every group that has entries is read, one after another.
                     if (0 < latitudeArray.Count)
                     {
                         for (int cntLatitude = 0; cntLatitude < latitudeArray.Count; cntLatitude++)
@@ -61,11 +61,11 @@ namespace Bravenia.Logic.PMBPlayList
                                 this.Id.Add(cntLatitude * (cntContents + 1));
                             }
                         }
-                        return array;
+                        found = true;
                     }
                 }
             }
-            return null;
+            return found ? array : null;
         }
     }
 }
