@@ -20,6 +20,7 @@ namespace Bravenia.Logic.PMBPlayList
         {
             string[] conContents = { KeyFormater.CONTENTS };
             ArrayList array = new ArrayList();
+            bool found = false;
 
             if (0 < m_DictArray.Count)
             {
@@ -57,12 +58,12 @@ namespace Bravenia.Logic.PMBPlayList
                                 this.Id.Add(cntLongitude * (cntContents + 1));
                             }
                         }
-                        // Only the first group that has items is returned.
-                        return array;
+                        // Later groups are read as well; items from every group are collected.
+                        found = true;
                     }
                 }
             }
-            return null;
+            return found ? array : null;
         }
     }
 }
