@@ -20,6 +20,7 @@ namespace Bravenia.Logic.PMBPlayList
         {
             string[] conContents = { KeyFormater.CONTENTS };
             ArrayList array = new ArrayList();
+            bool found = false;
 
             if (0 < m_DictArray.Count)
             {
@@ -55,11 +56,11 @@ namespace Bravenia.Logic.PMBPlayList
                             }
                             this.Id.Add(cntMapDatum * (cntContents + 1));
                         }
-                        return array;
+                        found = true;
                     }
                 }
             }
-            return null;
+            return found ? array : null;
         }
     }
 }
