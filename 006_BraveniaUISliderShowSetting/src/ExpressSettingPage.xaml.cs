@@ -189,9 +189,8 @@ namespace Bravenia.UI.SliderShowSetting
             string mixspan = Convert.ToString(this.minShowPicSpan) + ",";
             string maxspan = Convert.ToString(this.maxShowPicSpan);
             // Builds a pattern of the form ^\d{min,max}$, so the limits count digits rather than
-            // seconds. With the defaults of 1 and 99 it accepts any run of 1 to 99 digits, and the
-            // real range of the value is kept by the repeat buttons and the two-character handling
-            // in On_TextChanged.
+            // seconds. With the defaults of 1 and 99 it accepts any run of 1 to 99 digits, and
+            // On_TextChanged also refuses a value above maxShowPicSpan.
             string strRegex = @"^\d{" + mixspan + maxspan + @"}$";
             characterRegex = new Regex(strRegex);
 
@@ -943,7 +942,7 @@ namespace Bravenia.UI.SliderShowSetting
 
             if (false == string.IsNullOrEmpty(keyValue))
             {
-                if (false == characterRegex.IsMatch(keyValue))
+                if (false == characterRegex.IsMatch(keyValue) || tempValue > maxShowPicSpan)
                 {
                     target.Text = Convert.ToString(this.m_showPicSpanTime);
                     return;
