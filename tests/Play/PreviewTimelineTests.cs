@@ -94,6 +94,17 @@ namespace Tests.Play
         }
 
         [Fact]
+        public void StartingAgainStillStepsOneFramePerTick()
+        {
+            TestMediaTimer timer = new TestMediaTimer(10, 0, 1.0);
+            timer.Start();
+            timer.Stop();
+            timer.Start();
+            timer.RaiseTick();
+            Assert.Equal(1, timer.CurrentFrame);
+        }
+
+        [Fact]
         public void PlayerSettingsAreReadBackFromTheirModules()
         {
             string volume = new Random().Next(1, 100).ToString();
