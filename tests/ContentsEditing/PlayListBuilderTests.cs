@@ -127,6 +127,31 @@ namespace Tests.ContentsEditing
         }
 
         [Fact]
+        public void EveryGroupOfThePlaylistIsRead()
+        {
+            string group = "<dict><key>contentslist</key><array>{0}</array></dict>";
+            string file = Path.Combine(m_dir, "twogroups.xml");
+            string first = NewFile("a.jpg");
+            string second = NewFile("b.jpg");
+            File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict>"
+                + "<key>contentsgrouplist</key><array>" + string.Format(group, Item(first, "43831", "1", "2"))
+                + string.Format(group, Item(second, "43832", "3", "4")) + "</array></dict></plist>");
+
+            ArrayList paths;
+            Assert.True(new PlayListBuilder(file).Build().GetDataList(out paths));
+            Assert.Equal(new ArrayList { first, second }, paths);
+
+            IPlayList playlist = new PlayListBuilder(file).Build();
+            playlist.SetProjectManager(new ProjectManager());
+            ArrayList tray = new ArrayList();
+            ArrayList ids = new ArrayList();
+            ArrayList needConvert = new ArrayList();
+            Assert.Equal(PROJECT_ERROR.SUCCESS, playlist.PrepareData(ref tray, ref ids, ref needConvert));
+            Assert.Equal(2, tray.Count);
+            Assert.Equal(3d, ((MediaFileProperty)tray[1]).Latitude);
+        }
+
+        [Fact]
         public void DocumentWithoutContentsGroupListIsNoPlaylist()
         {
             string file = Path.Combine(m_dir, "other.xml");
