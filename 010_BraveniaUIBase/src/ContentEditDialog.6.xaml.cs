@@ -351,8 +351,8 @@ namespace Bravenia.UI.Base
 
         private void OnClickCut(object sender, RoutedEventArgs e)
         {
-            // Cut only acts while the content list itself has focus.
-            if (lstImageView.IsFocused)
+            // Cut only acts while no name is being edited.
+            if (!m_IsTextBoxEditing && !m_EditBoxOfListAreaIsEditing)
             {
                 OnContentsCut();
             }
