@@ -593,8 +593,10 @@ namespace Bravenia
                             string msg = m_StringLoader.GetString(ID_AUTHORSERVER_INITIAL_FAILED);
                             string title = m_StringLoader.GetString(ID_DISC_COMMON_TITLEBAR_NAME); //get form executing assembly                        
                             MessageBox.Show(msg, title, MessageBoxButton.OK, MessageBoxImage.Hand);
-                            // Shutdown is only requested; the method still opens the main screen.
+                            // Shutdown is only requested, so this method returns here without
+                            // opening the main screen.
                             Application.Current.Shutdown();
+                            return;
                         }
                     }
 
