@@ -104,25 +104,37 @@ namespace Bravenia.UI.Base
 
         /// <summary>
         /// The shared mutex serialises loads with clicks on tree items. Without a mutex, nothing is
-        /// loaded. If a load throws, ReleaseMutex is skipped and the mutex stays held.
+        /// loaded. If a load throws, the dialog is still closed and the mutex released.
         /// </summary>
         public void LoadAndSetData()
         {
             if (this.m_ThreadMutex != null)
             {
                 this.m_ThreadMutex.WaitOne();
-                // A startup load reuses the existing tree and only refreshes captions. Any other
-                // load rebuilds the tree from the play name.
-                if (m_startupDiscPreview)
+                try
                 {
-                    LoadAndSetDataForNoneChange();
+                    // A startup load reuses the existing tree and only refreshes captions. Any other
+                    // load rebuilds the tree from the play name.
+                    if (m_startupDiscPreview)
+                    {
+                        LoadAndSetDataForNoneChange();
+                    }
+                    else
+                    {
+                        LoadAndSetDataForChange();
+                    }
                 }
-                else
+                finally
                 {
-                    LoadAndSetDataForChange();
+                    try
+                    {
+                        this.m_discPreviewUI.CloseDiscDialog();
+                    }
+                    finally
+                    {
+                        this.m_ThreadMutex.ReleaseMutex();
+                    }
                 }
-                this.m_discPreviewUI.CloseDiscDialog();
-                this.m_ThreadMutex.ReleaseMutex();
             }
 
         }
