@@ -1180,8 +1180,11 @@ namespace Bravenia.UI.Base
                     {
                         tempData.OpenFlag = true;
                         tempsubData.OpenFlag = true;
-                        // Assumes the matched playlist has at least one child. An empty list makes
-                        // the index -1 and throws.
+                        // A matched playlist without children is only opened.
+                        if (tempsubData.MenuFolderList == null || tempsubData.MenuFolderList.Count == 0)
+                        {
+                            return;
+                        }
                         tempsubData.MenuFolderList[tempsubData.MenuFolderList.Count - 1].SelectFlag = true;
                         m_currentMenuFolderID = tempsubData.MenuFolderList[tempsubData.MenuFolderList.Count - 1].MenuFolderID;
                         m_selectableMenuFolderID = m_currentMenuFolderID;
@@ -1261,7 +1264,7 @@ namespace Bravenia.UI.Base
                     {
                         tempData.OpenFlag = true;
                         tempsubData.OpenFlag = true;
-                        if(tempsubData.MenuFolderList != null)
+                        if(tempsubData.MenuFolderList != null && tempsubData.MenuFolderList.Count > 0)
                         {
                             tempsubData.MenuFolderList[tempsubData.MenuFolderList.Count - 1].SelectFlag = true;
                             m_currentMenuFolderID = tempsubData.MenuFolderList[tempsubData.MenuFolderList.Count - 1].MenuFolderID;   
@@ -1284,7 +1287,7 @@ namespace Bravenia.UI.Base
                 {
                     for (int i = tempData.MenuFolderList.Count - 1; i >= 0; i--)
                     {
-                        if (tempData.MenuFolderList[i].MenuFolderList != null)
+                        if (tempData.MenuFolderList[i].MenuFolderList != null && tempData.MenuFolderList[i].MenuFolderList.Count > 0)
                         {
                             if (tempData.MenuFolderList[i].MenuFolderList != null)
                             {
