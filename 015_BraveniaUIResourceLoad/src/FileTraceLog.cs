@@ -327,10 +327,16 @@ namespace Bravenia.UI.ResourceLoad
                 // A null exception writes nothing.
                 if (exception != null)
                 {
-                    CheckFile();
-                    CreateErrorNode(exception, memoMsg);
-                    LogDoc.Save(LogFileName);
-                    m_logdoc = null;
+                    try
+                    {
+                        CheckFile();
+                        CreateErrorNode(exception, memoMsg);
+                        LogDoc.Save(LogFileName);
+                    }
+                    finally
+                    {
+                        m_logdoc = null;
+                    }
                 }
             }
         }
