@@ -71,7 +71,7 @@ namespace Bravenia.UI.ResourceLoad {
                 // Only a locally set value attaches or detaches the click handler. A value that
                 // comes from a style or inherits no local value is ignored here.
                 if (DependencyProperty.UnsetValue != d.ReadLocalValue(IsSortedEnableProperty)) {
-                    bool value = (bool)d.ReadLocalValue(IsSortedEnableProperty);
+                    bool value = (bool)e.NewValue;
                     if (value == true) {
                         AttachClickEvent((GridViewColumnHeader)d);
                     }
