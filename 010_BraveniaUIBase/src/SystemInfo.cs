@@ -35,6 +35,10 @@ namespace Bravenia.UI.Base
 
         [DllImport( "Wtsapi32", EntryPoint = "WTSQuerySessionInformation" )]
         private static extern bool WTSQuerySessionInformation( IntPtr hwnd, uint session, Int32 target, ref string result, ref Int32 length );
+        [DllImport( "Wtsapi32", EntryPoint = "WTSQuerySessionInformation" )]
+        private static extern bool WTSQuerySessionInformationPtr( IntPtr hwnd, uint session, Int32 target, out IntPtr result, out Int32 length );
+        [DllImport( "Wtsapi32", EntryPoint = "WTSFreeMemory" )]
+        private static extern void WTSFreeMemory( IntPtr memory );
         #endregion
 
 
@@ -112,7 +116,19 @@ namespace Bravenia.UI.Base
                 // Class 6 is the client-name query, and 0xFFFFFFFF means the current session. The
                 // call's buffer and length go into static fields, so concurrent callers share
                 // them.
-                m_CheckResult = WTSQuerySessionInformation( IntPtr.Zero, 0xFFFFFFFF, 6, ref m_OwnerType, ref m_InfoLength );
+                IntPtr buffer;
+                m_CheckResult = WTSQuerySessionInformationPtr( IntPtr.Zero, 0xFFFFFFFF, 6, out buffer, out m_InfoLength );
+                if( m_CheckResult )
+                {
+                    try
+                    {
+                        m_OwnerType = Marshal.PtrToStringAnsi( buffer );
+                    }
+                    finally
+                    {
+                        WTSFreeMemory( buffer );
+                    }
+                }
 
                 // The session cannot be classified when the query fails, so it is treated as
                 // remote.
