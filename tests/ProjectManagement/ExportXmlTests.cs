@@ -109,6 +109,18 @@ namespace Tests.ProjectManagement
         }
 
         [Fact]
+        public void AMovieWhoseOnlySceneIsCutLeavesNothingToExport()
+        {
+            MediaFileProperty file = new MediaFileProperty();
+            file.State = FileState.changed;
+            file.FileFullPath = Path.Combine(m_dir, "trip.mpg");
+            file.AddChapter(new Collection<Chapter> { Scene(0, 400, false) });
+            ArrayList videos = new ArrayList();
+            new ProjectConverter().AddDataToVideoList(videos, file, "", "Trip");
+            Assert.Empty(videos);
+        }
+
+        [Fact]
         public void CuttingScenesShortensTheMovieByTheirShare()
         {
             ContentsModel contents = new ContentsModel();
