@@ -121,6 +121,30 @@ namespace Tests.ProjectManagement
         }
 
         [Fact]
+        public void EstimateTakesOnlyTheKeptRunWhenTheLastTwoScenesAreCut()
+        {
+            string movie = Path.Combine(m_dir, "trip.mpg");
+            File.WriteAllBytes(movie, new byte[] { 0 });
+            ProjectManager manager = new ProjectManager();
+            ContentsModel contents = manager.GetContentsModel();
+            SourceAddError error = SourceAddError.None;
+            contents.AddMediaSource(new ArrayList { movie }, null, false, false, ref error);
+            MediaFileProperty file = contents.GetTrayBindingData()[0];
+            file.OriDuration = 30000;
+            file.OutPointFrame = 300;
+            file.AddChapter(new Collection<Chapter> { Scene(0, 100, true), Scene(100, 200, false), Scene(200, 300, false) });
+            contents.UpdateVideoCutInfo(file);
+            PlaylistData playlist = contents.CreatePlaylist(FileType.VIDEO, "Trip", false);
+            contents.AddMediaFile(new ArrayList { file.ID }, playlist, false);
+
+            ProjectConverter converter = new ProjectConverter();
+            converter.SetProjectData(manager.GetProjectData());
+            ArrayList videoData = new ArrayList();
+            Assert.True(converter.GetEstimateData(videoData, new ArrayList()));
+            Assert.Equal(movie, Assert.IsType<EstimateVideoData>(Assert.Single(videoData)).sourcePath);
+        }
+
+        [Fact]
         public void CuttingScenesShortensTheMovieByTheirShare()
         {
             ContentsModel contents = new ContentsModel();
