@@ -59,6 +59,21 @@ namespace Tests.Utility
         }
 
         [Fact]
+        public void FileTraceLogKeepsTheEntriesOfAnEarlierRun()
+        {
+            FileTraceLog log = FileTraceLog.TraceLogFile;
+            File.Delete(log.LogFileName);
+            log.WriteLog("earlier run");
+            new FileTraceLog().WriteLog("this run");
+
+            XmlDocument doc = new XmlDocument();
+            doc.Load(log.LogFileName);
+            XmlNodeList traces = doc.DocumentElement.SelectNodes("Trace");
+            Assert.Equal(2, traces.Count);
+            Assert.Equal("earlier run", traces[0].FirstChild.Value);
+        }
+
+        [Fact]
         public void RegistryEditorReadsBackWhatItWrote()
         {
             RegistryEditor editor = new RegistryEditor();
