@@ -74,6 +74,26 @@ namespace Tests.Utility
         }
 
         [Fact]
+        public void FileTraceLogGoesOnAfterAMessageItCannotSave()
+        {
+            FileTraceLog log = FileTraceLog.TraceLogFile;
+            File.Delete(log.LogFileName);
+            try
+            {
+                log.WriteLog("copy -- done");
+            }
+            catch (ArgumentException)
+            {
+            }
+            log.WriteLog("next");
+
+            XmlDocument doc = new XmlDocument();
+            doc.Load(log.LogFileName);
+            XmlNodeList traces = doc.DocumentElement.SelectNodes("Trace");
+            Assert.Equal("next", traces[traces.Count - 1].FirstChild.Value);
+        }
+
+        [Fact]
         public void RegistryEditorReadsBackWhatItWrote()
         {
             RegistryEditor editor = new RegistryEditor();
