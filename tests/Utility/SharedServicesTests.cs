@@ -94,6 +94,15 @@ namespace Tests.Utility
         }
 
         [Fact]
+        public void TraceLogWritesAnExceptionThatWasNeverThrown()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml("<Log/>");
+            XmlNode node = new TraceLogExceptionArgument(new InvalidOperationException("not thrown"), "memo").CreateNode(doc);
+            Assert.Equal("not thrown", node.SelectSingleNode("ErrorSource/Message").InnerText);
+        }
+
+        [Fact]
         public void RegistryEditorReadsBackWhatItWrote()
         {
             RegistryEditor editor = new RegistryEditor();
