@@ -1052,20 +1052,6 @@ namespace Briradex.PoolBar.App
             if ((null != parentWindow)
                 && (null != PbProjectMgr.CurrentProject))
             {
-                try
-                {
-                    if (PbProjectMgr.IsProjectFileReadOnly)
-                    {
-                        if (File.Exists(PbProjectMgr.CurrentProject.Filename))
-                        {
-                            System.IO.FileInfo projectFile = new System.IO.FileInfo(PbProjectMgr.CurrentProject.Filename);
-                            projectFile.IsReadOnly = true;
-                        }
-                    }
-                }
-                catch
-                { }
-
                 // The save prompt appears only from the preview window, because only there can
                 // unsaved timeline changes exist.
                 bool bNeedToSaveProject = (parentWindow is PreviewDlg) && PbProjectMgr.IsChanged;
@@ -1079,6 +1065,20 @@ namespace Briradex.PoolBar.App
                         return bIsLoadProjectSucceeded;
                     }
                 }
+
+                try
+                {
+                    if (PbProjectMgr.IsProjectFileReadOnly)
+                    {
+                        if (File.Exists(PbProjectMgr.CurrentProject.Filename))
+                        {
+                            System.IO.FileInfo projectFile = new System.IO.FileInfo(PbProjectMgr.CurrentProject.Filename);
+                            projectFile.IsReadOnly = true;
+                        }
+                    }
+                }
+                catch
+                { }
 
                 // Dragging material onto the window is turned off while the open dialog and
                 // loading run, and turned back on afterwards.
