@@ -1386,7 +1386,10 @@ namespace Briradex.PoolBar.Area.Material
                 ListViewItem container =
                  this.ActiveListView.ItemContainerGenerator.ContainerFromItem(this.MaterialList.Items[0]) as System.Windows.Controls.ListViewItem;
                 //highlight
-                container.IsSelected = true;
+                if (container != null)
+                {
+                    container.IsSelected = true;
+                }
             }
         }
         #endregion
