@@ -210,7 +210,7 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
                         // 根据TYPE获得thumbnail edit的合法判定，只对点击menu二级菜单作处理
                         foreach (CommandInformation child in m_EventOwner.CommandInformation.ChildCollection)
                         {
-                            if (child.OperationInfo.CommandType == OperationType.ThumbnailEditCommand)
+                            if (child.OperationInfo != null && child.OperationInfo.CommandType == OperationType.ThumbnailEditCommand)
                             {
                                 thumbnailEditInfo = child;
                                 break;
