@@ -75,7 +75,7 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
                 // Only the first child with a thumbnail edit command is kept.
                 for (int i = 0; i < cmdInfo.ChildCollection.Count; i++)
                 {
-                    if (cmdInfo.ChildCollection[i].OperationInfo.CommandType == OperationType.ThumbnailEditCommand)
+                    if (cmdInfo.ChildCollection[i].OperationInfo != null && cmdInfo.ChildCollection[i].OperationInfo.CommandType == OperationType.ThumbnailEditCommand)
                     {
                         m_thumbnailEditOptInformation = (cmdInfo.ChildCollection[i].OperationInfo as ThumbnailEditOptInformation);
                         break;
