@@ -354,6 +354,8 @@ namespace Bravenia.UI.Base.PreviewInlineEdit
 			if (		(e.Key != Key.Return) && (e.Key != Key.Back)
 				&&	(e.Key != Key.Tab) && (e.Key != Key.Delete)
 				&&	(e.Key != Key.Left) && (e.Key != Key.Right) && (e.Key != Key.Up) && (e.Key != Key.Down)
+				&&	(e.Key != Key.Home) && (e.Key != Key.End) && (e.Key != Key.PageUp) && (e.Key != Key.PageDown)
+				&&	((e.KeyboardDevice.Modifiers & ModifierKeys.Control) == 0)
 				)
 			{
 				//Esc等
