@@ -313,6 +313,9 @@ namespace Bravenia.UI.ResourceLoad
                 && !e.Key.Equals(Key.Tab) && !e.Key.Equals(Key.Delete)
                 && !e.Key.Equals(Key.Left) && !e.Key.Equals(Key.Right)
                 && !e.Key.Equals(Key.Up) && !e.Key.Equals(Key.Down)
+                && !e.Key.Equals(Key.Home) && !e.Key.Equals(Key.End)
+                && !e.Key.Equals(Key.PageUp) && !e.Key.Equals(Key.PageDown)
+                && (e.KeyboardDevice.Modifiers & ModifierKeys.Control) == 0
                 && !e.Key.Equals(Key.Escape) && !e.Key.Equals(Key.CapsLock)
                 && !e.Key.Equals(Key.Capital) && !e.Key.Equals(Key.Insert)
                 && !e.Key.Equals(Key.Snapshot) && !e.Key.Equals(Key.NumLock)
