@@ -14,14 +14,14 @@ namespace Bravenia.UI.Base
     /// </summary>
     public partial class AboutBoxUI : Window
     {
-        private const string DOLBY_IMAGE_URISOURCE = "pack://application:,,/res/Dolby_Digital_5[1].1_Creator_660cmyk.png";
-        private const string COLOR_IMAGE_URISOURCE = "pack://application:,,/res/xvColor_logo.png";
-        private const string EVENT_IMAGE_URISOURCE = "pack://application:,,/res/event_Logo-SS.png";
-        private const string EATRAC_IMAGE_URISOURCE = "pack://application:,,/res/ATRAC.png";
-        private const string PICASA_IMAGE_URISOURCE = "pack://application:,,/res/PicasaLogo_w.png";
-        private const string HEIHTLIGHT_IMAGE_URISOURCE = "pack://application:,,/res/highlight.png";
-        private const string TONE_IMAGE_URISOURCE = "pack://application:,,/res/12tone.png";
-        private const string APP_ICO = "pack://application:,,/res/ClicktoDiscEditor.ico";
+        private const string DOLBY_IMAGE_URISOURCE = "pack://application:,,,/res/Dolby_Digital_5[1].1_Creator_660cmyk.png";
+        private const string COLOR_IMAGE_URISOURCE = "pack://application:,,,/res/xvColor_logo.png";
+        private const string EVENT_IMAGE_URISOURCE = "pack://application:,,,/res/event_Logo-SS.png";
+        private const string EATRAC_IMAGE_URISOURCE = "pack://application:,,,/res/ATRAC.png";
+        private const string PICASA_IMAGE_URISOURCE = "pack://application:,,,/res/PicasaLogo_w.png";
+        private const string HEIHTLIGHT_IMAGE_URISOURCE = "pack://application:,,,/res/highlight.png";
+        private const string TONE_IMAGE_URISOURCE = "pack://application:,,,/res/12tone.png";
+        private const string APP_ICO = "pack://application:,,,/res/ClicktoDiscEditor.ico";
         private const int DOLBYIMAGE_MARGIN_LEFT = 15;
         private const int DOLBYIMAGE_MARGIN_TOP = 10;
         private const int DOLBYIMAGE_MARGIN_RIGHT = 0;
