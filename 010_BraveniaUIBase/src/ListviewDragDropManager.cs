@@ -13,8 +13,8 @@ namespace Bravenia.UI.Base
     /// </summary>
     class ListviewDragDropManager
     {
-        private const String CanCopy_URISOURCE = "pack://application:,,/res/icon-select-exclusive.png";
-        private const String DonotCopy_URISOURCE = "pack://application:,,/res/no_disc_space_icon.png";
+        private const String CanCopy_URISOURCE = "pack://application:,,,/res/icon-select-exclusive.png";
+        private const String DonotCopy_URISOURCE = "pack://application:,,,/res/no_disc_space_icon.png";
 
         private int m_canCopy = 0; //0:none; 1:can copy; 2:donot copy;
         private double m_imageHeight;
