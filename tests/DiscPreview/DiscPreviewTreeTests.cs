@@ -173,5 +173,37 @@ namespace Tests.DiscPreview
             Assert.False(preview.StartPreviewReady(ref errCode, ref errType));
             Assert.Equal(DiscPreviewErrorType.ConnectError, errType);
         }
+
+        [Fact]
+        public void RebuildsQueuedBehindALongOneAreAllRun()
+        {
+            // The main window queues a preview rebuild on each change; 60 pile up while the
+            // first is still running.
+            Bravenia.UI.Base.SingleWorkThreadControler controler = new Bravenia.UI.Base.SingleWorkThreadControler();
+            System.Threading.ManualResetEvent running = new System.Threading.ManualResetEvent(false);
+            System.Threading.ManualResetEvent finish = new System.Threading.ManualResetEvent(false);
+            int done = 0;
+            controler.AddNewWork(delegate { running.Set(); finish.WaitOne(); System.Threading.Interlocked.Increment(ref done); });
+            controler.Start();
+            try
+            {
+                Assert.True(running.WaitOne(10000));
+                for (int i = 0; i < 60; i++)
+                {
+                    controler.AddNewWork(delegate { System.Threading.Interlocked.Increment(ref done); });
+                }
+                finish.Set();
+                for (int wait = 0; wait < 200 && System.Threading.Volatile.Read(ref done) < 61; wait++)
+                {
+                    System.Threading.Thread.Sleep(50);
+                }
+                Assert.Equal(61, System.Threading.Volatile.Read(ref done));
+            }
+            finally
+            {
+                finish.Set();
+                controler.Release();
+            }
+        }
     }
 }
