@@ -404,12 +404,6 @@ namespace Briradex.PoolBar.Dialog.Preview
             }
             else
             {
-                if( (PbProjectMgr.CurrentProject != null)
-                 && (true == PbProjectMgr.IsProjectFileReadOnly)
-                 && (System.IO.File.Exists(PbProjectMgr.CurrentProject.Filename)) ) {
-                    System.IO.FileInfo fileInfo = new System.IO.FileInfo( PbProjectMgr.CurrentProject.Filename );
-                    fileInfo.IsReadOnly = true;
-                }
                 if (PbProjectMgr.IsChanged)
                 {
                     PbProjectMgr.SaveProject(PbProjectMgr.CurrentProject.Filename,false, Hwnd);
