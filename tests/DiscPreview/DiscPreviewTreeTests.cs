@@ -127,7 +127,7 @@ namespace Tests.DiscPreview
             TitleEditCommand tripTitle = parts.partsList[1].commandData.titleEditCommand;
             Assert.Equal("Trip", tripTitle.currentValue);
             Assert.Equal(top.MenuFolderList[0].MenuFolderList[0].MenuFolderID, parts.partsList[2].commandData.transitCommand.linkedMenuFolderID);
-            Command playTrip = parts.partsList[3].commandData.playCommand;
+            PlayCommand playTrip = parts.partsList[3].commandData.playCommand;
             Assert.Equal("PlaybackAll", playTrip.type);
             Assert.Equal(Path.Combine(m_dir, "b.mpg"), playTrip.playContents[0].partsContenDef[1].SourcePath);
             ThumbnailEditCommand thumbnail = Assert.Single(parts.partsList[3].partsList).commandData.thumbnailEditCommand;
@@ -172,6 +172,38 @@ namespace Tests.DiscPreview
 
             Assert.False(preview.StartPreviewReady(ref errCode, ref errType));
             Assert.Equal(DiscPreviewErrorType.ConnectError, errType);
+        }
+
+        [Fact]
+        public void RebuildsQueuedBehindALongOneAreAllRun()
+        {
+            // The main window queues a preview rebuild on each change; 60 pile up while the
+            // first is still running.
+            Bravenia.UI.Base.SingleWorkThreadControler controler = new Bravenia.UI.Base.SingleWorkThreadControler();
+            System.Threading.ManualResetEvent running = new System.Threading.ManualResetEvent(false);
+            System.Threading.ManualResetEvent finish = new System.Threading.ManualResetEvent(false);
+            int done = 0;
+            controler.AddNewWork(delegate { running.Set(); finish.WaitOne(); System.Threading.Interlocked.Increment(ref done); });
+            controler.Start();
+            try
+            {
+                Assert.True(running.WaitOne(10000));
+                for (int i = 0; i < 60; i++)
+                {
+                    controler.AddNewWork(delegate { System.Threading.Interlocked.Increment(ref done); });
+                }
+                finish.Set();
+                for (int wait = 0; wait < 200 && System.Threading.Volatile.Read(ref done) < 61; wait++)
+                {
+                    System.Threading.Thread.Sleep(50);
+                }
+                Assert.Equal(61, System.Threading.Volatile.Read(ref done));
+            }
+            finally
+            {
+                finish.Set();
+                controler.Release();
+            }
         }
     }
 }

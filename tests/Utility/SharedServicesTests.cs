@@ -59,6 +59,50 @@ namespace Tests.Utility
         }
 
         [Fact]
+        public void FileTraceLogKeepsTheEntriesOfAnEarlierRun()
+        {
+            FileTraceLog log = FileTraceLog.TraceLogFile;
+            File.Delete(log.LogFileName);
+            log.WriteLog("earlier run");
+            new FileTraceLog().WriteLog("this run");
+
+            XmlDocument doc = new XmlDocument();
+            doc.Load(log.LogFileName);
+            XmlNodeList traces = doc.DocumentElement.SelectNodes("Trace");
+            Assert.Equal(2, traces.Count);
+            Assert.Equal("earlier run", traces[0].FirstChild.Value);
+        }
+
+        [Fact]
+        public void FileTraceLogGoesOnAfterAMessageItCannotSave()
+        {
+            FileTraceLog log = FileTraceLog.TraceLogFile;
+            File.Delete(log.LogFileName);
+            try
+            {
+                log.WriteLog("copy -- done");
+            }
+            catch (ArgumentException)
+            {
+            }
+            log.WriteLog("next");
+
+            XmlDocument doc = new XmlDocument();
+            doc.Load(log.LogFileName);
+            XmlNodeList traces = doc.DocumentElement.SelectNodes("Trace");
+            Assert.Equal("next", traces[traces.Count - 1].FirstChild.Value);
+        }
+
+        [Fact]
+        public void TraceLogWritesAnExceptionThatWasNeverThrown()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml("<Log/>");
+            XmlNode node = new TraceLogExceptionArgument(new InvalidOperationException("not thrown"), "memo").CreateNode(doc);
+            Assert.Equal("not thrown", node.SelectSingleNode("ErrorSource/Message").InnerText);
+        }
+
+        [Fact]
         public void RegistryEditorReadsBackWhatItWrote()
         {
             RegistryEditor editor = new RegistryEditor();
