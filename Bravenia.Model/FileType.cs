@@ -74,7 +74,7 @@ namespace Bravenia.Model
 		BDJPlayList = VIDEL_IMAGE,
 		BDJPlaylistType = VIDEL_IMAGE,
 		VideoData_BDAV = VIDEL_IMAGE,
-		/// <summary>BDJContentEditDialog (ContentEditUI.7.xaml.cs) names its BD-J playlists so.</summary>
+		/// <summary>BDJContentEditDialog (BDJContentEditDialog.EditCommands.xaml.cs) names its BD-J playlists so.</summary>
 		MUSIC = VIDEL_IMAGE,
 		None = Unknown,
 		NONE = Unknown,

@@ -165,7 +165,7 @@ namespace Bravenia.UI.Base {
         // Bussinesslogic
         private Bravenia.Logic.IContentsEditor m_editor;
         private TemujinBaseUI m_TemujinBaseUI;
-        // BDJContentEdit.xaml.cs and BDJContentEditUI.6.xaml.cs name the main window so.
+        // BDJContentEdit.xaml.cs and BDJContentEditUI.OnlineAlbum.xaml.cs name the main window so.
         private TemujinBaseUI m_BraveniaBaseUI { get { return m_TemujinBaseUI; } }
 
         // Resource

@@ -7,7 +7,7 @@ using Bravenia.UI.ResourceLoad;
 namespace Bravenia.UI.Base
 {
     /// <summary>
-    /// The elements that the hand-written InitializeComponent of contenteditdialog.7.xaml.cs
+    /// The elements that the hand-written InitializeComponent of ContentEditDialog.Layout.xaml.cs
     /// builds.
     /// </summary>
     public partial class ContentEditDialog

@@ -4,7 +4,7 @@ using Bravenia.Model;
 namespace Bravenia.UI.Base
 {
     /// <summary>
-    /// The helpers of the add-file flow's duplicate prompts (TemujinBaseUI.2.xaml.cs).
+    /// The helpers of the add-file flow's duplicate prompts (TemujinBaseUI.DuplicatePrompts.xaml.cs).
     /// </summary>
     public partial class TemujinBaseUI
     {

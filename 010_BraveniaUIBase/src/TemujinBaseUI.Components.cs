@@ -7,7 +7,7 @@ namespace Bravenia.UI.Base
 {
     /// <summary>
     /// The named elements of TemujinBaseUI.xaml and the loading of that XAML; the elements are
-    /// joined to these fields by the hand-written Connect of TemujinBaseUI.6.xaml.cs.
+    /// joined to these fields by the hand-written Connect of TemujinBaseUI.Connect.xaml.cs.
     /// </summary>
     public partial class TemujinBaseUI
     {
