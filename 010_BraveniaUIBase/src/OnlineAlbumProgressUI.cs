@@ -6,8 +6,7 @@ namespace Bravenia.UI.Base
     /// <summary>
     /// The progress window shown while the web albums of a project are read again from their
     /// services (closed with the main window's other progress windows when an update starts).
-    /// The first commit did not hold this window; it is built in code: the first album's name
-    /// and a running bar.
+    /// It is built in code: the first album's name and a running bar.
     /// </summary>
     public class OnlineAlbumProgressUI : Window
     {
