@@ -298,7 +298,7 @@ namespace Bravenia.UI.Base
                 {
                     if (m_BDJContentEditUI != null)
                     {
-                        BDJContentEditDialog contentBDJEdit = m_BDJContentEditUI as BDJContentEditDialog;
+                        BDJContentEditDialog contentBDJEdit = m_BDJContentEditUI;
                         // The request to move focus into the playlist edit box is honoured once
                         // and then cleared.
                         if (contentBDJEdit.IsNeedMoveFocusToListAreaEditBox)
@@ -313,7 +313,7 @@ namespace Bravenia.UI.Base
                 {
                     if (m_ContentEditUI != null)
                     {
-                        ContentEditDialog contentDVDEdit = m_ContentEditUI as ContentEditDialog;
+                        ContentEditDialog contentDVDEdit = m_ContentEditUI;
                         if (contentDVDEdit.IsNeedMoveFocusToListAreaEditBox)
                         {
                             Keyboard.Focus(contentDVDEdit.EditBoxOfHDMVPlayList);

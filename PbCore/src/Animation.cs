@@ -50,7 +50,7 @@ namespace PbCore
 
         public long StartPoint
         {
-            get { return (long)(StartFrame * 1000 / (ulong)Poolbar.EngineFacade.EngineFacade.FRAME_RATE); }
+            get { return (long)(StartFrame * 1000 / Poolbar.EngineFacade.EngineFacade.FRAME_RATE); }
         }
 
         public AnimationStyleEnum StyleEnum

@@ -96,7 +96,7 @@ namespace PbCore
             source.Source.VedioFile = material.Filename;
             source.Material = material;
             source.Type = (MaterialType.Picture == material.Type) ? SourceType.PICTURE : SourceType.MOVIE;
-            source.ActiveRange = new ActiveRange(startFrame, startFrame * 1000 / (ulong)Poolbar.EngineFacade.EngineFacade.FRAME_RATE);
+            source.ActiveRange = new ActiveRange(startFrame, startFrame * 1000 / Poolbar.EngineFacade.EngineFacade.FRAME_RATE);
         }
 
         #region thumbnails

@@ -30,7 +30,7 @@ namespace PbCore
 
         private static ulong ToFrames(ulong milliseconds)
         {
-            return milliseconds * (ulong)EngineFacade.FRAME_RATE / 1000;
+            return milliseconds * EngineFacade.FRAME_RATE / 1000;
         }
     }
 }

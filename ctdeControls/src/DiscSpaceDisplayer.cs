@@ -67,7 +67,7 @@ namespace Bravenia.UI.ctdeControls
         {
             ulong taken = UsedSpace + RequireSpace;
             m_bar.Maximum = Capacity > 0 ? Capacity : 1;
-            m_bar.Value = Math.Min((double)taken, m_bar.Maximum);
+            m_bar.Value = Math.Min(taken, m_bar.Maximum);
             m_bar.Foreground = IsOverCapacity ? Brushes.Red : m_normalBrush;
             try
             {

@@ -125,7 +125,7 @@ namespace Bravenia.Logic.Convertor
                                 done += read;
                                 UInt32 single = (UInt32)(length == 0 ? 100 : done * 100 / length);
                                 sink->OnNotify(STATUS_CONVERTING, ERROR_NONE, single,
-                                    (UInt32)((finished * 100 + single) / total), total, finished,
+                                    (finished * 100 + single) / total, total, finished,
                                     RemainTime(watch, finished, total), source, isGif);
                             }
                         }

@@ -305,7 +305,7 @@ namespace Briradex.PoolBar.Dialog
             if (this.Dispatcher.CheckAccess())
             {
                 // The materials of the project are counted against this total.
-                TotalTime = (long)Param.TotalTimelength;
+                TotalTime = Param.TotalTimelength;
                 m_loadProjectCommand = new LoadProjectMaterialTaskCommand();
                 m_loadProjectCommand.TaskWorking += this.m_loadProjectCommand_TaskWorking;
                 m_loadProjectCommand.TaskWorkEnded += this.m_loadProjectCommand_TaskWorkEnded;
