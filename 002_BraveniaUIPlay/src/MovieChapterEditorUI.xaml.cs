@@ -1770,7 +1770,7 @@ namespace Bravenia.UI.Play
             ulong ulTrans = Convert.ToUInt64(dResult);
             
             // Whole seconds only. The remainder below 1000 ms is dropped, not rounded.
-            return TimeSpan.FromMilliseconds(ulTrans - (ulTrans % 1000)).ToString().Trim();
+            return TimeSpan.FromMilliseconds(ulTrans - (ulTrans % MISEC_TO_SEC)).ToString().Trim();
         }
 
 

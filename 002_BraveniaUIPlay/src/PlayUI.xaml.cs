@@ -267,7 +267,7 @@ namespace Bravenia.UI.Play
                 sliderSound.Value = 100;
                 // The value is set before the range and is later overwritten by the stored volume,
                 // so the 0..100 range must already be in place when the stored value is applied.
-                sliderSound.Maximum = 100;
+                sliderSound.Maximum = SLIDER_SOUND_MAXIMUM;
                 sliderSound.Minimum = 0;
 
                 //Based on UE_1-73, Set Preview Volume History

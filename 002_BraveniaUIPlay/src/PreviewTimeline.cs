@@ -161,8 +161,8 @@ namespace Bravenia.UI.Play
         m_SourceList[i].Index = i;
         // In and out points are in milliseconds. Source i covers [i*interval*1000,
         // (i+1)*interval*1000), so 3 s chapters give 0–3000, 3000–6000 and so on.
-        m_SourceList[i].InPoint = ((ulong)i * m_ChapterInterval * 1000);
-        m_SourceList[i].OutPoint = ((ulong)(i + 1) * m_ChapterInterval * 1000);
+        m_SourceList[i].InPoint = ((ulong)i * m_ChapterInterval * MILLISECOND);
+        m_SourceList[i].OutPoint = ((ulong)(i + 1) * m_ChapterInterval * MILLISECOND);
       }
     }
 

@@ -155,8 +155,7 @@ namespace Bravenia.UI.Base
 					playUI.PlayUITemujinApp = this.TemujinAppInstance;
 					playUI.StartFlag = true;
 					playUI.AllPlaylistMaxDivisonNumber = 0;
-					// The per-playlist division limit of 2000 equals MAX_CHAPTER.
-					playUI.OnePlaylistMaxDivisonNumber = 2000;
+					playUI.OnePlaylistMaxDivisonNumber = MAX_CHAPTER;
 					playUI.ShowInTaskbar = false;
 					bool flag = this.HostWindow != null;
 					if (flag)
@@ -286,7 +285,7 @@ namespace Bravenia.UI.Base
 				{
 					EditorUI editorUI = new EditorUI(content);
 					editorUI.Owner = hostWindow;
-					editorUI.OnePlaylistMaxDivisonNumber = 2000;
+					editorUI.OnePlaylistMaxDivisonNumber = MAX_CHAPTER;
 					editorUI.AllPlaylistMaxDivisonNumber = 0;
 					editorUI.EditorTemujinApp = this.TemujinAppInstance;
 					// Divisions left under MAX_DIVISION (500). With existing chapters one more is
@@ -298,7 +297,7 @@ namespace Bravenia.UI.Base
 					}
 					else
 					{
-						editorUI.Max_Division_Count = 500 - content.ChapterList.Count;
+						editorUI.Max_Division_Count = MAX_DIVISION - content.ChapterList.Count;
 					}
 					editorUI.ShowDialog();
 					bool saveChange = editorUI.SaveChange;

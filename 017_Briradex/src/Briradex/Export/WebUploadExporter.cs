@@ -343,7 +343,7 @@ namespace Briradex.Export
                 Double filesize = 64 * serviceDuration;
                 while (filesize - serviceSize > 0)
                 {
-                    serviceDuration -= 1000;
+                    serviceDuration -= MESC;
                     filesize = 64 * serviceDuration;
                 }
 

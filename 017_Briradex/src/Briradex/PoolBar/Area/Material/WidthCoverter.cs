@@ -17,18 +17,18 @@ namespace Briradex.PoolBar.Area.Material
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            double dRetVal = 83;
+            double dRetVal = MaxWidth;
             ImageSource source = value as ImageSource;
 
             if (source != null)
             {
                 if (source.Width >= source.Height)
                 {
-                    dRetVal = 83;
+                    dRetVal = MaxWidth;
                 }
                 else
                 {
-                    dRetVal = 83 * (source.Width / source.Height);
+                    dRetVal = MaxWidth * (source.Width / source.Height);
                 }
             }
 
