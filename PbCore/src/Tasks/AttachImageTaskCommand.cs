@@ -61,8 +61,7 @@ namespace PbCore
             }
             // Any other material keeps the picture it has (handed back untouched: it belongs to
             // the UI thread).
-            ImageSource current = material.ImageSource;
-            return current;
+            return material.ImageSource;
         }
     }
 }
