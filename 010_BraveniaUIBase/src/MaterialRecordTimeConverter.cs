@@ -22,23 +22,20 @@ namespace Bravenia.UI.Base
 			object result;
 			try
 			{
-				string text = (string)values[0];
-				bool flag = string.IsNullOrEmpty(text);
-				if (flag)
+				string recordTime = (string)values[0];
+				if (string.IsNullOrEmpty(recordTime))
 				{
-					text = (string)values[2];
-					bool flag2 = string.IsNullOrEmpty(text);
-					if (flag2)
+					recordTime = (string)values[2];
+					if (string.IsNullOrEmpty(recordTime))
 					{
 						result = string.Empty;
 						return result;
 					}
 				}
-				double num = (double)values[1] - 20.0;
-				string text2 = "AM";
-				string text3 = "PM";
-				bool flag3 = text == null;
-				if (flag3)
+				double availableWidth = (double)values[1] - 20.0;
+				string amMarker = "AM";
+				string pmMarker = "PM";
+				if (recordTime == null)
 				{
 					result = string.Empty;
 					return result;
@@ -49,53 +46,48 @@ namespace Bravenia.UI.Base
 					' ',
 					':'
 				};
-				string[] array = text.Split(separator);
-				DateTime dateTime = new DateTime(int.Parse(array[0]), int.Parse(array[1]), int.Parse(array[2]));
-				string s = dateTime.ToShortDateString() + " " + array[3] + ":" + array[4];
-				DateTime date = DateTime.Parse(s);
-				string text4 = string.Empty;
+				string[] recordTimeParts = recordTime.Split(separator);
+				DateTime dateTime = new DateTime(int.Parse(recordTimeParts[0]), int.Parse(recordTimeParts[1]), int.Parse(recordTimeParts[2]));
+				string dateTimeText = dateTime.ToShortDateString() + " " + recordTimeParts[3] + ":" + recordTimeParts[4];
+				DateTime date = DateTime.Parse(dateTimeText);
+				string dateText = string.Empty;
 				string formate = "{0}";
 				// Tries the full culture short date plus H:mm first, then the month/day form, then
 				// only the day, keeping the first that fits the width.
-				int num2 = this.GetFullTimeWidth(formate, date, out text4);
-				bool flag4 = (double)num2 > num;
-				if (flag4)
+				int dateTextWidth = this.GetFullTimeWidth(formate, date, out dateText);
+				if ((double)dateTextWidth > availableWidth)
 				{
-					num2 = this.GetYearMonthTimeWidth(formate, date, out text4);
-					bool flag5 = (double)num2 > num;
-					if (flag5)
+					dateTextWidth = this.GetYearMonthTimeWidth(formate, date, out dateText);
+					if ((double)dateTextWidth > availableWidth)
 					{
 						StringBuilder stringBuilder = new StringBuilder("{0:");
 						stringBuilder.Append(this.GetShortDayPattern());
 						stringBuilder.Append(" ");
 						stringBuilder.Append("H:mm");
 						stringBuilder.Append("}");
-						text4 = string.Format(stringBuilder.ToString(), date);
+						dateText = string.Format(stringBuilder.ToString(), date);
 					}
 				}
 				// Removes any AM or PM marker left by the culture pattern, since time is shown as
 				// 24-hour H:mm.
-				bool flag6 = text4.Contains(text2);
-				if (flag6)
+				if (dateText.Contains(amMarker))
 				{
-					text4 = text4.Replace(text2, " ");
+					dateText = dateText.Replace(amMarker, " ");
 				}
 				else
 				{
-					bool flag7 = text4.Contains(text3);
-					if (flag7)
+					if (dateText.Contains(pmMarker))
 					{
-						text4 = text4.Replace(text3, " ");
+						dateText = dateText.Replace(pmMarker, " ");
 					}
 				}
-				string text5 = string.Format(formate, text4);
-				bool flag8 = string.IsNullOrEmpty(text5);
-				if (flag8)
+				string displayText = string.Format(formate, dateText);
+				if (string.IsNullOrEmpty(displayText))
 				{
 					result = string.Empty;
 					return result;
 				}
-				result = text5;
+				result = displayText;
 			}
 			catch
 			{
@@ -114,27 +106,25 @@ namespace Bravenia.UI.Base
 		/// </summary>
 		private string GetShortMonthDayPattern()
 		{
-			string languageShortDateFormateString = LanguageLoader.GetLanguageShortDateFormateString();
-			string text = string.Empty;
-			int num = languageShortDateFormateString.IndexOf("yyyy");
-			bool flag = -1 == num;
+			string shortDatePattern = LanguageLoader.GetLanguageShortDateFormateString();
+			string monthDayPattern = string.Empty;
+			int yearIndex = shortDatePattern.IndexOf("yyyy");
 			string result;
-			if (flag)
+			if (-1 == yearIndex)
 			{
 				result = "M/d";
 			}
 			else
 			{
-				bool flag2 = num == 0;
-				if (flag2)
+				if (yearIndex == 0)
 				{
-					text = languageShortDateFormateString.Substring(5, languageShortDateFormateString.Length - 5);
+					monthDayPattern = shortDatePattern.Substring(5, shortDatePattern.Length - 5);
 				}
 				else
 				{
-					text = languageShortDateFormateString.Substring(0, languageShortDateFormateString.Length - 5);
+					monthDayPattern = shortDatePattern.Substring(0, shortDatePattern.Length - 5);
 				}
-				result = text;
+				result = monthDayPattern;
 			}
 			return result;
 		}
@@ -143,11 +133,10 @@ namespace Bravenia.UI.Base
 		/// </summary>
 		private string GetShortDayPattern()
 		{
-			string languageShortDateFormateString = LanguageLoader.GetLanguageShortDateFormateString();
+			string shortDatePattern = LanguageLoader.GetLanguageShortDateFormateString();
 			string result = string.Empty;
-			int num = languageShortDateFormateString.IndexOf("dd");
-			bool flag = -1 < num;
-			if (flag)
+			int twoDigitDayIndex = shortDatePattern.IndexOf("dd");
+			if (-1 < twoDigitDayIndex)
 			{
 				result = "dd";
 			}
