@@ -70,8 +70,8 @@ namespace Bravenia.UI.Base
 				// For every type except VEC, tray dropping is turned off while adding runs and
 				// turned back on in finally, so a failed add never leaves the tray unable to take
 				// drops.
-				bool flag = sourceType != MaterialTypeEnum.VEC;
-				if (flag && this.HostWindow != null)
+				bool disableTrayDrop = sourceType != MaterialTypeEnum.VEC;
+				if (disableTrayDrop && this.HostWindow != null)
 				{
 					MaterialTrayUI materialTrayUI = this.HostWindow as MaterialTrayUI;
 					if (materialTrayUI != null && materialTrayUI.MaterialArea != null)
@@ -90,7 +90,7 @@ namespace Bravenia.UI.Base
 				}
 				finally
 				{
-					if (flag && this.HostWindow != null)
+					if (disableTrayDrop && this.HostWindow != null)
 					{
 						MaterialTrayUI materialTrayUI = this.HostWindow as MaterialTrayUI;
 						if (materialTrayUI != null && materialTrayUI.MaterialArea != null)
@@ -107,29 +107,27 @@ namespace Bravenia.UI.Base
 		/// </summary>
 		public void DeleteMaterial(IEnumerable<MediaFileProperty> fileList)
 		{
-			bool flag = false;
+			bool deletedOpeningMovie = false;
 			ArrayList arrayList = new ArrayList();
 			if (fileList != null)
 			{
 				foreach (MediaFileProperty mediaFileProperty in fileList)
 				{
 					arrayList.Add(mediaFileProperty);
-					bool flag2 = mediaFileProperty.FType == MediaFileType.OpenningMovie;
-					if (flag2)
+					if (mediaFileProperty.FType == MediaFileType.OpenningMovie)
 					{
-						flag = true;
+						deletedOpeningMovie = true;
 					}
 				}
 			}
 			this.ContentsEditorInstance.DeleteMediaSource(arrayList);
 			// When an OpenningMovie item was among those deleted, every remaining tray item has
 			// IsVMPContents cleared.
-			bool flag3 = flag;
-			if (flag3)
+			if (deletedOpeningMovie)
 			{
-				foreach (MediaFileProperty mediaFileProperty2 in this.UIBindingContentsData)
+				foreach (MediaFileProperty trayItem in this.UIBindingContentsData)
 				{
-					mediaFileProperty2.IsVMPContents = false;
+					trayItem.IsVMPContents = false;
 				}
 			}
 		}
@@ -157,11 +155,9 @@ namespace Bravenia.UI.Base
 					playUI.AllPlaylistMaxDivisonNumber = 0;
 					playUI.OnePlaylistMaxDivisonNumber = MAX_CHAPTER;
 					playUI.ShowInTaskbar = false;
-					bool flag = this.HostWindow != null;
-					if (flag)
+					if (this.HostWindow != null)
 					{
-						bool flag2 = this.HostWindow != null;
-						if (flag2)
+						if (this.HostWindow != null)
 						{
 							MaterialTrayUI materialTrayUI = this.HostWindow as MaterialTrayUI;
 							if (materialTrayUI != null && materialTrayUI.MaterialArea != null)
@@ -176,13 +172,11 @@ namespace Bravenia.UI.Base
 						playUI.MoveToPrevious += new IsMoveToPrevious(this.playui_MoveToPrevious);
 					}
 					playUI.ShowDialog();
-					bool flag3 = this.HostWindow != null;
-					if (flag3)
+					if (this.HostWindow != null)
 					{
 						playUI.MoveToNext -= new IsMoveToNext(this.playui_MoveToNext);
 						playUI.MoveToPrevious -= new IsMoveToPrevious(this.playui_MoveToPrevious);
-						bool flag2 = this.HostWindow != null;
-						if (flag2)
+						if (this.HostWindow != null)
 						{
 							MaterialTrayUI materialTrayUI = this.HostWindow as MaterialTrayUI;
 							if (materialTrayUI != null && materialTrayUI.MaterialArea != null)
@@ -197,8 +191,7 @@ namespace Bravenia.UI.Base
 		public bool CheckFileIsVMP(string fileName)
 		{
 			bool result = false;
-			bool flag = this.ContentsEditorInstance != null;
-			if (flag)
+			if (this.ContentsEditorInstance != null)
 			{
 				result = this.ContentsEditorInstance.CheckFileIsVMP(fileName);
 			}
@@ -210,31 +203,27 @@ namespace Bravenia.UI.Base
 		/// </summary>
 		public void SetContent2D3D(ThumbnailMgr thumbMgr, IEnumerable<MediaFileProperty> fileList, bool bIstoSetSbS)
 		{
-			bool flag = this.ContentsEditorInstance != null && thumbMgr != null;
-			if (flag)
+			if (this.ContentsEditorInstance != null && thumbMgr != null)
 			{
 				ArrayList arrayList = new ArrayList();
-				bool flag2 = fileList != null;
-				if (flag2)
+				if (fileList != null)
 				{
 					foreach (MediaFileProperty mediaFileProperty in fileList)
 					{
 						arrayList.Add(mediaFileProperty);
 					}
 				}
-				bool flag3 = arrayList != null && arrayList.Count > 0;
-				if (flag3)
+				if (arrayList != null && arrayList.Count > 0)
 				{
-					bool flag4 = bIstoSetSbS;
-					if (flag4)
+					if (bIstoSetSbS)
 					{
 						this.ContentsEditorInstance.SetContentFrom2Dto3D(arrayList);
 					}
 					else
 					{
-						ArrayList arrayList2 = new ArrayList();
-						this.ContentsEditorInstance.GetContentTo2DorTo3DList(arrayList, arrayList2, false);
-						this.SetContentFrom3Dto2D(thumbMgr, arrayList2);
+						ArrayList to2DList = new ArrayList();
+						this.ContentsEditorInstance.GetContentTo2DorTo3DList(arrayList, to2DList, false);
+						this.SetContentFrom3Dto2D(thumbMgr, to2DList);
 					}
 				}
 			}
@@ -247,8 +236,7 @@ namespace Bravenia.UI.Base
 			bool result = false;
 			foreach (MediaFileProperty item in list)
 			{
-				bool flag = item != null;
-				if (flag)
+				if (item != null)
 				{
 					item.IsThumbnailVisible = true;
 					item.IsSetTo3D = false;
@@ -264,14 +252,11 @@ namespace Bravenia.UI.Base
 		/// </summary>
 		public void EditMaterial(MediaFileProperty content, Window hostWindow)
 		{
-			bool flag = content != null;
-			if (flag)
+			if (content != null)
 			{
-				bool flag2 = this.HostWindow != null;
-				if (flag2)
+				if (this.HostWindow != null)
 				{
-					bool flag3 = this.HostWindow != null;
-					if (flag3)
+					if (this.HostWindow != null)
 					{
 						MaterialTrayUI materialTrayUI = this.HostWindow as MaterialTrayUI;
 						if (materialTrayUI != null && materialTrayUI.MaterialArea != null)
@@ -280,8 +265,7 @@ namespace Bravenia.UI.Base
 						}
 					}
 				}
-				bool flag4 = content.Type == FileType.VIDEO;
-				if (flag4)
+				if (content.Type == FileType.VIDEO)
 				{
 					EditorUI editorUI = new EditorUI(content);
 					editorUI.Owner = hostWindow;
@@ -290,8 +274,7 @@ namespace Bravenia.UI.Base
 					editorUI.EditorTemujinApp = this.TemujinAppInstance;
 					// Divisions left under MAX_DIVISION (500). With existing chapters one more is
 					// reserved, e.g. 10 chapters give 499 - 10 = 489; with none the limit is 500.
-					bool flag5 = content.ChapterList.Count != 0;
-					if (flag5)
+					if (content.ChapterList.Count != 0)
 					{
 						editorUI.Max_Division_Count = 499 - content.ChapterList.Count;
 					}
@@ -300,8 +283,7 @@ namespace Bravenia.UI.Base
 						editorUI.Max_Division_Count = MAX_DIVISION - content.ChapterList.Count;
 					}
 					editorUI.ShowDialog();
-					bool saveChange = editorUI.SaveChange;
-					if (saveChange)
+					if (editorUI.SaveChange)
 					{
 						IContentsEditor contentsEditorInterface = this.TemujinAppInstance.GetContentsEditorInterface();
 						if (contentsEditorInterface != null)
@@ -310,11 +292,9 @@ namespace Bravenia.UI.Base
 						}
 					}
 				}
-				bool flag6 = this.HostWindow != null;
-				if (flag6)
+				if (this.HostWindow != null)
 				{
-					bool flag7 = this.HostWindow != null;
-					if (flag7)
+					if (this.HostWindow != null)
 					{
 						MaterialTrayUI materialTrayUI = this.HostWindow as MaterialTrayUI;
 						if (materialTrayUI != null && materialTrayUI.MaterialArea != null)
@@ -331,10 +311,9 @@ namespace Bravenia.UI.Base
 		/// </summary>
 		public void RotateMaterial(IEnumerable<MediaFileProperty> fileList, MaterialSourceMgr.RotateDirection direction)
 		{
-			int num = 0;
+			int angle = 0;
 			ArrayList arrayList = new ArrayList();
-			bool flag = fileList != null;
-			if (flag)
+			if (fileList != null)
 			{
 				foreach (MediaFileProperty mediaFileProperty in fileList)
 				{
@@ -344,32 +323,29 @@ namespace Bravenia.UI.Base
 			switch (direction)
 			{
 			case MaterialSourceMgr.RotateDirection.TurnLeft:
-				num = -90;
+				angle = -90;
 				break;
 			case MaterialSourceMgr.RotateDirection.TurnRight:
-				num = 90;
+				angle = 90;
 				break;
 			case MaterialSourceMgr.RotateDirection.Unknown:
 				break;
 			}
-			bool flag2 = arrayList.Count > 0 && num != 0 && this.ContentsEditorInstance != null;
-			if (flag2)
+			if (arrayList.Count > 0 && angle != 0 && this.ContentsEditorInstance != null)
 			{
-				this.ContentsEditorInstance.PictureRotate(arrayList, num, this._uiBindingPlayListData);
+				this.ContentsEditorInstance.PictureRotate(arrayList, angle, this._uiBindingPlayListData);
 			}
 		}
 		private void playui_MoveToPrevious()
 		{
-			bool flag = this.MoveToPrevious != null;
-			if (flag)
+			if (this.MoveToPrevious != null)
 			{
 				this.MoveToPrevious(this, new EventArgs());
 			}
 		}
 		private void playui_MoveToNext()
 		{
-			bool flag = this.MoveToNext != null;
-			if (flag)
+			if (this.MoveToNext != null)
 			{
 				this.MoveToNext(this, new EventArgs());
 			}
@@ -380,13 +356,11 @@ namespace Bravenia.UI.Base
 		/// </summary>
 		private void m_dropManager_AddingFinished()
 		{
-			bool flag = this.m_dropManager != null;
-			if (flag)
+			if (this.m_dropManager != null)
 			{
 				this.UnifySameContentsFor3D();
 			}
-			bool flag2 = this.AddFileFinished != null;
-			if (flag2)
+			if (this.AddFileFinished != null)
 			{
 				this.AddFileFinished();
 			}
@@ -398,9 +372,9 @@ namespace Bravenia.UI.Base
 		private void UnifySameContentsFor3D()
 		{
 			this.UnifySameContentsFor3D(this.UIBindingContentsData);
-			ObservableCollection<MediaFileProperty> observableCollection = new ObservableCollection<MediaFileProperty>();
-			observableCollection = this.ContentsEditorInstance.GetTrayBindingData();
-			this.UnifySameContentsFor3D(observableCollection);
+			ObservableCollection<MediaFileProperty> trayBindingData = new ObservableCollection<MediaFileProperty>();
+			trayBindingData = this.ContentsEditorInstance.GetTrayBindingData();
+			this.UnifySameContentsFor3D(trayBindingData);
 		}
 		/// <summary>
 		/// For each item, when another entry with the same FileFullPath is set to 3D and this one
@@ -411,21 +385,19 @@ namespace Bravenia.UI.Base
 		{
 			foreach (MediaFileProperty mediaFileProperty in propsGroup)
 			{
-				foreach (MediaFileProperty mediaFileProperty2 in propsGroup)
+				foreach (MediaFileProperty other in propsGroup)
 				{
-					bool flag = mediaFileProperty != mediaFileProperty2 && mediaFileProperty.FileFullPath == mediaFileProperty2.FileFullPath && mediaFileProperty2.IsSetTo3D && mediaFileProperty.IsSetTo3D != mediaFileProperty2.IsSetTo3D;
-					if (flag)
+					if (mediaFileProperty != other && mediaFileProperty.FileFullPath == other.FileFullPath && other.IsSetTo3D && mediaFileProperty.IsSetTo3D != other.IsSetTo3D)
 					{
 						mediaFileProperty.ManualSet3DType = "SideBySide_Half";
 						break;
 					}
 				}
-				foreach (MediaFileProperty mediaFileProperty3 in propsGroup)
+				foreach (MediaFileProperty other in propsGroup)
 				{
-					bool flag2 = mediaFileProperty != mediaFileProperty3 && mediaFileProperty.FileFullPath == mediaFileProperty3.FileFullPath && mediaFileProperty3.Direction != Rotation.none && mediaFileProperty.Direction == Rotation.none && mediaFileProperty.Direction != mediaFileProperty3.Direction;
-					if (flag2)
+					if (mediaFileProperty != other && mediaFileProperty.FileFullPath == other.FileFullPath && other.Direction != Rotation.none && mediaFileProperty.Direction == Rotation.none && mediaFileProperty.Direction != other.Direction)
 					{
-						mediaFileProperty.Direction = mediaFileProperty3.Direction;
+						mediaFileProperty.Direction = other.Direction;
 						break;
 					}
 				}
@@ -439,15 +411,12 @@ namespace Bravenia.UI.Base
 		{
 			get
 			{
-				bool flag = this._temujinApp == null;
-				if (flag)
+				if (this._temujinApp == null)
 				{
 					this._temujinApp = TemujinEntrance.GetTJApp();
-					bool flag2 = this._temujinApp != null;
-					if (flag2)
+					if (this._temujinApp != null)
 					{
-						bool flag3 = !this._temujinApp.IsInitialize();
-						if (flag3)
+						if (!this._temujinApp.IsInitialize())
 						{
 							this._temujinApp.Initialize();
 						}
@@ -461,8 +430,7 @@ namespace Bravenia.UI.Base
 		{
 			get
 			{
-				bool flag = this.TemujinAppInstance != null;
-				if (flag)
+				if (this.TemujinAppInstance != null)
 				{
 					return this.TemujinAppInstance.GetContentsEditorInterface();
 				}
@@ -477,8 +445,7 @@ namespace Bravenia.UI.Base
 		{
 			get
 			{
-				bool flag = this._uiBindingPlayListData == null && this.ContentsEditorInstance != null;
-				if (flag)
+				if (this._uiBindingPlayListData == null && this.ContentsEditorInstance != null)
 				{
 					this._uiBindingPlayListData = this.ContentsEditorInstance.CreateMTreePlaylist();
 				}
@@ -489,8 +456,7 @@ namespace Bravenia.UI.Base
 		{
 			get
 			{
-				bool flag = this.UIBindingPlayListData != null;
-				if (flag)
+				if (this.UIBindingPlayListData != null)
 				{
 					return this.UIBindingPlayListData.ContentsData;
 				}
@@ -504,8 +470,7 @@ namespace Bravenia.UI.Base
 		}
 		public void Dispose()
 		{
-			bool flag = this.m_dropManager != null;
-			if (flag)
+			if (this.m_dropManager != null)
 			{
 				this.m_dropManager.AddingFinished -= new MaterialTrayDropManager.AddingFinishedEventHandler(this.m_dropManager_AddingFinished);
 				this.m_dropManager.Dispose();
