@@ -37,8 +37,7 @@ namespace Bravenia.UI.Base
 		}
 		private void BDJPrjModeSelectDialog_Loaded(object sender, RoutedEventArgs e)
 		{
-			bool flag = base.Owner == null;
-			if (flag)
+			if (base.Owner == null)
 			{
 				// A dialog without an owner registers itself as the current main window for as
 				// long as it is open.
@@ -56,14 +55,12 @@ namespace Bravenia.UI.Base
 		/// </summary>
 		private void BDJAddModeBtn_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = !this.m_bIsDestroyAS && this.DestroyASEvent != null;
-			if (flag)
+			if (!this.m_bIsDestroyAS && this.DestroyASEvent != null)
 			{
 				this.DestroyASEvent();
 			}
 			this.m_bIsDestroyAS = true;
-			bool flag2 = this.ShowWaitForDiscInsertDialog();
-			if (flag2)
+			if (this.ShowWaitForDiscInsertDialog())
 			{
 				base.Close();
 			}
@@ -78,24 +75,20 @@ namespace Bravenia.UI.Base
 		/// </summary>
 		private void OnClosed(object sender, EventArgs e)
 		{
-			bool flag = base.Owner == null;
-			if (flag)
+			if (base.Owner == null)
 			{
 				CurrentMainWindowManager.Instance.CurrentMainWindow = null;
 			}
 			SyncWindowStateMgr.WindowStateUpdateEvent -= new GenericEventHandler(this.WindowStateUpdate);
-			bool flag2 = DriverStatusHelper.Instance != null;
-			if (flag2)
+			if (DriverStatusHelper.Instance != null)
 			{
 				DriverStatusHelper.Instance.Dispose();
 			}
-			bool flag3 = base.Owner == null && !this.m_bIsAddMode.HasValue;
-			if (flag3)
+			if (base.Owner == null && !this.m_bIsAddMode.HasValue)
 			{
 				this.ReleaseGlobalResource();
 			}
-			bool flag4 = this.m_bIsDestroyAS && !this.m_bIsAddMode.HasValue && this.RestoreASEvent != null;
-			if (flag4)
+			if (this.m_bIsDestroyAS && !this.m_bIsAddMode.HasValue && this.RestoreASEvent != null)
 			{
 				this.RestoreASEvent();
 			}
@@ -111,15 +104,12 @@ namespace Bravenia.UI.Base
 		}
 		private void InitializeTemujinAppForBDJPrj()
 		{
-			bool flag = this.m_temujinApp == null;
-			if (flag)
+			if (this.m_temujinApp == null)
 			{
 				this.m_temujinApp = TemujinEntrance.GetTJApp();
-				bool flag2 = this.m_temujinApp != null;
-				if (flag2)
+				if (this.m_temujinApp != null)
 				{
-					bool flag3 = !this.m_temujinApp.IsInitialize();
-					if (flag3)
+					if (!this.m_temujinApp.IsInitialize())
 					{
 						this.m_temujinApp.Initialize();
 					}
@@ -135,14 +125,12 @@ namespace Bravenia.UI.Base
 		{
 			bool result = false;
 			WaitForDiscInsertDialog waitForDiscInsertDialog = null;
-			bool flag = this.m_temujinApp != null;
-			if (flag)
+			if (this.m_temujinApp != null)
 			{
 				waitForDiscInsertDialog = new WaitForDiscInsertDialog(this.m_temujinApp.GetDiscExporterInterface());
 				waitForDiscInsertDialog.CheckCompleted += new OnCheckCompleted(this.discWatcher_CheckCompleted);
 			}
-			bool flag2 = waitForDiscInsertDialog != null;
-			if (flag2)
+			if (waitForDiscInsertDialog != null)
 			{
 				waitForDiscInsertDialog.Owner = this;
 				waitForDiscInsertDialog.ShowInTaskbar = false;
@@ -154,8 +142,7 @@ namespace Bravenia.UI.Base
 				{
 				}
 				CheckResult checkResult = waitForDiscInsertDialog.CheckResult;
-				CheckResult checkResult2 = checkResult;
-				if (checkResult2 != CheckResult.ResultOK)
+				if (checkResult != CheckResult.ResultOK)
 				{
 					result = false;
 				}
@@ -172,24 +159,21 @@ namespace Bravenia.UI.Base
 		/// </summary>
 		private void discWatcher_CheckCompleted(object sender, CheckCompletedEventArgs e)
 		{
-			bool flag = false;
+			bool discReady = false;
 			WaitForDiscInsertDialog waitForDiscInsertDialog = sender as WaitForDiscInsertDialog;
-			bool flag2 = waitForDiscInsertDialog != null;
-			if (flag2)
+			if (waitForDiscInsertDialog != null)
 			{
 				CheckResult checkResult = waitForDiscInsertDialog.CheckResult;
-				CheckResult checkResult2 = checkResult;
-				if (checkResult2 != CheckResult.ResultOK)
+				if (checkResult != CheckResult.ResultOK)
 				{
-					flag = false;
+					discReady = false;
 				}
 				else
 				{
-					flag = true;
+					discReady = true;
 				}
 			}
-			bool flag3 = flag;
-			if (flag3)
+			if (discReady)
 			{
 				this.m_bIsAddMode = new bool?(true);
 			}
@@ -201,8 +185,7 @@ namespace Bravenia.UI.Base
 		{
 			try
 			{
-				bool flag = base.Owner == null;
-				if (flag)
+				if (base.Owner == null)
 				{
 					WindowHelper windowHelper = new WindowHelper(this);
 					windowHelper.SetForegroundWindows();
@@ -214,15 +197,13 @@ namespace Bravenia.UI.Base
 		}
 		private void ReleaseGlobalResource()
 		{
-			bool flag = false;
-			bool flag2 = this.m_temujinApp != null;
-			if (flag2)
+			bool storageKilled = false;
+			if (this.m_temujinApp != null)
 			{
 				Bravenia.Logic.IContentsEditor contentsEditorInterface = this.m_temujinApp.GetContentsEditorInterface();
-				bool flag3 = contentsEditorInterface != null;
-				if (flag3)
+				if (contentsEditorInterface != null)
 				{
-					flag = contentsEditorInterface.KillTemStorage();
+					storageKilled = contentsEditorInterface.KillTemStorage();
 				}
 			}
 		}
