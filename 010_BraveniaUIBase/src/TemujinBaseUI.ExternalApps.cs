@@ -27,7 +27,7 @@ namespace Bravenia.UI.Base
 			bool result;
 			try
 			{
-				bool flag = false;
+				bool exporterStarted = false;
 				// Both the exporter and the project file must exist. Otherwise the method returns
 				// false without starting anything, and any exception also gives false.
 				if (!string.IsNullOrEmpty(appName) && !string.IsNullOrEmpty(projectName))
@@ -35,26 +35,26 @@ namespace Bravenia.UI.Base
 					FileInfo fileInfo = new FileInfo(appName);
 					if (fileInfo == null)
 					{
-						result = flag;
+						result = exporterStarted;
 					}
 					else if (!fileInfo.Exists)
 					{
-						result = flag;
+						result = exporterStarted;
 					}
 					else
 					{
 						fileInfo = new FileInfo(projectName);
 						if (fileInfo == null)
 						{
-							result = flag;
+							result = exporterStarted;
 						}
 						else if (!fileInfo.Exists)
 						{
-							result = flag;
+							result = exporterStarted;
 						}
 						else
 						{
-							string text = string.Empty;
+							string commandLine = string.Empty;
 							string arguments = string.Empty;
 							switch (currentFormat)
 							{
@@ -80,7 +80,7 @@ namespace Bravenia.UI.Base
 							// The format picks the start argument for the exporter. Any format
 							// without its own case uses the DVD-Video argument. The project path
 							// goes into the same formatted command line.
-							text = string.Format(PARAMETER_FORMAT_CTDE_TO_CALL_EXPORTER, arguments, projectName);
+							commandLine = string.Format(PARAMETER_FORMAT_CTDE_TO_CALL_EXPORTER, arguments, projectName);
 							// The exporter runs with no window and with its standard output
 							// redirected. The method returns as soon as it has started and does
 							// not wait for it to finish.
@@ -89,7 +89,7 @@ namespace Bravenia.UI.Base
 								StartInfo = 
 								{
 									FileName = appName,
-									Arguments = text,
+									Arguments = commandLine,
 									UseShellExecute = false,
 									CreateNoWindow = true,
 									RedirectStandardOutput = true
@@ -97,15 +97,15 @@ namespace Bravenia.UI.Base
 							};
 							if (process.Start())
 							{
-								flag = true;
+								exporterStarted = true;
 							}
-							result = flag;
+							result = exporterStarted;
 						}
 					}
 				}
 				else
 				{
-					result = flag;
+					result = exporterStarted;
 				}
 			}
 			catch
@@ -134,30 +134,30 @@ namespace Bravenia.UI.Base
 					// The main window is put into its modal state before the importer path is
 					// looked up. Every failure path below must restore it with false.
 					SetMainUIStateWhenShowModel(true);
-					string project_Path = string.Empty;
+					string importerPath = string.Empty;
 					RegistryKey registryKey = Registry.LocalMachine;
-					RegistryKey registryKey2 = registryKey.OpenSubKey("Software\\Sony Corporation\\PELVOVAN VP Utilities", false);
+					RegistryKey utilitiesKey = registryKey.OpenSubKey("Software\\Sony Corporation\\PELVOVAN VP Utilities", false);
 					// The importer path comes from the machine-wide registry and is opened
 					// read-only. A missing value leaves the path empty, and the import then fails.
-					object value = registryKey2.GetValue(IMPORTER_REGISTER_KEY);
+					object value = utilitiesKey.GetValue(IMPORTER_REGISTER_KEY);
 					if (value != null)
 					{
-						project_Path = value.ToString();
+						importerPath = value.ToString();
 					}
-					if (string.IsNullOrEmpty(project_Path))
+					if (string.IsNullOrEmpty(importerPath))
 					{
 						SetMainUIStateWhenShowModel(false);
 						result = false;
 					}
 					else
 					{
-						FileInfo fileInfo2 = new FileInfo(project_Path);
-						if (fileInfo2 == null)
+						FileInfo importerFileInfo = new FileInfo(importerPath);
+						if (importerFileInfo == null)
 						{
 							SetMainUIStateWhenShowModel(false);
 							result = false;
 						}
-						else if (!fileInfo2.Exists)
+						else if (!importerFileInfo.Exists)
 						{
 							SetMainUIStateWhenShowModel(false);
 							result = false;
@@ -168,29 +168,29 @@ namespace Bravenia.UI.Base
 							// The importer writes its file list to a fixed name in the user temp
 							// folder, and importProcess_Exited reads it back.
 							m_ImporterOutPutFile = Path.GetTempPath() + OUTPUT_FILE_CALL_IMPORTER;
-							string text = string.Empty;
-							string text2 = string.Empty;
+							string centreX = string.Empty;
+							string centreY = string.Empty;
 							// The importer gets the handle of the top popup of the main window,
 							// plus the centre of this window in screen units. For example, Left
 							// 100 and ActualWidth 800 give an x of 500. The importer uses these to
 							// own and place its window.
 							IntPtr lastPopupWindow = ModelWindowOwnerUtility.GetLastPopupWindow(m_MainWindow);
-							string text3 = Convert.ToString(lastPopupWindow);
-							text = Convert.ToString(base.Left + ActualWidth / 2.0);
-							text2 = Convert.ToString(base.Top + ActualHeight / 2.0);
+							string ownerHandle = Convert.ToString(lastPopupWindow);
+							centreX = Convert.ToString(base.Left + ActualWidth / 2.0);
+							centreY = Convert.ToString(base.Top + ActualHeight / 2.0);
 							parameters = string.Format(PARAMERTER_FORMAT_CALL_IMPORTER, new object[]
 							{
 								inputfilePath,
 								m_ImporterOutPutFile,
-								text3,
-								text,
-								text2,
+								ownerHandle,
+								centreX,
+								centreY,
 								CTDE_APPLICATION
 							});
 							m_ImportProcess = new Process();
 							var startInfo = new ProcessStartInfo
 							{
-								FileName = project_Path,
+								FileName = importerPath,
 								Arguments = parameters
 							};
 							m_ImportProcess.StartInfo = startInfo;
@@ -226,8 +226,7 @@ namespace Bravenia.UI.Base
 
 		public void importProcess_Exited(object sender, EventArgs e)
 		{
-			bool flag = Dispatcher.CheckAccess();
-			if (flag)
+			if (Dispatcher.CheckAccess())
 			{
 				try
 				{
@@ -249,25 +248,25 @@ namespace Bravenia.UI.Base
 									SourceAddError sourceAddError = default(SourceAddError);
 									m_CurPlayListName = string.Empty;
 									m_CurPlayListType = FileType.cannotSupport;
-									ArrayList arrayList2 = null;
-									int num = 0;
+									ArrayList addedFiles = null;
+									int fileCount = 0;
 									try
 									{
 										// The first element of the importer's list is itself an
 										// ArrayList, and its count is the number of files added. A
 										// missing or wrongly typed first element gives zero, and
 										// then nothing is added.
-										arrayList2 = arrayList[0] as ArrayList;
-										if (arrayList2 != null)
+										addedFiles = arrayList[0] as ArrayList;
+										if (addedFiles != null)
 										{
-											num = arrayList2.Count;
+											fileCount = addedFiles.Count;
 										}
 									}
 									catch
 									{
-										num = 0;
+										fileCount = 0;
 									}
-									if (num > 0)
+									if (fileCount > 0)
 									{
 										FileType fileType = FileType.cannotSupport;
 										if (arrayList.Count > 1)
@@ -297,7 +296,7 @@ namespace Bravenia.UI.Base
 										{
 											fileType = FileType.basicEditItem;
 										}
-										SetFileCount(num, fileType);
+										SetFileCount(fileCount, fileType);
 										// The flag is set before AddMediaSource. The progress
 										// dialog is shown only if the flag is still set when the
 										// call returns, so an add that clears it on the way skips
@@ -306,7 +305,7 @@ namespace Bravenia.UI.Base
 										m_ContentsEditor.AddMediaSource(arrayList, null, true, false, ref sourceAddError);
 										if (m_IsAddingFile)
 										{
-											DelegateShowProgressDialog(num, fileType, ProgressType.AddFile);
+											DelegateShowProgressDialog(fileCount, fileType, ProgressType.AddFile);
 										}
 									}
 								}
@@ -607,7 +606,7 @@ namespace Bravenia.UI.Base
 		public void RushDiscPreviewUI(bool needKeepTreeState, bool isReadFromProject, bool isToTopMenu)
 		{
 			EnableDialog(true);
-			bool flag = false;
+			bool rebuildQueued = false;
 			// A rebuild is queued only once the disc wrapper is initialised and the preview has
 			// changed. The parameters are stored in fields because the worker reads them from
 			// there and takes no arguments.
@@ -626,7 +625,7 @@ namespace Bravenia.UI.Base
 					m_isReadFromProject = isReadFromProject;
 					m_KeepTreeState = needKeepTreeState;
 					m_DiscPreviewControler.AddNewWork(new ThreadStart(RushDiscPreviewUITheadPro));
-					flag = true;
+					rebuildQueued = true;
 				}
 				else if (_isNeedRush != null && _isNeedRush.Value)
 				{
@@ -639,15 +638,14 @@ namespace Bravenia.UI.Base
 						m_DiscPreviewUI.DestroyLayout(PreviewAreaBkType.PreviewArea_PromptMes);
 					}
 				}
-				bool? isNeedRush = _isNeedRush;
-				if (isNeedRush != null)
+				if (_isNeedRush != null)
 				{
 					_isNeedRush = null;
 				}
 			}
 			// When no rebuild was queued, any showing preview dialog is closed here. When one was
 			// queued, the worker closes it.
-			if (!flag)
+			if (!rebuildQueued)
 			{
 				CloseDiscPreviewDialog();
 			}
@@ -712,9 +710,9 @@ namespace Bravenia.UI.Base
 			m_AddFileProcessEvent.WaitOne();
 			if (m_StateManager.GePreviewChange())
 			{
-				bool flag = true;
-				flag = SetProjectDataToAuthor();
-				if (flag)
+				bool authorDataSet = true;
+				authorDataSet = SetProjectDataToAuthor();
+				if (authorDataSet)
 				{
 					DiscPreviewUpdateInfo updateInfo = new DiscPreviewUpdateInfo(HaveDataToExport(), m_CurPlayListName, m_CurPlayListType, m_KeepTreeState, m_DiscPreviewDialogIsShowing, m_isReadFromProject, m_isToTopMenu);
 					if (m_ExportFormat == DISC_FORMAT.FORMAT_BDJ)
