@@ -416,9 +416,7 @@ namespace Briradex.PoolBar.Area.Preview
             WndWaitHook.GetWaitHook(m_parentWinKey).ChangeWaitCursor(true);
 
             // A file is always bound in play state at frame 1.0.
-            bool flag = this.BindingPlayer(m_isTimeLine, PlayStatus.Play, 1.0);
-
-            if (flag)
+            if (this.BindingPlayer(m_isTimeLine, PlayStatus.Play, 1.0))
             {
                 this.TimelineStatus.IsEditScence = false;
 
@@ -446,8 +444,7 @@ namespace Briradex.PoolBar.Area.Preview
             m_isTimeLine = false;
 
             RoutingRelease();
-            bool flag = this.BindingPlayer(m_isTimeLine, playStatus, frame);
-            if (flag)
+            if (this.BindingPlayer(m_isTimeLine, playStatus, frame))
             {
                 //Edit Scence End
                 this.TimelineStatus.IsEditScence = false;
@@ -476,8 +473,7 @@ namespace Briradex.PoolBar.Area.Preview
 
             m_isTimeLine = true;
             //Binding
-            bool flag = this.BindingPlayer(m_isTimeLine, playStatus, frame);
-            if (flag)
+            if (this.BindingPlayer(m_isTimeLine, playStatus, frame))
             {
                 //Edit Scence End
                 this.TimelineStatus.IsEditScence = false;
@@ -941,7 +937,7 @@ namespace Briradex.PoolBar.Area.Preview
         /// <returns>処理実行時はtrue</returns>
         private bool CheckEditScence(EditScenceHandler handler)
         {
-            bool flag = false;
+            bool handled = false;
 
             if (this.TimelineStatus.IsEditScence)
             {
@@ -954,11 +950,11 @@ namespace Briradex.PoolBar.Area.Preview
                 {
                     this.TimelineStatus.IsEditScence = false;
                     handler();
-                    flag = true;
+                    handled = true;
                 }
             }
 
-            return flag;
+            return handled;
         }
 
 
@@ -972,7 +968,7 @@ namespace Briradex.PoolBar.Area.Preview
         /// <returns>処理実行時はtrue</returns>
         private bool CheckEditScence(EditScenceSenderHandler handler, object sender, RoutedEventArgs e)
         {
-            bool flag = false;
+            bool handled = false;
 
             if (this.TimelineStatus.IsEditScence)
             {
@@ -987,11 +983,11 @@ namespace Briradex.PoolBar.Area.Preview
                 {
                     this.TimelineStatus.IsEditScence =false;
                     handler(sender,e);
-                    flag = true;
+                    handled = true;
                 }
             }
 
-            return flag;
+            return handled;
         }
 
         /// <summary>
@@ -1481,7 +1477,7 @@ namespace Briradex.PoolBar.Area.Preview
 
         private bool BindingPlayer(bool isTimeLine, PlayStatus status, double frame)
         {
-            bool flag = true;
+            bool playerBound = true;
             
             // The return value is false only when the project supplied no player. In that case an
             // error message is shown and the wait cursor is cleared.
@@ -1529,13 +1525,13 @@ namespace Briradex.PoolBar.Area.Preview
                     PbMessageBox.ShowTimelinePreviewErrorInfo(System.Windows.Application.Current.MainWindow as IMessageBoxParent);
                     WndWaitHook.GetWaitHook(m_parentWinKey).IsAwaysWait = false;
                     WndWaitHook.GetWaitHook(m_parentWinKey).ChangeWaitCursor(false);
-                    flag = false;
+                    playerBound = false;
                     break;
                 default:
                     break;
             }
 
-            return flag;
+            return playerBound;
         }
 
         private BindingType BindingPlayCommand(bool isTimeLine)
