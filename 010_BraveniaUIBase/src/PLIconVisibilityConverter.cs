@@ -12,8 +12,7 @@ namespace Bravenia.UI.Base
 		/// </summary>
 		public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
 		{
-			bool flag = (bool)values[0];
-			if (flag)
+			if ((bool)values[0])
 			{
 				return Visibility.Collapsed;
 			}
