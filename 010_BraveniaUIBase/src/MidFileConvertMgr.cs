@@ -95,7 +95,7 @@ namespace Bravenia.UI.Base {
                 convertFilePositionList.Clear();
                 convertFileList.Clear();
                 for (int i = 0; i < sourceFileList.Count; ++i) {
-                    bool flag = false;
+                    bool found = false;
                     MidFileInfo existMidFileInfo = null;
                     for (int j = 0; j < converted_file_list.Count; ++j) {
                         existMidFileInfo = converted_file_list[j] as MidFileInfo;
@@ -111,13 +111,13 @@ namespace Bravenia.UI.Base {
                                     ToString("yyyy/MM/dd HH:mm:ss", DateTimeFormatInfo.InvariantInfo)) {
                                     //the original in the intermedial file list is exist and has been converted, so need
                                     //not convert this file, just modify the value into the converted now file list
-                                    flag = true;
+                                    found = true;
                                     break;
                                 }
                             }
                         }
                     }
-                    if (flag) {
+                    if (found) {
                         // Reuses the intermediate file by replacing the source path in the
                         // caller's list in place.
                         sourceFileList[i] = existMidFileInfo.midFile;
@@ -133,12 +133,12 @@ namespace Bravenia.UI.Base {
                         for (int j = 0; j < convertFileList.Count; ++j) {
                             if (sourceFileList[i].ToString() == convertFileList[j].ToString()) {
                                 //exist the repeated convertion
-                                flag = true;
+                                found = true;
                                 convertFilePositionList.Add(j);
                                 break;
                             }
                         }
-                        if (!flag) {
+                        if (!found) {
                             //doesnt have the repeated convertion items, add it
                             convertFilePositionList.Add(convertFileList.Count);
                             convertFileList.Add(sourceFileList[i]);
@@ -230,12 +230,12 @@ namespace Bravenia.UI.Base {
             if (m_Mutex != null) {
                 return true;
             }
-            bool flag;
+            bool createdNew;
             // createdNew is true only when this call created the named mutex with initial
             // ownership. If another process already has it, the handle is discarded at once
             // without waiting.
-            m_Mutex = new Mutex(true, NAME_FOR_INTERMEDIATE_FILE_MGR_MUTEX, out flag);
-            if (flag) {
+            m_Mutex = new Mutex(true, NAME_FOR_INTERMEDIATE_FILE_MGR_MUTEX, out createdNew);
+            if (createdNew) {
                 return true;
             }
             else {
