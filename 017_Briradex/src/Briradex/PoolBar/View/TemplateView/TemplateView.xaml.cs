@@ -219,10 +219,10 @@ namespace Briradex.PoolBar.View.TemplateView
                         bottomArea.menubuttonwithchange.IsMuted = true;
                     }
 
-                    bool flag = true;
+                    bool doNotAskAgain = true;
                     // The same confirmation box can return the timeline-destroy flag by ref; it is
                     // not read here.
-                    if (MessageBoxResult.Yes == PbMessageBox.ShowIsOrNotDestroyTimeLine(Window.GetWindow(this), ref flag))
+                    if (MessageBoxResult.Yes == PbMessageBox.ShowIsOrNotDestroyTimeLine(Window.GetWindow(this), ref doNotAskAgain))
                     {
                         //テンプレート設定
                         templateListArea.SetSelectedTemplate( isTemplateCha );
