@@ -234,15 +234,7 @@ namespace Bravenia.UI.Play
             if (!m_dispose)
             {
                 m_dispose = true;
-                lock (m_instanceLock)
-                {
-                    m_isEnabled = false;
-                    if (m_id != 0)
-                    {
-                        timeKillEvent(m_id);
-                        m_id = 0;
-                    }
-                }
+                Stoping();
             }
         }
     }
