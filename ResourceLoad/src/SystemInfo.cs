@@ -132,7 +132,7 @@ namespace Bravenia.UI.ResourceLoad
                 // WTS_CURRENT_SERVER (zero handle), WTS_CURRENT_SESSION (0xFFFFFFFF) and class 6,
                 // which is WTSWinStationName.
                 IntPtr buffer;
-                m_CheckResult = WTSQuerySessionInformationPtr(IntPtr.Zero, 0xFFFFFFFF, 6, out buffer, out m_InfoLength);
+                m_CheckResult = WTSQuerySessionInformation(IntPtr.Zero, 0xFFFFFFFF, 6, out buffer, out m_InfoLength);
                 if (m_CheckResult)
                 {
                     try
@@ -167,9 +167,7 @@ namespace Bravenia.UI.ResourceLoad
             }
         }
         [DllImport("Wtsapi32.dll", EntryPoint = "WTSQuerySessionInformation")]
-        private static extern bool WTSQuerySessionInformation(System.IntPtr hServer, uint SessionId, int WTSInfoClass, ref string ppBuffer, ref int pBytesReturned);
-        [DllImport("Wtsapi32.dll", EntryPoint = "WTSQuerySessionInformation")]
-        private static extern bool WTSQuerySessionInformationPtr(System.IntPtr hServer, uint SessionId, int WTSInfoClass, out IntPtr ppBuffer, out int pBytesReturned);
+        private static extern bool WTSQuerySessionInformation(System.IntPtr hServer, uint SessionId, int WTSInfoClass, out IntPtr ppBuffer, out int pBytesReturned);
         [DllImport("Wtsapi32.dll", EntryPoint = "WTSFreeMemory")]
         private static extern void WTSFreeMemory(IntPtr pMemory);
 

@@ -34,9 +34,7 @@ namespace Bravenia.UI.Base
 
 
         [DllImport( "Wtsapi32", EntryPoint = "WTSQuerySessionInformation" )]
-        private static extern bool WTSQuerySessionInformation( IntPtr hwnd, uint session, Int32 target, ref string result, ref Int32 length );
-        [DllImport( "Wtsapi32", EntryPoint = "WTSQuerySessionInformation" )]
-        private static extern bool WTSQuerySessionInformationPtr( IntPtr hwnd, uint session, Int32 target, out IntPtr result, out Int32 length );
+        private static extern bool WTSQuerySessionInformation( IntPtr hwnd, uint session, Int32 target, out IntPtr result, out Int32 length );
         [DllImport( "Wtsapi32", EntryPoint = "WTSFreeMemory" )]
         private static extern void WTSFreeMemory( IntPtr memory );
         #endregion
@@ -117,7 +115,7 @@ namespace Bravenia.UI.Base
                 // call's buffer and length go into static fields, so concurrent callers share
                 // them.
                 IntPtr buffer;
-                m_CheckResult = WTSQuerySessionInformationPtr( IntPtr.Zero, 0xFFFFFFFF, 6, out buffer, out m_InfoLength );
+                m_CheckResult = WTSQuerySessionInformation( IntPtr.Zero, 0xFFFFFFFF, 6, out buffer, out m_InfoLength );
                 if( m_CheckResult )
                 {
                     try
