@@ -113,23 +113,10 @@ namespace Briradex.PoolBar.App
 
                 // While the project is open its file is kept writable: PrepareLoading clears the
                 // read-only attribute and remembers it. Here that attribute is put back once the
-                // app is going to close. Failures are ignored so they never block closing.
+                // app is going to close.
                 if (!e.Cancel)
                 {
-                    try
-                    {
-                        if (null != PbProjectMgr.CurrentProject
-                            && PbProjectMgr.IsProjectFileReadOnly)
-                        {
-                            if (File.Exists(PbProjectMgr.CurrentProject.Filename))
-                            {
-                                System.IO.FileInfo projectFile = new System.IO.FileInfo(PbProjectMgr.CurrentProject.Filename);
-                                projectFile.IsReadOnly = true;
-                            }
-                        }
-                    }
-                    catch
-                    { }
+                    RestoreProjectFileReadOnly();
                 }
             }
             return mbResult;
@@ -309,19 +296,7 @@ namespace Briradex.PoolBar.App
 
                         if (bReturn)
                         {
-                            try
-                            {
-                                if (PbProjectMgr.IsProjectFileReadOnly)
-                                {
-                                    if (File.Exists(PbProjectMgr.CurrentProject.Filename))
-                                    {
-                                        System.IO.FileInfo projectFile = new System.IO.FileInfo(PbProjectMgr.CurrentProject.Filename);
-                                        projectFile.IsReadOnly = true;
-                                    }
-                                }
-                            }
-                            catch
-                            { }
+                            RestoreProjectFileReadOnly();
                         }
                     }
                 }
@@ -741,6 +716,28 @@ namespace Briradex.PoolBar.App
         }
 
         /// <summary>
+        /// Puts back the read-only attribute that PrepareLoading cleared from the project's file.
+        /// Failures are ignored so they never block closing or loading another project.
+        /// </summary>
+        private static void RestoreProjectFileReadOnly()
+        {
+            try
+            {
+                if (null != PbProjectMgr.CurrentProject
+                    && PbProjectMgr.IsProjectFileReadOnly)
+                {
+                    if (File.Exists(PbProjectMgr.CurrentProject.Filename))
+                    {
+                        System.IO.FileInfo projectFile = new System.IO.FileInfo(PbProjectMgr.CurrentProject.Filename);
+                        projectFile.IsReadOnly = true;
+                    }
+                }
+            }
+            catch
+            { }
+        }
+
+        /// <summary>
         /// Records whether the file was read-only, then clears the attribute so the project can be
         /// saved later. The close paths put it back from IsProjectFileReadOnly.
         /// </summary>
@@ -1066,19 +1063,7 @@ namespace Briradex.PoolBar.App
                     }
                 }
 
-                try
-                {
-                    if (PbProjectMgr.IsProjectFileReadOnly)
-                    {
-                        if (File.Exists(PbProjectMgr.CurrentProject.Filename))
-                        {
-                            System.IO.FileInfo projectFile = new System.IO.FileInfo(PbProjectMgr.CurrentProject.Filename);
-                            projectFile.IsReadOnly = true;
-                        }
-                    }
-                }
-                catch
-                { }
+                RestoreProjectFileReadOnly();
 
                 // Dragging material onto the window is turned off while the open dialog and
                 // loading run, and turned back on afterwards.
