@@ -157,13 +157,10 @@ namespace Bravenia.UI.Base
 					playUI.ShowInTaskbar = false;
 					if (this.HostWindow != null)
 					{
-						if (this.HostWindow != null)
+						MaterialTrayUI materialTrayUI = this.HostWindow as MaterialTrayUI;
+						if (materialTrayUI != null && materialTrayUI.MaterialArea != null)
 						{
-							MaterialTrayUI materialTrayUI = this.HostWindow as MaterialTrayUI;
-							if (materialTrayUI != null && materialTrayUI.MaterialArea != null)
-							{
-								materialTrayUI.MaterialArea.AllowDrop = false;
-							}
+							materialTrayUI.MaterialArea.AllowDrop = false;
 						}
 						// The next/previous handlers are attached only while the dialog is open
 						// and removed after ShowDialog returns, so a closed PlayUI holds no
@@ -176,13 +173,10 @@ namespace Bravenia.UI.Base
 					{
 						playUI.MoveToNext -= new IsMoveToNext(this.playui_MoveToNext);
 						playUI.MoveToPrevious -= new IsMoveToPrevious(this.playui_MoveToPrevious);
-						if (this.HostWindow != null)
+						MaterialTrayUI materialTrayUI = this.HostWindow as MaterialTrayUI;
+						if (materialTrayUI != null && materialTrayUI.MaterialArea != null)
 						{
-							MaterialTrayUI materialTrayUI = this.HostWindow as MaterialTrayUI;
-							if (materialTrayUI != null && materialTrayUI.MaterialArea != null)
-							{
-								materialTrayUI.MaterialArea.AllowDrop = true;
-							}
+							materialTrayUI.MaterialArea.AllowDrop = true;
 						}
 					}
 				}
@@ -256,13 +250,10 @@ namespace Bravenia.UI.Base
 			{
 				if (this.HostWindow != null)
 				{
-					if (this.HostWindow != null)
+					MaterialTrayUI materialTrayUI = this.HostWindow as MaterialTrayUI;
+					if (materialTrayUI != null && materialTrayUI.MaterialArea != null)
 					{
-						MaterialTrayUI materialTrayUI = this.HostWindow as MaterialTrayUI;
-						if (materialTrayUI != null && materialTrayUI.MaterialArea != null)
-						{
-							materialTrayUI.MaterialArea.AllowDrop = false;
-						}
+						materialTrayUI.MaterialArea.AllowDrop = false;
 					}
 				}
 				if (content.Type == FileType.VIDEO)
@@ -294,13 +285,10 @@ namespace Bravenia.UI.Base
 				}
 				if (this.HostWindow != null)
 				{
-					if (this.HostWindow != null)
+					MaterialTrayUI materialTrayUI = this.HostWindow as MaterialTrayUI;
+					if (materialTrayUI != null && materialTrayUI.MaterialArea != null)
 					{
-						MaterialTrayUI materialTrayUI = this.HostWindow as MaterialTrayUI;
-						if (materialTrayUI != null && materialTrayUI.MaterialArea != null)
-						{
-							materialTrayUI.MaterialArea.AllowDrop = true;
-						}
+						materialTrayUI.MaterialArea.AllowDrop = true;
 					}
 				}
 			}
@@ -372,8 +360,7 @@ namespace Bravenia.UI.Base
 		private void UnifySameContentsFor3D()
 		{
 			this.UnifySameContentsFor3D(this.UIBindingContentsData);
-			ObservableCollection<MediaFileProperty> trayBindingData = new ObservableCollection<MediaFileProperty>();
-			trayBindingData = this.ContentsEditorInstance.GetTrayBindingData();
+			ObservableCollection<MediaFileProperty> trayBindingData = this.ContentsEditorInstance.GetTrayBindingData();
 			this.UnifySameContentsFor3D(trayBindingData);
 		}
 		/// <summary>
