@@ -710,9 +710,7 @@ namespace Bravenia.UI.Base
 			m_AddFileProcessEvent.WaitOne();
 			if (m_StateManager.GePreviewChange())
 			{
-				bool authorDataSet = true;
-				authorDataSet = SetProjectDataToAuthor();
-				if (authorDataSet)
+				if (SetProjectDataToAuthor())
 				{
 					DiscPreviewUpdateInfo updateInfo = new DiscPreviewUpdateInfo(HaveDataToExport(), m_CurPlayListName, m_CurPlayListType, m_KeepTreeState, m_DiscPreviewDialogIsShowing, m_isReadFromProject, m_isToTopMenu);
 					if (m_ExportFormat == DISC_FORMAT.FORMAT_BDJ)
