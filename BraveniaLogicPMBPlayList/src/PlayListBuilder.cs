@@ -73,6 +73,7 @@ namespace Bravenia.Logic.PMBPlayList
         private IPlayList Analyze(XmlElement element)
         {
             IPlayList core = null;
+            m_ContentCount = 0;
 
             // The first child of the root element is taken as the top dict; a whitespace or
             // comment child there is treated as non-dict and gives an empty result.
@@ -105,9 +106,7 @@ namespace Bravenia.Logic.PMBPlayList
                             DictArray filesArray = new DictArray(filesEntry.NODE, conContents);
                             filesArray.Analyze();
 
-                            // Overwritten on every pass, so the count ends as the item count of
-                            // the last group.
-                            m_ContentCount = filesArray.Count;
+                            m_ContentCount += filesArray.Count;
                         }
                     }
                 }

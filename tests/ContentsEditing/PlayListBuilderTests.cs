@@ -138,10 +138,13 @@ namespace Tests.ContentsEditing
                 + string.Format(group, Item(second, "43832", "3", "4")) + "</array></dict></plist>");
 
             ArrayList paths;
-            Assert.True(new PlayListBuilder(file).Build().GetDataList(out paths));
+            PlayListBuilder builder = new PlayListBuilder(file);
+            Assert.True(builder.Build().GetDataList(out paths));
             Assert.Equal(new ArrayList { first, second }, paths);
+            Assert.Equal(2, builder.GetContentCount());
 
-            IPlayList playlist = new PlayListBuilder(file).Build();
+            IPlayList playlist = builder.Build();
+            Assert.Equal(2, builder.GetContentCount());
             playlist.SetProjectManager(new ProjectManager());
             ArrayList tray = new ArrayList();
             ArrayList ids = new ArrayList();
