@@ -1127,7 +1127,7 @@ namespace Bravenia.UI.Base
             {
                 return false;
             }
-            if (m_DiscPreviewTreeData.RootMenu.MenuFolderList[0].SelectTable == false)
+            if (m_DiscPreviewTreeDataForNoneChange.RootMenu.MenuFolderList[0].SelectTable == false)
             {
                 return false;
             }
